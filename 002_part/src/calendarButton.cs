@@ -1,0 +1,35 @@
+using System;
+using UnityEngine.UI;
+using UnityEngine;
+
+[Serializable]
+public class calendarButton : MonoBehaviour
+{
+
+	public string type;
+
+	public virtual void Start ()
+	{
+	
+	}
+
+	public virtual void Update ()
+	{
+	
+	}
+
+	public virtual void OnMouseOver ()
+	{
+		if (Input.GetMouseButtonUp (0) )
+		{
+
+			// Next and prev move the calendar one day each way; any other type value does nothing.
+			if(type == "next")
+				((CalendarController) ((GameObject)main.getObject ("Calendar")).GetComponent (typeof(CalendarController))).addDay ();
+			if(type == "prev")
+				((CalendarController) ((GameObject)main.getObject ("Calendar")).GetComponent (typeof(CalendarController))).removeDay ();
+			
+		}
+	}
+
+}

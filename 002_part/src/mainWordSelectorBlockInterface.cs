@@ -1,0 +1,22 @@
+using UnityEngine;
+using TMPro;
+
+[System.Serializable]
+public class mainWordSelectorBlockInterface : MonoBehaviour
+{
+	public mainWordSelectorBlockInterface(){
+	}
+
+	/// <summary>
+	/// Clicking this block closes whatever question is open in the diary.
+	/// </summary>
+	public virtual void OnMouseOver(){
+		if (Input.GetMouseButtonUp (0)) {
+			((diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).closeOpenQuestion ();
+		}
+	}
+
+	public virtual void Main (){
+	}
+
+}

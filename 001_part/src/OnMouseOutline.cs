@@ -17,6 +17,8 @@ public partial class OnMouseOutline : MonoBehaviour
 	{
 		// If no Renderer is attached, rend stays null and every material swap is skipped.
 		this.rend = (Renderer)GetComponent(typeof(Renderer));
+		if (this.rend && !this.oldOutline)
+			this.oldOutline = this.rend.material;
 	}
 	
 	public virtual void Update()
@@ -32,6 +34,15 @@ public partial class OnMouseOutline : MonoBehaviour
 		this.rend.material = this.oldOutline;
 	}
 	
+	public virtual void on()
+	{
+		if (!this.outline)
+			return;
+		if (!this.rend)
+			return;
+		this.rend.material = this.outline;
+	}
+
 	public virtual void setSelected()
 	{
 		// Without an outline material nothing changes and isSelected keeps its old value.
@@ -80,6 +91,15 @@ public partial class OnMouseOutline : MonoBehaviour
 		mouseOver = false;
 		if (this.rend)
 			this.rend.material = this.oldOutline;
+	}
+
+	public virtual void mouseEnter()
+	{
+		if (!activeOver)
+			return;
+		mouseOver = true;
+		if (this.rend && this.outline)
+			this.rend.material = this.outline;
 	}
 
 	public virtual void Main()

@@ -23,6 +23,20 @@ public class changeNotifyInterface : MonoBehaviour
 		started = true;
 	}
 	
+	public virtual void setLight()
+	{
+		Start();
+		((Renderer)this.GetComponent(typeof(Renderer))).material = outline;
+		if ((bool)this.transform.Find("exclamation"))
+			this.transform.Find("exclamation").gameObject.SetActive(true);
+	}
+
+	public virtual void setFullUnlight()
+	{
+		Start();
+		((Renderer)this.GetComponent(typeof(Renderer))).material = setUnlight();
+	}
+
 	public virtual Material setUnlight()
 	{
 		if ((bool)this.transform.Find("exclamation"))

@@ -1881,7 +1881,7 @@ public class BrowserController : AppController
         }
 
         ((TextMeshPro)main.getObject("shopPopUpNotAvailable").GetComponent(typeof(TextMeshPro))).text =
-            main.@object.getString("misc2", "noAvailableItem");
+            (string)main.@object.getString("misc2", "noAvailableItem");
         if ((item["availability"] as string) == "low")
         {
             ((SpriteRenderer)((Transform)((GameObject)obj).transform.Find("shopPopUpItemAvailability")).
@@ -1914,13 +1914,13 @@ public class BrowserController : AppController
             if ((item["availability"] as string) == "restock")
             {
                 ((TextMeshPro)main.getObject("shopPopUpNotAvailable").GetComponent(typeof(TextMeshPro))).text =
-                    main.@object.getString("misc2", "restock");
+                    (string)main.@object.getString("misc2", "restock");
             }
             else
             {
 
                 ((TextMeshPro)main.getObject("shopPopUpNotAvailable").GetComponent(typeof(TextMeshPro))).text =
-                    main.@object.getString("misc2", "noAvailableItem");
+                    (string)main.@object.getString("misc2", "noAvailableItem");
 
             }
         }
@@ -1941,7 +1941,7 @@ public class BrowserController : AppController
             main.getObject("shopPopUpBuy").SetActive(false);
             main.getObject("shopPopUpBuyDisable").SetActive(true);
             ((TextMeshPro) main.getObject("shopPopUpNotAvailable").GetComponent(typeof(TextMeshPro))).text =
-                main.@object.getString("misc2","buyCamerasNoMoney");
+                (string)main.@object.getString("misc2","buyCamerasNoMoney");
             ((shopChooseAddress) main.getObject("shopPopUpAddressBg").GetComponent(typeof(shopChooseAddress))).available = false;
             main.getObject("shopPopUpNotAvailable").SetActive(true);
 

@@ -66,6 +66,15 @@ public class ChatController : AppController
 	    updateScroll();
 	}
 	
+	/// <summary>
+	/// Shows the given chat unit in the open conversation (diaryPeopleClick opens the app first).
+	/// </summary>
+	public virtual void setChat(System.Collections.Hashtable chat)
+	{
+	    if(currentChat)
+	        currentChat.setChat(chat);
+	}
+	
 	public override ChatConversation getCurrenChat()
 	{
 	    return currentChat;

@@ -103,7 +103,7 @@ public class ChatConversation : MonoBehaviour
 		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
 		(((main.getObject("Chat") as GameObject).GetComponent(typeof(ChatController)) as ChatController)).endConversation(sc);		
 		isActive=false;
-		hideStartTime=(myTime).time;		
+		hideStartTime=myTime.time;		
 		
 		var tempResponsesRef=transform.Find("chatResponsesContainer").gameObject;
 		if (tempResponsesRef.transform.childCount>0) {
@@ -926,7 +926,7 @@ public class ChatConversation : MonoBehaviour
 	/// </summary>
 	public virtual void updateSendingVideo(){
 		if (!waitGO) waitGO=transform.Find("chatTextSending").gameObject;
-		isSendingVideoTime+=(myTime).deltaTime;
+		isSendingVideoTime+=myTime.deltaTime;
 		if (isSendingVideoTime>1) waitGO.SetActive(true);
 		if (isSendingVideoTime>1 && isSendingVideoTime<2){
 			(waitGO.GetComponent(typeof(TMPro.TextMeshPro)) as TMPro.TextMeshPro).text=(string)main.@object.getString("chat", "sending");
@@ -966,7 +966,7 @@ public class ChatConversation : MonoBehaviour
 		writtingTime=1000;
 	}
 	public virtual void updateOtherWritting(){
-		writtingTime+=(myTime).deltaTime;
+		writtingTime+=myTime.deltaTime;
 		
 		// The typing indicator appears only after waitingTimeUntilTheyRespond. Each '|' part then
 		// waits wordDuration per space-separated word, clamped to minDuration..maxDuration, before
@@ -1014,7 +1014,7 @@ public class ChatConversation : MonoBehaviour
 	/// nextChat is handed to setChat.
 	/// </summary>
 	public virtual void waitToProcess(){
-		writtingTime+=(myTime).deltaTime;
+		writtingTime+=myTime.deltaTime;
 		if (writtingTime<0.5f){
 			return;
 		}

@@ -2,10 +2,10 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Holds the sprites and flag for an end-game check box; no behaviour is wired to them here.
+/// The rest of the end-game check box (MonitorEndCheckbox.cs): the sprites and flag kept beside it; no
+/// behaviour is wired to them.
 /// </summary>
-[Serializable()]
-public class MonitorEndCheckBox : MonoBehaviour
+public partial class MonitorEndCheckbox : MonoBehaviour
 {
     public bool activated=false;
     public Sprite enabledSpr;
@@ -14,13 +14,5 @@ public class MonitorEndCheckBox : MonoBehaviour
     public virtual void Start()
     {
 	
-    }
-
-    public virtual void OnMouseOver() {
-    }
-
-    public virtual void Main()
-    {
-
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// End confirmation checkbox: checking enables the end button and switches the location text key.
 /// </summary>
 [System.Serializable]
-public class MonitorEndCheckbox : MonoBehaviour
+public partial class MonitorEndCheckbox : MonoBehaviour
 {	
 	public Sprite sprActive;
 	public Sprite sprInactive;

@@ -12,7 +12,7 @@ using TMPro;
 /// makes Update do nothing.
 /// </summary>
 [System.Serializable]
-public class PhoneController : AppController
+public class PhoneController : conversationInterface
 {
 	private bool waitForVar;
 	
@@ -376,7 +376,7 @@ public class PhoneController : AppController
 				// to a variable. int.Parse throws if the result is not an integer.
 				if ((option["neededMoney"] as string).Contains("%"))
 				{
-					neededMoney = int.Parse(TextController.replaceText((string)option["neededMoney"], (Hashtable)null, (string)null));
+					neededMoney = int.Parse(TextController.replaceText((string)option["neededMoney"], null, null));
 				}
 				else
 				{
@@ -394,7 +394,7 @@ public class PhoneController : AppController
 			{
 				optionText = main.@object.getString(option["text"] as string);
 			}
-			string displayText = TextController.replaceText(main.@object.getString(optionText), (Hashtable)null, (string)null);
+			string displayText = TextController.replaceText(main.@object.getString(optionText), null, null);
 			// Only non-empty option text gets the leading "-".
 			if (displayText != string.Empty)
 			{

@@ -18,10 +18,10 @@ public class ShortcutsController : MonoBehaviour {
   public virtual void  spacePressed()
   {
     if (main.@object.getDirection()=="right"){
-      if(((main.getObject("doorConversation").GetComponent(typeof(DoorConversationController)) as DoorConversationController).conversationActive)==true)((main.getObject("doorConversation").GetComponent(typeof(DoorConversationController)) as DoorConversationController).skipText());
+      if(((main.getObject("doorConversation").GetComponent(typeof(DoorConversationController)) as DoorConversationController).conversationActive)==true)(main.getObject("doorConversation").GetComponent(typeof(DoorConversationController)) as DoorConversationController).skipText();
     } else {
-      if(((main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).getCurrenChat())!=null)((main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).skipText());
-      if(((main.getObject("Phone").GetComponent(typeof(PhoneController)) as PhoneController).isActive)==true)((main.getObject("Phone").GetComponent(typeof(PhoneController)) as PhoneController).skipText());
+      if(((main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).getCurrenChat())!=null)(main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).skipText();
+      if(((main.getObject("Phone").GetComponent(typeof(PhoneController)) as PhoneController).isActive)==true)(main.getObject("Phone").GetComponent(typeof(PhoneController)) as PhoneController).skipText();
     }
   }
   public virtual void tabPressed()
@@ -36,17 +36,17 @@ public class ShortcutsController : MonoBehaviour {
       // Only the first visible popup in this order gets Enter, so an open fastfood order wins over
       // the market, bed, work info and work feedback.
       if (main.@object.getDirection()=="right"){
-      if(main.getObject("fridgeOrderFoodFastfood").activeInHierarchy==true)((main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton").GetComponent(typeof(orderButton)) as orderButton).click());
-      else if(main.getObject("fridgeOrderFoodMarket").activeInHierarchy==true)((main.getObject("fridgeOrderFoodMarket/fridgeOrderFoodOrderButton").GetComponent(typeof(orderButton)) as orderButton).click());
+      if(main.getObject("fridgeOrderFoodFastfood").activeInHierarchy==true)(main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton").GetComponent(typeof(orderButton)) as orderButton).click();
+      else if(main.getObject("fridgeOrderFoodMarket").activeInHierarchy==true)(main.getObject("fridgeOrderFoodMarket/fridgeOrderFoodOrderButton").GetComponent(typeof(orderButton)) as orderButton).click();
 
-      else if(main.getObject("bedOptions").activeInHierarchy==true)((main.getObject("bedOptionStartSleep").GetComponent(typeof(bedControllerInterface)) as bedControllerInterface).sleep());
+      else if(main.getObject("bedOptions").activeInHierarchy==true)(main.getObject("bedOptionStartSleep").GetComponent(typeof(bedControllerInterface)) as bedControllerInterface).sleep();
       else if(main.getObject("workInfo").activeInHierarchy==true)
       {
         // The accept button is checked for existence before its active state, so a missing button
         // does nothing here.
-        if((main.getObject("workInfoAccept") != false)&&(main.getObject("workInfoAccept").activeInHierarchy==true))((main.getObject("workInfoAccept").GetComponent(typeof(workButtonInterface)) as workButtonInterface).click());
+        if((main.getObject("workInfoAccept") != false)&&(main.getObject("workInfoAccept").activeInHierarchy==true))(main.getObject("workInfoAccept").GetComponent(typeof(workButtonInterface)) as workButtonInterface).click();
       }
-      else if(main.getObject("workFeedback").activeInHierarchy==true)((main.getObject("workFeedbackClose").GetComponent(typeof(workButtonInterface)) as workButtonInterface).close());
+      else if(main.getObject("workFeedback").activeInHierarchy==true)(main.getObject("workFeedbackClose").GetComponent(typeof(workButtonInterface)) as workButtonInterface).close();
       } else {
         ((main.getObject("Browser") as GameObject).GetComponent(typeof(BrowserController)) as BrowserController).enterPressed();
       }
@@ -65,13 +65,13 @@ public class ShortcutsController : MonoBehaviour {
     }else if (main.@object.getDirection()=="right"){
       // Any of these popups being up means Escape closes a popup instead of opening the menu.
       if((main.getObject("fridgeOrderFoodFastfood").activeInHierarchy==true)||(main.getObject("fridgeOrderFoodMarket").activeInHierarchy==true)||(main.getObject("workInfo").activeInHierarchy==true)||(main.getObject("workFeedback").activeInHierarchy==true)||(main.getObject("bedOptions").activeInHierarchy==true)||(main.getObject("doorFeedback").activeInHierarchy==true)||(main.getObject("itemInfoPopup").activeInHierarchy==true)||(main.getObject("prizeHolderPopup").activeInHierarchy==true)){
-        if(main.getObject("doorFeedback").activeInHierarchy==true)((main.getObject("doorFeedbackClose").GetComponent(typeof(doorPopupButton)) as doorPopupButton).close());
-        else if(main.getObject("workFeedback").activeInHierarchy==true)((main.getObject("workFeedbackClose").GetComponent(typeof(workButtonInterface)) as workButtonInterface).close());
+        if(main.getObject("doorFeedback").activeInHierarchy==true)(main.getObject("doorFeedbackClose").GetComponent(typeof(doorPopupButton)) as doorPopupButton).close();
+        else if(main.getObject("workFeedback").activeInHierarchy==true)(main.getObject("workFeedbackClose").GetComponent(typeof(workButtonInterface)) as workButtonInterface).close();
         else{
           // During the pre-ending the prize popup cannot be dismissed with Escape.
           if((main.getObject("prizeHolderPopup").activeInHierarchy==true)&&(main.@object.preEnding==true))return;
           // An open close-info panel is dismissed first, leaving the prize popup itself up.
-          if((main.getObject("prizeHolderPopup").activeInHierarchy==true)&&(main.getObject("prizeHolderPopupCloseInfo").activeInHierarchy==true)){((        main.getObject("prizeHolderPopupCloseInfo").GetComponent(typeof(prizeButtonInterface)) as prizeButtonInterface).click());return;}
+          if((main.getObject("prizeHolderPopup").activeInHierarchy==true)&&(main.getObject("prizeHolderPopupCloseInfo").activeInHierarchy==true)){(        main.getObject("prizeHolderPopupCloseInfo").GetComponent(typeof(prizeButtonInterface)) as prizeButtonInterface).click();return;}
           ((main.getObject("popUpBlock") as GameObject).GetComponent(typeof(popUpBlockUI)) as popUpBlockUI).unblock();
           main.playSoundFromResources("alpha/Suck Pop Message2",0.85f);
           main.@object.hidePopUps();
@@ -80,8 +80,8 @@ public class ShortcutsController : MonoBehaviour {
         openMenu();
       }
     } else {
-      if(((main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen)==true)((main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).hide());
-      else if(((main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).diaryOpen)==true)((main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide());
+      if(((main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen)==true)(main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).hide();
+      else if(((main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).diaryOpen)==true)(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
       else {
         // Escape closes the newspaper, then the diary, then works on the last opened app; with no
         // app or a hidden one it opens the menu.
@@ -91,15 +91,15 @@ public class ShortcutsController : MonoBehaviour {
           openMenu();
         }else if((app as AppController).type=="Email"){
           // Inside an open email Escape returns to the incoming list instead of closing the app.
-          if(main.getObject("emailOpen").activeInHierarchy==true)((app as EmailController).showIncoming());
-          else ((main.winManager.closeApp(app.type)));
+          if(main.getObject("emailOpen").activeInHierarchy==true)(app as EmailController).showIncoming();
+          else main.winManager.closeApp(app.type);
         }else if((app as AppController).type=="MonitorCameras"){
           // A selected camera is on screen unless moved to x of -200 or less; Escape closes that
           // view first, then the app.
-          if(!(main.getObject("camsSelectedCam").transform.position.x<=-200))((main.getObject("camsSelectedCamClose").GetComponent(typeof(selectedCameraInterfaceClose)) as selectedCameraInterfaceClose).close());
-          else ((main.winManager.closeApp(app.type)));
+          if(!(main.getObject("camsSelectedCam").transform.position.x<=-200))(main.getObject("camsSelectedCamClose").GetComponent(typeof(selectedCameraInterfaceClose)) as selectedCameraInterfaceClose).close();
+          else main.winManager.closeApp(app.type);
         } else {
-          ((main.winManager.closeApp(app.type)));
+          main.winManager.closeApp(app.type);
         }
       }
     }

@@ -14,7 +14,7 @@ public class ShowFridgeController : MonoBehaviour {
     // restored.
     if(fridgeDoorOpenWaitTime<2)return;
     fridgeDoorOpen = false;
-    ((main.getObject("fridgeDoorClose").GetComponent(typeof(fridgeDoorClick)) as fridgeDoorClick).close());
+    (main.getObject("fridgeDoorClose").GetComponent(typeof(fridgeDoorClick)) as fridgeDoorClick).close();
     main.getObject("mouse").SetActive(true);
     Cursor.lockState = CursorLockMode.None;
   }

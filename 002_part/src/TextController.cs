@@ -55,6 +55,11 @@ public partial class TextController : UnityEngine.MonoBehaviour, UnityEngine.Eve
 	/// rep table, then main.genericVars. A variable that is not found becomes "!name". Each pass
 	/// removes every copy of the matched token, so the loop ends once no tokens remain.
 	/// </summary>
+	public static string replaceText( string text )
+	{
+		return replaceText(text, null, null);
+	}
+
 	public static string replaceText( string text, storyController sc, System.Collections.Hashtable rep )
 	{
 		string varPattern = @"\{%(.*?)\}"; // Variables to replace are encapsulated in {% }

@@ -27,6 +27,9 @@ public class data : MonoBehaviour
 	[NonSerialized]
 	public static Hashtable returnBranchingData;
 
+	[NonSerialized]
+	public static Hashtable recordingData;
+
 	public virtual void Start()
 	{
 		conversations = new Hashtable();
@@ -35,6 +38,7 @@ public class data : MonoBehaviour
 		stories = new Hashtable();
 		returnBranchingData = new Hashtable();
 		newStories = new Hashtable();
+		recordingData = new Hashtable();
 	}
 
 	public virtual void Main()

@@ -757,6 +757,11 @@ public class main : UnityEngine.MonoBehaviour {
 		}
 	}
 
+	public UnityScript.Lang.Array processConditions(UnityScript.Lang.Array list, storyController sc)
+	{
+		return processConditions(list, sc, null);
+	}
+
 	public UnityScript.Lang.Array processConditions(UnityScript.Lang.Array list, storyController sc, string dataLocation)
 	{
 		if (list == null)

@@ -125,6 +125,42 @@ public partial class SleepController : MonoBehaviour {
 
 	public virtual void updateImage () => sleepShader.fillAmount = sleep / 100f;
 
+	/// <summary>
+	/// Drains sleep while awake and recovers it while sleeping, in chunks of just over one second,
+	/// clamps it to 0..100 and picks the penalty of the section it falls in, as
+	/// HungerController.updateHunger does for hunger: section 1 is normal, 2 tired, 3 very tired,
+	/// 4 and 5 exhausted.
+	/// </summary>
+	private void updateSleep () {
+		if (!(bool)main.@object.pauseClockGO) return;
+		if (main.@object.pauseClockGO.isActive()) return;
+		if (main.@object.preEnding) return;
+		if (Time.timeScale == 0) return;
+		if (mode == "sleeping") {
+			accumulatedTimeSleep += myTime.deltaTime;
+			if (!(accumulatedTimeSleep <= 1f)) {
+				sleep += recoverPerSecond * accumulatedTimeSleep;
+				updateImage ();
+				accumulatedTimeSleep = 0;
+			}
+		} else {
+			accumulatedTime += myTime.deltaTime;
+			if (!(accumulatedTime <= 1f)) {
+				sleep -= lostPerSecond * accumulatedTime;
+				updateImage ();
+				accumulatedTime = 0;
+			}
+		}
+
+		if (sleep < 0) sleep = 0;
+		if (sleep > 100) sleep = 100;
+		if (!(sleep < section1_to)) setPenalty ("normal");
+		if (sleep < section2_from && !(sleep < section2_to)) setPenalty ("tired");
+		if (sleep < section3_from && !(sleep < section3_to)) setPenalty ("veryTired");
+		if (sleep < section4_from && !(sleep < section4_to)) setPenalty ("exhausted");
+		if (sleep < section5_from) setPenalty ("exhausted");
+	}
+
 	private void setPenalty (string t) {
 		// Re-setting the same level does not replay the warning animation or move penaltyStart.
 		if (t == penalty)	return;

@@ -644,6 +644,181 @@ public partial class TextController : UnityEngine.MonoBehaviour, UnityEngine.Eve
 		}
 	}
 
+	// Tag names the text mesh reads as rich text (and so does not show as characters). "<#rrggbb>"
+	// colours are tags too. Any other "<...>" is shown as typed and counts as visible characters.
+	private static readonly System.Collections.Generic.HashSet<string> richTextTags = new System.Collections.Generic.HashSet<string>{
+		"b", "i", "u", "s", "strikethrough", "mark", "sup", "sub", "uppercase", "allcaps", "lowercase", "smallcaps",
+		"color", "alpha", "size", "link", "br", "page", "noparse", "font", "material", "align", "cspace", "indent",
+		"line-height", "line-indent", "margin", "margin-left", "margin-right", "mspace", "nobr", "pos", "rotate",
+		"space", "style", "voffset", "width", "gradient", "sprite", "a", "font-weight", "zwsp", "zwj"
+	};
+
+	/// <summary>
+	/// Turns the source text into TextMeshPro rich text and collects what the rest of the class reads
+	/// about it. The source markup is:
+	///  - a keyword is "[visible text=keywordId]", or "[keywordId]" when the visible text is the id
+	///    itself. It becomes &lt;link="keywordId"&gt;visible text&lt;/link&gt;; words[hash of the link
+	///    id] keeps the visible text and keywords[hash of the visible text] the keyword id, which is
+	///    the chain checkInterval walks from a TMP link to the keyword. Every keyword is linked; if it
+	///    can still be clicked is decided later (checkInterval, sc.checkKeyword). A "[" with no "]"
+	///    after it, or with an empty id, stays as typed.
+	///  - a character event is "{#eventName}" placed before the character it fires at. It is kept in
+	///    textEvents under the number of visible characters before it (as a string, see getEvent), and
+	///    shows nothing. For example "Hi.{#wait} Bye" stores "wait" under "3".
+	///  - everything else passes through. Rich text tags already in the text (&lt;b&gt;, &lt;color=..&gt;,
+	///    ...) stay as they are and are not visible characters; &lt;br&gt; and the typed sequences \n,
+	///    \t and \r count as one character each, as the text mesh counts them.
+	/// cleanText is the visible text, character for character what maxVisibleCharacters counts, so
+	/// the typewriters can index it. When word objects are built from the result (not in simple
+	/// mode, not with notColliders) every "@" is written as "çç", and parseText puts it back after
+	/// the colliders are built; cleanText and the stored words keep "@". No component is touched, so
+	/// this runs on a bare instance in simple mode.
+	/// </summary>
+	private string _parseText( string text )
+	{
+		keywordsFound = 0;
+		clickableWords = 0;
+		containsLinks = false;
+		keywords = new System.Collections.Hashtable();
+		words = new System.Collections.Hashtable();
+		textEvents = new System.Collections.Hashtable();
+		clickableWordsArray = new UnityScript.Lang.Array();	// processLatin/processChinese fill it
+		cleanText = string.Empty;
+		
+		if( string.IsNullOrEmpty(text) )
+			return string.Empty;
+		
+		bool protectAt = !simpleText && !notColliders;
+		StringBuilder processed = new StringBuilder();
+		StringBuilder clean = new StringBuilder();
+		
+		// The keyword being read: its id, its visible text so far, where its opening link tag goes,
+		// the index of the "=" or "]" that ends its visible text, and the index of its "]".
+		string wordId = null;
+		StringBuilder word = null;
+		int linkStart = 0;
+		int wordEnd = -1;
+		int wordClose = -1;
+		bool noparse = false;
+		
+		for( int i = 0; i < text.Length; i++ ){
+			
+			// End of a keyword's visible text: link it and skip the rest of its brackets
+			if( i == wordEnd ){
+				string wordText = word.ToString();
+				if( wordText != string.Empty ){
+					// The link id is the keyword id. The same id shown with other words in this text
+					// gets its own link id, so each link finds its own words.
+					string linkId = wordId;
+					for( int n = 1; words.ContainsKey( TMPro.TMP_TextUtilities.GetSimpleHashCode(linkId) ) && (words[TMPro.TMP_TextUtilities.GetSimpleHashCode(linkId)] as string) != wordText; n++ )
+						linkId = wordId + "_" + n;
+					
+					processed.Insert( linkStart, "<link=\"" + linkId + "\">" );
+					processed.Append( "</link>" );
+					words[TMPro.TMP_TextUtilities.GetSimpleHashCode(linkId)] = wordText;
+					keywords[TMPro.TMP_TextUtilities.GetSimpleHashCode(wordText)] = wordId;
+					keywordsFound++;
+					
+					// Words the story already has can't be collected again
+					if( !sc || !sc.checkKeyword(wordId) )
+						clickableWords++;
+				}
+				word = null;
+				wordId = null;
+				wordEnd = -1;
+				i = wordClose;
+				continue;
+			}
+			
+			char c = text[i];
+			// Nothing is read inside a keyword past its own end
+			int limit = ( word != null ) ? wordEnd : text.Length;
+			
+			// Inside <noparse> everything is shown as typed
+			if( noparse ){
+				if( string.Compare( text, i, "</noparse>", 0, 10, StringComparison.OrdinalIgnoreCase ) == 0 && i + 10 <= limit ){
+					processed.Append( text, i, 10 );
+					noparse = false;
+					i += 9;
+					continue;
+				}
+			}
+			// Rich text tag: passes through, not visible
+			else if( c == '<' ){
+				int tagClose = text.IndexOf( '>', i + 1 );
+				if( tagClose > i + 1 && tagClose < limit ){
+					string inner = text.Substring( i + 1, tagClose - i - 1 );
+					bool closing = inner.StartsWith("/");
+					string body = closing ? inner.Substring(1) : inner;
+					int eq = body.IndexOf('=');
+					string tagName = ( eq >= 0 ? body.Substring(0, eq) : body.Split(' ')[0] ).Trim().ToLowerInvariant();
+					if( tagName.StartsWith("#") || richTextTags.Contains(tagName) ){
+						processed.Append( text, i, tagClose - i + 1 );
+						if( !closing && tagName == "br" ){		// A line break character
+							clean.Append('\n');
+							if( word != null ) word.Append('\n');
+						}
+						if( !closing && tagName == "noparse" )
+							noparse = true;
+						i = tagClose;
+						continue;
+					}
+				}
+			}
+			// Keyword
+			else if( c == '[' && word == null ){
+				int close = text.IndexOf( ']', i + 1 );
+				int nextOpen = text.IndexOf( '[', i + 1 );
+				if( close > i + 1 && ( nextOpen < 0 || nextOpen > close ) ){
+					string inner = text.Substring( i + 1, close - i - 1 );
+					int separator = inner.LastIndexOf('=');
+					string id = ( separator >= 0 ? inner.Substring( separator + 1 ) : inner ).Trim();
+					if( id != string.Empty && separator != 0 && !id.Contains("\"") ){
+						wordId = id;
+						word = new StringBuilder();
+						linkStart = processed.Length;
+						wordEnd = ( separator >= 0 ) ? i + 1 + separator : close;
+						wordClose = close;
+						continue;
+					}
+				}
+			}
+			// Character event
+			else if( c == '{' && i + 1 < limit && text[i + 1] == '#' ){
+				int close = text.IndexOf( '}', i + 2 );
+				if( close > i + 2 && close < limit ){
+					string eventName = text.Substring( i + 2, close - i - 2 ).Trim();
+					if( eventName != string.Empty ){
+						textEvents[clean.Length.ToString()] = eventName;
+						i = close;
+						continue;
+					}
+				}
+			}
+			// Typed control sequences are one character for the text mesh
+			else if( c == '\\' && i + 1 < limit && ( text[i + 1] == 'n' || text[i + 1] == 't' || text[i + 1] == 'r' ) ){
+				char control = text[i + 1] == 'n' ? '\n' : ( text[i + 1] == 't' ? '\t' : '\r' );
+				processed.Append( text, i, 2 );
+				clean.Append( control );
+				if( word != null ) word.Append( control );
+				i++;
+				continue;
+			}
+			
+			// Visible character
+			if( c == '@' && protectAt )
+				processed.Append( "çç" );
+			else
+				processed.Append( c );
+			clean.Append( c );
+			if( word != null ) word.Append( c );
+		}
+		
+		cleanText = clean.ToString();
+		containsLinks = keywordsFound > 0;
+		return processed.ToString();
+	}
+	
 	/// <summary>
 	/// Returns the processed string early in simple mode, so no TextMeshPro component is touched.
 	/// This is what lets the static getText helper work on a bare instance.

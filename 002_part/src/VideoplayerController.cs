@@ -345,7 +345,7 @@ public class VideoplayerController : AppController
 	/// Copies every tape and colour setting from the chosen effect template onto the preview
 	/// camera. The tape effect is enabled only if the template also has colour curves.
 	/// </summary>
-	void enableEffect(postVHSPro vhs, postVHSPro currentFX)
+	public static void enableEffect(postVHSPro vhs, postVHSPro currentFX)
 	{
 		vhs.bleedOn = currentFX.bleedOn;
 		vhs.crtMode = currentFX.crtMode;

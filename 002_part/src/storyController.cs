@@ -603,7 +603,93 @@ public partial class storyController : MonoBehaviour {
         }        
     }
     
+    /// <summary>
+    /// Scans a story text for keyword markup, "[visible text=keywordId]" or "[keywordId]" (the
+    /// markup TextController links). Each keyword id the story's "keywords" table does not define,
+    /// directly or as one of the comma-joined aliases that completeStoryData expands afterwards, is
+    /// recorded in storyDataToAdd as { "id", "text" = its visible text } and logged, because
+    /// addKeyword can not collect a word without an entry; completeStoryData adds them to the table
+    /// at its end (not here: the browser texts are scanned while its keys are being enumerated). "video" needs no
+    /// entry. Null or empty text is skipped; a "section_id~fallback" text is scanned as it is, so the
+    /// fallback's markup counts.
+    /// </summary>
+    private void searchKeywords (string text) {
+        if (string.IsNullOrEmpty(text))
+            return;
+            
+        if (storyDataToAdd == null)
+            storyDataToAdd = new Hashtable();
+            
+        Hashtable definedKeywords = storyData != null ? storyData["keywords"] as Hashtable : null;
+        
+        foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(text, @"\[([^\[\]]+)\]")) {
+            string inner = match.Groups[1].Value;
+            int separator = inner.LastIndexOf('=');
+            
+            // "[=id]" and an empty id are not keywords (TextController shows them as typed)
+            if (separator == 0)
+                continue;
+                
+            string id = (separator >= 0 ? inner.Substring(separator + 1) : inner).Trim();
+            if (id == string.Empty || id.Contains("\"") || id == "video")
+                continue;
+                
+            if (definedKeywords != null && RuntimeServices.ToBool(definedKeywords[id]))
+                continue;
+                
+            bool isAlias = false;
+            if (definedKeywords != null) {
+                foreach (string k in definedKeywords.Keys) {
+                    if (!k.Contains(","))
+                        continue;
+                        
+                    foreach (string kk in k.Split(',')) {
+                        if (kk.Trim() == id) {
+                            isAlias = true;
+                            break;
+                        }
+                    }
+                    
+                    if (isAlias)
+                        break;
+                }
+            }
+            
+            if (isAlias || storyDataToAdd.ContainsKey(id))
+                continue;
+                
+            // The visible text without character events, as the diary would show it
+            string visible = separator >= 0 ? inner.Substring(0, separator) : inner;
+            visible = System.Text.RegularExpressions.Regex.Replace(visible, @"\{#[^}]*\}", string.Empty);
+            
+            Hashtable keywordData = new Hashtable();
+            keywordData["id"] = id;
+            keywordData["text"] = visible;
+            storyDataToAdd[id] = keywordData;
+            
+            Debug.Log("PALABRA NO DEFINIDA EN CONFIGURACION " + id + "->" + storyId);
+        }
+    }
+    
     public int getTotalCameras () { return cameras.Length; }
+
+    /// <summary>
+    /// Gives a feed camera the tape and colour settings of the story's effect template and turns
+    /// them on, as the video player does for its preview camera.
+    /// </summary>
+    public void enableEffect (GameObject cam, postVHSPro template) {
+        VideoplayerController.enableEffect(cam.GetComponent<postVHSPro>(), template);
+        if (cam.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>())
+            cam.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>().enabled = true;
+    }
+
+    /// <summary>Turns the feed camera's tape and colour effects off (the plain "waiting" feed).</summary>
+    public void disableEffect (GameObject cam) {
+        if (cam.GetComponent<postVHSPro>())
+            cam.GetComponent<postVHSPro>().enabled = false;
+        if (cam.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>())
+            cam.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>().enabled = false;
+    }
     
     /// <summary>
     /// Normalizes the loaded story in place. Comma-joined keys are split into single keys, editor
@@ -763,6 +849,11 @@ public partial class storyController : MonoBehaviour {
                 }
             }
 
+            // Keywords the texts use that the table does not define (searchKeywords)
+            foreach (string id in storyDataToAdd.Keys) {
+                if (!RuntimeServices.ToBool((storyData["keywords"] as Hashtable)[id]))
+                    (storyData["keywords"] as Hashtable)[id] = storyDataToAdd[id];
+            }
         }
     }
 

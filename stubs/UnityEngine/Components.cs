@@ -406,6 +406,7 @@ namespace UnityEngine
         public Keyframe this[int i] => keys[i];
         public WrapMode preWrapMode { get; set; }
         public WrapMode postWrapMode { get; set; }
+        public int MoveKey(int index, Keyframe key) { var k = (Keyframe[])keys.Clone(); k[index] = key; keys = k.OrderBy(x => x.time).ToArray(); return System.Array.IndexOf(keys, key); }
         public int AddKey(float time, float value) { keys = keys.Append(new Keyframe(time, value)).OrderBy(k => k.time).ToArray(); return System.Array.FindIndex(keys, k => k.time == time); }
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
         {

@@ -26,6 +26,8 @@ namespace UnityEngine
         // ---- registry ----
         internal static void Register(GameObject go) => objects.Add(go);
         internal static IEnumerable<GameObject> AllObjects() => objects.Where(o => !o.destroyed).ToList();
+        /// <summary>The scene's root objects, inactive ones included.</summary>
+        public static GameObject[] Roots() => objects.Where(o => !o.destroyed && o.transform.parent == null).ToArray();
         internal static List<Object> FindAll(Type type, bool includeInactive = false)
         {
             var list = new List<Object>();

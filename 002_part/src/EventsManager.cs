@@ -143,7 +143,7 @@ public class EventsManager
 			{
 				if (h[0] == 45)
 				{
-					hour = (main.hour - float.Parse((string)data["hour"]));
+					hour = (main.hour + float.Parse((string)data["hour"]));
 					val = (int)((main.dayConstant * day) + (main.hourConstant * hour) + (main.minutes * main.minConstant));
 				}
 				else
@@ -164,15 +164,13 @@ public class EventsManager
 			h = (string)data["hourLimit"];
 			if (h[0] == 43)
 			{
-				// The signed branches parse "hour" rather than "hourLimit", so only the unsigned
-				// branch reads the limit string itself.
-				hour = (float.Parse((string)data["hour"]) + main.hour);
+				hour = (float.Parse((string)data["hourLimit"]) + main.hour);
 			}
 			else
 			{
 				if (h[0] == 45)
 				{
-					hour = (float.Parse((string)data["hour"]) - main.hour);
+					hour = (float.Parse((string)data["hourLimit"]) - main.hour);
 				}
 				else
 				{
@@ -251,8 +249,8 @@ public class EventsManager
 			{
 				continue;
 			}
-			this.consumeEvent(event_);
 			futureEvents.RemoveAt(t);
+			this.consumeEvent(event_);
 			recheck = true;
 			break;
 		}
@@ -326,8 +324,7 @@ public class EventsManager
 						}
 					}
 					val = (int)((main.dayConstant * main.day) + (main.hourConstant * hour));
-					// Minutes are added raw here, not scaled by minConstant as in addFutureEvent.
-					val += main.minutes;
+					val += (int)(main.minutes * main.minConstant);
 					event_["whenIdleTillProcessed"] = val;
 					event_["whenIdle"] = null;
 				}
@@ -595,6 +592,7 @@ public class EventsManager
 		{
 			event_["when"] = "future";
 			event_["hour"] = "+1";
+			event_["day"] = "";
 			this.addFutureEvent(event_);
 			return;
 		}
@@ -1459,6 +1457,7 @@ public class EventsManager
 					// A busy door delays the event by a tenth of an hour and tries again.
 					event_["when"] = "future";
 					event_["hour"] = "+0.1";
+					event_["day"] = "";
 					this.addFutureEvent(event_);
 				}
 				else
@@ -1489,6 +1488,7 @@ public class EventsManager
 				{
 					event_["when"] = "future";
 					event_["hour"] = "+0.1";
+					event_["day"] = "";
 					this.addFutureEvent(event_);
 				}
 				else
@@ -1534,7 +1534,10 @@ public class EventsManager
 				if (main.hour < 9 || main.hour > 19)
 				{
 					if (main.hour < 9)
+					{
 						event_["hour"] = (9 + UnityEngine.Random.Range(1, 5)).ToString();
+						event_["day"] = "";
+					}
 					else
 					{
 						if (main.hour > 19)
@@ -1556,6 +1559,7 @@ public class EventsManager
 				{
 					event_["when"] = "future";
 					event_["hour"] = "+0.1";
+					event_["day"] = "";
 					this.addFutureEvent(event_);
 					return;
 				}

@@ -1823,15 +1823,15 @@ public partial class storyController : MonoBehaviour {
             }
         }
         
-        for(int i=0;i<(data["lastScene"] as Array).length;i++) {
+        for(int i=0;i<(data["lastScene"] as Array).length && i<lastScene.Length;i++) {
             lastScene[i] = (data["lastScene"] as Array)[i] as string;
         }
         
-        for(int i=0;i<(data["currentScene"] as Array).length;i++) {
+        for(int i=0;i<(data["currentScene"] as Array).length && i<currentScene.Length;i++) {
             currentScene[i] = (data["currentScene"] as Array)[i] as string;
         }
         
-        for(int i=0;i<(data["nextScene"] as Array).length;i++) {
+        for(int i=0;i<(data["nextScene"] as Array).length && i<nextScene.Length;i++) {
             // "_empty_" is the save marker for a camera with nothing scheduled.
             if (object.Equals((data["nextScene"] as Array)[i], "_empty_"))
                 nextScene[i] = null;

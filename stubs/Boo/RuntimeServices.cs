@@ -48,6 +48,8 @@ namespace Boo.Lang.Runtime
         }
 
         // ---- '+' ----------------------------------------------------------------------------------------
+        // The scripts only add where one side is typed string, so '+' is always text here: the other side is
+        // joined as its text (null as empty, numbers in the invariant culture, so 2.5f reads "2.5").
 
         public static string op_Addition(string lhs, string rhs) => string.Concat(lhs, rhs);
 
@@ -55,26 +57,13 @@ namespace Boo.Lang.Runtime
 
         public static string op_Addition(object lhs, string rhs) => string.Concat(ToText(lhs), rhs);
 
-        /// <summary>
-        /// '+' on values typed at run time: text when either side is a string (or a char), else a numeric sum
-        /// (int + int stays int, long when a long takes part, float when a float does, double when a double
-        /// does).
-        /// </summary>
-        public static object op_Addition(object lhs, object rhs)
-        {
-            if (lhs is string || rhs is string || lhs is char || rhs is char)
-                return string.Concat(ToText(lhs), ToText(rhs));
-            if (IsNumber(lhs) && IsNumber(rhs)) return NumericAdd(lhs, rhs);
-            throw new InvalidOperationException(
-                "Operator '+' cannot be applied to " + TypeName(lhs) + " and " + TypeName(rhs) + ".");
-        }
-
         // ---- conversions --------------------------------------------------------------------------------
 
         /// <summary>
         /// Converts a value to the given type: a value that already is of that type comes back as it is; null
         /// gives the type's default; numbers, numeric strings and bools convert between each other; anything
-        /// converts to string; user-defined conversion operators and collections-to-arrays are applied.
+        /// converts to string; user-defined conversion operators apply, and a list (not a dictionary) converts to
+        /// a built-in array or a script Array.
         /// Throws InvalidCastException when there is no conversion.
         /// </summary>
         public static object Coerce(object value, Type toType)
@@ -94,7 +83,7 @@ namespace Boo.Lang.Runtime
 
             if (TryUserConversion(value, toType, out object converted)) return converted;
 
-            if (toType.IsArray && value is IEnumerable items && !(value is string))
+            if (toType.IsArray && value is IEnumerable items && !(value is string) && !(value is IDictionary))
             {
                 Type element = toType.GetElementType();
                 var list = new List<object>();
@@ -103,7 +92,7 @@ namespace Boo.Lang.Runtime
                 for (int i = 0; i < list.Count; i++) result.SetValue(list[i], i);
                 return result;
             }
-            if (toType == typeof(UnityScript.Lang.Array) && value is IEnumerable seq && !(value is string))
+            if (toType == typeof(UnityScript.Lang.Array) && value is IEnumerable seq && !(value is string) && !(value is IDictionary))
             {
                 var array = new UnityScript.Lang.Array();
                 foreach (object item in seq) array.Add(item);
@@ -159,17 +148,6 @@ namespace Boo.Lang.Runtime
                 return Convert.ToDouble(a, CultureInfo.InvariantCulture) == Convert.ToDouble(b, CultureInfo.InvariantCulture);
             }
             return Convert.ToDecimal(a, CultureInfo.InvariantCulture) == Convert.ToDecimal(b, CultureInfo.InvariantCulture);
-        }
-
-        static object NumericAdd(object a, object b)
-        {
-            var inv = CultureInfo.InvariantCulture;
-            if (a is decimal || b is decimal) return Convert.ToDecimal(a, inv) + Convert.ToDecimal(b, inv);
-            if (a is double || b is double) return Convert.ToDouble(a, inv) + Convert.ToDouble(b, inv);
-            if (a is float || b is float) return Convert.ToSingle(a, inv) + Convert.ToSingle(b, inv);
-            if (a is ulong || b is ulong) return unchecked(Convert.ToUInt64(a, inv) + Convert.ToUInt64(b, inv));
-            if (a is long || b is long || a is uint || b is uint) return unchecked(Convert.ToInt64(a, inv) + Convert.ToInt64(b, inv));
-            return unchecked(Convert.ToInt32(a, inv) + Convert.ToInt32(b, inv));
         }
 
         /// <summary>How a value reads when joined to text: null is empty, numbers use the invariant culture.</summary>

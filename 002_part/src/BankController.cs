@@ -46,8 +46,8 @@ public class BankController : AppController
 
         populateList();
         // Step per offset is the scroll track span divided by hidden rows; with 12 movements and
-        // ends at 5 and 3, each step is 8 / 4 = 2.
-        float distancepx = (scrollTop.transform.position.y + scrollBottom.transform.position.y) / (moneyMovement.length - 8);
+        // ends at 5 and -3, each step is 8 / 4 = 2. With eight or fewer the offset stays 0.
+        float distancepx = (scrollTop.transform.position.y - scrollBottom.transform.position.y) / Mathf.Max(moneyMovement.length - 8, 1);
         float pixelsPosition = originalStartPosition - distancepx * bankListOffset;
         Vector3 position = scrollBar.transform.position;
         position.y = pixelsPosition;
@@ -110,7 +110,7 @@ public class BankController : AppController
     private void updateApp()
     {
         (main.getObject("moneyText").GetComponent(typeof(TMPro.TextMeshPro)) as TMPro.TextMeshPro).text = "$" + main.money;
-        (main.getObject("bankTotal").GetComponent(typeof(TMPro.TextMeshPro)) as TMPro.TextMeshPro).text = main.@object.getString("bank_total") + ": $" + main.money;
+        (main.getObject("bankTotal").GetComponent(typeof(TMPro.TextMeshPro)) as TMPro.TextMeshPro).text = main.@object.getString("bank_total~") + ": $" + main.money;
     }
 
     public virtual void setData(System.Collections.Hashtable data)

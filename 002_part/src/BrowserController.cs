@@ -281,17 +281,17 @@ public class BrowserController : AppController
     }
 
     /// <summary>
-    /// The skip flag is cleared before the bounds check, so pressing back on the first entry leaves
-    /// it set and the next opened page is not recorded.
+    /// The skip flag is set only once there is an entry to go back to, so the page reopened here is
+    /// not recorded again.
     /// </summary>
     public override void goBack()
     {
-        this.mustAddToHistory = false;
         if (this.historyPointer == 0)
         {
             return;
         }
 
+        this.mustAddToHistory = false;
         this.historyPointer--;
         var i = (Hashtable)this.history[this.historyPointer];
         // These comparisons are between object and string, so they are reference comparisons; they
@@ -339,22 +339,18 @@ public class BrowserController : AppController
             this.openMap(i);
         }
 
+        this.updateHistoryButtons();
     }
 
-    /// <summary>
-    /// Forward has no searchScreen branch, so moving forward onto a search-screen entry advances
-    /// the pointer without changing the page, and the skip flag stays set for the next open.
-    /// </summary>
     public override void goForward()
     {
-        this.mustAddToHistory = false;
-        // With an empty history this compares 0 with -1, so the method continues and indexes past
-        // the end.
-        if (this.historyPointer == this.history.length - 1)
+        // An empty history (length - 1 is -1) has nothing ahead either.
+        if (this.historyPointer >= this.history.length - 1)
         {
             return;
         }
 
+        this.mustAddToHistory = false;
         this.historyPointer++;
         var i = (Hashtable)this.history[this.historyPointer];
         if (i["tabType"] == "metayou")
@@ -377,6 +373,11 @@ public class BrowserController : AppController
             this.openSearchResults(i);
         }
 
+        if (i["tabType"] == "searchScreen")
+        {
+            this.openSearchScreen();
+        }
+
         if (i["tabType"] == "wiki")
         {
             this.openWiki(i);
@@ -392,6 +393,36 @@ public class BrowserController : AppController
             this.openMap(i);
         }
 
+        this.updateHistoryButtons();
+    }
+
+    /// <summary>
+    /// The back and forward buttons show whether there is an entry behind or ahead of the pointer.
+    /// </summary>
+    private void updateHistoryButtons()
+    {
+        if (!this.backButton || !this.nextButton)
+        {
+            return;
+        }
+
+        if (this.historyPointer > 0)
+        {
+            this.backButton.setActive();
+        }
+        else
+        {
+            this.backButton.setDesactive();
+        }
+
+        if (this.historyPointer < this.history.length - 1)
+        {
+            this.nextButton.setActive();
+        }
+        else
+        {
+            this.nextButton.setDesactive();
+        }
     }
 
     /// <summary>
@@ -430,6 +461,7 @@ public class BrowserController : AppController
 
         this.history.Add(data);
         this.historyPointer = this.history.length - 1;
+        this.updateHistoryButtons();
     }
 
     public override void Start()
@@ -445,6 +477,19 @@ public class BrowserController : AppController
         this.shop = main.getObject("Shop") as GameObject;
         this.map = main.getObject("Maps") as GameObject;
         this.history = new Array();
+        foreach (browserButtonInterface button in this.GetComponentsInChildren(typeof(browserButtonInterface), true))
+        {
+            if (button.type == "back")
+            {
+                this.backButton = button;
+            }
+
+            if (button.type == "next")
+            {
+                this.nextButton = button;
+            }
+        }
+
         this.closeAll();
         this.searchScreen.SetActive(true);
         main.getObject("searchButtonTermNoResults").SetActive(false);
@@ -1105,10 +1150,16 @@ public class BrowserController : AppController
 
     /// <summary>
     /// termSelected must be 1 or 2; any other value stores the keyword nowhere and looks up a label
-    /// object name that does not exist.
+    /// object name that does not exist. The diary reports its close with a null keyword, which
+    /// chooses nothing.
     /// </summary>
     public override void keywordCallbak(keywordInterface kw)
     {
+        if (!kw)
+        {
+            return;
+        }
+
         main.playSoundFromResources("Teclas" + UnityEngine.Random.Range(1, 10).ToString());
         if (this.termSelected == 1)
         {
@@ -1135,7 +1186,12 @@ public class BrowserController : AppController
         }
 
         main.getObject("closeAll").SetActive(false);
+        // Closing the diary restarts the search, so the chosen terms are put back afterwards.
+        var chosen1 = this.term1kw;
+        var chosen2 = this.term2kw;
         ((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide();
+        this.term1kw = chosen1;
+        this.term2kw = chosen2;
         ((searchButtonInterface)((GameObject)main.getObject("searchButtonSearch")).GetComponent(
             typeof(searchButtonInterface))).setEnabled();
         UnityEngine.Debug.Log("Entro por aqui");

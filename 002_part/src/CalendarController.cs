@@ -63,6 +63,9 @@ public class CalendarController : AppController
 		updateDay(day + 4 + offset,5);
 	}
 
+	/// <summary>
+	/// Like the email badge: a zero count hides the desktop circle and blanks the number.
+	/// </summary>
 	private void updateUnread()
 	{
 		string txt;
@@ -71,6 +74,8 @@ public class CalendarController : AppController
 		{
 			txt = string.Empty;
 		}
+		((SpriteRenderer)main.getObject("desktopCalendarCircle").GetComponent(typeof(SpriteRenderer))).enabled = unread != 0;
+		((TextMeshPro)main.getObject("unreadEvents").GetComponent(typeof(TextMeshPro))).text = txt;
 	}
 
 	private void updateDay(int day,int position)

@@ -130,9 +130,8 @@ public class ChatController : AppController
 	    setData(data);
 	    
 	    // firstActive is 0 when no conversation was active, so the first rebuilt conversation is
-	    // shown in that case. The check uses >= rather than >, so it holds only while the rebuilt
-	    // list has at least as many children as before.
-	    if((chats && chats.transform) && ((chats.transform.childCount > 0) && ((chats.transform.childCount >= firstActive) && chats.transform.GetChild(firstActive))))
+	    // shown in that case. The rebuilt list must still hold a child at that index.
+	    if((chats && chats.transform) && ((chats.transform.childCount > 0) && ((chats.transform.childCount > firstActive) && chats.transform.GetChild(firstActive))))
 	    {
 	        chats.transform.GetChild(firstActive).gameObject.SetActive(true);
 	        chats.transform.GetChild(firstActive).gameObject.transform.localPosition = new Vector3(0, 0, 0);
@@ -438,7 +437,7 @@ public class ChatController : AppController
 	    }
 	    
 	    //take care of diary selectors
-	    ChatConversation newSelector = null;
+	    chatSelectorInterface newSelector = null;
 	    GameObject chatS = main.getObject("chatSelectors");
 	    for(int i = 0; i < chatS.transform.childCount; i ++)
 	    {
@@ -450,7 +449,7 @@ public class ChatController : AppController
 	            tmpPos3.z = newZ2;
 	            child.transform.localPosition = tmpPos3;
 	            //show current
-	            newSelector = (ChatConversation)child.GetComponent(typeof(ChatConversation));
+	            newSelector = (chatSelectorInterface)child.GetComponent(typeof(chatSelectorInterface));
 	            //activate talking sprite
 	            ((SpriteRenderer) child.transform.Find("tplchatSelectorChatIconTalking").GetComponent(typeof(UnityEngine.SpriteRenderer))).enabled = true;
 	        }

@@ -141,7 +141,7 @@ public class ChatConversation : MonoBehaviour
 			// No sound while main.isInitFromSaving is set.
 			if (!main.isInitFromSaving)
 			{
-				main.playSoundFromResources("alpha/Knock Notification 11.wav");
+				main.playSoundFromResources("alpha/Knock Notification 11");
 			}
 			newChatRef=GameObject.Instantiate(main.getObject("tplchatTextMe"));		
 		}
@@ -500,9 +500,23 @@ public class ChatConversation : MonoBehaviour
 		main.getObject("chatSkipText").SetActive(true);
 	}
 	
+	/// <summary>
+	/// Opens diary keyword answering again for the unit being answered (chatSelectKeyword), as
+	/// setChat and gotoKeywords open it. A unit that takes no keywords leaves the diary closed.
+	/// </summary>
 	public virtual void openKeywords()
 	{
-		Debug.Log("openkwyrods");
+		if (currentConversationItem==null || !isSet(currentConversationItem["keywords"])){
+			return;
+		}
+		var opnKeyHash=new Hashtable();
+		opnKeyHash["enabled"]=currentConversationItem["keywords"];
+		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setActiveStory(sc);
+		main.getObject("ChatBar/windowBar").SetActive(false);
+		main.getObject("Chat").transform.localPosition=new Vector3(-305, 72.5f, main.getObject("Chat").transform.localPosition.z);
+		blockResponse.on();
+		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setSelectionMode(keywordCallbak, keywordOverCallbak, opnKeyHash);
+		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hideTabs();
 	}
 	/// <summary>
 	/// Builds clickable options from what["texts"]. Entries are reversed before conditions are

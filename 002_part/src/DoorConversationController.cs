@@ -145,7 +145,7 @@ public class DoorConversationController : conversationInterface{
 		waitTime = baseTextSpeed + textRefMe.text.Length * characterTextSpeed;
 	}
 	override public void keywordCallbak(keywordInterface kw){
-		if (!kw.isMain)
+		if (kw == null || !kw.isMain)
 			return;
 		
 		((TextMeshPro)((GameObject)main.getObject ("doorGenericResponse")).GetComponent (typeof(TextMeshPro))).text = "";
@@ -348,7 +348,7 @@ public class DoorConversationController : conversationInterface{
 
 	}
 	void manageResponding(){
-		if (textRefOther.maxVisibleCharacters < textRefOther.text.Length) {
+		if (textRefOther.maxVisibleCharacters < ((TextController)main.getObject ("doorSoundOther").GetComponent (typeof(TextController))).cleanText.Length) {
 			// charWaitingTime is the delay before the next character and charWaitingTimeConsuption
 			// is the time spent so far. One character is revealed only once the elapsed time
 			// catches up. Example: at 0.02s per character and 60 fps, one character appears about
@@ -558,19 +558,16 @@ public class DoorConversationController : conversationInterface{
 				if (activeLangIsChinesse)
 					charWaitingTime = 8.0f / 100.0f;
 				charWaitingTimeConsuption = 0;
-				// Punctuation is looked up in the "phoneSoundMe" text while the reveal count
-				// belongs to textRefMe, so both texts must hold the same string for the pause to
-				// land on the right character.
-				string allText = ((TextMeshPro)main.getObject ("phoneSoundMe").GetComponent (typeof(TextMeshPro))).text;
+				// Punctuation is looked up in the player's own text, the one being revealed.
+				string allText = ((TextMeshPro)main.getObject ("doorSoundMe").GetComponent (typeof(TextMeshPro))).text;
 				string lastCharacter = null;
 				if (textRefMe.maxVisibleCharacters > 0 && allText.Length > 0)
 					lastCharacter = allText.Substring (textRefMe.maxVisibleCharacters - 1, 1);
 				if (allText.Length > 0) {
-					string nextCharacter = allText.Substring (textRefMe.maxVisibleCharacters, 1);
+					string nextCharacter = textRefMe.maxVisibleCharacters < allText.Length ? allText.Substring (textRefMe.maxVisibleCharacters, 1) : "";
 					// Besides an ellipsis, a period followed by a digit is treated as a decimal
-					// point and gets no pause, so "3.50" types through. The next character is read
-					// at maxVisibleCharacters, which assumes the text still has a character after
-					// the one just revealed.
+					// point and gets no pause, so "3.50" types through. After the last character
+					// the next one is empty.
 					if (lastCharacter == "." && nextCharacter != "." && nextCharacter != "0" && nextCharacter != "1" && nextCharacter != "2" && nextCharacter != "3" && nextCharacter != "4" && nextCharacter != "5" && nextCharacter != "6" && nextCharacter != "7" && nextCharacter != "8" && nextCharacter != "9")
 						charWaitingTime = 70.0f / 100.0f;
 					if (lastCharacter == "!")
@@ -610,7 +607,7 @@ public class DoorConversationController : conversationInterface{
 					
 					} else if (conversationAfterITalk ["gotoType"] as string == "gotoTexts") {
 						Debug.Log ("Pongo conversacion otra 4");
-						state = "waitingResponse";
+						state = "waitResponse";
 						currentConversationItem = (Hashtable)originalData [conversationAfterITalk ["goto"]];
 						generateResponses (currentConversationItem);
 

@@ -170,7 +170,7 @@ public class EmailController : AppController
 				
 				if (kw.id.Length < 4)
 				{
-					kw.id = "0" + kw.text;
+					kw.id = "0" + kw.id;
 				}
 
 			}
@@ -416,12 +416,14 @@ public class EmailController : AppController
 		replyMission = main.getObject("emailReply") as GameObject;
 		replyMissionCallback = main.getObject("emailReplyCallback") as GameObject;
 		removeRef = main.getObject("emailRemove") as GameObject;
+		replyRef = main.getObject("emailReplyContainer") as GameObject;
 		
 		GameObject okButton = main.getObject("emailReply/emailReplyCancel");
 		
 		removeRef.SetActive(false);
 		replyMission.SetActive(false);
 		replyMissionCallback.SetActive(false);
+		replyRef.SetActive(false);
 	}
 	
 	
@@ -564,6 +566,15 @@ public class EmailController : AppController
 	
 	private void emptyList()
 	{
+		for (int emailEntry = 1; emailEntry < 9 ; emailEntry++)
+		{
+			GameObject emailContainer = main.getObject("tplemailListEntry"+emailEntry);
+			(emailContainer.GetComponent(typeof(Collider)) as Collider).enabled = false;
+			((emailContainer.transform.Find("emailListEntryStatus")).gameObject.GetComponent(typeof(emailStatusInterface)) as emailStatusInterface).setStatus("none");
+			((((emailContainer.transform.Find("emailListEntrySubject")).transform).gameObject as GameObject).GetComponent(typeof(TextController)) as TextController).empty();
+			((((emailContainer.transform.Find("emailListEntryFrom")).transform).gameObject as GameObject).GetComponent(typeof(TextController)) as TextController).empty();
+			((((emailContainer.transform.Find("emailListEntryDate")).transform).gameObject as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = string.Empty;
+		}
 	}
 	
 	private void populateList(Array data)
@@ -623,10 +634,10 @@ public class EmailController : AppController
 						// mail.
 						if (!isTrue(current["onExpireExecuted"]) && isTrue(current["onExpire"]))
 						{	
-							main.@object.events.processEvents(current["onExpire"] as Array,current["sc"] as storyController);
+							main.@object.events.processEvents(current["onExpire"] as Array,current["storyController"] as storyController);
 							current["onExpireExecuted"] = true;
 							
-							if (object.Equals(current["id"], "mission"))
+							if (object.Equals(current["mailId"], "mission"))
 							{
 								(main.getObject("Calendar").GetComponent(typeof(CalendarController)) as CalendarController).removeEvent("mission_"+ (current["storyController"] as storyController).getStoryId());
 							}
@@ -904,6 +915,7 @@ public class EmailController : AppController
 		listRef.SetActive(true);
 		removeRef.SetActive(false);
 		openRef.SetActive(false);
+		replyRef.SetActive(false);
 		
 		ec.populateList(receivedMails);
 		

@@ -304,7 +304,7 @@ public class EventsManager
 				string whenIdleTill;
 				int val;
 				// The whenIdleTill deadline is resolved only once, against the clock of the first
-				// check. Clearing whenIdle afterwards makes later checks skip this block entirely.
+				// check.
 				if (!RuntimeServices.ToBool(event_["whenIdleTillProcessed"]))
 				{
 					whenIdleTill = (string)event_["whenIdleTill"];
@@ -326,7 +326,6 @@ public class EventsManager
 					val = (int)((main.dayConstant * main.day) + (main.hourConstant * hour));
 					val += (int)(main.minutes * main.minConstant);
 					event_["whenIdleTillProcessed"] = val;
-					event_["whenIdle"] = null;
 				}
 				float whenIdleTillProcessed = RuntimeServices.UnboxSingle(event_["whenIdleTillProcessed"]);
 				// Once the deadline has passed, the event fires even if the game is not idle.

@@ -50,8 +50,18 @@ public class HearthController : UnityEngine.MonoBehaviour
         this.mySound = (UnityEngine.AudioSource)GetComponent(typeof(UnityEngine.AudioSource));
     }
 
+    /// <summary>
+    /// Waits the interval of the current tier before the next beat: tier 1 above 25 health, tier 2
+    /// down to 10, tier 3 at 10 or below, so the beats come faster as health falls.
+    /// </summary>
     public virtual void restartCountdown()
     {
+        this.tier = 1;
+        if (!(HealthController.health > 25)) this.tier = 2;
+        if (!(HealthController.health > 10)) this.tier = 3;
+        if (this.tier == 1) this.countdown = this.tier1Float;
+        if (this.tier == 2) this.countdown = this.tier2Float;
+        if (this.tier == 3) this.countdown = this.tier3Float;
     }
 
     private void executeHearth()

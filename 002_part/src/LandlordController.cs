@@ -487,8 +487,9 @@ public class LandlordController : MonoBehaviour
         if ((main.day + 1) % 3 != 0)
             return;
         int rentPerDay = System.Convert.ToInt32(main.genericConfig["rentPerDay"]);
-        // The rent for a visit covers three days. With rentPerDay 30 the payment is 90.
-        debtPayment = rentPerDay * 3;
+        // The rent for a visit covers three days. With rentPerDay 30 the payment is 90; easy mode
+        // keeps its halved base payment.
+        debtPayment = main.@object.easyMode ? originalDebtPayment : rentPerDay * 3;
         it.configVisit("today");
     }
     

@@ -100,8 +100,42 @@ public class MailmanController : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// Nightly, from main's end of day. init runs only on a new game and failPrizes is not saved, so
+	/// after loading a game the pool is empty. It is then rebuilt from the same list, leaving out the
+	/// prizes already queued for a mailman delivery or already owned, so force() still has one to
+	/// pick.
+	/// </summary>
 	public virtual void check()
 	{
+		if (failPrizes.length > 0)
+		{
+			return;
+		}
+		string[] allPrizes = new string[] { "corazon1", "flores1", "flores2", "flores3", "pastel", "ladrillo", "luces", "pierna", "radiografia", "urna", "cloroformoSinRomper" };
+		prizeController prizes = (prizeController)main.getObject("prizeHolder").GetComponent(typeof(prizeController));
+		foreach (string prize in allPrizes)
+		{
+			bool taken = RuntimeServices.ToBool(prizes.getPrize("empty_" + prize));
+			foreach (Hashtable ev in main.@object.events.getFutureEvents())
+			{
+				if (!RuntimeServices.EqualityOperator(ev["type"], "mailmanFail") || !(ev["events"] is Array))
+				{
+					continue;
+				}
+				foreach (Hashtable prizeEvent in (Array)ev["events"])
+				{
+					if (RuntimeServices.EqualityOperator(prizeEvent["type"], "addPrize") && RuntimeServices.EqualityOperator(prizeEvent["id"], prize))
+					{
+						taken = true;
+					}
+				}
+			}
+			if (!taken)
+			{
+				failPrizes.push(prize);
+			}
+		}
 	}
 
 	public virtual void force()

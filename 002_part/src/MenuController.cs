@@ -58,13 +58,13 @@ public class MenuController : MonoBehaviour {
 		if(PlayerPrefs.GetString("lang", "en") == "es")
 			langPointer = 1;
 
-		if(PlayerPrefs.GetString("lang", "ru") == "ru")
+		if(PlayerPrefs.GetString("lang", "en") == "ru")
 			langPointer = 2;
-		if(PlayerPrefs.GetString("lang", "ch") == "ch")
+		if(PlayerPrefs.GetString("lang", "en") == "ch")
 			langPointer = 3;
-		if(PlayerPrefs.GetString("lang", "ge") == "ge")
+		if(PlayerPrefs.GetString("lang", "en") == "ge")
 			langPointer = 4;
-		if(PlayerPrefs.GetString("lang", "ko") == "ko")
+		if(PlayerPrefs.GetString("lang", "en") == "ko")
 			langPointer = 5;
 
 		clickSound = main.getObject("menuClickSound").GetComponent(typeof(AudioSource)) as AudioSource;

@@ -285,18 +285,16 @@ public class NewspapperController : AppController
 			object keyListObject=((selectedPath[("keys")]) as System.Collections.Hashtable)[dayNumber];
 			if(!(keyListObject is UnityScript.Lang.Array)) keyListObject=RuntimeServices.Coerce(keyListObject,typeof(UnityScript.Lang.Array));
 			UnityScript.Lang.Array keyNews=(UnityScript.Lang.Array)keyListObject;
-			// keyCount is fixed before the loop, so ids pushed back onto this list while the loop
-			// runs are not visited again here.
 			int keyCount=((System.Collections.CollectionBase)keyNews).Count;
 			for(x=0;x<keyCount;x++)
 			{
-				// When all four slots are full, the key id is appended to this day's key list
-				// instead of being shown.
+				// When all four slots are full, the key id is appended to the next day's key list
+				// (keyed day+2) instead of being shown.
 				if(((System.Collections.CollectionBase)actual).Count>=4)
 				{
-					if(!RuntimeServices.ToBool(((selectedPath[("keys")]) as System.Collections.Hashtable)[dayNumber])) ((selectedPath[("keys")]) as System.Collections.Hashtable)[dayNumber]=(new UnityScript.Lang.Array());
+					if(!RuntimeServices.ToBool(((selectedPath[("keys")]) as System.Collections.Hashtable)[(day+2).ToString()])) ((selectedPath[("keys")]) as System.Collections.Hashtable)[(day+2).ToString()]=(new UnityScript.Lang.Array());
 					
-					(((selectedPath[("keys")]) as System.Collections.Hashtable)[dayNumber] as UnityScript.Lang.Array).push(keyNews[x]);
+					(((selectedPath[("keys")]) as System.Collections.Hashtable)[(day+2).ToString()] as UnityScript.Lang.Array).push(keyNews[x]);
 				}
 				else{
 					(((Hashtable)genericNews[keyNews[x]]))["addedBy"]="keyNew";

@@ -629,7 +629,11 @@ public class PhoneController : conversationInterface
 					{
 						if (cleanText.Substring(this.textRefOther.maxVisibleCharacters, 1) != ".")
 						{
-							string secondToLast = cleanText.Substring(this.textRefOther.maxVisibleCharacters - 2, 1);
+							string secondToLast = string.Empty;
+							if (this.textRefOther.maxVisibleCharacters - 2 >= 0)
+							{
+								secondToLast = cleanText.Substring(this.textRefOther.maxVisibleCharacters - 2, 1);
+							}
 							string lastTwo = string.Empty;
 							if (this.textRefOther.maxVisibleCharacters - 3 >= 0)
 							{
@@ -643,7 +647,7 @@ public class PhoneController : conversationInterface
 							// A period or other mark does not pause after the abbreviations sr,
 							// dr, mr, mrs, dña and sra, before a digit (for example "3.5"), or
 							// before a quotation mark.
-							if (lastTwo.ToLower() != "sr" && lastTwo.ToLower() != "dr" && lastTwo.ToLower() != "mr" && previousChar.ToLower() + nextChar.ToLower() != "!\"" && nextChar.ToLower() != "\"" && nextChar.ToLower() != "1" && nextChar.ToLower() != "2" && nextChar.ToLower() != "3" && nextChar.ToLower() != "4" && nextChar.ToLower() != "5" && nextChar.ToLower() != "6" && nextChar.ToLower() != "7" && nextChar.ToLower() != "8" && nextChar.ToLower() != "9" && nextChar.ToLower() != "0" && lastThree.ToLower() != "mrs" && lastThree.ToLower() != "dña" && lastThree.ToLower() != "sra" && lastThree.ToLower() != "I.Y" && secondToLast != "D")
+							if (lastTwo.ToLower() != "sr" && lastTwo.ToLower() != "dr" && lastTwo.ToLower() != "mr" && previousChar.ToLower() + nextChar.ToLower() != "!\"" && nextChar.ToLower() != "\"" && nextChar.ToLower() != "1" && nextChar.ToLower() != "2" && nextChar.ToLower() != "3" && nextChar.ToLower() != "4" && nextChar.ToLower() != "5" && nextChar.ToLower() != "6" && nextChar.ToLower() != "7" && nextChar.ToLower() != "8" && nextChar.ToLower() != "9" && nextChar.ToLower() != "0" && lastThree.ToLower() != "mrs" && lastThree.ToLower() != "dña" && lastThree.ToLower() != "sra" && lastThree.ToLower() != "i.y" && secondToLast != "D")
 							{
 								if (lastTwo == ". " || lastTwo == ".*" || previousChar == ":" && nextChar == " ")
 								{
@@ -985,7 +989,7 @@ public class PhoneController : conversationInterface
 					this.charWaitingTime = 0.08f;
 				}
 				this.charWaitingTimeConsuption = 0;
-				string cleanText = ((TextController)main.getObject("phoneSoundMe").GetComponent(typeof(TextController))).cleanText;
+				string cleanText = this.textRefMe.text;
 				string previousChar = null;
 				if (this.textRefMe.maxVisibleCharacters > 0 && !string.IsNullOrEmpty(cleanText))
 				{
@@ -1000,10 +1004,10 @@ public class PhoneController : conversationInterface
 				{
 					// Reads the two characters before the period to skip the sr, mr and dr
 					// abbreviations. A ". " before it gives the longer stop pause.
-					string beforeDot = cleanText.Substring(this.textRefMe.maxVisibleCharacters - 3, 2);
-					if (string.IsNullOrEmpty(beforeDot))
+					string beforeDot = string.Empty;
+					if (this.textRefMe.maxVisibleCharacters - 3 >= 0)
 					{
-						beforeDot = string.Empty;
+						beforeDot = cleanText.Substring(this.textRefMe.maxVisibleCharacters - 3, 2);
 					}
 					if (beforeDot.ToLower() != "sr" && beforeDot.ToLower() != "mr" && beforeDot.ToLower() != "dr")
 					{

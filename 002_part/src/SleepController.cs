@@ -245,7 +245,7 @@ public partial class SleepController : MonoBehaviour {
 			// Commits the pending amount to sleep, then clears it, so the following frames show
 			// the committed value.
 			sleep += sleepToAdd;
-			sleepShader.fillAmount = (sleep + sleepToAdd) / 100f;
+			sleepShader.fillAmount = sleep / 100f;
 			sleepToAdd = 0;
 
 			modFeedback = false;

@@ -844,9 +844,9 @@ public class TemplateScriptController : MonoBehaviour
                         {
                             float notRepeatSeconds = RuntimeServices.UnboxSingle(obj["notRepeatSeconds"]);
                             float savedTime = RuntimeServices.UnboxSingle(this.internalVarCounter[v]);
-                            // The last-used time of each value is stored as Time.timeScale, the
-                            // same measure it is compared against.
-                            if (Time.timeScale - savedTime >= notRepeatSeconds)
+                            // The last-used time of each value is stored as Time.time, the same
+                            // clock it is compared against.
+                            if (Time.time - savedTime >= notRepeatSeconds)
                             {
                                 valid_value = true;
                             }
@@ -857,7 +857,7 @@ public class TemplateScriptController : MonoBehaviour
                         }
                     }
                     while (!valid_value);
-                    this.internalVarCounter[v] = Time.timeScale;
+                    this.internalVarCounter[v] = Time.time;
                 }
             }
             else
@@ -883,16 +883,12 @@ public class TemplateScriptController : MonoBehaviour
                 bool valid_value2 = false;
                 do
                 {
-                    // For variables 2 to 4, Random.Range(0, Count - 1) on ints never returns the
-                    // last list element. With a one-element list it returns element 0.
-                    v2 = (RuntimeServices.Coerce(array2[UnityEngine.Random.Range(0, array2.Count - 1)], typeof(string)) as string);
-                    // These loops check the first variable's counter table to decide whether a
-                    // value was used before, but read the saved time from their own table.
-                    if (obj.ContainsKey("notRepeatSeconds") && this.internalVarCounter != null && RuntimeServices.ToBool(this.internalVarCounter[v2]))
+                    v2 = (RuntimeServices.Coerce(array2[UnityEngine.Random.Range(0, array2.Count)], typeof(string)) as string);
+                    if (obj.ContainsKey("notRepeatSeconds") && this.internalVarCounter2 != null && RuntimeServices.ToBool(this.internalVarCounter2[v2]))
                     {
                         float notRepeatSeconds2 = RuntimeServices.UnboxSingle(obj["notRepeatSeconds"]);
                         float savedTime2 = RuntimeServices.UnboxSingle(this.internalVarCounter2[v2]);
-                        if (Time.timeScale - savedTime2 >= notRepeatSeconds2)
+                        if (Time.time - savedTime2 >= notRepeatSeconds2)
                         {
                             valid_value2 = true;
                         }
@@ -903,7 +899,7 @@ public class TemplateScriptController : MonoBehaviour
                     }
                 }
                 while (!valid_value2);
-                this.internalVarCounter2[v2] = Time.timeScale;
+                this.internalVarCounter2[v2] = Time.time;
             }
             else
             {
@@ -926,12 +922,12 @@ public class TemplateScriptController : MonoBehaviour
                 bool valid_value3 = false;
                 do
                 {
-                    v3 = (RuntimeServices.Coerce(array3[UnityEngine.Random.Range(0, array3.Count - 1)], typeof(string)) as string);
-                    if (obj.ContainsKey("notRepeatSeconds") && this.internalVarCounter != null && RuntimeServices.ToBool(this.internalVarCounter[v3]))
+                    v3 = (RuntimeServices.Coerce(array3[UnityEngine.Random.Range(0, array3.Count)], typeof(string)) as string);
+                    if (obj.ContainsKey("notRepeatSeconds") && this.internalVarCounter3 != null && RuntimeServices.ToBool(this.internalVarCounter3[v3]))
                     {
                         float notRepeatSeconds3 = RuntimeServices.UnboxSingle(obj["notRepeatSeconds"]);
                         float savedTime3 = RuntimeServices.UnboxSingle(this.internalVarCounter3[v3]);
-                        if (Time.timeScale - savedTime3 >= notRepeatSeconds3)
+                        if (Time.time - savedTime3 >= notRepeatSeconds3)
                         {
                             valid_value3 = true;
                         }
@@ -942,7 +938,7 @@ public class TemplateScriptController : MonoBehaviour
                     }
                 }
                 while (!valid_value3);
-                this.internalVarCounter3[v3] = Time.timeScale;
+                this.internalVarCounter3[v3] = Time.time;
             }
             else
             {
@@ -973,12 +969,12 @@ public class TemplateScriptController : MonoBehaviour
                 bool valid_value4 = false;
                 do
                 {
-                    v4 = (RuntimeServices.Coerce(array4[UnityEngine.Random.Range(0, array4.Count - 1)], typeof(string)) as string);
-                    if (obj.ContainsKey("notRepeatSeconds") && this.internalVarCounter != null && RuntimeServices.ToBool(this.internalVarCounter[v4]))
+                    v4 = (RuntimeServices.Coerce(array4[UnityEngine.Random.Range(0, array4.Count)], typeof(string)) as string);
+                    if (obj.ContainsKey("notRepeatSeconds") && this.internalVarCounter4 != null && RuntimeServices.ToBool(this.internalVarCounter4[v4]))
                     {
                         float notRepeatSeconds4 = RuntimeServices.UnboxSingle(obj["notRepeatSeconds"]);
                         float savedTime4 = RuntimeServices.UnboxSingle(this.internalVarCounter4[v4]);
-                        if (Time.timeScale - savedTime4 >= notRepeatSeconds4)
+                        if (Time.time - savedTime4 >= notRepeatSeconds4)
                         {
                             valid_value4 = true;
                         }
@@ -989,7 +985,7 @@ public class TemplateScriptController : MonoBehaviour
                     }
                 }
                 while (!valid_value4);
-                this.internalVarCounter4[v4] = Time.timeScale;
+                this.internalVarCounter4[v4] = Time.time;
             }
             else
             {
@@ -1394,15 +1390,14 @@ public class TemplateScriptController : MonoBehaviour
                 {
                     animName = animName.Replace("{internalVar2}", this.internalVar2);
                 }
-                // Here var3 and var4 replace the "{internalVar2}" placeholder. Whatever
-                // placeholders remain are stripped below.
+                // Whatever placeholders remain are stripped below.
                 if (!string.IsNullOrEmpty(this.internalVar3))
                 {
-                    animName = animName.Replace("{internalVar2}", this.internalVar3);
+                    animName = animName.Replace("{internalVar3}", this.internalVar3);
                 }
                 if (!string.IsNullOrEmpty(this.internalVar4))
                 {
-                    animName = animName.Replace("{internalVar2}", this.internalVar4);
+                    animName = animName.Replace("{internalVar4}", this.internalVar4);
                 }
                 animName = animName.Replace("{internalVar}", string.Empty);
                 animName = animName.Replace("{internalVar2}", string.Empty);
@@ -1540,18 +1535,18 @@ public class TemplateScriptController : MonoBehaviour
             }
         }
         // changeAlpha fades the sprite's alpha from its starting value to "q" over "time".
-        // Progress is measured with Time.timeScale, the same way the notRepeat timers are.
+        // Progress is measured with Time.time, the same clock the notRepeat timers use.
         if (action == "changeAlpha")
         {
             if (!RuntimeServices.ToBool(obj["actionConfigured"]))
             {
                 obj["originalAlpha"] = go.GetComponent<UnityEngine.SpriteRenderer>().color.a;
-                obj["startTime"] = Time.timeScale;
+                obj["startTime"] = Time.time;
                 obj["actionConfigured"] = true;
             }
             float time = RuntimeServices.UnboxSingle(obj["time"]);
             float startTime = RuntimeServices.UnboxSingle(obj["startTime"]);
-            float t2 = (Time.timeScale - startTime) / time;
+            float t2 = (Time.time - startTime) / time;
             float newAlpha = UnityEngine.Mathf.Lerp(RuntimeServices.UnboxSingle(obj["originalAlpha"]), RuntimeServices.UnboxSingle(obj["q"]), t2);
             Color spriteColor = go.GetComponent<UnityEngine.SpriteRenderer>().color;
             spriteColor.a = newAlpha;
@@ -1945,9 +1940,8 @@ public class TemplateScriptController : MonoBehaviour
         if (this.actives.length == 0 && this.noActives.length > 0)
         {
             Hashtable nextAction = (Hashtable)RuntimeServices.Coerce(this.noActives.Shift(), typeof(Hashtable));
-            // actionInitTime is taken from Time.timeScale, not from a clock. The Walking curve and
-            // the notRepeat and changeAlpha timers all compare against timeScale in the same way.
-            this.actionInitTime = Time.timeScale;
+            // actionInitTime is the step's start on Time.time, the clock the Walking curve reads.
+            this.actionInitTime = Time.time;
             this.actionInitOwn = 0;
             // The copy is shallow. It takes each key of the step, or of each sub-step in a group,
             // so values startAnimation writes later (gameObject, originalPosition,

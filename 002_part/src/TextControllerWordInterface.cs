@@ -69,8 +69,17 @@ public class TextControllerWordInterface : MonoBehaviour {
         mesh.colors32=vertices;
 	}
 
+	/// <summary>
+	/// The hover tint of a clickable word of a coloured text: time runs to 1 while the pointer is
+	/// over it ("toColor") and back to 0 after it leaves, over 0.25 s of real time.
+	/// </summary>
 	public virtual void Update () {
 		if(!init)initFunction();
+		if(!colored || !isCollisionable)return;
+		if(status=="toColor" && time<1)time=Mathf.Min(1,time+Time.unscaledDeltaTime*4);
+		else if(status=="toStandard" && time>0)time=Mathf.Max(0,time-Time.unscaledDeltaTime*4);
+		else return;
+		color();
 	}
 
 	public virtual void OnMouseExit () {

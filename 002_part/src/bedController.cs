@@ -157,22 +157,6 @@ public class bedController : MonoBehaviour {
 
 				((AudioController) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioController))).addModify("fullDown");
 
-				// The audio and cursor restore below repeats the block above; addModify is called
-				// twice per source on each wake.
-				main.getObject("mouse").SetActive(true);
-				Cursor.lockState = CursorLockMode.None;
-				
-				((mixerController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(mixerController))).disableCutoff();
-
-				((MusicController) main.getObject("music").GetComponent(typeof(MusicController))).fadeIn();
-
-				((AudioController) ((GameObject) main.getObject("fondo1Sound")).GetComponent(typeof(AudioController))).addModify("up");
-				((AudioController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(AudioController))).addModify("up");
-				((AudioController) ((GameObject) main.getObject("fondo2Sound")).GetComponent(typeof(AudioController))).addModify("up");
-				((AudioController) ((GameObject) main.getObject("neveraSound")).GetComponent(typeof(AudioController))).addModify("up");
-
-				((AudioController) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioController))).addModify("fullDown");
-
 				Cursor.lockState = CursorLockMode.None;
 				
 				// Time scale is restored last, after the sleep state and sounds are reset.

@@ -32,6 +32,7 @@ public class bedControllerInterface : MonoBehaviour {
 			// Reaching 8 disables "more"; "less" is re-enabled, since 8 is above the minimum of 1.
 			if(hours==8)((SpriteRenderer)main.getObject("bedOptionMore").GetComponent(typeof(SpriteRenderer))).sprite=inactiveImage;
 			((SpriteRenderer)main.getObject("bedOptionLess").GetComponent(typeof(SpriteRenderer))).sprite=activeImage;
+			((locationText)main.getObject("bedOptionQuantity").GetComponent(typeof(locationText))).setText("sleep_hours~");
 			((locationText)main.getObject("bedOptionQuantity").GetComponent(typeof(locationText))).extraTextBefore=hours+" ";
 			((locationText)main.getObject("bedOptionQuantity").GetComponent(typeof(locationText))).reloadText();
 			((bedController)main.getObject("bed").GetComponent(typeof(bedController))).selectedHours=hours;

@@ -352,9 +352,9 @@ public class diaryController : MonoBehaviour
                 else
                 {
                     ((keywordInterface)go.GetComponent(typeof(keywordInterface))).setEnable();
-                    return;
                 }
             }
+            return;
         }
 
         for (int i = 0; i < diaryStory.transform.childCount; i++)
@@ -642,9 +642,22 @@ public class diaryController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Gives a new case its entry on the index page: the first index item not yet bound to a case
+    /// is bound to it (a click on the item opens the case's page, its favourite button adds or
+    /// removes the case's tab), and its "snapshot" shows the case's first camera feed.
+    /// </summary>
     public virtual void addSnapshot(storyController scPointer)
     {
-
+        GameObject index = main.getObject("DiaryIndex");
+        for (int i = 0; i < index.transform.childCount; i++)
+        {
+            DiaryInterfaceIndexItem item = (DiaryInterfaceIndexItem)index.transform.GetChild(i).GetComponent(typeof(DiaryInterfaceIndexItem));
+            if (!item || item.sc) continue;
+            item.sc = scPointer;
+            break;
+        }
+        updateThumbnail(scPointer);
     }
 
     private void destroyInner()
@@ -1291,8 +1304,26 @@ public class diaryController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Takes a new snapshot of the case's first camera feed (main.getSnapshot, 252x174) for its
+    /// index entry, so the index shows the scene as it was when the last keyword was found. A case
+    /// without an index entry has no thumbnail.
+    /// </summary>
     public virtual void updateThumbnail(storyController sc)
     {
+        GameObject index = main.getObject("DiaryIndex");
+        for (int i = 0; i < index.transform.childCount; i++)
+        {
+            DiaryInterfaceIndexItem item = (DiaryInterfaceIndexItem)index.transform.GetChild(i).GetComponent(typeof(DiaryInterfaceIndexItem));
+            if (!item || item.sc != sc) continue;
+
+            Camera feed = ((storyCameraInterface)sc.transform.GetChild(0).GetComponent(typeof(storyCameraInterface))).cameraObject;
+            Texture2D tex = new Texture2D(252, 174);
+            tex.LoadImage(main.@object.getSnapshot(feed, Application.persistentDataPath + "/" + sc.getStoryId() + ".png"));
+            Sprite spr = Sprite.Create(tex, new Rect(0, 0, 252, 174), new Vector2(0.5f, 0.5f), 480);
+            ((SpriteRenderer)item.transform.Find("snapshot").GetComponent(typeof(SpriteRenderer))).sprite = spr;
+            return;
+        }
     }
 
     /// <summary>
@@ -1331,13 +1362,14 @@ public class diaryController : MonoBehaviour
                 word = (string)wordsItem.Current;
                 go = main.getObject("diary" + sc.getStoryId() + "/diaryWord" + word);
                 UnityRuntimeServices.Update(wordsItem, word);
-                kw = (keywordInterface)go.GetComponent(typeof(keywordInterface));
 
                 if (!go)
                 {
                     Debug.Log("NO ENCONTRADO " + "diary" + sc.getStoryId() + "/diaryWord" + word);
                     UnityRuntimeServices.Update(wordsItem, word);
+                    continue;
                 }
+                kw = (keywordInterface)go.GetComponent(typeof(keywordInterface));
 
                 if (RuntimeServices.ToBool(sc.keywordsListHashtable[word]))
                 {

@@ -409,6 +409,7 @@ public class EndController : MonoBehaviour
                 return;
             }
             main.getObject("moveController").SetActive(false);
+            preEndStatus = "6";
         }
         if (preEndStatus == "4")
         {

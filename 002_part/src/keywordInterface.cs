@@ -472,6 +472,10 @@ public class keywordInterface : MonoBehaviour
 		{
 			click();
 		}
+		else if (Input.GetMouseButtonUp(1))
+		{
+			showMenu();
+		}
 		else
 		{
 			if (isImage)
@@ -484,6 +488,26 @@ public class keywordInterface : MonoBehaviour
 			}
 			((BrowserController)((GameObject)((GameObject)main.getObject("Browser") as GameObject)).GetComponent(typeof(BrowserController))).searchScreenOver(this);
 		}
+	}
+	
+	/// <summary>
+	/// A right click opens the diary menu (DiaryMenu) on the keyword, with a copy of the story's
+	/// data for it, the shown text as "word" and the story.
+	/// </summary>
+	public virtual void showMenu()
+	{
+		Hashtable info = new Hashtable();
+		Hashtable keywordData = sc.getKeywordInfo(id) as Hashtable;
+		if (keywordData != null)
+		{
+			foreach (object key in keywordData.Keys)
+			{
+				info[key] = keywordData[key];
+			}
+		}
+		info["word"] = text;
+		info["storyController"] = sc;
+		((DiaryMenuInterface)((GameObject)main.getObject("DiaryMenu")).GetComponent(typeof(DiaryMenuInterface))).show(transform.position, info);
 	}
 	
 	public virtual void Main()

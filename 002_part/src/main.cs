@@ -2100,9 +2100,8 @@ public class main : UnityEngine.MonoBehaviour {
 		} else {
 			if (!string.IsNullOrEmpty(PlayerPrefs.GetString("modsPath"))) {
 				var sa = name.Split(new char[] { "."[0]});
-				name = sa[0];
 				var pathMods = PlayerPrefs.GetString("modsPath");
-				var genericPath = pathMods+"\\"+name+".json";
+				var genericPath = pathMods+"\\"+sa[0]+".json";
 				Debug.Log("Compruebo directorio "+genericPath);
 				if (System.IO.File.Exists(genericPath)) {
 					var file = System.IO.File.ReadAllText(genericPath);

@@ -89,7 +89,7 @@ public class phoneInterface : MonoBehaviour
 		else
 		{
 			Debug.Log("Entro 3");
-			if ((call["storyController"] as storyController).getStoryId() != "emtpy")
+			if ((call["storyController"] as storyController).getStoryId() != "empty")
 			{
 				fullEvent["whenHome"] = true;
 			}

@@ -15,14 +15,18 @@ public class popUpBuyButton : MonoBehaviour
 	private Sprite originalSpr;
 	private keywordInterface address;
 	/// <summary>
-	/// setEnabled and setDisabled have empty bodies, so setAddress changes only the stored address.
+	/// The state's sprite also becomes the one hover and release go back to.
 	/// </summary>
 	public virtual void setEnabled()
 	{
+		originalSpr = enabledSpr;
+		((SpriteRenderer)this.GetComponent(typeof(SpriteRenderer))).sprite = enabledSpr;
 	}
 
 	public virtual void setDisabled()
 	{
+		originalSpr = disabledSpr;
+		((SpriteRenderer)this.GetComponent(typeof(SpriteRenderer))).sprite = disabledSpr;
 	}
 
 	// Use this for initialization
@@ -39,6 +43,7 @@ public class popUpBuyButton : MonoBehaviour
 	public virtual void unsetAddress()
 	{
 		address = null;
+		setDisabled();
 	}
 
 	public virtual void setAddress(keywordInterface a)

@@ -32,12 +32,12 @@ public class searchEntryClick : UnityEngine.MonoBehaviour
             if (this.type == "shop")
             {
                 string[] idParts = (this.data["id"] as string).Split('/');
-                // The shop item is indexed by 0 and 1 to get its section and item, which are then
-                // passed to openShop under those names.
+                // The id's section and item are passed to openShop under those names; the item must
+                // exist in that section.
                 System.Collections.Hashtable shopItem = (System.Collections.Hashtable) browserController.getShopItem(idParts[0], idParts[1]);
                 Boo.Lang.Hash hash = new Boo.Lang.Hash();
-                hash.Add("section", shopItem[0]);
-                hash.Add("item", shopItem[1]);
+                hash.Add("section", idParts[0]);
+                hash.Add("item", idParts[1]);
                 browserController.openShop(hash);
             }
         }

@@ -761,7 +761,7 @@ public partial class storyController : MonoBehaviour {
         
         if (RuntimeServices.ToBool(storyData["script"])) {
             foreach (string sc in ((storyData["script"] as Hashtable)["scenes"] as Hashtable).Keys) {
-                Array scene = ((storyData["script"] as Hashtable)["scenes"] as Hashtable)[sc] as Array;
+                Array scene = (((storyData["script"] as Hashtable)["scenes"] as Hashtable)[sc] as Hashtable)["script"] as Array;
                 
                 if (scene == null)
                     continue;
@@ -1300,17 +1300,16 @@ public partial class storyController : MonoBehaviour {
         if (scene == null)
             Debug.Log("before error " + this.name + " s:" + s);
             
-        // Scene "camera" values are 1-based in the data. The scene lookup and camera read run
-        // before the "end" check, so the id passed in must have a scene entry with a camera.
-        int cameraNum = RuntimeServices.UnboxInt32(scene["camera"]);
-        cameraNum--;
-        
         // Ending one scene with "end" or an empty id sets that value on every camera, not only the
         // scene's own camera.
         if (s == "end" || string.IsNullOrEmpty(s)) {
             for (int i=0;i<nextScene.Length;i++)
                 nextScene[i] = s;
         }else {
+            // Scene "camera" values are 1-based in the data.
+            int cameraNum = RuntimeServices.UnboxInt32(scene["camera"]);
+            cameraNum--;
+            
             adjustTime(scene);
             // keepFlow scenes take the camera's currently pending scene as their goto. This lets
             // them slot in and then resume the normal flow.

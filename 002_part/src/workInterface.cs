@@ -84,6 +84,7 @@ public class workInterface : MonoBehaviour {
 		if(wc && wc.removedWorks != null && RuntimeServices.ToBool(wc.removedWorks[workData["id"]])){
 			imDisable = true;
 			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).sprite = gray[spriteInt];
+			return;
 		}
 		// Rechecks only when the hour changes.
 		if(lastCheck == main.hour)return;

@@ -449,18 +449,27 @@ namespace UnityEngine
         public int shortNameHash => stateName?.GetHashCode() ?? 0;
         public int fullPathHash => shortNameHash;
     }
-    /// <summary>Keeps its parameters and the last state played; animates nothing.</summary>
+    /// <summary>Keeps its parameters, the last state played and how long it has played; animates nothing.</summary>
     public partial class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public readonly HashSet<string> triggers = new HashSet<string>();
         public string currentState { get; private set; }
-        public float speed { get; set; } = 1;
+        // the current state's play time in clip lengths (every clip lasts 1 s here), advanced by game time × speed
+        float played, playedAt = Time.time;
+        float Played() { played += (Time.time - playedAt) * speedValue; playedAt = Time.time; return played; }
+        float speedValue = 1;
+        public float speed { get => speedValue; set { Played(); speedValue = value; } }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
-        public void Play(string state) => Play(state, -1, 0);
-        public void Play(string state, int layer) => Play(state, layer, 0);
-        public void Play(string state, int layer, float normalizedTime) { currentState = state; }
+        public void Play(string state) => Play(state, -1, float.NegativeInfinity);
+        public void Play(string state, int layer) => Play(state, layer, float.NegativeInfinity);
+        // without a time, playing the state that already plays goes on; any other state starts from 0
+        public void Play(string state, int layer, float normalizedTime)
+        {
+            if (float.IsNegativeInfinity(normalizedTime) && state == currentState) return;
+            currentState = state; played = Math.Max(0, normalizedTime); playedAt = Time.time;
+        }
         public void Play(int hash, int layer = -1, float t = 0) { }
         public void CrossFade(string state, float t) => Play(state);
         public void SetTrigger(string n) => triggers.Add(n);
@@ -471,7 +480,7 @@ namespace UnityEngine
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0;
         public void SetInteger(string n, int v) => parameters[n] = v;
         public int GetInteger(string n) => parameters.TryGetValue(n, out var v) && v is int i ? i : 0;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = currentState, normalizedTime = 1 };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = currentState, normalizedTime = Played() };
         public void Rebind() { }
         public void Update(float dt) { }
     }
@@ -506,10 +515,12 @@ namespace UnityEngine
         public int channels { get; set; } = 2;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, length = (float)lengthSamples / frequency, frequency = frequency, channels = channels };
     }
-    /// <summary>Keeps clip, volume and playing state; plays nothing.</summary>
+    /// <summary>Keeps clip, volume and playing state; plays nothing. A clip that does not loop ends after its length
+    /// (real time, as the engine's audio runs apart from Time.timeScale).</summary>
     public partial class AudioSource : Behaviour
     {
         bool playingFlag;
+        float startedAt, pausedAfter;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
@@ -522,16 +533,17 @@ namespace UnityEngine
         public float time { get; set; }
         public int timeSamples { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool isPlaying => playingFlag && isActiveAndEnabled;
+        public bool isPlaying => playingFlag && isActiveAndEnabled
+            && (loop || clip == null || Time.unscaledTime - startedAt < clip.length / Math.Max(Math.Abs(pitch), 1e-3f));
         public int playCount { get; private set; }
-        public void Play() { playingFlag = true; time = 0; playCount++; }
+        public void Play() { playingFlag = true; time = 0; startedAt = Time.unscaledTime; playCount++; }
         public void Play(ulong delay) => Play();
         public void PlayDelayed(float d) => Play();
         public void PlayOneShot(AudioClip c) { playCount++; }
         public void PlayOneShot(AudioClip c, float v) { playCount++; }
         public void Stop() => playingFlag = false;
-        public void Pause() => playingFlag = false;
-        public void UnPause() => playingFlag = true;
+        public void Pause() { if (isPlaying) pausedAfter = Time.unscaledTime - startedAt; playingFlag = false; }
+        public void UnPause() { playingFlag = true; startedAt = Time.unscaledTime - pausedAfter; }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p, float v) { }
     }

@@ -9,6 +9,13 @@ using UnityEngine.UI;
 
 namespace Game.Tests
 {
+    /// <summary>The end screen (the endings' own job) reduced to the ending it was asked to show.</summary>
+    public class EndSeen : EndController
+    {
+        public string seen;
+        public override void end(string e) => seen = e;
+    }
+
     public static class Home
     {
         public static main Main;
@@ -21,7 +28,7 @@ namespace Game.Tests
             return b;
         }
         static TextMeshPro T(string path) => Scene.Add<TextMeshPro>(path);
-        static Sprite S(string n) => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 1, n);
+        static Sprite S(string n) { var s = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero); s.name = n; return s; }
 
         static SleepFeedback Feedback(string path, bool money = false)
         {
@@ -38,8 +45,10 @@ namespace Game.Tests
         {
             Scene.Reset();
             main.genericConfig = Scene.Data("genericConfig.json");
+            main.genericVars = Scene.Data("vars.json");
             main.money = money;
             SetTime(10 * main.hourConstant);
+            C<myTime>("clock");
             Main = C<main>("MainCamera", false);
             main.@object = Main;
             O("MainCamera", typeof(UnityStandardAssets.ImageEffects.BlurOptimized));
@@ -53,7 +62,8 @@ namespace Game.Tests
             O("soundContainer");
             foreach (var s in new[] { "music", "fondo1Sound", "fondo2Sound", "sounds", "neveraSound", "timeSound" })
                 O(s, typeof(AudioSource), typeof(AudioController));
-            O("music", typeof(MusicController));
+            var music = C<MusicController>("music");
+            music.musicsA = music.musicsB = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
             C<mixerController>("sounds", false).mixer = new UnityEngine.Audio.AudioMixer();
 
             var empty = C<storyController>("emptyContainer", false);
@@ -62,8 +72,8 @@ namespace Game.Tests
 
             // black screen, door, popup blocker, status bars
             var black = C<blackScreenInterface>("blackScreen");
-            O("blackScreen", typeof(SpriteRenderer));
-            O("blackScreen/animation", typeof(SpriteRenderer));
+            Scene.Add<SpriteRenderer>("blackScreen").color = new Color(0, 0, 0, 0);
+            Scene.Add<SpriteRenderer>("blackScreen/animation").color = new Color(1, 1, 1, 0);
             T("blackScreen/blackScreenText");
             black.peole1 = Scene.Add<SpriteRenderer>("blackScreen/peole1");
             black.peole2 = Scene.Add<SpriteRenderer>("blackScreen/peole2");
@@ -76,9 +86,10 @@ namespace Game.Tests
             C<popUpBlockUI>("popUpBlock");
             C<newspapperColliderController>("newspapperClick", false);
             O("hungryGameOver", typeof(Animator));
-            C<EndController>("endingGame", false);
+            C<EndSeen>("endingGame", false);
 
-            C<HungerController>("hungerContainer");
+            C<HungerController>("hungerContainer").tripasCorto = new[] { new AudioClip() };
+            Get("hungerContainer").GetComponent<HungerController>().tripasLargo = new[] { new AudioClip() };
             O("hungerContainer", typeof(AudioSource));
             O("hungerForeground", typeof(Image), typeof(Animator));
             Feedback("iconoPollo");
@@ -95,7 +106,8 @@ namespace Game.Tests
             O("karmaContainer/karmaText", typeof(TextMesh));
             O("parpados", typeof(TiredEffectManager), typeof(blurTired), typeof(eyelidsTired), typeof(headTired));
             O("parpadoSuperior"); O("parpadoInferior");
-            O("Summary").SetActive(false);
+            O("Summary"); Get("Summary").SetActive(false);
+            C<DebugScript>("DebugObject", false);
             O("menu").transform.position = new Vector3(5000, 5000, 0);
             foreach (var i in new[] { "1", "2", "3" })
             {
@@ -130,8 +142,6 @@ namespace Game.Tests
 
         static void BuildFridge()
         {
-            Main.fridgeControllerComponent = C<FridgeController>("fridge");
-            O("fridge", typeof(ShowFridgeController));
             O("NeighbourController", typeof(NeighbourController)).GetComponent<NeighbourController>().enabled = false;
             foreach (var t in new[] { "Chinese", "Fruit", "Hotdog", "Pizza", "Chicken", "Yogurt", "Coffee" })
             {
@@ -157,6 +167,7 @@ namespace Game.Tests
             C<fridgeDoorClick>("fridgeDoorClose").to = "open";
             O("fridgeDoorOpen", typeof(OnMouseOutline), typeof(SpriteRenderer));
             O("fridgeDoorClose", typeof(OnMouseOutline), typeof(SpriteRenderer));
+            Get("fridgeDoorOpen").SetActive(false);
             O("fridgeBadges"); O("fridgeOrderFoodFastfoodTutorial");
             C<fridgeOutsieClick>("fridgeBlock");
             C<prizeController>("prizeHolder", false).prizesList = new Hashtable();
@@ -170,6 +181,8 @@ namespace Game.Tests
             C<locationText>("fridgeOrderFoodMarket/fridgeOrderFoodOrderPromo");
             C<badgeInterface>("fridgeBadges/badgeFastfood").id = "fastfood";
             C<badgeInterface>("fridgeBadges/badgeMarket").id = "market";
+            Main.fridgeControllerComponent = C<FridgeController>("fridge");   // after the panels: their Starts warm lookups first
+            O("fridge", typeof(ShowFridgeController));
         }
 
         static void OrderPanel(string panel, string type, params string[] lines)
@@ -199,14 +212,16 @@ namespace Game.Tests
             O("bed", typeof(BoxCollider));
             foreach (var b in new[] { "more", "less", "sleep", "close" })
             {
-                var i = C<bedControllerInterface>("bed/bedOptions/bedOption" + char.ToUpper(b[0]) + b.Substring(1));
+                var p = "bed/bedOptions/bedOption" + char.ToUpper(b[0]) + b.Substring(1);
+                var i = C<bedControllerInterface>(p);
                 i.type = b; i.activeImage = S("active"); i.inactiveImage = S("inactive");
-                O(i.gameObject.name, typeof(SpriteRenderer));
+                O(p, typeof(SpriteRenderer));
             }
             T("bed/bedOptions/bedOptionQuantity");
             var q = C<locationText>("bed/bedOptions/bedOptionQuantity");
             q.section = "sleep"; q.textId = "hours"; q.extraTextBefore = "4 ";
             T("bed/bedOptions/bedPopupText");
+            C<locationText>("bed/bedOptions/bedPopupText");
         }
 
         static void BuildWorks()
@@ -237,19 +252,20 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames while game time passes with the scaled frame time, as main.clock does.</summary>
-        public static void Pass(int frames)
+        public static void Pass(int frames, float dt = 1f / 60f)
         {
             for (int i = 0; i < frames; i++)
             {
-                EngineHost.Frame();
-                SetTime(main.time + Time.deltaTime);
+                EngineHost.Frame(dt);
+                SetTime(main.time + myTime.deltaTime);
+                if (Time.timeScale != 0) Main.events.checkFutureEvents(main.hour);
             }
         }
 
         /// <summary>Runs frames until the condition holds (at most n frames).</summary>
-        public static void Until(Func<bool> done, int n = 5000)
+        public static void Until(Func<bool> done, int n = 5000, float dt = 1f / 60f)
         {
-            for (int i = 0; i < n && !done(); i++) Pass(1);
+            for (int i = 0; i < n && !done(); i++) Pass(1, dt);
         }
 
         public static GameObject Get(string path) => main.getObject(path) ?? GameObject.Find(path);

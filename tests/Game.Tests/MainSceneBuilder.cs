@@ -1,9 +1,10 @@
-// The game scene ("MainScene") as the code of main.Start, ownStart, initFromScratch, updateClock, endDay and
-// saveProfile looks it up: each object is named (or pathed) after a getObject/GameObject.Find/transform.Find call
-// and carries the real component the code casts it to. Art, sound and animation are blank stand-ins.
-// Use: Scene.Reset(); var m = MainScene.Build(); then EngineHost.Frame() runs main.Start and the first Update
-// (ownStart) and the new game begins.
+// The game scene ("MainScene") as its scripts look it up: each object is named (or pathed) after a
+// main.getObject / GameObject.Find / transform.Find call and carries the component the code casts it to.
+// Art, sound and animation are blank stand-ins; inspector fields the code reads are set here.
+// Use: Scene.Reset(); var m = MainScene.Build(); the next EngineHost.Frame() runs main.Start and the first
+// Update (ownStart), and the new game begins (the first-day intro runs unless genericConfig says otherwise).
 using System;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,59 +17,86 @@ namespace Game.Tests
         public static main Build()
         {
             SceneManager.SetActiveSceneName("MainScene");
-            Scene.Add<LangController>("LangManager");
-
-            var cam = Scene.Obj("MainCamera", typeof(Camera), typeof(WindowManager));
-            var m = (main)cam.AddComponent(typeof(main));
+            Make("myTime:myTime");  // first, so the game's capped frame time is set before the other scripts run
+            Make("LangManager:LangController", "data:data");
+            var m = (main)Make("MainCamera:Camera,WindowManager,main").GetComponent(typeof(main));
             main.@object = m;
-            // the day-light curve of the scene: dark at night, full light from 09:00 to 17:00
+            // the day-light curve: dark at night, full light from 09:00 to 17:00
             m.test = new AnimationCurve(new Keyframe(0, 0), new Keyframe(5 / 24f, 0), new Keyframe(9 / 24f, 1),
                 new Keyframe(17 / 24f, 1), new Keyframe(20 / 24f, 0), new Keyframe(1, 0));
 
             Screen();
             Desktop();
-            Apps();
-            Kitchen();
-            Status();
-            FirstDay();
             Sounds();
+            Status();
+            Kitchen();
+            Door();
+            Diary();
+            MonitorApp();
+            EmailApp();
+            ChatApp();
+            BrowserApp();
+            PhoneApp();
+            OtherApps();
+            FirstDay();
+            Stories();
             return m;
         }
 
-        /// <summary>The monitor frame, the black screen, the summary, the mouse and the clock.</summary>
-        static void Screen()
+        /// <summary>Makes each object of "path[:Component,Component]" (path "a/b" for children), active.</summary>
+        public static GameObject Make(params string[] specs)
         {
-            Scene.Obj("Game");
-            Scene.Obj("mouse", typeof(SpriteRenderer));
-            Scene.Obj("clock", typeof(TextMesh));
-            Scene.Obj("blackScreen", typeof(SpriteRenderer), typeof(blackScreenInterface));
-            Scene.Obj("Summary");
-            Scene.Obj("Summary/summaryText", typeof(TextMeshPro));
-            Scene.Obj("Scenaries");
-            Scene.Obj("closeAll");
-            Scene.Obj("MonitorMask", typeof(SpriteMask));
-            Scene.Obj("monitorTopLeft").transform.position = new Vector3(-150, 100, 0);
-            Scene.Obj("monitorBottonRight").transform.position = new Vector3(150, -100, 0);
-            Scene.Obj("errorSaving");
-            Scene.Obj("floppy", typeof(Animator));
-            Scene.Obj("statusContainer");
-            Scene.Obj("phoneRingAnimation");
-            Scene.Obj("menu");
+            GameObject go = null;
+            foreach (var spec in specs)
+            {
+                var parts = spec.Split(':');
+                var types = parts.Length > 1 ? parts[1].Split(',').Select(TypeOf).ToArray() : Type.EmptyTypes;
+                go = Scene.Obj(parts[0], types);
+            }
+            return go;
         }
 
-        /// <summary>The desktop: icons (one per app, installable), the icon grid corners, the taskbar, notifications.</summary>
+        static Type TypeOf(string name) =>
+            typeof(main).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name)
+            ?? typeof(GameObject).Assembly.GetType("UnityEngine.UI." + name) ?? typeof(TextMeshPro).Assembly.GetType("TMPro." + name)
+            ?? typeof(SpriteMask).Assembly.GetType(name) ?? throw new ArgumentException("no component type " + name);
+
+        static T Get<T>(string path) where T : Component => (T)Scene.Obj(path).GetComponent(typeof(T));
+
+        /// <summary>n blank sprites named name0, name1...</summary>
+        static Sprite[] Sprites(string name, int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = name + i }).ToArray();
+
+        /// <summary>Places an object where the scene keeps it while unused (panels count as shown at x = 0).</summary>
+        static void Park(string path, float x, float y) => Scene.Obj(path).transform.position = new Vector3(x, y, 0);
+
+        /// <summary>Monitor frame, black screen and summary, mouse, clock, scenery.</summary>
+        static void Screen()
+        {
+            Make("Game", "mouse:SpriteRenderer", "clock:TextMesh", "closeAll", "toRemove", "errorSaving", "floppy:Animator",
+                "statusContainer", "phoneRingAnimation", "Scenaries", "MonitorMask:SpriteMask", "popUpBlock:BoxCollider,popUpBlockUI",
+                "blockTutorial", "arrowTutorial:arrowTutorial");
+            Make("menu:MenuController", "menuMainOptionSurvey", "menuClickSound:AudioSource", "menuClickSlide:AudioSource",
+                "menuMainOption1", "menuMainOption1Circle", "menuMainOption1Line", "menuMainOption2", "menuMainOption2Circle",
+                "videoMonitor:AudioSource");
+            Make("blackScreen/animation:SpriteRenderer", "blackScreen/blackScreenText:TextMeshPro", "blackScreen:SpriteRenderer,blackScreenInterface");
+            Make("Summary", "Summary/summaryText:TextMeshPro");
+            Park("menu", 5000, 5000);
+            Park("blockTutorial", 30000, 30000);
+            Make("monitorTopLeft").transform.position = new Vector3(-150, 100, 0);
+            Make("monitorBottonRight").transform.position = new Vector3(150, -100, 0);
+        }
+
+        /// <summary>The desktop: one installable icon per app on a grid, the taskbar, notifications, install bar.</summary>
         static void Desktop()
         {
-            Scene.Obj("Game/Desktop");
-            Scene.Obj("Game/Desktop/iconPositionsFirst").transform.position = new Vector3(-146, 94, 0);
-            Scene.Obj("Game/Desktop/iconPositionsLast").transform.position = new Vector3(154, -26, 0);
-            Scene.Obj("Game/Desktop/desktopBlock");
+            Make("Game/Desktop", "Game/Desktop/desktopBlock");
+            Make("Game/Desktop/iconPositionsFirst").transform.position = new Vector3(-146, 94, 0);
+            Make("Game/Desktop/iconPositionsLast").transform.position = new Vector3(154, -26, 0);
             foreach (var app in new[] { "Email", "Calendar", "Chat", "MonitorCameras", "Browser", "Bank", "Shop" })
             {
-                var icon = Scene.Obj("Game/Desktop/desktop" + app, typeof(SpriteRenderer), typeof(BoxCollider));
+                var icon = Make("Game/Desktop/desktop" + app + ":SpriteRenderer,BoxCollider");
                 icon.tag = "appIcon";
-                Scene.Obj("Game/Desktop/desktop" + app + "/icon", typeof(SpriteRenderer));
-                Scene.Obj("Game/Desktop/desktop" + app + "/label", typeof(TextMeshPro));
+                Make("Game/Desktop/desktop" + app + "/icon:SpriteRenderer", "Game/Desktop/desktop" + app + "/label:TextMeshPro");
                 var install = (installAppInterface)icon.AddComponent(typeof(installAppInterface));
                 install.installingString = "installing" + app;
                 var button = (desktopButton)icon.AddComponent(typeof(desktopButton));
@@ -76,119 +104,171 @@ namespace Game.Tests
                 button.barImage = new Sprite { name = app + "Bar" };
                 button.barImagePushed = new Sprite { name = app + "BarPushed" };
             }
-            Scene.Obj("desktopBar", typeof(desktopbarController));
-            Scene.Obj("desktopBar/desktopBarIconList");
-            Scene.Obj("desktopBar/desktopInfo");
-            Scene.Obj("desktopNotification", typeof(desktopNotificationInterface));
-            Scene.Obj("installingApp", typeof(installingAppInterface));
-            Scene.Obj("installingApp/installingAppBar", typeof(SpriteRenderer));
-            Scene.Obj("installingApp/installingAppText", typeof(TextMeshPro));
-            Scene.Obj("moneyText", typeof(TextMeshPro));
-            Scene.Obj("relojPausa", typeof(ClockInterface));
+            Make("desktopEmailCircle", "unreadMails:TextMeshPro");
+            Make("desktopBar:desktopbarController", "desktopBar/desktopBarIconList", "desktopBar/desktopInfo");
+            Make("desktopNotification:desktopNotificationInterface", "tpldesktopNotificationEntry:SpriteRenderer,notificationInterface");
+            Make("installingApp:installingAppInterface", "installingApp/installingAppBar:SpriteRenderer", "installingApp/installingAppText:TextMeshPro");
+            Make("moneyText:TextMeshPro", "relojPausa:SpriteRenderer,ClockInterface");
         }
 
-        /// <summary>The desktop apps (children of Game, named by their type), each with its "openApp" overlay.</summary>
-        static void Apps()
+        /// <summary>Mixer, background loops, music and the one-shot sources played by name.</summary>
+        static void Sounds()
         {
-            App<MonitorCamerasController>("MonitorCameras");
-            App<EmailController>("Email");
-            App<CalendarController>("Calendar");
-            App<ChatController>("Chat");
-            App<BrowserController>("Browser");
-            App<BankController>("Bank");
-            App<PhoneController>("Phone");
-            App<NewspapperController>("Newspapper");
-            App<VideoplayerController>("Videoplayer");
+            Make("sounds:AudioSource,mixerController,AudioController");
+            Get<mixerController>("sounds").mixer = new UnityEngine.Audio.AudioMixer { name = "mixer" };
+            Make("fondo1Sound:AudioSource,AudioController", "fondo2Sound:AudioSource,AudioController",
+                "menufondo1Sound:AudioSource,AudioController", "menufondo2Sound:AudioSource,AudioController",
+                "music:AudioSource,AudioController,MusicController", "endMusic:AudioSource", "soundContainer", "soundTemplate:AudioSource");
+            foreach (var s in new[] { "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound" })
+                Make(s + ":AudioSource");
         }
 
-        static T App<T>(string type) where T : AppController
-        {
-            var go = Scene.Obj("Game/" + type);
-            Scene.Obj("Game/" + type + "/openApp");
-            go.transform.position = new Vector3(0, 10000, 0);
-            var app = (T)go.AddComponent(typeof(T));
-            app.type = type;
-            return app;
-        }
-
-        /// <summary>The kitchen side: fridge, bed, door, works, and their popups.</summary>
-        static void Kitchen()
-        {
-            Scene.Obj("fridge", typeof(FridgeController));
-            Scene.Obj("fridgeDoorOpen");
-            Scene.Obj("bed", typeof(bedController));
-            Scene.Obj("door", typeof(doorController));
-            Scene.Obj("doorConversation", typeof(DoorConversationController));
-            Scene.Obj("Works", typeof(WorksController));
-            Scene.Obj("fridgeOrderFoodFastfoodTutorial");
-        }
-
-        /// <summary>Status bars, controllers without art, stories containers.</summary>
+        /// <summary>Status icons (sleep, hunger, health, karma), money, level, and the controllers without art.</summary>
         static void Status()
         {
-            Scene.Obj("sleepContainer", typeof(SleepController));
-            Scene.Obj("hungerContainer", typeof(HungerController));
-            Scene.Obj("healthContainer", typeof(HealthController));
-            Scene.Obj("karmaContainer", typeof(KarmaController));
-            Scene.Obj("safetyNet", typeof(safetyNetController));
-            Scene.Obj("tutorialController", typeof(TutorialController));
-            Scene.Obj("addWordTlpPool", typeof(AddWordController));
-            Scene.Obj("uninstallContainer", typeof(UninstallController));
-            Scene.Obj("NeighbourController", typeof(NeighbourController));
-            Scene.Obj("LandlordController", typeof(LandlordController));
-            Scene.Obj("MailmanController", typeof(MailmanController));
-            Scene.Obj("MissionController", typeof(MissionController));
-            Scene.Obj("DebugObject", typeof(DebugScript));
-            Scene.Obj("prizeHolder", typeof(prizeController));
-            Scene.Obj("endingGame", typeof(EndController));
-            Scene.Obj("diaryObject", typeof(diaryController));
-            Scene.Obj("newspapperClick", typeof(newspapperColliderController));
-            Scene.Obj("newspapperObject");
-            Scene.Obj("storiesContainer");
-            Scene.Obj("camerasContainer");
-            Scene.Obj("camerasCam", typeof(Camera));
-            Scene.Obj("MonitorRightMenuLevelImage", typeof(SpriteRenderer), typeof(levelController));
-            Scene.Obj("MonitorRightMenuLevel", typeof(SpriteRenderer));
-            Scene.Obj("MonitorRightMenuRecPadlock");
-            Scene.Obj("MonitorRightMenuNightPadlock");
-            for (int i = 1; i <= 4; i++) Scene.Obj("chatMyImage" + i);
+            Make("sleepContainer:SleepController", "sleepForeground:Image", "iconoZ:SleepFeedback",
+                "hungerContainer:HungerController", "hungerForeground:Image", "iconoPollo:SleepFeedback",
+                "healthContainer:HealthController", "healthImageFill:Image", "hearthImage:SleepFeedback,HearthController",
+                "karmaContainer:SpriteRenderer,KarmaController", "karmaContainer/karmaText:TextMesh", "iconoDinero:SleepFeedback");
+            Make("safetyNet:safetyNetController", "tutorialController:TutorialController", "tutorialControllerText:TextMeshPro",
+                "tutorialControllerImage:SpriteRenderer", "tutorialControllerBg:SpriteRenderer", "addWordTlpPool:AddWordController",
+                "uninstallContainer:UninstallController", "NeighbourController:NeighbourController", "LandlordController:LandlordController",
+                "MailmanController:MailmanController", "MissionController:MissionController", "DebugObject:DebugScript",
+                "endingGame:EndController");
+            Park("tutorialController", 30000, 30000);
+            Park("uninstallContainer", 10000, 10000);
+            Park("endingGame", 20000, 20000);
+            Make("prizeHolder:prizeController", "prizeHolderItems", "itemInfoPopup", "prizeHolderPopup");
+            Make("MonitorRightMenuLevelImage:SpriteRenderer,levelController", "MonitorRightMenuLevel:SpriteRenderer",
+                "MonitorRightMenuRecPadlock", "MonitorRightMenuNightPadlock");
+            for (int i = 1; i <= 4; i++) Make("chatMyImage" + i);
+        }
+
+        /// <summary>The kitchen: fridge and food orders, bed, works and their popups.</summary>
+        static void Kitchen()
+        {
+            Make("fridge:FridgeController", "fridgeDoorOpen", "fridgeContent", "fridgeBlock", "fridgeOrderFoodFastfoodTutorial",
+                "fridgeOrderFoodFastfood", "fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton:orderButton",
+                "fridgeOrderFoodMarket", "fridgeOrderFoodMarket/fridgeOrderFoodOrderButton:orderButton");
+            foreach (var food in new[] { "Fruits", "Yogurts", "Chicken", "Coffee", "Pizza", "HotDog", "Chinese" })
+                Make("fridgeOrder" + food + "/fridgeOrderFoodOrderTotal:TextMeshPro", "fridgeOrder" + food + "/offerContainer:TextMeshPro,SpriteRenderer,offerInterface");
+            Make("bed:bedController", "bedOptions", "bedOptionMore", "bedOptionLess", "bedOptionQuantity:TextMeshPro");
+            Make("Works:WorksController", "Works/worksList", "workInfo", "workFeedback");
+            var work = Get<workInterface>(Make("tplworksListEntry:SpriteRenderer,workInterface,changeNotifyInterface").name);
+            work.yellow = Sprites("workYellow", 2); work.gray = Sprites("workGray", 2);
+            work.yellowStatic = Sprites("workYellowStatic", 2); work.grayStatic = Sprites("workGrayStatic", 2);
+        }
+
+        /// <summary>The door: knocks, notes, scars, the visitor conversation.</summary>
+        static void Door()
+        {
+            Make("door:doorController", "openDoor", "openDoorNumber", "openDoorImage", "doorFeedback", "doorScars:SpriteRenderer",
+                "doorNotes", "doorNotes1", "doorNotes2", "doorNotes3", "knockingDoor", "knockingDoorRight");
+            Make("doorConversation:DoorConversationController", "doorSoundOther:TextMeshPro,BoxCollider,TextController",
+                "doorSoundMe:TextMeshPro,BoxCollider,TextController", "doorTime", "doorOptions", "doorResponse:TextMeshPro");
+        }
+
+        /// <summary>The diary (notebook) and the newspaper.</summary>
+        static void Diary()
+        {
+            Make("diaryObject:diaryController", "diaryStory", "mainWordSelectorBlock", "blockOnOpen", "DiaryIndex",
+                "DiaryTabs", "DiaryTabs/tplDiaryTabsTabIndex:SpriteRenderer,BoxCollider,diaryTabBtn");
+            Make("newspapperClick:newspapperColliderController", "newspapperObject");
+        }
+
+        /// <summary>The Cameras app (MonitorCameras) and the camera grid it builds.</summary>
+        static void MonitorApp()
+        {
+            App("MonitorCameras:MonitorCamerasController");
+            Make("MonitorRightMenuOptions", "MonitorRightMenuPopup", "MonitorRightMenuBuy", "MonitorRightMenuEnd",
+                "MonitorRightMenuOkButton", "MonitorEndButton", "camsRecordingsBuyCamerasTextAsk", "MonitorRightMenuNight",
+                "MonitorTooltip:TextMeshPro", "recItems", "lockCamBuy", "MonitorRightMenuLedsContainer");
+            Make("storiesContainer", "camerasContainer", "camerasCam:Camera", "camsContainerList", "camerasContainerMesh",
+                "camsSelectedCam", "camsSecondarySelectedCam", "tplCameraItemShader:OnMouseOutline");
+            // templates the camera grid clones for each feed: labels, info text, padlock, LEDs, feed effect and mesh
+            Make("cameraNumberText:TextMeshPro", "tplcameraInfo:TextMesh", "tplcameraID:TextMesh,MeshRenderer", "lockCam:SpriteRenderer,lockContainer",
+                "emptyCamera", "tplMonitorRightMenuLed:SpriteRenderer,BoxCollider,Animator,OnMouseOutline,ledInterface", "storyEffects/effect1:Camera",
+                "camerasContainerMeshTpl:MeshRenderer");
+        }
+
+        static void EmailApp()
+        {
+            App("Email:EmailController");
+            Make("emailList", "emailOpen", "emailReply", "emailReply/emailReplyCancel", "emailReplyCallback", "emailRemove",
+                "emailReplyContainer", "emailReplyBlock:BoxCollider");
+        }
+
+        static void ChatApp()
+        {
+            App("Chat:ChatController");
+            Make("chatSelectorsCurtain", "chatSelectors", "chatConversations", "ChatSelectorScrollUp:SpriteRenderer",
+                "ChatSelectorScrollDown:SpriteRenderer", "chatSkipText");
+        }
+
+        static void BrowserApp()
+        {
+            App("Browser:BrowserController");
+            Make("buyPopUpDirs", "Metayou", "PhoneGuide", "SearchResults", "SearchScreen", "News", "Web", "Wiki", "Shop", "Maps",
+                "searchButtonTermNoResults");
+        }
+
+        static void PhoneApp()
+        {
+            App("Phone:PhoneController");
+            Make("phoneObjectNormal", "phoneObjectCallingPhone", "phoneSoundOther:TextMeshPro,BoxCollider", "phoneSoundMe:TextMeshPro,BoxCollider",
+                "phoneTemporalResponse:TextMeshPro", "phoneTime", "phoneSoundSkip:BoxCollider", "modoNocheTelefonoDescolgado",
+                "modoNocheTelefonoLevantado", "phoneBlockTime:BlockPhoneInterface", "phoneVoice:AudioSource,phoneVoiceInterface",
+                "phoneBlock", "phoneOptions", "phoneResponse:TextMeshPro");
+        }
+
+        static void OtherApps()
+        {
+            App("Calendar:CalendarController");
+            Make("desktopCalendarCircle:SpriteRenderer", "unreadEvents:TextMeshPro", "caldendarCurrentDay");
+            for (int d = 1; d <= 5; d++)
+            {
+                Make("calendarDay" + d + "text:TextMeshPro", "calendarDay" + d + "position");
+                for (int slot = 1; slot <= 5; slot++) Make("calendarDay" + d + "_" + slot + ":TextMeshPro");
+            }
+            App("Bank:BankController");
+            App("Newspapper:NewspapperController");
+            Make("newspapperBackgroundPlant", "markerTpl:SpriteRenderer", "tplenabledWord:SpriteRenderer", "tpldisabledWord:SpriteRenderer");
+            for (int n = 1; n <= 4; n++)
+                Make("newspapperNew" + n + "Title:TextMeshPro,TextController", "newspapperNew" + n + "TitleShadow:TextMeshPro,TextController",
+                    "newspapperNew" + n + "Subtitle:TextMeshPro,TextController", "newspapperNew" + n + "Image:SpriteRenderer");
+            App("Videoplayer:VideoplayerController");
+        }
+
+        /// <summary>A desktop app: a child of Game named by its type, parked closed, with its "openApp" overlay.</summary>
+        static AppController App(string spec)
+        {
+            var type = spec.Split(':')[0];
+            var go = Make("Game/" + type + "/openApp", "Game/" + spec);
+            go.transform.position = new Vector3(0, 10000, 0);
+            var app = (AppController)go.GetComponent(typeof(AppController));
+            app.type = type;
+            return app;
         }
 
         /// <summary>The first-day intro: the install animation and the monitor agreement.</summary>
         static void FirstDay()
         {
-            Scene.Obj("firstdayContainer", typeof(firstdayController));
-            Scene.Obj("firstdayContainer/barra", typeof(SpriteRenderer));
-            Scene.Obj("firstdayContainer/mono", typeof(SpriteRenderer));
-            Scene.Obj("firstdayContainer/firstdayText", typeof(TextMeshPro));
-            Scene.Obj("firstdayContainer/firstdayinstalling");
-            Scene.Obj("firstdayContainer/animationInstall", typeof(Animator));
-            Scene.Obj("firstdayBlack", typeof(SpriteRenderer));
-            Scene.Obj("MonitorAgreement", typeof(MonitorAgreement));
-            Scene.Obj("MonitorAgreement/MonitorAgreementText", typeof(TextMeshPro));
-            Scene.Obj("MonitorAgreement/MonitorAgreementAceptText", typeof(TextMeshPro));
-            Scene.Obj("MonitorAgreement/MonitorAgreementAceptLongText", typeof(TextMeshPro));
-            Scene.Obj("MonitorAgreement/MonitorAgreementAcept", typeof(SpriteRenderer), typeof(BoxCollider), typeof(MonitorCheckbox));
+            Make("firstdayContainer:firstdayController", "firstdayContainer/barra:SpriteRenderer", "firstdayContainer/mono:SpriteRenderer",
+                "firstdayContainer/firstdayText:TextMeshPro", "firstdayContainer/firstdayinstalling",
+                "firstdayContainer/animationInstall:Animator", "firstdayBlack:SpriteRenderer");
+            Make("MonitorAgreement:MonitorAgreement", "MonitorAgreement/MonitorAgreementText:TextMeshPro",
+                "MonitorAgreement/MonitorAgreementAceptText:TextMeshPro", "MonitorAgreement/MonitorAgreementAceptLongText:TextMeshPro",
+                "MonitorAgreement/MonitorAgreementAcept:SpriteRenderer,BoxCollider,MonitorCheckbox");
             foreach (var (name, type) in new[] { ("MonitorAgreementNext", "next"), ("MonitorAgreementPrev", "prev"), ("MonitorAgreementOk", "OK") })
-            {
-                var b = (MonitorAgreementButton)Scene.Obj("MonitorAgreement/" + name, typeof(SpriteRenderer), typeof(BoxCollider)).AddComponent(typeof(MonitorAgreementButton));
-                b.type = type;
-            }
+                ((MonitorAgreementButton)Make("MonitorAgreement/" + name + ":SpriteRenderer,BoxCollider,MonitorAgreementButton")
+                    .GetComponent(typeof(MonitorAgreementButton))).type = type;
         }
 
-        /// <summary>Sound objects: mixer, background loops, music, one-shot sources.</summary>
-        static void Sounds()
+        /// <summary>The story templates ("Story" + metadata.tmpContainer) that main.addStory clones.</summary>
+        static void Stories()
         {
-            Scene.Obj("sounds", typeof(AudioSource), typeof(mixerController), typeof(AudioController));
-            Scene.Add<mixerController>("sounds").mixer = new UnityEngine.Audio.AudioMixer { name = "mixer" };
-            Scene.Obj("chatNotificationNoise", typeof(AudioSource));
-            Scene.Obj("fondo1Sound", typeof(AudioSource), typeof(AudioController));
-            Scene.Obj("fondo2Sound", typeof(AudioSource), typeof(AudioController));
-            Scene.Obj("music", typeof(AudioSource), typeof(AudioController), typeof(MusicController));
-            Scene.Obj("soundContainer");
-            Scene.Obj("soundTemplate", typeof(AudioSource));
-            foreach (var s in new[] { "clickSound", "floppyDisk", "emailNotificationNoise" })
-                Scene.Obj(s, typeof(AudioSource));
+            Make("StoryEmpty:storyController");
+            Make("StoryStreet:storyController", "StoryStreet/camera1");
         }
     }
 }

@@ -1,0 +1,291 @@
+// The in-game browser (diary-keyword search, result pages, history) and the shop (category, item pop-up,
+// address from the diary, buying), each driven by clicks on the objects whose OnMouseOver handles them.
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.DeskBuilder;
+
+namespace Game.Tests
+{
+    public class BrowserShopTests
+    {
+        static BrowserController browser;
+        static storyController story1;
+
+        /// <summary>main, the two stories, the diary and the browser window with its pages and shop, as the scene has them.</summary>
+        static void Desk()
+        {
+            story1 = Main();
+
+            // the diary: keyword selection (search terms, shop address)
+            Off<diaryController>("diaryObject");
+            Reg("DiaryTabs");
+            Reg("safetyNet", typeof(safetyNetController));
+            foreach (var s in new[] { "Left", "Right", "Bottom", "Top", "Click", "Line" }) Reg("blockTutorialSearch" + s);
+            Reg("tutorialSearchMouse");
+            foreach (var id in new[] { "key", "ann", "lamp", "elmStreet" })
+            {
+                var kw = Scene.Add<keywordInterface>("diaryStory/diarystory1/diaryWord" + id);
+                kw.id = id;
+                kw.text = kw.textId = (string)((Hashtable)story1.getKeywordInfo(id))["text"];
+                kw.sc = story1;
+            }
+
+            // the browser window
+            Reg("desktopBrowser", typeof(installAppInterface), typeof(SpriteRenderer), typeof(BoxCollider)).GetComponent<installAppInterface>().appInstalled = true;
+            Reg("desktopShop", typeof(installAppInterface), typeof(SpriteRenderer), typeof(BoxCollider)).GetComponent<installAppInterface>().appInstalled = true;
+            Reg("Browser/openApp");
+            foreach (var page in new[] { "Metayou", "SearchResults", "News", "Web", "buyPopUpDirs", "dirBar", "searchButtonTermNoResults" })
+                Reg("Browser/" + page, typeof(TMPro.TextMeshPro));
+            foreach (var t in new[] { "Name", "Phone", "Address" }) Reg("Browser/PhoneGuide/phoneGuide" + t, typeof(TMPro.TextMeshPro), typeof(TextController));
+            foreach (var t in new[] { "Name", "Category", "DataField1", "DataField2", "DataField3", "DataField4", "Text" })
+                Reg("Browser/Wiki/wiki" + t, typeof(TMPro.TextMeshPro), typeof(TextController));
+            foreach (var t in new[] { "Background1", "Background2", "Background3", "ImageHeader", "ImageBottom" }) Reg("Browser/Wiki/wiki" + t, typeof(SpriteRenderer));
+            Reg("Browser/Maps/mapsText", typeof(TMPro.TextMeshPro), typeof(TextController));
+            Reg("Browser/Maps/mapsImage", typeof(SpriteRenderer));
+            foreach (var (name, t) in new[] { ("Search", "search"), ("Term1", "term1"), ("Term2", "term2"), ("RemoveTerms", "removeItems") })
+                Reg("Browser/SearchScreen/searchButton" + name, typeof(SpriteRenderer), typeof(BoxCollider), typeof(searchButtonInterface))
+                    .GetComponent<searchButtonInterface>().type = t;
+            foreach (var t in new[] { "TermText", "Term1Text", "Term2Text", "Txt" }) Reg("Browser/SearchScreen/searchButton" + t, typeof(TMPro.TextMeshPro));
+            Reg("Browser/SearchScreen/searchTextBg");
+            foreach (var t in new[] { "back", "next", "home" })
+            {
+                var b = Scene.Obj("Browser/bar/" + t, typeof(SpriteRenderer), typeof(browserButtonInterface)).GetComponent<browserButtonInterface>();
+                b.type = t;
+                b.desactive = Spr(t + "Off");
+            }
+
+            // the shop
+            foreach (var s in new[] { "soundVision", "home", "drugs", "drinks" })
+                Scene.Add<shopSectionInterface>("Browser/Shop/shopSections/" + s).sectionId = s;
+            Reg("Browser/Shop/shopSections");
+            Reg("Browser/Shop/sectionSelected");
+            Reg("Browser/Shop/shopNotAvailable");
+            for (int i = 1; i <= 4; i++)
+            {
+                var slot = "Browser/Shop/shopItemList" + i;
+                Reg(slot);
+                Scene.Obj(slot + "/shopItemListName", typeof(TMPro.TextMeshPro), typeof(TextController));
+                Scene.Obj(slot + "/shopItemListPrice", typeof(TMPro.TextMeshPro));
+                Scene.Obj(slot + "/shopItemListImage", typeof(SpriteRenderer));
+                Scene.Obj(slot + "/shopItemListBuyButton", typeof(SpriteRenderer), typeof(buyButtonInterface));
+                var av = Scene.Add<shopAvailabilityInterface>(slot + "/shopItemAvailability");
+                Scene.Add<SpriteRenderer>(slot + "/shopItemAvailability");
+                (av.high, av.low, av.none) = (Spr("high"), Spr("low"), Spr("none"));
+            }
+            foreach (var t in new[] { "shopPopUpBlock", "shopPreBuy", "shopPopUpBuyDisable", "shopConfirmation" }) Reg("Browser/Shop/" + t);
+            Reg("Browser/Shop/shopConfirmation/shopPopUpText", typeof(TMPro.TextMeshPro), typeof(locationText));
+            main.setObject("shopConfirmation/shopPopUpText", GameObject.Find("Browser/Shop/shopConfirmation/shopPopUpText"));
+            foreach (var t in new[] { "shopPopUpNotAvailable", "shopPopUpAddress", "shopPopUpBuyPrice", "shopPopUpBuyPriceShadow" }) Reg("Browser/Shop/" + t, typeof(TMPro.TextMeshPro));
+            Reg("Browser/Shop/shopPopUpBuyImage", typeof(SpriteRenderer));
+            Reg("Browser/Shop/shopPopUp/shopPopUpAddressBg", typeof(shopChooseAddress));
+            Scene.Obj("Browser/Shop/shopPopUp/shopPopUpName", typeof(TMPro.TextMeshPro), typeof(locationText));
+            foreach (var t in new[] { "shopPopUpPrice", "shopPopUpPriceShadow" }) Scene.Obj("Browser/Shop/shopPopUp/" + t, typeof(TMPro.TextMeshPro));
+            Reg("Browser/Shop/shopPopUp/shopPopUpDescription", typeof(TMPro.TextMeshPro), typeof(TextController));
+            Scene.Obj("Browser/Shop/shopPopUp/shopPopUpImage", typeof(SpriteRenderer));
+            var pav = Scene.Add<shopAvailabilityInterface>("Browser/Shop/shopPopUp/shopPopUpItemAvailability");
+            Scene.Add<SpriteRenderer>("Browser/Shop/shopPopUp/shopPopUpItemAvailability");
+            (pav.high, pav.low, pav.none) = (Spr("high"), Spr("low"), Spr("none"));
+            var buy = Reg("Browser/Shop/shopPopUp/shopPopUpBuy", typeof(SpriteRenderer), typeof(popUpBuyButton)).GetComponent<popUpBuyButton>();
+            (buy.enabledSpr, buy.disabledSpr, buy.clickSpr) = (Spr("buyOn"), Spr("buyOff"), Spr("buyPressed"));
+            Reg("Browser/Shop/shopPopUp");
+            Bank();
+            browser = Reg("Browser", typeof(BrowserController)).GetComponent<BrowserController>();
+            browser.type = "Browser";
+            Scene.Frames(1);
+        }
+
+        static void Click(string path) => EngineHost.Click(GameObject.Find(path));
+
+        /// <summary>Search term 1 (and 2) chosen from the diary, then the search button.</summary>
+        static void Search(string term1, string term2 = null)
+        {
+            Click("Browser/SearchScreen/searchButtonTerm1");
+            Click("diaryStory/diarystory1/diaryWord" + term1);
+            if (term2 != null)
+            {
+                Click("Browser/SearchScreen/searchButtonTerm2");
+                Click("diaryStory/diarystory1/diaryWord" + term2);
+            }
+            Click("Browser/SearchScreen/searchButtonSearch");
+        }
+
+        static bool Shown(string page) => main.getObject(page).activeInHierarchy;
+
+        [Fact]
+        public void Searching_two_diary_keywords_opens_their_wiki_page()
+        {
+            Desk();
+            Click("Browser/SearchScreen/searchButtonTerm1");
+            Assert.True(main.getObject("diaryObject").GetComponent<diaryController>().diaryOpen);
+            Click("diaryStory/diarystory1/diaryWordkey");
+            Assert.Equal("key", Scene.Text("searchButtonTerm1Text"));
+            Click("Browser/SearchScreen/searchButtonTerm2");
+            Click("diaryStory/diarystory1/diaryWordann");
+            Assert.Equal("Ann", Scene.Text("searchButtonTerm2Text"));
+            Click("Browser/SearchScreen/searchButtonSearch");
+
+            Assert.True(Shown("Wiki"));
+            Assert.False(Shown("SearchScreen"));
+            Assert.Contains("Elm Street", Scene.Text("wikiName"));
+            Assert.Contains("lives at number 12", Scene.Text("wikiText"));
+            Assert.Equal("http://www.clickopaedia.com/Elm-Street", Scene.Text("dirBar"));
+            Assert.Equal("true", main.@object.getVar("searched", story1));
+        }
+
+        [Fact]
+        public void One_keyword_opens_its_own_page_and_a_keyword_without_one_shows_no_results()
+        {
+            Desk();
+            Search("ann");
+            Assert.True(Shown("PhoneGuide"));
+            Assert.Equal("Ann Lee", Scene.Text("phoneGuideName"));
+            Assert.Equal("12 Elm Street", Scene.Text("phoneGuideAddress"));
+
+            Click("Browser/bar/home");
+            Click("Browser/SearchScreen/searchButtonTerm1");
+            Click("diaryStory/diarystory1/diaryWordlamp");
+            browser.enterPressed();                            // Enter searches as the button does
+            Assert.True(Shown("SearchScreen"));
+            Assert.True(Shown("searchButtonTermNoResults"));
+            Assert.False(Shown("PhoneGuide"));
+        }
+
+        [Fact]
+        public void Back_forward_and_home_walk_the_history_and_show_the_buttons_state()
+        {
+            Desk();
+            var back = GameObject.Find("Browser/bar/back").GetComponent<SpriteRenderer>();
+            var next = GameObject.Find("Browser/bar/next").GetComponent<SpriteRenderer>();
+            Search("ann");
+            Click("Browser/bar/home");
+            Search("key", "ann");
+            Assert.True(back.enabled == false && next.enabled && next.sprite.name == "nextOff");
+
+            Click("Browser/bar/back");
+            Assert.True(Shown("SearchScreen") && !Shown("Wiki"));
+            Click("Browser/bar/back");
+            Assert.True(Shown("PhoneGuide"));
+            Assert.True(back.enabled && !next.enabled);
+            Click("Browser/bar/back");                  // nothing behind the first page
+            Click("Browser/bar/next");
+            Assert.True(Shown("SearchScreen") && !Shown("PhoneGuide"));
+            Click("Browser/bar/next");
+            Assert.True(Shown("Wiki"));
+            Assert.True(next.enabled && !back.enabled);
+
+            Click("Browser/bar/back");
+            Click("Browser/bar/back");
+            Click("Browser/bar/back");                  // a back with nothing behind keeps the next page recorded
+            Click("Browser/bar/home");
+            Assert.True(next.enabled, "opening a page drops the entries ahead");
+            Click("Browser/bar/back");
+            Assert.True(Shown("PhoneGuide"));
+        }
+
+        [Fact]
+        public void A_shop_search_entry_opens_the_shop_on_its_items_section()
+        {
+            Desk();
+            main.getObject("SearchResults").SetActive(true);
+            var entry = Scene.Add<searchEntryClick>("Browser/SearchResults/entry1");
+            entry.type = "shop";
+            entry.data = new Hashtable { ["id"] = "home/herbicide" };
+            Click("Browser/SearchResults/entry1");
+
+            Assert.True(Shown("Shop"));
+            Assert.Equal("http://www.proowlmart.com/category/home", Scene.Text("dirBar"));
+            Assert.Equal("Flowers", Scene.Text("Browser/Shop/shopItemList1/shopItemListName"));
+            Assert.Equal("12$", Scene.Text("Browser/Shop/shopItemList4/shopItemListPrice"));
+            Assert.False(GameObject.Find("Browser/Shop/shopItemList2"));
+        }
+
+        /// <summary>Opens the shop, the section and the item in slot n, and chooses the address keyword from the diary.</summary>
+        static popUpBuyButton ShowItem(string section, int slot, string address)
+        {
+            browser.open("shop");
+            EngineHost.Click(main.getObject("shopSections").transform.Find(section).gameObject);
+            Click("Browser/Shop/shopItemList" + slot + "/shopItemListBuyButton");
+            if (address != null)
+            {
+                Click("Browser/Shop/shopPopUp/shopPopUpAddressBg");
+                Click("diaryStory/diarystory1/diaryWord" + address);
+            }
+            return main.getObject("shopPopUpBuy").GetComponent<popUpBuyButton>();
+        }
+
+        static Hashtable Future(string type, string id) =>
+            main.@object.events.getFutureEvents().Cast<Hashtable>().FirstOrDefault(e => (string)e["type"] == type && (string)e["id"] == id);
+
+        [Fact]
+        public void Buying_an_item_for_a_diary_address_pays_it_and_runs_the_storys_gift_events()
+        {
+            Desk();
+            browser.open("shop");
+            Assert.True(Shown("Shop"));
+            Assert.Equal("Radio", Scene.Text("Browser/Shop/shopItemList1/shopItemListName"));
+            Click("Browser/Shop/shopItemList1/shopItemListBuyButton");
+            Assert.True(Shown("shopPopUp"));
+            Assert.Equal("Radio", Scene.Text("Browser/Shop/shopPopUp/shopPopUpName"));
+            Assert.Equal("15$", Scene.Text("Browser/Shop/shopPopUp/shopPopUpPrice"));
+            var buy = main.getObject("shopPopUpBuy");
+            Assert.Equal("buyOff", buy.GetComponent<SpriteRenderer>().sprite.name);
+
+            Click("Browser/Shop/shopPopUp/shopPopUpAddressBg");
+            Click("diaryStory/diarystory1/diaryWordelmStreet");
+            Assert.Equal("12 Elm Street", Scene.Text("shopPopUpAddress"));
+            Assert.True(Shown("shopPreBuy"));
+            Assert.Equal("buyOn", buy.GetComponent<SpriteRenderer>().sprite.name);
+
+            EngineHost.Click(buy);
+            Assert.Equal(85f, main.money);
+            Assert.Equal("$85", Scene.Text("moneyText"));
+            Assert.Equal("-$15", Scene.Text("tplbankEntry1/bankEntryQuantity"));
+            Assert.NotNull(Future("addEmail", "giftThanks"));
+            Assert.False(Shown("shopPopUp"));
+            Assert.True(Shown("shopConfirmation"));
+            Assert.Equal("The radio will be delivered to the address you chose.", Scene.Text("shopPopUpText"));
+        }
+
+        [Fact]
+        public void Buying_is_refused_without_an_address_money_or_stock()
+        {
+            Desk();
+            var buy = ShowItem("soundVision", 1, null);      // radio, 15$
+            EngineHost.Click(buy.gameObject);
+            Assert.Equal("Choose an address first.", Scene.Text("shopPopUpAddress"));
+            main.money = 10;                                   // spent while the pop-up was open
+            EngineHost.Click(buy.gameObject);
+            Assert.Equal("You don't have enough money.", Scene.Text("shopPopUpNotAvailable"));
+            Assert.True(!Shown("shopPopUpBuy") && Shown("shopPopUpBuyDisable"));
+            Assert.Equal(10f, main.money);
+            Assert.False(Shown("shopConfirmation"));
+
+            ShowItem("soundVision", 2, null);                  // headphones, 25$
+            Assert.Equal("You don't have enough money.", Scene.Text("shopPopUpNotAvailable"));
+            Assert.False(Shown("shopPopUpBuy"));
+            main.money = 100;
+            ShowItem("home", 4, null);                         // herbicide, none in stock
+            Assert.Equal("Not available", Scene.Text("shopPopUpNotAvailable"));
+            Assert.True(!Shown("shopPopUpBuy") && Shown("shopPopUpBuyDisable"));
+        }
+
+        [Fact]
+        public void A_gift_the_story_has_no_events_for_gets_the_default_buy_email_and_default_events()
+        {
+            Desk();
+            var buy = ShowItem("home", 1, "elmStreet");    // flowers
+            EngineHost.Click(buy.gameObject);
+
+            Assert.Equal(90f, main.money);
+            var mail = Future("addEmail", "defaultBuy");
+            Assert.Equal("shop_flowers~Flowers", ((Hashtable)mail["replace"])["item"]);
+            Assert.Equal("wrong gift sent with the email", ((Hashtable)((UnityScript.Lang.Array)mail["events"])[0])["string"]);
+            Assert.Equal("true", main.@object.getVar("wrongGift", story1));
+            Assert.Equal(1, main.badShopping);
+            Assert.Equal("You will get a confirmation email.", Scene.Text("shopPopUpText"));
+        }
+    }
+}

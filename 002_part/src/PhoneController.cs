@@ -1004,11 +1004,7 @@ public class PhoneController : conversationInterface
 				{
 					// Reads the two characters before the period to skip the sr, mr and dr
 					// abbreviations. A ". " before it gives the longer stop pause.
-					string beforeDot = string.Empty;
-					if (this.textRefMe.maxVisibleCharacters - 3 >= 0)
-					{
-						beforeDot = cleanText.Substring(this.textRefMe.maxVisibleCharacters - 3, 2);
-					}
+					string beforeDot = cleanText.Substring(this.textRefMe.maxVisibleCharacters - 3, 2);
 					if (beforeDot.ToLower() != "sr" && beforeDot.ToLower() != "mr" && beforeDot.ToLower() != "dr")
 					{
 						if (beforeDot == ". ")
@@ -1086,7 +1082,7 @@ public class PhoneController : conversationInterface
 				else if (RuntimeServices.EqualityOperator(this.conversationAfterITalk["gotoType"], "gotoTexts"))
 				{
 					UnityEngine.Debug.Log("Pongo conversacion otra 4");
-					this.state = "waitingResponse";
+					this.state = "waitResponse";
 					this.currentConversationItem = (Hashtable)this.originalData[this.conversationAfterITalk["goto"]];
 					this.generateResponses(this.currentConversationItem);
 				}

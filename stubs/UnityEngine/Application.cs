@@ -173,12 +173,12 @@ namespace UnityEngine
         public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; }
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        [Obsolete] public static bool lockCursor { get => Cursor.lockState == CursorLockMode.Locked; set { Cursor.lockState = value ? CursorLockMode.Locked : CursorLockMode.None; Cursor.visible = !value; } }
+        [Obsolete] public static bool lockCursor { get; set; }
         public static bool showCursor { get; set; } = true;
         public static float dpi => 96;
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int rate) => SetResolution(w, h, full);
-        internal static void ResetAll() { width = 1920; height = 1080; fullScreen = true; Cursor.lockState = CursorLockMode.None; Cursor.visible = true; }
+        internal static void ResetAll() { width = 1920; height = 1080; fullScreen = true; lockCursor = false; Cursor.lockState = CursorLockMode.None; Cursor.visible = true; }
     }
 
     public enum CursorLockMode { None, Locked, Confined }

@@ -37,12 +37,20 @@ namespace Game.Tests
             Reg("desktopBrowser", typeof(installAppInterface), typeof(SpriteRenderer), typeof(BoxCollider)).GetComponent<installAppInterface>().appInstalled = true;
             Reg("desktopShop", typeof(installAppInterface), typeof(SpriteRenderer), typeof(BoxCollider)).GetComponent<installAppInterface>().appInstalled = true;
             Reg("Browser/openApp");
-            foreach (var page in new[] { "Metayou", "SearchResults", "News", "Web", "buyPopUpDirs", "dirBar", "searchButtonTermNoResults" })
+            foreach (var page in new[] { "SearchResults", "Web", "buyPopUpDirs", "dirBar", "searchButtonTermNoResults" })
                 Reg("Browser/" + page, typeof(TMPro.TextMeshPro));
             foreach (var t in new[] { "Name", "Phone", "Address" }) Reg("Browser/PhoneGuide/phoneGuide" + t, typeof(TMPro.TextMeshPro), typeof(TextController));
             foreach (var t in new[] { "Name", "Category", "DataField1", "DataField2", "DataField3", "DataField4", "Text" })
                 Reg("Browser/Wiki/wiki" + t, typeof(TMPro.TextMeshPro), typeof(TextController));
             foreach (var t in new[] { "Background1", "Background2", "Background3", "ImageHeader", "ImageBottom" }) Reg("Browser/Wiki/wiki" + t, typeof(SpriteRenderer));
+            foreach (var t in new[] { "Name", "Status", "Phone", "Job", "Email" }) Reg("Browser/Metayou/metayou" + t, typeof(TMPro.TextMeshPro), typeof(TextController));
+            Reg("Browser/Metayou/metayouImage", typeof(SpriteRenderer));
+            Scene.Obj("Browser/Metayou/tplmetayouPublish1/metayouPublishText", typeof(TMPro.TextMeshPro), typeof(TextController));
+            Scene.Obj("Browser/Metayou/tplmetayouPublish1/metayouPublishImage", typeof(SpriteRenderer));
+            Reg("Browser/Metayou/tplmetayouPublish1");
+            foreach (var t in new[] { "newAllText", "newSource" }) Reg("Browser/News/" + t, typeof(TMPro.TextMeshPro), typeof(TextController));
+            Reg("Browser/News/newImage", typeof(SpriteRenderer));
+            Reg("tplFont", typeof(TMPro.TextMeshPro));
             Reg("Browser/Maps/mapsText", typeof(TMPro.TextMeshPro), typeof(TextController));
             Reg("Browser/Maps/mapsImage", typeof(SpriteRenderer));
             foreach (var (name, t) in new[] { ("Search", "search"), ("Term1", "term1"), ("Term2", "term2"), ("RemoveTerms", "removeItems") })
@@ -200,6 +208,48 @@ namespace Game.Tests
             Assert.Equal("Flowers", Scene.Text("Browser/Shop/shopItemList1/shopItemListName"));
             Assert.Equal("12$", Scene.Text("Browser/Shop/shopItemList4/shopItemListPrice"));
             Assert.False(GameObject.Find("Browser/Shop/shopItemList2"));
+        }
+
+        [Fact]
+        public void Search_entries_open_news_profile_and_web_pages()
+        {
+            Desk();
+            main.getObject("SearchResults").SetActive(true);
+            foreach (var (type, data) in new[]
+            {
+                ("new", new Hashtable { ["title"] = "Lamp fixed", ["subtitle"] = "At last", ["text"] = "The [lamp] works.", ["source"] = "Daily", ["image"] = "browser/lamp", ["storyController"] = story1 }),
+                ("metayou", new Hashtable { ["name"] = "Ann Lee", ["status"] = "Lost my key", ["phone"] = "555-0100", ["job"] = "Teacher", ["email"] = "ann@elmstreet.example", ["image"] = "browser/ann",
+                    ["posts"] = new UnityScript.Lang.Array(new Hashtable { ["text"] = "Sad day.", ["image"] = "browser/post" }) }),
+                ("web", new Hashtable { ["url"] = "http://lamps.example", ["struct"] = new UnityScript.Lang.Array(
+                    new Hashtable { ["image"] = "browser/logo", ["pos"] = new Hashtable { ["x"] = 1, ["y"] = 2, ["z"] = 0 }, ["scale"] = new Hashtable { ["x"] = 50, ["y"] = 50 } },
+                    new Hashtable { ["text"] = "Lamps since 1950", ["pos"] = new Hashtable { ["x"] = 0, ["y"] = 0, ["z"] = 0 }, ["size"] = 20,
+                        ["wrap"] = new Hashtable { ["width"] = 30, ["height"] = 5 }, ["color"] = new Hashtable { ["r"] = 255, ["g"] = 0, ["b"] = 0 }, ["alignment"] = "center", ["verticalAlignment"] = "top" }) }),
+            })
+            {
+                var entry = Scene.Add<searchEntryClick>("Browser/SearchResults/" + type);
+                (entry.type, entry.data) = (type, data);
+            }
+
+            Click("Browser/SearchResults/new");
+            Assert.True(Shown("News"));
+            Assert.Contains("Lamp fixed", Scene.Text("newAllText"));
+            Assert.Contains("works.", Scene.Text("newAllText"));
+            Assert.Equal("Source: Daily", Scene.Text("newSource"));
+            Assert.Equal("lamp", main.getObject("newImage").GetComponent<SpriteRenderer>().sprite.name);
+
+            main.getObject("SearchResults").SetActive(true);
+            Click("Browser/SearchResults/metayou");
+            Assert.True(Shown("Metayou") && !Shown("News"));
+            Assert.Equal(("Ann Lee", "Lost my key", "Sad day."), (Scene.Text("metayouName"), Scene.Text("metayouStatus"), Scene.Text("tplmetayouPublish1/metayouPublishText")));
+            Assert.Equal("http://www.meetau.com/profile/Ann-Lee", Scene.Text("dirBar"));
+
+            main.getObject("SearchResults").SetActive(true);
+            Click("Browser/SearchResults/web");
+            var web = main.getObject("Web").transform;
+            Assert.True(Shown("Web"));
+            Assert.Equal(("logo", 0.5f), (web.GetChild(0).GetComponent<SpriteRenderer>().sprite.name, web.GetChild(0).localScale.x));
+            var text = web.Find("Lamps since 1950").GetComponent<TMPro.TextMeshPro>();
+            Assert.Equal(("Lamps since 1950", TMPro.TextAlignmentOptions.Top, Color.red), (text.text, text.alignment, text.color));
         }
 
         /// <summary>Opens the shop, the section and the item in slot n, and chooses the address keyword from the diary.</summary>

@@ -3,6 +3,7 @@
 // disabled (its Start would build the whole game); the clock is day 1, 12:00.
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -117,6 +118,8 @@ namespace Game.Tests
             O("endingGame/endingTextEnd", typeof(TextMeshPro), typeof(TextController));
             O("endingGame/endingText2", typeof(TextMeshPro), typeof(TextController));
             O("endingGame/endingTextHeader2", typeof(TextMeshPro));
+            foreach (var s in new[] { "endingText2", "endingTextHeader2" })
+                O("endingGame/" + s).GetComponent<TextMeshPro>().color = Color.clear;
             O("endingGame/endingBgFundido", typeof(SpriteRenderer), typeof(Animator)).GetComponent<SpriteRenderer>().color = Color.black;
             O("endingGame/endingBack", typeof(SpriteRenderer), typeof(BoxCollider), typeof(endButtonBack));
             O("endingGame/endingBackShowEndText", typeof(SpriteRenderer), typeof(BoxCollider), typeof(endButtonShowEndText));
@@ -149,6 +152,25 @@ namespace Game.Tests
             C<UninstallActionButton>("uninstallAsk/uninstallNo").type = "no";
             Scene.Frames(1);
             return End;
+        }
+
+        /// <summary>The ending screen once the fade has cleared and its buttons have grown in: the frame ids in order.</summary>
+        public static string[] Screen()
+        {
+            var fade = main.getObject("endingBgFundido");
+            Until(() => fade.GetComponent<Animator>().currentState == "toWhite");
+            fade.GetComponent<SpriteRenderer>().color = Color.clear;         // the fade animation ends clear
+            var buttons = main.getObject("endingContainerButtons").transform;
+            Until(() => buttons.childCount > 0 && buttons.GetChild(buttons.childCount - 1).localScale.x >= 35);
+            return Enumerable.Range(0, buttons.childCount).Select(i => buttons.GetChild(i).GetComponent<endButton>().id).ToArray();
+        }
+
+        /// <summary>A visitor's conversation ends as DoorConversationController.endConversation ends it: its onCallEnd events.</summary>
+        public static void DoorTalk(string chat)
+        {
+            var empty = main.@object.getStory("empty");
+            var first = (Hashtable)((Hashtable)((Hashtable)empty.getStoryData()["chats"])[chat])["1"];
+            main.@object.events.processEvents((UnityScript.Lang.Array)first["onCallEnd"], empty, Boo.Lang.Runtime.RuntimeServices.ToBool(first["forceEvents"]));
         }
 
         /// <summary>The text a TextMeshPro at the path shows.</summary>

@@ -12,26 +12,7 @@ namespace Game.Tests
     {
         static GameObject Go(string path) => main.getObject(path);
         static void Frames(int n) => Scene.Frames(n);
-
-        // The visitor's conversation ends as DoorConversationController.endConversation ends it: its onCallEnd events.
-        static void DoorTalk(string chat)
-        {
-            var empty = main.@object.getStory("empty");
-            var first = (Hashtable)((Hashtable)((Hashtable)empty.getStoryData()["chats"])[chat])["1"];
-            main.@object.events.processEvents((UnityScript.Lang.Array)first["onCallEnd"], empty, Boo.Lang.Runtime.RuntimeServices.ToBool(first["forceEvents"]));
-        }
         static bool Shown(string path) => Go(path).GetComponent<SpriteRenderer>().enabled;
-
-        // The ending screen once its buttons have grown in: the frame texts in order of the buttons.
-        static string[] Screen()
-        {
-            var fade = Go("endingBgFundido");
-            Until(() => fade.GetComponent<Animator>().currentState == "toWhite");
-            fade.GetComponent<SpriteRenderer>().color = Color.clear;         // the fade animation ends clear
-            var buttons = Go("endingContainerButtons").transform;
-            Until(() => buttons.childCount > 0 && buttons.GetChild(buttons.childCount - 1).localScale.x >= 35);
-            return Enumerable.Range(0, buttons.childCount).Select(i => buttons.GetChild(i).GetComponent<endButton>().id).ToArray();
-        }
 
         [Fact]
         public void EvaluationFailureBansThenShowsTheEnding()
@@ -158,6 +139,7 @@ namespace Game.Tests
             EngineHost.Click(Go("endingBackShowEndText"));
             Until(() => Go("endingText2").GetComponent<TMPro.TextMeshPro>().color.a >= 1);
             Assert.Equal("The club sends you a last letter.", Text("endingText2"));
+            Frames(2);
             EngineHost.Click(Go("endingText2"));                          // any click closes it and goes back to the title
             Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "StartScene");
         }

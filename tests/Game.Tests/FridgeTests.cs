@@ -158,11 +158,14 @@ namespace Game.Tests
             Assert.InRange(SleepController.sleep, 64.5f, 65f);
 
             EngineHost.Click(Home.Get("fridgeDoorClose"));
-            var hunger = HungerController.hunger;
+            HungerController.hunger = 50;
             EngineHost.Click(Slot("Fruit").gameObject);          // nothing there: the click closes the fridge
             Assert.False(Home.Get("fridgeContent").activeSelf);
+            var item = Scene.Add<foodClick>("fridge/items/fruit"); // a food item under the fridge eats its type
+            item.type = "fruit";
+            EngineHost.Click(item.gameObject);
             Scene.Frames(60);
-            Assert.True(HungerController.hunger <= hunger);
+            Assert.InRange(HungerController.hunger, 64.5f, 65f);
         }
     }
 }

@@ -43,6 +43,22 @@ namespace Game.Tests
             return m;
         }
 
+        /// <summary>
+        /// Builds the scene and plays a new game to where the player takes over: the intro, the agreement accepted,
+        /// initFromScratch, and the Cameras app installed (about 16 s of game time on day 0, 09:00).
+        /// </summary>
+        public static main NewGame()
+        {
+            var m = Build();
+            EngineHost.Frame();
+            EngineHost.Run(3.5f);
+            for (int i = 0; i < 3; i++) EngineHost.Click(main.getObject("MonitorAgreementNext"));
+            EngineHost.Click(main.getObject("MonitorAgreementAcept"));
+            EngineHost.Click(main.getObject("MonitorAgreementOk"));
+            EngineHost.Run(12.5f);
+            return m;
+        }
+
         /// <summary>Makes each object of "path[:Component,Component]" (path "a/b" for children), active.</summary>
         public static GameObject Make(params string[] specs)
         {
@@ -79,7 +95,8 @@ namespace Game.Tests
                 "menuMainOption1", "menuMainOption1Circle", "menuMainOption1Line", "menuMainOption2", "menuMainOption2Circle",
                 "videoMonitor:AudioSource");
             Make("blackScreen/animation:SpriteRenderer", "blackScreen/blackScreenText:TextMeshPro", "blackScreen:SpriteRenderer,blackScreenInterface");
-            Make("Summary", "Summary/summaryText:TextMeshPro");
+            Get<SpriteRenderer>("blackScreen/animation").color = Color.clear;
+            Make("Summary:BoxCollider,closeSummary", "Summary/summaryText:TextMeshPro");
             Park("menu", 5000, 5000);
             Park("blockTutorial", 30000, 30000);
             Make("monitorTopLeft").transform.position = new Vector3(-150, 100, 0);
@@ -98,15 +115,20 @@ namespace Game.Tests
                 icon.tag = "appIcon";
                 Make("Game/Desktop/desktop" + app + "/icon:SpriteRenderer", "Game/Desktop/desktop" + app + "/label:TextMeshPro");
                 var install = (installAppInterface)icon.AddComponent(typeof(installAppInterface));
-                install.installingString = "installing" + app;
+                install.installingString = "installing";
                 var button = (desktopButton)icon.AddComponent(typeof(desktopButton));
                 button.type = app;
                 button.barImage = new Sprite { name = app + "Bar" };
                 button.barImagePushed = new Sprite { name = app + "BarPushed" };
             }
-            Make("desktopEmailCircle", "unreadMails:TextMeshPro");
+            Make("desktopEmailCircle:SpriteRenderer", "unreadMails:TextMeshPro");
             Make("desktopBar:desktopbarController", "desktopBar/desktopBarIconList", "desktopBar/desktopInfo");
-            Make("desktopNotification:desktopNotificationInterface", "tpldesktopNotificationEntry:SpriteRenderer,notificationInterface");
+            Make("desktopNotification:desktopNotificationInterface", "tpldesktopNotificationEntry:SpriteRenderer,AudioSource,notificationInterface",
+                "tpldesktopNotificationEntry/desktopNotificationEntryNumberBg");
+            var notice = Get<notificationInterface>("tpldesktopNotificationEntry");
+            notice.image1 = notice.image2 = notice.image3 = notice.image4 = notice.image5 =
+                Make("tpldesktopNotificationEntry/desktopNotificationEntryImage:SpriteRenderer").GetComponent<SpriteRenderer>();
+            notice.imageText = Make("tpldesktopNotificationEntry/desktopNotificationEntryNumber:TextMeshPro").GetComponent<TextMeshPro>();
             Make("installingApp:installingAppInterface", "installingApp/installingAppBar:SpriteRenderer", "installingApp/installingAppText:TextMeshPro");
             Make("moneyText:TextMeshPro", "relojPausa:SpriteRenderer,ClockInterface");
         }
@@ -119,6 +141,10 @@ namespace Game.Tests
             Make("fondo1Sound:AudioSource,AudioController", "fondo2Sound:AudioSource,AudioController",
                 "menufondo1Sound:AudioSource,AudioController", "menufondo2Sound:AudioSource,AudioController",
                 "music:AudioSource,AudioController,MusicController", "endMusic:AudioSource", "soundContainer", "soundTemplate:AudioSource");
+            var music = Get<MusicController>("music");
+            music.musicsA = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicA" + i }).ToArray();
+            music.musicsB = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicB" + i }).ToArray();
+            music.coughClip = new AudioClip { name = "cough" };
             foreach (var s in new[] { "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound" })
                 Make(s + ":AudioSource");
         }
@@ -126,8 +152,8 @@ namespace Game.Tests
         /// <summary>Status icons (sleep, hunger, health, karma), money, level, and the controllers without art.</summary>
         static void Status()
         {
-            Make("sleepContainer:SleepController", "sleepForeground:Image", "iconoZ:SleepFeedback",
-                "hungerContainer:HungerController", "hungerForeground:Image", "iconoPollo:SleepFeedback",
+            Make("sleepContainer:SleepController", "sleepForeground:Image,Animator", "parpados:TiredEffectManager", "iconoZ:SleepFeedback",
+                "hungerContainer:HungerController", "hungerForeground:Image,Animator", "iconoPollo:SleepFeedback",
                 "healthContainer:HealthController", "healthImageFill:Image", "hearthImage:SleepFeedback,HearthController",
                 "karmaContainer:SpriteRenderer,KarmaController", "karmaContainer/karmaText:TextMesh", "iconoDinero:SleepFeedback");
             Make("safetyNet:safetyNetController", "tutorialController:TutorialController", "tutorialControllerText:TextMeshPro",
@@ -140,7 +166,7 @@ namespace Game.Tests
             Park("endingGame", 20000, 20000);
             Make("prizeHolder:prizeController", "prizeHolderItems", "itemInfoPopup", "prizeHolderPopup");
             Make("MonitorRightMenuLevelImage:SpriteRenderer,levelController", "MonitorRightMenuLevel:SpriteRenderer",
-                "MonitorRightMenuRecPadlock", "MonitorRightMenuNightPadlock");
+                "MonitorRightMenuRec/MonitorRightMenuRecPadlock", "MonitorRightMenuNight/MonitorRightMenuNightPadlock");
             for (int i = 1; i <= 4; i++) Make("chatMyImage" + i);
         }
 
@@ -162,7 +188,11 @@ namespace Game.Tests
         /// <summary>The door: knocks, notes, scars, the visitor conversation.</summary>
         static void Door()
         {
-            Make("door:doorController", "openDoor", "openDoorNumber", "openDoorImage", "doorFeedback", "doorScars:SpriteRenderer",
+            Make("door:SpriteRenderer,changeNotifyInterface,doorController");
+            var door = Get<doorController>("door");
+            door.scars = Sprites("scars", 4);
+            door.audios = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "knock" + i }).ToArray();
+            Make("openDoor", "openDoorNumber", "openDoorImage", "doorFeedback", "doorScars:SpriteRenderer",
                 "doorNotes", "doorNotes1", "doorNotes2", "doorNotes3", "knockingDoor", "knockingDoorRight");
             Make("doorConversation:DoorConversationController", "doorSoundOther:TextMeshPro,BoxCollider,TextController",
                 "doorSoundMe:TextMeshPro,BoxCollider,TextController", "doorTime", "doorOptions", "doorResponse:TextMeshPro");
@@ -184,11 +214,44 @@ namespace Game.Tests
                 "MonitorRightMenuOkButton", "MonitorEndButton", "camsRecordingsBuyCamerasTextAsk", "MonitorRightMenuNight",
                 "MonitorTooltip:TextMeshPro", "recItems", "lockCamBuy", "MonitorRightMenuLedsContainer");
             Make("storiesContainer", "camerasContainer", "camerasCam:Camera", "camsContainerList", "camerasContainerMesh",
-                "camsSelectedCam", "camsSecondarySelectedCam", "tplCameraItemShader:OnMouseOutline");
+                "tplCameraItemShader:OnMouseOutline");
             // templates the camera grid clones for each feed: labels, info text, padlock, LEDs, feed effect and mesh
             Make("cameraNumberText:TextMeshPro", "tplcameraInfo:TextMesh", "tplcameraID:TextMesh,MeshRenderer", "lockCam:SpriteRenderer,lockContainer",
-                "emptyCamera", "tplMonitorRightMenuLed:SpriteRenderer,BoxCollider,Animator,OnMouseOutline,ledInterface", "storyEffects/effect1:Camera",
-                "camerasContainerMeshTpl:MeshRenderer");
+                "emptyCamera", "tplMonitorRightMenuLed:SpriteRenderer,BoxCollider,Animator,OnMouseOutline,ledInterface", "storyEffects/effect1:Camera,postVHSPro",
+                "camerasContainerMeshTpl:MeshRenderer", "tplwaitingCam", "tplwaitingCamMulti", "tplwaitingCamText");
+            Make("storyEffects/effect1").AddComponent(typeof(UnityStandardAssets.ImageEffects.ColorCorrectionCurves));
+            // the enlarged feed (its close button beside it), its caption and id, and the secondary feed
+            Make("Game/MonitorCameras/camsSelectedCam:MeshRenderer,BoxCollider,selectedCameraInterface",
+                "Game/MonitorCameras/camsSelectedCamClose:BoxCollider,selectedCameraInterfaceClose", "camsSelectedTopLeft",
+                "camsSelectedCamId:TextMeshPro", "camsSelectedCamIdShadow:TextMeshPro", "camsSelectedCamText:TextMeshPro,synchronizeTextInterface",
+                "textCameraItem:TextMeshPro", "noiseTv:Animator", "noiseTvSmall:Animator");
+            const string sel = "Game/MonitorCameras/camsSelectedCam/";
+            Make(sel + "textCamera:TextMeshPro,TextContainer,TextController", sel + "textCameraShadow:TextMeshPro,TextContainer,TextController");
+            Make(sel + "textCameraTopLeft").transform.localPosition = new Vector3(-1000, 0, 0);
+            Make(sel + "textCameraBottomRight").transform.localPosition = new Vector3(1000, 0, 0);
+            Make(sel + "maxTopText").transform.localPosition = new Vector3(0, 1000, 0);
+            Make("camsSecondarySelectedCam:MeshRenderer,BoxCollider,secondarySelectedCameraInterface", "secondaryCameraSelectedCam:Camera",
+                "camsSecondarySelectedCamClose:BoxCollider,secondarySelectedCameraClose", "camsSecondarySelectedCamId:TextMeshPro",
+                "camsSecondarySelectedCamText:TextMeshPro,synchronizeTextInterface");
+            // the right menu: night and rec add-ons (padlocked), the tabs, the buy-cameras tab and the two buy popups
+            Make("MonitorRightMenuNight:SpriteRenderer,BoxCollider,monkeyAppButtonInterface,nightCameraBtn", "MonitorRightMenuRec:SpriteRenderer,monkeyAppButtonInterface",
+                "lockCamBuy:BoxCollider,buySecondaryCameraInterface");
+            Get<nightCameraBtn>("MonitorRightMenuNight").nightMaterial = new Shader { name = "night" };
+            foreach (var tab in new[] { "options", "buy" })
+                Make("Game/MonitorCameras/MonitorButtons/MonitorButtons" + char.ToUpper(tab[0]) + tab.Substring(1) + ":BoxCollider,MonitorButtonInterface")
+                    .GetComponent<MonitorButtonInterface>().type = tab;
+            Make("camsRecordingsBuyCamerasFeedback:TextMeshPro", "camsRecordingsBuyCamerasPopup", "camsRecordingsBuyCamerasTotalCameras",
+                "camsRecordingsBuyCamerasTotalCamerasTotal:TextMeshPro", "camsRecordingsBuyCamerasPrice", "camsRecordingsBuyCamerasText1",
+                "camsRecordingsBuyCamerasTextAsk:TextMeshPro,locationText", "camsRecordingsBuyCamerasNum:TextMeshPro", "camsRecordingsBuyCamerasError:TextMeshPro",
+                "MonitorRightMenuOkButton:SpriteRenderer,BoxCollider,okButton");
+            Get<TextMeshPro>("camsRecordingsBuyCamerasNum").text = "1";
+            foreach (var q in new[] { "more", "less" })
+                Get<changeQButton>(Make("camsRecordingsBuyCameras" + q + ":BoxCollider,changeQButton").name).type = q;
+            Make("MonitorLeftMenuPopup", "MonitorLeftMenuPopupFeedback", "MonitorLeftMenuPopupText:TextMeshPro,locationText", "MonitorLeftMenuPopupPrice:TextMeshPro",
+                "MonitorLeftMenuPopupError:TextMeshPro,locationText", "MonitorLeftMenuPopupOkButton:SpriteRenderer,BoxCollider,buyItemButtonInterface",
+                "MonitorRightMenuPopupFeedback", "MonitorRightMenuPopupText:TextMeshPro", "MonitorRightMenuPopupOkButton:SpriteRenderer,BoxCollider,buyItemButtonInterface");
+            Get<buyItemButtonInterface>("MonitorLeftMenuPopupOkButton").type = "buy";
+            Get<buyItemButtonInterface>("MonitorRightMenuPopupOkButton").type = "buy";
         }
 
         static void EmailApp()
@@ -196,6 +259,14 @@ namespace Game.Tests
             App("Email:EmailController");
             Make("emailList", "emailOpen", "emailReply", "emailReply/emailReplyCancel", "emailReplyCallback", "emailRemove",
                 "emailReplyContainer", "emailReplyBlock:BoxCollider");
+            var email = Get<EmailController>("Game/Email");
+            email.scrollTop = Make("Game/Email/scrollTop").transform;
+            email.scrollBottom = Make("Game/Email/scrollBottom").transform;
+            email.scrollBar = Make("Game/Email/scrollBar").transform;
+            for (int i = 1; i <= 8; i++)   // the inbox rows the list (and a loaded save) fills
+                Make("emailList/tplemailListEntry" + i + ":BoxCollider,emailClick", "emailList/tplemailListEntry" + i + "/emailListEntryStatus:SpriteRenderer,emailStatusInterface",
+                    "emailList/tplemailListEntry" + i + "/emailListEntrySubject:TextMeshPro,TextController",
+                    "emailList/tplemailListEntry" + i + "/emailListEntryFrom:TextMeshPro,TextController", "emailList/tplemailListEntry" + i + "/emailListEntryDate:TextMeshPro");
         }
 
         static void ChatApp()
@@ -232,7 +303,7 @@ namespace Game.Tests
             }
             App("Bank:BankController");
             App("Newspapper:NewspapperController");
-            Make("newspapperBackgroundPlant", "markerTpl:SpriteRenderer", "tplenabledWord:SpriteRenderer", "tpldisabledWord:SpriteRenderer");
+            Make("newspapperDay:TextMeshPro,locationText", "newspapperInnerDay:TextMeshPro,locationText", "newspapperBackgroundPlant", "markerTpl:SpriteRenderer", "tplenabledWord:SpriteRenderer", "tpldisabledWord:SpriteRenderer");
             for (int n = 1; n <= 4; n++)
                 Make("newspapperNew" + n + "Title:TextMeshPro,TextController", "newspapperNew" + n + "TitleShadow:TextMeshPro,TextController",
                     "newspapperNew" + n + "Subtitle:TextMeshPro,TextController", "newspapperNew" + n + "Image:SpriteRenderer");
@@ -269,6 +340,7 @@ namespace Game.Tests
         {
             Make("StoryEmpty:storyController");
             Make("StoryStreet:storyController", "StoryStreet/camera1");
+            Make("StoryYard:storyController", "StoryYard/camera1", "StoryYard/camera2");
         }
     }
 }

@@ -1,38 +1,50 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
+using System.IO;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+    /// <summary>New game: main.Start, ownStart, the first-day intro and agreement, initFromScratch, the Cameras install.</summary>
     public class NewGameTests
     {
-        readonly ITestOutputHelper o;
-        public NewGameTests(ITestOutputHelper o) { this.o = o; }
-
         [Fact]
-        public void Scratch()
+        public void NewGame_AgreementAccepted_IntroInstallsCamerasAndStartsTheDay()
         {
             Scene.Reset();
-            var m = MainScene.Build();
-            EngineHost.Frame();
-            System.IO.File.AppendAllText("/tmp/w6/log.txt", "money " + main.money + " text " + Scene.Text("MonitorAgreementText") + "\n");
-            for (int f = 0; f < 210; f++) EngineHost.Frame();
-            var next = main.getObject("MonitorAgreementNext");
-            for (int i = 0; i < 3; i++) EngineHost.Click(next);
-            System.IO.File.AppendAllText("/tmp/w6/log.txt", Scene.Text("MonitorAgreementText") + "\n");
+            MainScene.Build();
+            EngineHost.Frame();  // main.Start, then the first Update runs ownStart
+            Assert.Equal("Agreement, page 1: you will watch the cameras.", Scene.Text("MonitorAgreementText"));
+
+            EngineHost.Run(3.5f);  // the intro fades out to the agreement
+            for (int i = 0; i < 3; i++) EngineHost.Click(main.getObject("MonitorAgreementNext"));
             EngineHost.Click(main.getObject("MonitorAgreementAcept"));
-            System.IO.File.AppendAllText("/tmp/w6/log.txt", Scene.Text("MonitorAgreementText") + "\n");
+            Assert.Equal("Agreement, page 4: you have accepted the agreement.", Scene.Text("MonitorAgreementText"));
             EngineHost.Click(main.getObject("MonitorAgreementOk"));
-            for (int s = 0; s < 16; s++)
-            {
-                for (int f = 0; f < 60; f++) EngineHost.Frame();
-                var inst = (installAppInterface)main.getObject("desktopMonitorCameras").GetComponent(typeof(installAppInterface));
-                System.IO.File.AppendAllText("/tmp/w6/log.txt", $"init={typeof(firstdayController).GetField("init", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(main.getObject("firstdayContainer").GetComponent(typeof(firstdayController)))} ts={Time.timeScale} t={Time.time} ready={main.ready} inst={inst.appInstalled} fd={main.getObject("firstdayContainer")?.activeSelf} clock={m.clockText.text} stories={main.storiesControllers?.Count} money={Scene.Text("moneyText")} start={main.gameStart}\n");
-            }
+            EngineHost.Run(9.5f);  // install animation (initFromScratch runs under it), then the install bar
+            Assert.Equal("Installing...", Scene.Text("installingAppText"));
+            EngineHost.Run(3);
+
+            var cameras = main.getObject("desktopMonitorCameras");
+            Assert.True(((installAppInterface)cameras.GetComponent(typeof(installAppInterface))).appInstalled);
+            Assert.True(cameras.GetComponent<SpriteRenderer>().enabled);
+            Assert.False(main.getObject("firstdayContainer").activeSelf);
+            Assert.True(main.gameStart);
+            Assert.Equal("$100", Scene.Text("moneyText"));
+            Assert.NotNull(main.@object.getStory("empty"));
+            Assert.NotNull(main.@object.getStory("story1"));                   // path 0's first camera
+            Assert.True(main.getObject("chatMyImage2").activeSelf);             // the default profile
+            Assert.False(main.getObject("chatMyImage1").activeSelf);
+            Assert.Equal(3, main.getObject("worksList").transform.childCount);  // path 0 gives flyers, filled up to 3
+            Assert.StartsWith("09:", Scene.Text("clock"));
+        }
+
+        [Fact]
+        public void GetResourceFile_ModsPathWithoutTheFile_ReadsTheGameFile()
+        {
+            Scene.Reset();
+            PlayerPrefs.SetString("modsPath", Path.Combine(Path.GetTempPath(), "no-mods-here"));
+            var text = main.getResourceFile("genericConfig.json");
+            Assert.Equal(File.ReadAllText(Path.Combine(Scene.Root, "Assets/Resources/genericConfig.json")), text);
         }
     }
 }

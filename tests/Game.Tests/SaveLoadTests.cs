@@ -24,10 +24,10 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) EngineHost.Click(next);
             EngineHost.Click(main.getObject("MonitorAgreementAcept"));
             EngineHost.Click(main.getObject("MonitorAgreementOk"));
-            for (int s = 0; s < 20; s++)
+            for (int s = 0; s < 80; s++)
             {
-                Scene.Frames(60);
-                o.WriteLine($"ts={Time.timeScale} ready={main.ready} start={main.gameStart} day={main.day} h={main.hour} stories={main.storiesControllers?.Count} money={main.money}");
+                for (int f = 0; f < 30; f++) EngineHost.Frame(0.7f);
+                o.WriteLine($"ts={Time.timeScale} ready={main.ready} start={main.gameStart} day={main.day} h={main.hour} stories={main.storiesControllers?.Count} money={main.money} sleep={SleepController.sleep} mode={main.@object.sleepControllerComponent.mode} lastSave={main.lastSave} email={main.getObject("Email").GetComponent<EmailController>().getUnread()}");
             }
             o.WriteLine("save exists " + File.Exists(Application.persistentDataPath + "/game.save"));
         }

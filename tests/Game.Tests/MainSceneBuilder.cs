@@ -145,7 +145,7 @@ namespace Game.Tests
             music.musicsA = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicA" + i }).ToArray();
             music.musicsB = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicB" + i }).ToArray();
             music.coughClip = new AudioClip { name = "cough" };
-            foreach (var s in new[] { "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound" })
+            foreach (var s in new[] { "ledBrillaSound", "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound" })
                 Make(s + ":AudioSource");
         }
 
@@ -339,8 +339,25 @@ namespace Game.Tests
         static void Stories()
         {
             Make("StoryEmpty:storyController");
-            Make("StoryStreet:storyController", "StoryStreet/camera1");
-            Make("StoryYard:storyController", "StoryYard/camera1", "StoryYard/camera2");
+            // a feed's scene object ends in its camera letter (A, B), as selectedCameraInterface.close reads it
+            Make("StoryStreet:storyController", "StoryStreet/camA");
+            // story1's scene (opening the Cameras app on day 0 plays it at once): a walker and a lamp that yields its keyword
+            Make("StoryStreet/camA/man:SpriteRenderer,Animator", "StoryStreet/camA/lamp:SpriteRenderer,BoxCollider2D,StoryItemInterface",
+                "walkingCurve:WalkingCurve", "ledBrillaSound:AudioSource");
+            Get<Animator>("StoryStreet/camA/man").runtimeAnimatorController = new RuntimeAnimatorController
+            {
+                animationClips = new[] { "idle", "walk", "walkFast" }.Select(n => new AnimationClip { name = n }).ToArray()
+            };
+            Get<StoryItemInterface>("StoryStreet/camA/lamp").wordId = "lamp";
+            Scene.Obj("StoryStreet/camA/lamp").transform.localPosition = new Vector3(64, -34, 0);
+            // story1's actors: the walker and the lamp that yields its keyword
+            Make("StoryStreet/camA/man:SpriteRenderer,Animator", "StoryStreet/camA/lamp:SpriteRenderer,BoxCollider2D,StoryItemInterface");
+            Make("StoryStreet/camA/man").GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
+            {
+                animationClips = new[] { "idle", "walk", "walkFast" }.Select(n => new AnimationClip { name = n }).ToArray()
+            };
+            Make("StoryStreet/camA/lamp").GetComponent<StoryItemInterface>().wordId = "lamp";
+            Make("StoryYard:storyController", "StoryYard/camA", "StoryYard/camB");
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Game.Tests
             Scene.Reset();
             var m = MainScene.NewGame();
             EngineHost.Click(main.getObject("desktopMonitorCameras"));
-            EngineHost.Frame();
+            EngineHost.Run(0.5f);
             o.WriteLine("app pos " + main.getObject("MonitorCameras").transform.position);
             var cell = main.getObject("camsContainerList").transform.GetChild(0).gameObject;
             EngineHost.Click(cell);

@@ -1004,7 +1004,11 @@ public class PhoneController : conversationInterface
 				{
 					// Reads the two characters before the period to skip the sr, mr and dr
 					// abbreviations. A ". " before it gives the longer stop pause.
-					string beforeDot = cleanText.Substring(this.textRefMe.maxVisibleCharacters - 3, 2);
+					string beforeDot = string.Empty;
+					if (this.textRefMe.maxVisibleCharacters - 3 >= 0)
+					{
+						beforeDot = cleanText.Substring(this.textRefMe.maxVisibleCharacters - 3, 2);
+					}
 					if (beforeDot.ToLower() != "sr" && beforeDot.ToLower() != "mr" && beforeDot.ToLower() != "dr")
 					{
 						if (beforeDot == ". ")

@@ -42,8 +42,8 @@ public class changeQButton : MonoBehaviour
 				if (val < 0)
 					val = 0;
 			
-				// This cap of 25 is looser than the limit of 9 checked below, so a count the
-				// display accepts can still be refused with an error.
+				// This cap of 25 is looser than the user's camera limit checked below (9, 16 or
+				// 25 by level), so a count the display accepts can still be refused with an error.
 				if (main.totalCameras + val > 25)
 					val = 25 - main.totalCameras;
 				
@@ -61,12 +61,12 @@ public class changeQButton : MonoBehaviour
 			
 			
 				// The ok button is enabled only when the count is nonzero, the total stays within
-				// 9 and the bank covers price times count.
+				// the user's camera limit and the bank covers price times count.
 				if (val == 0) {
 					((okButton)((GameObject)main.getObject ("MonitorRightMenuOkButton")).GetComponent (typeof(okButton))).setDisabled ();
 					((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasError").GetComponent (typeof(TextMeshPro))).text = string.Empty;
 				}
-				 else if (main.totalCameras + (int)newCameras > 9) {
+				 else if (main.totalCameras + (int)newCameras > main.@object.userMaxCams) {
 					((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasError").GetComponent (typeof(TextMeshPro))).text = "Demasiadas cámaras";
 					((okButton)((GameObject)main.getObject ("MonitorRightMenuOkButton")).GetComponent (typeof(okButton))).setDisabled ();
 				}

@@ -136,12 +136,10 @@ public class ledInterface : MonoBehaviour
 		}
 
 		if (script && secondaryScript) {
-			bool newStatusBlink = false;
-			// Compares against both controllers, so it fires on every frame where they disagree.
-			if (lastStatusBlink != script.action || lastStatusBlink != secondaryScript.action) {
-				newStatusBlink = false;
-				if (script.action || secondaryScript.action) {
-					newStatusBlink = true;
+			// Either controller acting blinks the LED; animations start only when that changes.
+			bool newStatusBlink = script.action || secondaryScript.action;
+			if (lastStatusBlink != newStatusBlink) {
+				if (newStatusBlink) {
 					GetComponent<Animator> ().Play ("brilloInicio");
 				} else {
 					if (script.actionStatic == false) {
@@ -149,8 +147,6 @@ public class ledInterface : MonoBehaviour
 					}
 				}
 			}
-			// Reset to false whenever neither comparison changed, so the next frame may trigger
-			// again.
 			lastStatusBlink = newStatusBlink;
 		}
 	}

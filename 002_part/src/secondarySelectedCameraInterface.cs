@@ -71,8 +71,6 @@ public class secondarySelectedCameraInterface : UnityEngine.MonoBehaviour
         this.transform.position = position;
         if (main.getObject("camsSecondarySelectedCamText"))
             ((synchronizeTextInterface) main.getObject("camsSecondarySelectedCamText").GetComponent(typeof (synchronizeTextInterface))).setOriginal((UnityEngine.TextMesh) null);
-        // cameraRef is cleared before the check below, so that check never finds a camera.
-        this.cameraRef = null;
         this.selectedCamera = null;
         main.@object.enableCameras();
         if (this.cameraRef)

@@ -150,7 +150,7 @@ public class selectedCameraInterface : MonoBehaviour
 		main.@object.enableCameras();
 	}
 
-	public virtual void OnMouseOut()
+	public virtual void OnMouseExit()
 	{
 		((TextMeshPro)main.getObject("textCameraItem").GetComponent(typeof(TextMeshPro))).text = string.Empty;
 	}
@@ -245,6 +245,7 @@ public class selectedCameraInterface : MonoBehaviour
 							main.selectedCamera.layer == hits[i].collider.gameObject.transform.parent.gameObject.layer && ((StoryItemInterface)hits[i].collider.gameObject.GetComponent(typeof(StoryItemInterface))).haveWord())
 						{
 							string text = ((StoryItemInterface)hits[i].collider.gameObject.GetComponent(typeof(StoryItemInterface))).getText();
+							((TextMeshPro)main.getObject("textCameraItem").GetComponent(typeof(TextMeshPro))).text = text;
 							break;
 						}
 					}

@@ -144,7 +144,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void One_keyword_opens_its_own_page_and_a_keyword_without_one_shows_no_results()
+        public void Keywords_open_their_own_page_and_a_keyword_without_one_shows_no_results()
         {
             Desk();
             Search("ann");
@@ -153,6 +153,13 @@ namespace Game.Tests
             Assert.Equal("12 Elm Street", Scene.Text("phoneGuideAddress"));
 
             Click("Browser/bar/home");
+            Search("key", "lamp");
+            Assert.True(Shown("Maps"));
+            Assert.Equal(("Elm Street", 60f), (Scene.Text("mapsText"), main.getObject("mapsText").GetComponent<TMPro.TextMeshPro>().fontSize));
+            Assert.Equal("elmStreetMap", main.getObject("mapsImage").GetComponent<SpriteRenderer>().sprite.name);
+
+            Click("Browser/bar/home");
+            Click("Browser/SearchScreen/searchButtonRemoveTerms");
             Click("Browser/SearchScreen/searchButtonTerm1");
             Click("diaryStory/diarystory1/diaryWordlamp");
             browser.enterPressed();                            // Enter searches as the button does

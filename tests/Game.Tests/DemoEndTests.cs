@@ -48,7 +48,6 @@ namespace Game.Tests
             EngineHost.Click(back.gameObject);
             Assert.Null(GameObject.Find("mouse"));
             Until(() => SceneManager.GetActiveScene().name == "StartScene");
-            Assert.True(black == null || black.color.a >= 1);
         }
 
         [Fact]

@@ -143,5 +143,22 @@ namespace Game.Tests
             EngineHost.Click(Go("endingText2"));                          // any click closes it and goes back to the title
             Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "StartScene");
         }
+
+        [Fact]
+        public void EndingScreenTakesOneStoryEndingAndTheNextLore()
+        {
+            Build();
+            PlayerPrefs.SetInt("finalLore", 4);
+            var add = JSONUtils.ParseJSON("{\"type\":\"addEnding\",\"id\":\"story11\"}");
+            var add2 = JSONUtils.ParseJSON("{\"type\":\"addEnding\",\"id\":\"story12\"}");
+            main.@object.events.processEvents(new UnityScript.Lang.Array(new object[] { add, add, add2 }), main.@object.getStory("empty"));
+            main.@object.endGame("finalRegular");
+            main.@object.endGame("finalMalo");                               // only the first ending counts
+            var frames = Screen();
+            Assert.Equal(3, frames.Length);
+            Assert.Contains(frames[0], new[] { "story11", "story12" });
+            Assert.Equal(new[] { "finalRegular", "finalLore1" }, frames.Skip(1));
+            Assert.Equal(1, PlayerPrefs.GetInt("finalLore"));
+        }
     }
 }

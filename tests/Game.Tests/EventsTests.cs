@@ -33,7 +33,7 @@ namespace Game.Tests
             main.time = day * main.dayConstant + hour * main.hourConstant + min * main.minConstant;
         }
 
-        static Hashtable Ev(string json) => JSONUtils.ParseJSON(json);
+        static Hashtable Ev(string json) => JSONUtils.ParseJSON(json.Replace('\'', '"'));
         static Arr List(params Hashtable[] evs) => new Arr(evs);
         static object Var(string name) => main.@object.getVar("empty_" + name);
 
@@ -48,7 +48,7 @@ namespace Game.Tests
         public void FutureEventFiresAtItsHour()
         {
             var sc = Game();
-            main.@object.events.processEvents(List(Ev("{\"type\":\"setVar\",\"name\":\"seen\",\"value\":\"yes\",\"when\":\"future\",\"hour\":\"+1\"}")), sc);
+            main.@object.events.processEvents(List(Ev("{'type':'setVar','name':'seen','value':'yes','when':'future','hour':'+1'}")), sc);
             Tick();
             Assert.Equal(false, Var("seen"));
             At(0, 11, 0);
@@ -66,11 +66,11 @@ namespace Game.Tests
             var sc = Game();
             At(1, 10, 40);
             main.@object.events.processEvents(List(
-                Ev("{\"type\":\"debug\",\"when\":\"future\",\"day\":\"2\",\"hour\":\"14\"}"),
-                Ev("{\"type\":\"debug\",\"when\":\"future\",\"hour\":\"+1\"}"),
-                Ev("{\"type\":\"debug\",\"when\":\"future\",\"hour\":\"-1\"}"),
-                Ev("{\"type\":\"debug\",\"when\":\"future\",\"hour\":\"14\",\"hourLimit\":\"2\"}"),
-                Ev("{\"type\":\"debug\",\"when\":\"future\",\"hour\":\"+1\",\"hourLimit\":\"+2\"}")), sc);
+                Ev("{'type':'debug','when':'future','day':'2','hour':'14'}"),
+                Ev("{'type':'debug','when':'future','hour':'+1'}"),
+                Ev("{'type':'debug','when':'future','hour':'-1'}"),
+                Ev("{'type':'debug','when':'future','hour':'14','hourLimit':'2'}"),
+                Ev("{'type':'debug','when':'future','hour':'+1','hourLimit':'+2'}")), sc);
             Assert.Equal(T(3, 14), Queued("startTime", 0));                       // days count from today, an unsigned hour is exact
             Assert.Equal((int)(T(1, 11) + 40 * main.minConstant), Queued("startTime", 1));  // a signed hour keeps the minutes
             Assert.Equal((int)(T(1, 9) + 40 * main.minConstant), Queued("startTime", 2));   // "-1" is an hour ago
@@ -88,11 +88,11 @@ namespace Game.Tests
             bed.isSleeping = true;
             main.@object.setVar("empty_busy", true);
             main.@object.events.processEvents(List(
-                Ev("{\"type\":\"setVar\",\"name\":\"a\",\"value\":\"1\",\"when\":\"future\",\"hour\":\"+1\",\"waitVar\":\"ready\"}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"b\",\"value\":\"1\",\"when\":\"future\",\"hour\":\"+1\",\"waitNotVar\":\"busy\"}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"c\",\"value\":\"1\",\"when\":\"future\",\"hour\":\"+1\",\"whenAwake\":true}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"d\",\"value\":\"1\",\"when\":\"future\",\"hour\":\"+1\",\"hourLimit\":\"2\",\"waitVar\":\"never\"}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"e\",\"value\":\"1\",\"when\":\"future\",\"day\":\"1\",\"hour\":\"10\",\"startWhen\":\"ready\"}")), sc);
+                Ev("{'type':'setVar','name':'a','value':'1','when':'future','hour':'+1','waitVar':'ready'}"),
+                Ev("{'type':'setVar','name':'b','value':'1','when':'future','hour':'+1','waitNotVar':'busy'}"),
+                Ev("{'type':'setVar','name':'c','value':'1','when':'future','hour':'+1','whenAwake':true}"),
+                Ev("{'type':'setVar','name':'d','value':'1','when':'future','hour':'+1','hourLimit':'2','waitVar':'never'}"),
+                Ev("{'type':'setVar','name':'e','value':'1','when':'future','day':'1','hour':'10','startWhen':'ready'}")), sc);
             At(0, 12, 0);
             Tick();
             Assert.Equal(new object[] { false, false, false, false }, new[] { Var("a"), Var("b"), Var("c"), Var("d") });
@@ -123,7 +123,7 @@ namespace Game.Tests
             black.Start();
             main.@object.blackScreenInterfaceComponent = black;
             At(0, 10, 40);
-            main.@object.events.processEvents(List(Ev("{\"type\":\"setVar\",\"name\":\"idle\",\"value\":\"1\",\"when\":\"future\",\"whenIdle\":true,\"whenIdleTill\":\"12\"}")), sc);
+            main.@object.events.processEvents(List(Ev("{'type':'setVar','name':'idle','value':'1','when':'future','whenIdle':true,'whenIdleTill':'12'}")), sc);
             Tick();
             At(0, 12, 39);
             Tick();
@@ -137,7 +137,7 @@ namespace Game.Tests
         public void RetriesMoveIntoTheirHoursAndThenGiveUp()
         {
             var sc = Game();
-            var ev = Ev("{\"type\":\"setVar\",\"name\":\"call\",\"value\":\"1\",\"repeat\":true,\"repeatTimes\":2,\"whenHome\":true,\"endRepeatsEvents\":[{\"type\":\"setVar\",\"name\":\"gaveUp\",\"value\":\"1\"}]}");
+            var ev = Ev("{'type':'setVar','name':'call','value':'1','repeat':true,'repeatTimes':2,'whenHome':true,'endRepeatsEvents':[{'type':'setVar','name':'gaveUp','value':'1'}]}");
             At(0, 22, 0);
             main.@object.events.processEvents(List(ev), sc);          // too late for a home call: tomorrow at 10
             Assert.Equal(false, Var("call"));
@@ -160,10 +160,10 @@ namespace Game.Tests
             var sc = Game();
             main.@object.setVar("empty_flag", true);
             main.@object.events.processEvents(List(
-                Ev("{\"type\":\"setVar\",\"name\":\"a\",\"value\":\"1\",\"if\":\"flag\"}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"b\",\"value\":\"1\",\"ifNot\":\"flag\"}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"c\",\"value\":\"1\",\"hourBetween\":\"9-12\"}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"d\",\"value\":\"1\",\"ifDay\":\"=3\",\"else\":[{\"type\":\"setVar\",\"name\":\"e\",\"value\":\"1\"}]}")), sc);
+                Ev("{'type':'setVar','name':'a','value':'1','if':'flag'}"),
+                Ev("{'type':'setVar','name':'b','value':'1','ifNot':'flag'}"),
+                Ev("{'type':'setVar','name':'c','value':'1','hourBetween':'9-12'}"),
+                Ev("{'type':'setVar','name':'d','value':'1','ifDay':'=3','else':[{'type':'setVar','name':'e','value':'1'}]}")), sc);
             Assert.Equal(new object[] { "1", false, "1", false, "1" }, new[] { Var("a"), Var("b"), Var("c"), Var("d"), Var("e") });
         }
 
@@ -172,15 +172,34 @@ namespace Game.Tests
         {
             var sc = Game();
             main.@object.events.processEvents(List(
-                Ev("{\"type\":\"setChat\",\"id\":\"c1\",\"when\":\"future\",\"hour\":\"+5\"}"),
-                Ev("{\"type\":\"removeChat\",\"id\":\"c1\",\"execOnEndDay\":true}"),
-                Ev("{\"type\":\"setVar\",\"name\":\"night\",\"value\":\"1\",\"execOnEndDay\":true}")), sc);
+                Ev("{'type':'setChat','id':'c1','when':'future','hour':'+5'}"),
+                Ev("{'type':'removeChat','id':'c1','execOnEndDay':true}"),
+                Ev("{'type':'setVar','name':'night','value':'1','execOnEndDay':true}")), sc);
             At(0, 12, 0);
             Tick();
             Assert.Equal(false, Var("night"));
             main.@object.events.forceNewDayEvents();
             Assert.Equal("1", Var("night"));
             Assert.Equal(0, main.@object.events.getFutureEvents().length);   // the chat the end-of-day event removed is gone too
+        }
+
+        [Fact]
+        public void AchievementEventReachesThePlatformOfTheBuild()
+        {
+            var sc = Game();
+            var steam = Scene.Add<SteamDNFTM>("MainCamera");
+            Steamworks.SteamUserStats.ClearAchievement("L24");
+            Galaxy.Api.GalaxyInstance.Stats().ClearAchievement("L25");
+            main.@object.events.processEvents(List(Ev("{'type':'achievement','achievement':'L24'}")), sc);
+            Steamworks.SteamUserStats.GetAchievement("L24", out bool steamL24);
+            Assert.True(steamL24 && steam.state[24]);                       // version "2": Steam
+            main.genericConfig["version"] = "3";
+            main.@object.events.processEvents(List(Ev("{'type':'achievement','achievement':'L25'}")), sc);
+            bool gogL25 = false; uint when = 0;
+            Galaxy.Api.GalaxyInstance.Stats().GetAchievement("L25", ref gogL25, ref when);
+            Steamworks.SteamUserStats.GetAchievement("L25", out bool steamL25);
+            Assert.True(gogL25);                                            // version "3": GOG Galaxy
+            Assert.False(steamL25 || steam.state[25]);
         }
     }
 }

@@ -96,6 +96,9 @@ namespace Game.Tests
                 "videoMonitor:AudioSource");
             Make("blackScreen/animation:SpriteRenderer", "blackScreen/blackScreenText:TextMeshPro", "blackScreen:SpriteRenderer,blackScreenInterface");
             Get<SpriteRenderer>("blackScreen/animation").color = Color.clear;
+            var black = Get<blackScreenInterface>("blackScreen");
+            black.peole1 = (SpriteRenderer)Make("blackScreen/peole1:SpriteRenderer").GetComponent(typeof(SpriteRenderer));
+            black.peole2 = (SpriteRenderer)Make("blackScreen/peole2:SpriteRenderer").GetComponent(typeof(SpriteRenderer));
             Make("Summary:BoxCollider,closeSummary", "Summary/summaryText:TextMeshPro");
             Park("menu", 5000, 5000);
             Park("blockTutorial", 30000, 30000);
@@ -204,6 +207,38 @@ namespace Game.Tests
             Make("diaryObject:diaryController", "diaryStory", "mainWordSelectorBlock", "blockOnOpen", "DiaryIndex",
                 "DiaryTabs", "DiaryTabs/tplDiaryTabsTabIndex:SpriteRenderer,BoxCollider,diaryTabBtn");
             Make("newspapperClick:newspapperColliderController", "newspapperObject");
+            // the notebook's tabs, index and menu, the templates it clones, and story1's page (a word per
+            // keyword, a circle per zone, the selector's options), which keywords are written to and saved from
+            Make("diary:SpriteRenderer,BoxCollider,diaryCollider,changeNotifyInterface", "diaryObject/diarySmallTabs/smallTabsBack",
+                "diaryObject/blockDiary", "diaryObject/DiaryContent", "diaryObject/DiaryContacts", "diaryObject/DiaryMenu:DiaryMenuInterface",
+                "templates/tplDiaryTabsTab:SpriteRenderer,BoxCollider,diaryTabBtn", "templates/tplDiaryTabsTab/tabNumber:TextMesh",
+                "templates/tpldiarySmallTab:SpriteRenderer,smallTabInterface", "tplitemTextContainer:TextMeshPro");
+            Park("templates", 0, -30000);
+            for (int i = 1; i <= 2; i++)
+                Make("DiaryIndex/indexItem" + i + ":SpriteRenderer,BoxCollider,DiaryInterfaceIndexItem", "DiaryIndex/indexItem" + i + "/snapshot:SpriteRenderer",
+                    "DiaryIndex/indexItem" + i + "/favorite:BoxCollider,DiaryInterfaceAddFavorite");
+            foreach (var t in new[] { "searchResults", "phone", "chat", "email" })
+                ((DiaryMenuOptionInterface)Make("diaryObject/DiaryMenu/option" + t + ":BoxCollider,DiaryMenuOptionInterface")
+                    .GetComponent(typeof(DiaryMenuOptionInterface))).type = t;
+            var page = "diaryStory/diarystory1/";
+            foreach (var w in new[] { "key", "lamp", "ann", "elmStreet", "secret", "optionA", "optionB", "optionC", "time" })
+            {
+                var kw = (keywordInterface)Make(page + "diaryWord" + w + ":TextMeshProUGUI,BoxCollider,dontCloseDiary,keywordInterface").GetComponent(typeof(keywordInterface));
+                kw.id = w;
+                kw.isMain = w == "secret";
+            }
+            Make(page + "circle1/circle1position", page + "circle1:SpriteRenderer", page + "circle2/circle2position", page + "circle2:SpriteRenderer",
+                page + "circle2Selector:selectorPositioner", page + "circle2Selector/circle2SelectorWord:TextMeshProUGUI,BoxCollider,keywordInterfaceDiaryShow");
+            foreach (var w in new[] { "optionA", "optionB", "optionC" })
+                ((keywordInterfaceDiary)Make(page + "circle2Selector/diaryWordpalabra" + w + ":TextMeshProUGUI,BoxCollider,keywordInterfaceDiary")
+                    .GetComponent(typeof(keywordInterfaceDiary))).id = w;
+            var pool = Get<AddWordController>("addWordTlpPool");
+            pool.words = new addWord[3];
+            for (int i = 0; i < 3; i++)
+            {
+                pool.words[i] = (addWord)Make("addWordTlpPool/word" + i + ":addWord").GetComponent(typeof(addWord));
+                for (int l = 0; l < 5; l++) Make("addWordTlpPool/word" + i + "/layer" + l + ":TextMeshPro,TextContainer");
+            }
         }
 
         /// <summary>The Cameras app (MonitorCameras) and the camera grid it builds.</summary>
@@ -302,6 +337,15 @@ namespace Game.Tests
                 for (int slot = 1; slot <= 5; slot++) Make("calendarDay" + d + "_" + slot + ":TextMeshPro");
             }
             App("Bank:BankController");
+            // the money feedback and the bank's balance and list (eight reused rows), which a bank movement updates
+            var money = Get<SleepFeedback>("iconoDinero");
+            money.text = Make("iconoDinero/text:TextMeshPro").GetComponent<TextMeshPro>();
+            money.textShadow = Make("iconoDinero/shadow:TextMeshPro").GetComponent<TextMeshPro>();
+            money.textChange = Make("iconoDinero/change:TextMeshPro").GetComponent<TextMeshPro>();
+            Make("iconoDinero:SpriteRenderer", "bankTotal:TextMeshPro", "bankEntries");
+            for (int i = 1; i <= 8; i++)
+                Make("bankEntriesPos" + i, "tplbankEntry" + i + "/bankEntryDate:TextMeshPro,TextController",
+                    "tplbankEntry" + i + "/bankEntryConcept:TextMeshPro,TextController", "tplbankEntry" + i + "/bankEntryQuantity:TextMeshPro,TextController");
             App("Newspapper:NewspapperController");
             Make("newspapperDay:TextMeshPro,locationText", "newspapperInnerDay:TextMeshPro,locationText", "newspapperBackgroundPlant", "markerTpl:SpriteRenderer", "tplenabledWord:SpriteRenderer", "tpldisabledWord:SpriteRenderer");
             for (int n = 1; n <= 4; n++)
@@ -350,7 +394,9 @@ namespace Game.Tests
             };
             Get<StoryItemInterface>("StoryStreet/camA/lamp").wordId = "lamp";
             Scene.Obj("StoryStreet/camA/lamp").transform.localPosition = new Vector3(64, -34, 0);
-            // story1's actors: the walker and the lamp that yields its keyword
+            // story1's feed camera (the template's own; the monitor replaces it) and its actors: the walker and the lamp that yields its keyword
+            Make("StoryStreet/camA:Camera,storyCameraInterface");
+            Get<storyCameraInterface>("StoryStreet/camA").cameraObject = Get<Camera>("StoryStreet/camA");
             Make("StoryStreet/camA/man:SpriteRenderer,Animator", "StoryStreet/camA/lamp:SpriteRenderer,BoxCollider2D,StoryItemInterface");
             Make("StoryStreet/camA/man").GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
             {

@@ -1,3 +1,6 @@
+// The Cameras app (MonitorCamerasController): the grid of feeds, the enlarged and secondary feeds, the LEDs,
+// night vision and the add-on purchase, buying cameras and a story's second camera, the level's camera limit,
+// and the hover label of the enlarged feed. Played from a new game (MainScene) unless said otherwise.
 using System;
 using System.Collections;
 using System.Linq;
@@ -14,31 +17,20 @@ namespace Game.Tests
         public MonitorTests(ITestOutputHelper o) { this.o = o; }
 
         [Fact]
-        public void Scratch()
+        public void HoverOverAnItemInTheEnlargedFeedShowsItsNameUntilThePointerLeaves()
         {
-            Scene.Reset();
-            var m = MainScene.NewGame();
-            EngineHost.Click(main.getObject("desktopMonitorCameras"));
-            EngineHost.Run(0.5f);
-            o.WriteLine("app pos " + main.getObject("MonitorCameras").transform.position);
-            var cell = main.getObject("camsContainerList").transform.GetChild(0).gameObject;
-            EngineHost.Click(cell);
-            o.WriteLine("selected " + main.selectedCamera?.name + " id=" + Scene.Text("camsSelectedCamId") + " pos=" + main.getObject("camsSelectedCam").transform.localPosition);
-            EngineHost.Click(cell, 1);
-            o.WriteLine("secondary " + main.getObject("camsSecondarySelectedCam").transform.localPosition + " id=" + Scene.Text("camsSecondarySelectedCamId"));
-            EngineHost.Click(main.getObject("MonitorButtonsBuy"));
-            o.WriteLine("buy total " + Scene.Text("camsRecordingsBuyCamerasTotalCamerasTotal"));
-            EngineHost.Click(main.getObject("MonitorRightMenuOkButton"));
-            o.WriteLine("popup " + main.getObject("MonitorLeftMenuPopup").activeSelf + " " + Scene.Text("MonitorLeftMenuPopupText") + " err=" + Scene.Text("MonitorLeftMenuPopupError"));
-            EngineHost.Click(main.getObject("MonitorLeftMenuPopupOkButton"));
-            o.WriteLine("money " + main.money + " total " + main.totalCameras + " cells " + main.getObject("camsContainerList").transform.childCount + " feedback " + Scene.Text("camsRecordingsBuyCamerasFeedback"));
-            foreach (var n in new[]{"camsContainerList","camerasContainer","camerasContainerMesh","MonitorRightMenuLedsContainer","storiesContainer"}) Dump(main.getObject(n).transform, "");
-        }
+            StoryScene.Build();
+            Scene.Obj("textCameraItem", typeof(TextMeshPro));
+            StoryScene.Select(StoryScene.AddStory("story1"));
+            Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);   // over the lamp
 
-        void Dump(Transform t, string ind)
-        {
-            o.WriteLine(ind + t.name + " act=" + t.gameObject.activeSelf + " pos=" + t.localPosition + " sc=" + t.localScale + " [" + string.Join(",", t.gameObject.GetComponents<Component>().Select(c => c.GetType().Name + (c is TMP_Text tx ? "'" + tx.text + "'" : "") + (c is Behaviour b && !b.enabled ? "(off)" : ""))) + "]");
-            for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), ind + "  ");
+            EngineHost.Point(GameObject.Find("camsSelectedCam"));
+            EngineHost.Frame();
+            Assert.Equal("lamp", Scene.Text("textCameraItem"));
+
+            EngineHost.Point(null);
+            EngineHost.Frame();
+            Assert.Equal("", Scene.Text("textCameraItem"));
         }
     }
 }

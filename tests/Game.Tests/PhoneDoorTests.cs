@@ -148,8 +148,8 @@ namespace Game.Tests
         {
             Scene.Add<BankController>("Bank");
             var fb = Off<SleepFeedback>("iconoDinero");
-            fb.text = Tmp2("iconoDinero/text"); fb.textShadow = Tmp2("iconoDinero/shadow");
-            Tmp2("moneyText"); Tmp2("bankTotal"); Scene.Obj("bankEntries");
+            fb.text = NewText("iconoDinero/text"); fb.textShadow = NewText("iconoDinero/shadow");
+            NewText("moneyText"); NewText("bankTotal"); Scene.Obj("bankEntries");
             for (int i = 1; i <= 8; i++)
             {
                 Scene.Obj("bankEntriesPos" + i);
@@ -169,7 +169,7 @@ namespace Game.Tests
                 Scene.Obj("prizeHolder/prizeHolderItems/" + id, typeof(SpriteRenderer), typeof(prizeInterface));
             Scene.Obj("itemInfoPopup");
             Scene.Obj("prizeHolderPopup/popUpBg", typeof(SpriteRenderer));
-            Tmp2("prizeHolderPopup/prizeHolderPopupText"); Tmp2("prizeHolderPopup/prizeHolderPopupDescription");
+            NewText("prizeHolderPopup/prizeHolderPopupText"); NewText("prizeHolderPopup/prizeHolderPopupDescription");
             Scene.Obj("prizeHolderPopup/prizeHolderPopupPrice", typeof(TextMeshPro), typeof(TextController));
             foreach (var s in new[] { "CloseInfo", "Close", "Sell" }) Scene.Obj("prizeHolderPopup/prizeHolderPopup" + s);
             var prizes = Scene.Add<prizeController>("prizeHolder");
@@ -177,16 +177,16 @@ namespace Game.Tests
             return prizes;
         }
 
-        static TextMeshPro Tmp2(string path) => Scene.Obj(path, typeof(TextMeshPro)).GetComponent<TextMeshPro>();
+        static TextMeshPro NewText(string path) => Scene.Obj(path, typeof(TextMeshPro)).GetComponent<TextMeshPro>();
 
         // The calendar app: five day columns with five entries each.
         static CalendarController Calendar()
         {
-            Scene.Obj("caldendarCurrentDay"); Scene.Obj("desktopCalendarCircle", typeof(SpriteRenderer)); Tmp2("unreadEvents");
+            Scene.Obj("caldendarCurrentDay"); Scene.Obj("desktopCalendarCircle", typeof(SpriteRenderer)); NewText("unreadEvents");
             for (int d = 1; d <= 5; d++)
             {
-                Scene.Obj("calendarDay" + d + "position"); Tmp2("calendarDay" + d + "text");
-                for (int k = 1; k <= 5; k++) Tmp2("calendarDay" + d + "_" + k);
+                Scene.Obj("calendarDay" + d + "position"); NewText("calendarDay" + d + "text");
+                for (int k = 1; k <= 5; k++) NewText("calendarDay" + d + "_" + k);
             }
             var cal = Scene.Add<CalendarController>("Calendar");
             Scene.Frames(1);
@@ -385,7 +385,7 @@ namespace Game.Tests
         [Fact]
         public void LandlordTakesTheRentFromTheBankOnRentDay()
         {
-            Game(); Bank(); Calendar(); Door();
+            Game(); Bank(); Door();
             EngineHost.Run(6);
             At(2, 12);
             Scene.Frames(1);
@@ -393,6 +393,9 @@ namespace Game.Tests
             Assert.True(Knocking());
             EngineHost.Click(Scene.Obj("door"));
             Assert.StartsWith("Casera", Visitor());
+            Until(() => Tmp("doorSoundOther").text != "");
+            EngineHost.Click(main.getObject("doorSkip"));
+            Assert.Equal(Tmp("doorSoundOther").text.Length, Tmp("doorSoundOther").maxVisibleCharacters);
             Until(() => !Talk().conversationActive);
             Assert.Equal(10, main.money);
             Assert.Equal("$10", Tmp("moneyText").text);

@@ -30,22 +30,20 @@ public class CameraScrollController : MonoBehaviour
 		else {
 			
 			if(scrollStatus == "left") {
-				// Each "left" or "right" state moves only one frame's step, then goes to a wait
+				// Each "left" or "right" state moves until it reaches its margin, then goes to a wait
 				// state of two seconds.
 				transform.localPosition = new Vector3(transform.localPosition.x - myTime.deltaTime*1, transform.localPosition.y, transform.localPosition.z);
-				if(transform.localPosition.x < scrollMarginLeft) transform.localPosition = new Vector3(scrollMarginLeft, transform.localPosition.y, transform.localPosition.z);
+				if(transform.localPosition.x < scrollMarginLeft) { transform.localPosition = new Vector3(scrollMarginLeft, transform.localPosition.y, transform.localPosition.z);
 				scrollTime = 0;
-				scrollStatus = "waitLeft";
+				scrollStatus = "waitLeft"; }
 			} else if(scrollStatus == "waitLeft") {
 				scrollTime+= myTime.deltaTime;
 				if(scrollTime > 2) scrollStatus = "right";
 			} else if(scrollStatus == "right") {
-				// This sets world position from the local x, so it only matches local motion when
-				// the parent has no offset.
-				transform.position = new Vector3(transform.localPosition.x + myTime.deltaTime*1, transform.position.y, transform.position.z);
-				if(transform.localPosition.x > scrollMarginRight) transform.localPosition = new Vector3(scrollMarginRight, transform.localPosition.y, transform.localPosition.z);
+				transform.localPosition = new Vector3(transform.localPosition.x + myTime.deltaTime*1, transform.localPosition.y, transform.localPosition.z);
+				if(transform.localPosition.x > scrollMarginRight) { transform.localPosition = new Vector3(scrollMarginRight, transform.localPosition.y, transform.localPosition.z);
 				scrollTime = 0;
-				scrollStatus = "waitRight";
+				scrollStatus = "waitRight"; }
 			} else if(scrollStatus == "waitRight") {
 				scrollTime+= myTime.deltaTime;
 				if(scrollTime > 2) scrollStatus = "left";

@@ -1050,8 +1050,10 @@ public partial class TextController : UnityEngine.MonoBehaviour, UnityEngine.Eve
 		if( sc.diaryState != string.Empty ) return;
 		
 		// First check tutor
-		if( this.gameObject.name == "textCamera" )
+		if( this.gameObject.name == "textCamera" ){
 			( main.getObject("tutorialController").GetComponent(typeof(TutorialController)) as TutorialController ).clickedWord();
+			( main.getObject("safetyNet").GetComponent(typeof(safetyNetController)) as safetyNetController ).clickedWord();
+		}
 				
 		// Keywords already in the story are not collected again.
 		if( sc.checkKeyword( wordId ) )	// if has keyword, forget it, it's not actual keyword to key

@@ -494,9 +494,9 @@ public class TutorialController : MonoBehaviour
 				this.showSearchFull();
 			}
 		}
-		// Both blocks run in the same frame while "firstStep" is set, so statusTime advances twice
-		// per frame. Each block finishes once statusTime > 0.5.
-		if (this.statusShow == "firstStep")
+		// The backdrop fades in first ("firstStep", the block below), then the image and text pop
+		// in ("secondStep"). Each block finishes once statusTime > 0.5.
+		if (this.statusShow == "secondStep")
 		{
 			this.statusTime += myTime.unscaledDeltaTime;
 			float num = Mathfx.Berp(0, 1, this.statusTime);
@@ -519,8 +519,6 @@ public class TutorialController : MonoBehaviour
 			float num8 = num7;
 			localScale4.y = num8;
 			textContainer.transform.localScale = localScale4;
-			// When this block ends, statusShow becomes "" and the fade block below is skipped. The
-			// backdrop keeps the alpha it had reached.
 			if (!(this.statusTime * 2f <= 1f))
 			{
 				this.statusTime = 0;

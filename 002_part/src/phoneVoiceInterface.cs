@@ -24,8 +24,8 @@ public class phoneVoiceInterface : MonoBehaviour
 		{
 			if (audioSource.volume > 0)
 			{
-				// The Lerp argument counts down from 0.1, so the volume falls from about 0.9 to 0.
-				audioSource.volume = Mathf.Lerp(1, 0, statusTime);
+				// statusTime counts down from 0.1, so the volume falls from 1 to 0.
+				audioSource.volume = Mathf.Lerp(0, 1, statusTime * 10);
 				statusTime = statusTime - (myTime.unscaledDeltaTime * 4);
 				if (!(statusTime > 0))
 				{

@@ -75,7 +75,7 @@ public class safetyNetController : MonoBehaviour {
 	// The target is always the first keyword; checkSearch assumes the keyword list is non-empty
 	// and that this word has at least one character, since it indexes characterInfo[0] and
 	// characterInfo[characterCount - 1].
-	var diaryTabGO = main.getObject(("diary" + activeStory.getStoryId()) + ">diaryWord" + (((Hashtable)keyArray[0]))["id"]);
+	var diaryTabGO = main.getObject(("diary" + activeStory.getStoryId()) + "/diaryWord" + (((Hashtable)keyArray[0]))["id"]);
 	var scaleFactor = 1;
 	var textInfo = ((TextMeshProUGUI)diaryTabGO.GetComponent<TextMeshProUGUI>()).textInfo;
 	var block = textInfo.characterInfo[0];
@@ -528,7 +528,61 @@ public class safetyNetController : MonoBehaviour {
 	main.getObject("blockTutorialWordBottom").transform.position = vector4;
 	main.getObject("blockTutorialWordLine").SetActive(false);
 }
+	/// <summary>
+	/// Counts the clickable words shown on the cameras, as the tutorial does. Once three have gone
+	/// by unclicked, the first word of the caption is highlighted: the arrow points at it and four
+	/// blocks and an outline frame it, until clickedWord takes them away.
+	/// </summary>
 	public virtual new void addWords(int i, UnityScript.Lang.Array words) {
+	if (wordWrittenMustShow) {
+		return;
+	}
+	if (wordWritten) {
+		return;
+	}
+	if (main.@object.getDirection() == "right") {
+		return;
+	}
+	wordWrittenCount += i;
+	if (wordWrittenCount < 3) {
+		return;
+	}
+	if (words.length == 0) {
+		return;
+	}
+	wordWrittenMustShow = true;
+	var wordGO = (GameObject)words[0];
+	main.@object.setTutorial(wordGO);
+	var bounds = wordGO.GetComponent<BoxCollider>().bounds;
+	var minX = bounds.min.x - 15;
+	var maxX = bounds.max.x + 15;
+	var maxY = bounds.max.y + 15;
+	var minY = bounds.min.y - 15;
+	// The blocks and the frame follow the caption while they show; clickedWord puts them back
+	// under tutorialWord.
+	main.getObject("blockTutorialWordLeft").transform.parent = wordGO.transform.parent;
+	main.getObject("blockTutorialWordRight").transform.parent = wordGO.transform.parent;
+	main.getObject("blockTutorialWordTop").transform.parent = wordGO.transform.parent;
+	main.getObject("blockTutorialWordBottom").transform.parent = wordGO.transform.parent;
+	main.getObject("blockTutorialWordLine").transform.parent = wordGO.transform.parent;
+	main.getObject("blockTutorialWordLeft").transform.position = new Vector3(minX, bounds.center.y, main.getObject("blockTutorialWordLeft").transform.position.z);
+	main.getObject("blockTutorialWordRight").transform.position = new Vector3(maxX, bounds.center.y, main.getObject("blockTutorialWordRight").transform.position.z);
+	main.getObject("blockTutorialWordTop").transform.position = new Vector3(0, maxY, main.getObject("blockTutorialWordTop").transform.position.z);
+	main.getObject("blockTutorialWordBottom").transform.position = new Vector3(0, minY, main.getObject("blockTutorialWordBottom").transform.position.z);
+	var leftScale = main.getObject("blockTutorialWordLeft").transform.localScale;
+	leftScale.y = maxY - minY;
+	main.getObject("blockTutorialWordLeft").transform.localScale = leftScale;
+	var rightScale = main.getObject("blockTutorialWordRight").transform.localScale;
+	rightScale.y = maxY - minY;
+	main.getObject("blockTutorialWordRight").transform.localScale = rightScale;
+	main.getObject("blockTutorialWordLine").SetActive(true);
+	var lr = (LineRenderer)main.getObject("blockTutorialWordLine").GetComponent<LineRenderer>();
+	lr.enabled = true;
+	lr.SetPosition(0, new Vector3(minX, maxY, -1000));
+	lr.SetPosition(1, new Vector3(maxX, maxY, -1000));
+	lr.SetPosition(2, new Vector3(maxX, minY, -1000));
+	lr.SetPosition(3, new Vector3(minX, minY, -1000));
+	lr.SetPosition(4, new Vector3(minX, maxY, -1000));
 }
 	public virtual new void Start() {
 }
@@ -580,7 +634,27 @@ public class safetyNetController : MonoBehaviour {
 		inKitchenVarFound = true;
 	}
 }
+	/// <summary>
+	/// Looks up the "empty" story (whose vars the kitchen and door hints read) until the game has
+	/// it, then checks each hint not dealt with yet, except while the view is moving.
+	/// </summary>
 	public virtual new void Update() {
+	if (!ownStart) {
+		sc = main.@object.getStory("empty");
+		ownStart = sc != null;
+	}
+	if (main.@object.isMoving) {
+		return;
+	}
+	if (!inKitchen) {
+		checkKitchen();
+	}
+	if (!doorOpen) {
+		checkDoor();
+	}
+	if (!wordSearched) {
+		checkSearch();
+	}
 }
 public virtual new void Main() {}
 }

@@ -33,6 +33,7 @@ public class wordTutorial : UnityEngine.MonoBehaviour
 
     public void Start()
     {
+        this.ownStart();
     }
 
     /// <summary>

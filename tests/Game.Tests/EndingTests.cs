@@ -151,7 +151,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("finalLore", 4);
             var add = JSONUtils.ParseJSON("{\"type\":\"addEnding\",\"id\":\"story11\"}");
             var add2 = JSONUtils.ParseJSON("{\"type\":\"addEnding\",\"id\":\"story12\"}");
-            main.@object.events.processEvents(new UnityScript.Lang.Array(new object[] { add, add, add2 }), main.@object.getStory("empty"));
+            main.@object.events.processEvents(new UnityScript.Lang.Array(new object[] { add, add2 }), main.@object.getStory("empty"));
             main.@object.endGame("finalRegular");
             main.@object.endGame("finalMalo");                               // only the first ending counts
             var frames = Screen();

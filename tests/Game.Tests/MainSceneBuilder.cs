@@ -316,6 +316,8 @@ namespace Game.Tests
             App("Browser:BrowserController");
             Make("buyPopUpDirs", "Metayou", "PhoneGuide", "SearchResults", "SearchScreen", "News", "Web", "Wiki", "Shop", "Maps",
                 "searchButtonTermNoResults");
+            // the search bar a new notebook tab clears
+            Make("Game/Browser/searchBar/searchButtonSearch:SpriteRenderer,BoxCollider,searchButtonInterface", "searchButtonTermText:TextMeshPro");
         }
 
         static void PhoneApp()

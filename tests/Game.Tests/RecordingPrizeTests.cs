@@ -79,7 +79,7 @@ namespace Game.Tests
             O("videoSceneContainerCam", typeof(Camera), typeof(postVHSPro), typeof(ColorCorrectionCurves));
             O("videoplayerScene", typeof(MeshRenderer));
             foreach (var t in new[] { "videoplayertextCamera", "videoplayertextCameraShadow" })
-                O(t, typeof(TextMeshPro), typeof(TextContainer), typeof(TextController));
+                O("Game/Videoplayer/" + t, typeof(TextMeshPro), typeof(TextContainer), typeof(TextController));
             O("videotextCameraTopLeft").transform.localPosition = new Vector3(-1000, 0, 0);
             O("videotextCameraBottomRight").transform.localPosition = new Vector3(1000, 0, 0);
             O("maxTopTextVideo").transform.localPosition = new Vector3(0, 1000, 0);

@@ -148,7 +148,7 @@ namespace Game.Tests
             music.musicsA = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicA" + i }).ToArray();
             music.musicsB = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicB" + i }).ToArray();
             music.coughClip = new AudioClip { name = "cough" };
-            foreach (var s in new[] { "ledBrillaSound", "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound" })
+            foreach (var s in new[] { "ledBrillaSound", "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound", "Cerrarpop", "abrirCuadernoSound", "abrirNeveraSound", "abrirPeriodicoSound", "cerrarCuadernoSound", "cerrarNeveraSound", "cerrarPeriodicoSound", "comidaSound", "cuadernoEscribirSound", "mailSend", "monosFinalSonido", "popUpFinalSonido", "rasganPuerta", "romperPuertaSonido", "shocktvError", "telefonoColgarSound", "telefonoInicioSound" })
                 Make(s + ":AudioSource");
         }
 

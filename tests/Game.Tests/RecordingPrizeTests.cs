@@ -50,6 +50,7 @@ namespace Game.Tests
             O("MonitorRightMenuPopupOkButton", typeof(SpriteRenderer), typeof(BoxCollider), typeof(buyItemButtonInterface));
             O("MonitorRightMenuPopupFeedback");
             Player();
+            Shelf("medal");
             var sc = StoryScene.AddStory("story1");
             sc.textContainer = O("cameraInfo", typeof(TextMesh), typeof(cameraInfoInterface)).GetComponent<TextMesh>();
             sc.effectName = "storyEffects/effect1";
@@ -94,6 +95,45 @@ namespace Game.Tests
             Hidden("videoplayerSendingRed");
             Hidden("videoplayerSendingAnimation", typeof(Animator));
             O("VideoplayerBar/close", typeof(BoxCollider), typeof(closeButton));
+        }
+
+        /// <summary>The prize shelf: one item per prize id, the prize popup with its sell and close buttons, the click blocker.</summary>
+        static prizeController Shelf(params string[] prizes)
+        {
+            O("popUpBlock", typeof(BoxCollider), typeof(popUpBlockUI));
+            O("itemInfoPopup");
+            foreach (var id in prizes)
+                O("prizeHolder/prizeHolderItems/" + id, typeof(SpriteRenderer), typeof(BoxCollider), typeof(prizeInterface));
+            const string pop = "prizeHolder/prizeHolderPopup/";
+            O(pop + "popUpBg", typeof(SpriteRenderer));
+            O(pop + "prizeHolderPopupText", typeof(TextMeshPro));
+            O(pop + "prizeHolderPopupDescription", typeof(TextMeshPro));
+            O(pop + "prizeHolderPopupPrice", typeof(TextMeshPro), typeof(TextController));
+            foreach (var (b, type) in new[] { ("prizeHolderPopupSell", "sell"), ("prizeHolderPopupClose", "close"), ("prizeHolderPopupCloseInfo", "close") })
+                O(pop + b, typeof(SpriteRenderer), typeof(BoxCollider), typeof(prizeButtonInterface)).GetComponent<prizeButtonInterface>().type = type;
+            foreach (var n in new[] { "prizeHolderPopupText", "prizeHolderPopupDescription", "prizeHolderPopupPrice", "prizeHolderPopupSell",
+                "prizeHolderPopupClose", "prizeHolderPopupCloseInfo", "prizeHolderPopup/popUpBg" })
+                main.getObject(n);
+            var shelf = Scene.Add<prizeController>("prizeHolder");
+            EngineHost.Frame();
+            return shelf;
+        }
+
+        [Fact]
+        public void ScratchPrize()
+        {
+            var sc = DeskBuilder.Main();
+            DeskBuilder.Bank();
+            var shelf = Shelf("medal", "coca");
+            main.@object.events.processEvents(JSONUtils.ParseJSON("{\"e\":[{\"type\":\"addPrize\",\"id\":\"medal\"}]}")["e"] as Arr, sc);
+            o.WriteLine("popup " + main.getObject("prizeHolderPopup").activeSelf + " " + Scene.Text("prizeHolderPopupText") + " / " + Scene.Text("prizeHolderPopupDescription") + " closeInfo " + main.getObject("prizeHolderPopupCloseInfo").activeSelf);
+            EngineHost.Click(main.getObject("prizeHolderPopupCloseInfo"));
+            o.WriteLine("popup " + main.getObject("prizeHolderPopup").activeSelf + " shelf " + main.getObject("prizeHolderItems/medal").activeSelf);
+            EngineHost.Click(main.getObject("prizeHolderItems/medal"));
+            o.WriteLine("popup " + main.getObject("prizeHolderPopup").activeSelf + " price " + Scene.Text("prizeHolderPopupPrice") + " sell " + main.getObject("prizeHolderPopupSell").activeSelf);
+            var money = main.money;
+            EngineHost.Click(main.getObject("prizeHolderPopupSell"));
+            o.WriteLine("money " + money + " -> " + main.money + " shelf " + main.getObject("prizeHolderItems/medal").activeSelf + " list " + shelf.prizesList.Count + " " + Scene.Text("tplbankEntry1/bankEntryConcept"));
         }
 
         [Fact]

@@ -1166,7 +1166,10 @@ public class EmailController : AppController
 		
 		Hashtable r = new Hashtable();
 		
-		// The live arrays are returned as they are, not copies.
+		// The live arrays are returned as they are, not copies. Their story references are cleared
+		// for the save; saveEnd puts them back from scName.
+		foreach (Hashtable currentMail in receivedMails) cleanMails(currentMail);
+		foreach (Hashtable currentMail in sentMails) cleanMails(currentMail);
 		r["receivedMails"] = receivedMails;
 		r["sentMails"] = sentMails;
 		r["unreadMails"] = unreadMails;

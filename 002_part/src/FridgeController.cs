@@ -240,6 +240,7 @@ public class FridgeController : MonoBehaviour
 
         food = data["food"] as Array;
         cost = Convert.ToSingle(data["cost"]);
+        isBuyingTo = Convert.ToSingle(data["isBuyingTo"]);
 
         main mc = GameObject.Find("MainCamera").GetComponent<main>();
         mc.moveBackground("right");

@@ -100,6 +100,18 @@ public class MailmanController : MonoBehaviour
 	{
 	}
 
+	public virtual Hashtable collectData()
+	{
+		Hashtable d = new Hashtable();
+		d["failPrizes"] = failPrizes;
+		return d;
+	}
+
+	public virtual void setData(Hashtable d)
+	{
+		failPrizes = (Array)d["failPrizes"];
+	}
+
 	/// <summary>
 	/// Nightly, from main's end of day. init runs only on a new game and failPrizes is not saved, so
 	/// after loading a game the pool is empty. It is then rebuilt from the same list, leaving out the

@@ -197,6 +197,7 @@ public class VideoplayerController : AppController
 				text = "isValid";
 		}
 		Hashtable val = (Hashtable)storyData["recordings"];
+		Hashtable reply = null;
 		if (videosSent == null)
 			videosSent = new Hashtable();
 		bool flag = true;
@@ -243,7 +244,7 @@ public class VideoplayerController : AppController
 			if (!RuntimeServices.ToBool(val["anything"]))
 				return;
 			Debug.Log("Cogemos video por defecto");
-			array = (Array)RuntimeServices.Coerce(val["anything"], typeof(Array));
+			reply = (Hashtable)val["anything"];
 		}
 		else if (
 			RuntimeServices.ToBool(((Hashtable)storyData["metadata"])["onlyOneVideo"])
@@ -261,8 +262,11 @@ public class VideoplayerController : AppController
 			flag = false;
 		}
 		else
+			reply = (Hashtable)val[text];
+		// The recording's own entry, or the "anything" one, gives the reply.
+		if (reply != null)
 		{
-			Hashtable hashtable = (Hashtable)val[text];
+			Hashtable hashtable = reply;
 			array = (Array)RuntimeServices.Coerce(hashtable["events"], typeof(Array));
 			// "success" and "text" can each be a constant or a list of conditions. For a list, the
 			// first entry returned by processConditions is used.
@@ -286,7 +290,7 @@ public class VideoplayerController : AppController
 			}
 			else
 				sendText = (string)RuntimeServices.Coerce(hashtable["text"], typeof(string));
-			// Only this branch stores the day and the events. Update runs sendEvents only when
+			// Only a reply entry stores the day and the events. Update runs sendEvents only when
 			// sendSuccess is true.
 			lastSent[sc.getStoryId()] = main.monkeyDay;
 			sendEvents = array;

@@ -42,6 +42,7 @@ public class bedController : MonoBehaviour {
 		isSleeping = true;
 		
 		isSleepingTo = System.Convert.ToInt32(data["isSleepingTo"]);
+		knockOut = System.Convert.ToBoolean(data["knockOut"]);
 
 		// Same time scaling as sleep(): 64x speed with a 4-second physics step keeps fixed updates
 		// from piling up at high speed.

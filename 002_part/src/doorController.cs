@@ -65,6 +65,7 @@ public class doorController : MonoBehaviour {
 	public virtual void setData(Hashtable d) {
 		doorController self = this;
 		self.noteArray = (Array)d["noteArray"];
+		self.saveEnd();
 		scarsCount = System.Convert.ToInt32(d["scarsCount"]);
 		if (isSet(d["mailmainRetries"]))
 		mailmainRetries = (Hashtable)d["mailmainRetries"];

@@ -1156,6 +1156,7 @@ public class main : UnityEngine.MonoBehaviour {
 		save["browser"] = ((BrowserController)getObject("Browser").GetComponent(typeof(BrowserController))).collectData();
 		save["neighbour"] = ((NeighbourController)getObject("NeighbourController").GetComponent(typeof(NeighbourController))).collectData();
 		save["landlord"] = ((LandlordController)getObject("LandlordController").GetComponent(typeof(LandlordController))).collectData();
+		save["mailman"] = ((MailmanController)getObject("MailmanController").GetComponent(typeof(MailmanController))).collectData();
 		save["calendar"] = ((CalendarController)getObject("Calendar").GetComponent(typeof(CalendarController))).collectData();
 
 		var desktopApps = new Hashtable();
@@ -1235,6 +1236,9 @@ public class main : UnityEngine.MonoBehaviour {
 			stream = File.Create(path);
 		}
 		saveFile.addDay(JSONUtils.HashtableToJSON(save),day,JSONUtils.HashtableToJSON(metadata),images);
+		events.saveEnd();
+		((EmailController)getObject("Email").GetComponent(typeof(EmailController))).saveEnd();
+		((doorController)getObject("door").GetComponent(typeof(doorController))).saveEnd();
 		try {
 			formatter.Serialize(stream,saveFile);
 		} catch (SerializationException e) {
@@ -1259,7 +1263,7 @@ public class main : UnityEngine.MonoBehaviour {
 		var stream = File.Open(Application.persistentDataPath+"/game.save",FileMode.Open);
 		var saveFile = formatter.Deserialize(stream) as SaveClass;
 		stream.Close();
-		if (dayToLoad > saveFile.getTotalDays()) dayToLoad = saveFile.getTotalDays()-1;
+		if (dayToLoad >= saveFile.getTotalDays()) dayToLoad = saveFile.getTotalDays()-1;
 		var saveData = JSONUtils.ParseJSON(saveFile.getDay(dayToLoad));
 		var images = saveFile.getImages(dayToLoad);
 		if (dayToLoad < saveFile.getTotalDays()) {
@@ -1313,6 +1317,7 @@ public class main : UnityEngine.MonoBehaviour {
 		fridgeControllerComponent.setData((Hashtable)saveData["fridge"]);
 		((NeighbourController)getObject("NeighbourController").GetComponent(typeof(NeighbourController))).setData((Hashtable)saveData["neighbour"]);
 		((LandlordController)getObject("LandlordController").GetComponent(typeof(LandlordController))).setData((Hashtable)saveData["landlord"]);
+		if (toBool(saveData["mailman"])) ((MailmanController)getObject("MailmanController").GetComponent(typeof(MailmanController))).setData((Hashtable)saveData["mailman"]);
 		((CalendarController)getObject("Calendar").GetComponent(typeof(CalendarController))).setData((Hashtable)saveData["calendar"]);
 		((BankController)getObject("Bank").GetComponent(typeof(BankController))).setData(saveData["bank"] as Hashtable);
 		points = toFloat(saveData["points"]);

@@ -64,8 +64,7 @@ public class prizeController : MonoBehaviour
 		main.getObject("prizeHolderItems/" + prize["unityId"]).SetActive(value: false);
 		Hashtable hashtable = prize;
 		string text = null;
-		// Finds the list key whose text equals the prize's "hashtableId". Entries set to null by
-		// removePrize are skipped.
+		// Finds the list key whose text equals the prize's "hashtableId". Null entries are skipped.
 		foreach (string item in prizesList.Keys)
 		{
 			Hashtable hashtable2 = prizesList[item] as Hashtable;
@@ -238,9 +237,8 @@ public class prizeController : MonoBehaviour
 		Hashtable storyData = sc.getStoryData();
 		Hashtable hashtable = (storyData["prizes"] as Hashtable)[priceId] as Hashtable;
 		hashtable["storyController"] = sc;
-		// Writes under the bare prize id rather than the "<storyId>_<prizeId>" key, so the entry
-		// added by addPrize stays in the list.
-		prizesList[hashtable["id"]] = null;
+		// Removes the entry under the "<storyId>_<prizeId>" key that addPrize used.
+		prizesList.Remove(sc.getStoryId() + "_" + priceId);
 		main.getObject("prizeHolderItems/" + hashtable["id"]).SetActive(value: false);
 	}
 

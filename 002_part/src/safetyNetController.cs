@@ -636,14 +636,15 @@ public class safetyNetController : MonoBehaviour {
 }
 	/// <summary>
 	/// Looks up the "empty" story (whose vars the kitchen and door hints read) until the game has
-	/// it, then checks each hint not dealt with yet, except while the view is moving.
+	/// it. Once the game has started (the Cameras app installed), it checks each hint not dealt
+	/// with yet, except while the view is moving.
 	/// </summary>
 	public virtual new void Update() {
 	if (!ownStart) {
 		sc = main.@object.getStory("empty");
 		ownStart = sc != null;
 	}
-	if (main.@object.isMoving) {
+	if (!main.gameStart || main.@object.isMoving) {
 		return;
 	}
 	if (!inKitchen) {

@@ -21,6 +21,7 @@ public class sendEmailInterface : MonoBehaviour
 			hash.Add("subject", ((TMPro.TextMeshPro)((GameObject)main.getObject("emailReplySubject")).GetComponent(typeof(TMPro.TextMeshPro))).text);
 			hash.Add("email", ((TMPro.TextMeshPro)((GameObject)main.getObject("emailReplyFrom")).GetComponent(typeof(TMPro.TextMeshPro))).text);
 			hash.Add("text", ((TMPro.TextMeshPro)((GameObject)main.getObject("emailReplyMail")).GetComponent(typeof(TMPro.TextMeshPro))).text);
+			hash.Add("scName", (this.data["storyController"] as storyController).getStoryId());
 
 			email.addSentMail(hash);
 			(((GameObject)main.getObject("Email")).GetComponent(typeof(EmailController)) as EmailController).showSent();

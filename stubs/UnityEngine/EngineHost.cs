@@ -354,6 +354,24 @@ namespace UnityEngine
             Input.Release(button);
             Frame();
         }
+        /// <summary>
+        /// Points at the target and presses button 0 with the mouse at from, moves the mouse to to in even steps over
+        /// the given frames while the button is held, then releases it there the next frame.
+        /// </summary>
+        public static void Drag(GameObject target, Vector3 from, Vector3 to, int frames = 10)
+        {
+            Point(target);
+            Input.mousePosition = from;
+            Input.Press(0);
+            Frame();
+            for (int i = 1; i <= frames; i++)
+            {
+                Input.mousePosition = Vector3.Lerp(from, to, i / (float)frames);
+                Frame();
+            }
+            Input.Release(0);
+            Frame();
+        }
         /// <summary>Presses a key for one frame and releases it the next.</summary>
         public static void Key(KeyCode key)
         {

@@ -3,6 +3,7 @@
 // Art, sound and animation are blank stand-ins; inspector fields the code reads are set here.
 // Use: Scene.Reset(); var m = MainScene.Build(); the next EngineHost.Frame() runs main.Start and the first
 // Update (ownStart), and the new game begins (the first-day intro runs unless genericConfig says otherwise).
+// Or: Scene.Reset(); var m = MainScene.NewGame(); to start where the player takes over (Cameras app installed).
 using System;
 using System.Linq;
 using TMPro;
@@ -74,10 +75,12 @@ namespace Game.Tests
 
         static Type TypeOf(string name) =>
             typeof(main).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name)
-            ?? typeof(GameObject).Assembly.GetType("UnityEngine.UI." + name) ?? typeof(TextMeshPro).Assembly.GetType("TMPro." + name)
+            ?? typeof(GameObject).Assembly.GetType("UnityEngine.UI." + name)
+            ?? typeof(GameObject).Assembly.GetType("UnityEngine.Video." + name) ?? typeof(TextMeshPro).Assembly.GetType("TMPro." + name)
             ?? typeof(SpriteMask).Assembly.GetType(name) ?? throw new ArgumentException("no component type " + name);
 
         static T Get<T>(string path) where T : Component => (T)Scene.Obj(path).GetComponent(typeof(T));
+        static T Get<T>(GameObject go) where T : Component => (T)go.GetComponent(typeof(T));
 
         /// <summary>n blank sprites named name0, name1...</summary>
         static Sprite[] Sprites(string name, int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = name + i }).ToArray();
@@ -94,6 +97,9 @@ namespace Game.Tests
             Make("menu:MenuController", "menuMainOptionSurvey", "menuClickSound:AudioSource", "menuClickSlide:AudioSource",
                 "menuMainOption1", "menuMainOption1Circle", "menuMainOption1Line", "menuMainOption2", "menuMainOption2Circle",
                 "videoMonitor:AudioSource");
+            // the pause menu's pages (showMainMenu shows "menuMain") and the monitor video behind it
+            Make("menu:VideoPlayer", "MainCameraLoading", "menuCredits", "menuMain", "menuNew", "menuLoad", "menuOptions", "menuExit", "menuShortcuts");
+            Get<MenuController>("menu").video = Get<UnityEngine.Video.VideoPlayer>("menu");
             Make("blackScreen/animation:SpriteRenderer", "blackScreen/blackScreenText:TextMeshPro", "blackScreen:SpriteRenderer,blackScreenInterface");
             Get<SpriteRenderer>("blackScreen/animation").color = Color.clear;
             var black = Get<blackScreenInterface>("blackScreen");
@@ -133,7 +139,7 @@ namespace Game.Tests
                 Make("tpldesktopNotificationEntry/desktopNotificationEntryImage:SpriteRenderer").GetComponent<SpriteRenderer>();
             notice.imageText = Make("tpldesktopNotificationEntry/desktopNotificationEntryNumber:TextMeshPro").GetComponent<TextMeshPro>();
             Make("installingApp:installingAppInterface", "installingApp/installingAppBar:SpriteRenderer", "installingApp/installingAppText:TextMeshPro");
-            Make("moneyText:TextMeshPro", "relojPausa:SpriteRenderer,ClockInterface");
+            Make("moneyText:TextMeshPro", "relojPausa:SpriteRenderer,Animator,ClockInterface", "shortcuts:ShortcutsController");
         }
 
         /// <summary>Mixer, background loops, music and the one-shot sources played by name.</summary>
@@ -148,23 +154,47 @@ namespace Game.Tests
             music.musicsA = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicA" + i }).ToArray();
             music.musicsB = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "musicB" + i }).ToArray();
             music.coughClip = new AudioClip { name = "cough" };
-            foreach (var s in new[] { "ledBrillaSound", "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound", "Cerrarpop", "abrirCuadernoSound", "abrirNeveraSound", "abrirPeriodicoSound", "cerrarCuadernoSound", "cerrarNeveraSound", "cerrarPeriodicoSound", "comidaSound", "cuadernoEscribirSound", "mailSend", "monosFinalSonido", "popUpFinalSonido", "rasganPuerta", "romperPuertaSonido", "shocktvError", "telefonoColgarSound", "telefonoInicioSound" })
+            foreach (var s in new[] { "ledBrillaSound", "clickSound", "floppyDisk", "emailNotificationNoise", "chatNotificationNoise", "timeSound", "neveraSound",
+                "Cerrarpop", "abrirCuadernoSound", "abrirNeveraSound", "abrirPeriodicoSound", "cerrarCuadernoSound", "cerrarNeveraSound", "cerrarPeriodicoSound",
+                "comidaSound", "cuadernoEscribirSound", "mailSend", "monosFinalSonido", "popUpFinalSonido", "rasganPuerta", "romperPuertaSonido", "shocktvError", "telefonoColgarSound", "telefonoInicioSound" })
                 Make(s + ":AudioSource");
+            Make("timeSound:AudioController", "neveraSound:AudioController", "chatNotificationNoise:Animator", "chatNotificationNoiseRight");   // faded while sleeping or waiting for an order
         }
 
         /// <summary>Status icons (sleep, hunger, health, karma), money, level, and the controllers without art.</summary>
         static void Status()
         {
-            Make("sleepContainer:SleepController", "sleepForeground:Image,Animator", "parpados:TiredEffectManager", "iconoZ:SleepFeedback",
+            Make("sleepContainer:SleepController", "sleepForeground:Image,Animator", "parpados:TiredEffectManager,blurTired,eyelidsTired,headTired", "iconoZ:SleepFeedback",
                 "hungerContainer:HungerController", "hungerForeground:Image,Animator", "iconoPollo:SleepFeedback",
                 "healthContainer:HealthController", "healthImageFill:Image", "hearthImage:SleepFeedback,HearthController",
                 "karmaContainer:SpriteRenderer,KarmaController", "karmaContainer/karmaText:TextMesh", "iconoDinero:SleepFeedback");
+            Make("parpadoSuperior", "parpadoInferior");   // the tired eyelids, and the camera blur they bring
+            Make("MainCamera").AddComponent(typeof(UnityStandardAssets.ImageEffects.BlurOptimized));
+            // the stomach and heart sounds and the bars' warning animations
+            Make("hungerContainer:AudioSource", "healthImageFill:Animator", "hearthImage:Animator,AudioSource");
+            Get<HungerController>("hungerContainer").tripasCorto = new[] { new AudioClip { name = "tripasCorto" } };
+            Get<HungerController>("hungerContainer").tripasLargo = new[] { new AudioClip { name = "tripasLargo" } };
+            foreach (var f in new[] { "iconoZ", "iconoPollo", "hearthImage", "iconoDinero" })   // the +/- feedback over each status icon
+            {
+                var fb = Get<SleepFeedback>(f);
+                Make(f + ":SpriteRenderer");
+                fb.text = Make(f + "/text:TextMeshPro").GetComponent<TextMeshPro>();
+                fb.textShadow = Make(f + "/shadow:TextMeshPro").GetComponent<TextMeshPro>();
+                fb.textChange = Make(f + "/change:TextMeshPro").GetComponent<TextMeshPro>();
+            }
             Make("safetyNet:safetyNetController", "tutorialController:TutorialController", "tutorialControllerText:TextMeshPro",
                 "tutorialControllerImage:SpriteRenderer", "tutorialControllerBg:SpriteRenderer", "addWordTlpPool:AddWordController",
                 "uninstallContainer:UninstallController", "NeighbourController:NeighbourController", "LandlordController:LandlordController",
                 "MailmanController:MailmanController", "MissionController:MissionController", "DebugObject:DebugScript",
                 "endingGame:EndController");
             Park("tutorialController", 30000, 30000);
+            // the safety net's hint blocks (kitchen, door, the search word, the caption word), hidden
+            foreach (var hint in new[] { "tutorialKitchen", "blockTutorialKitchen", "blockTutorialDoor", "tutorialDoorMouse", "tutorialSearchMouse",
+                "tutorialSearch/blockTutorialSearchLeft", "tutorialSearch/blockTutorialSearchRight", "tutorialSearch/blockTutorialSearchTop",
+                "tutorialSearch/blockTutorialSearchBottom", "blockTutorialSearchClick:BoxCollider,searchClickInterface", "blockTutorialSearchLine:LineRenderer",
+                "tutorialWord/blockTutorialWordLeft", "tutorialWord/blockTutorialWordRight", "tutorialWord/blockTutorialWordTop",
+                "tutorialWord/blockTutorialWordBottom", "tutorialWord/blockTutorialWordLine:LineRenderer" })
+                Make(hint).transform.position = new Vector3(10000, 10000, 0);
             Park("uninstallContainer", 10000, 10000);
             Park("endingGame", 20000, 20000);
             Make("prizeHolder:prizeController", "prizeHolderItems", "itemInfoPopup", "prizeHolderPopup");
@@ -179,9 +209,25 @@ namespace Game.Tests
             Make("fridge:FridgeController", "fridgeDoorOpen", "fridgeContent", "fridgeBlock", "fridgeOrderFoodFastfoodTutorial",
                 "fridgeOrderFoodFastfood", "fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton:orderButton",
                 "fridgeOrderFoodMarket", "fridgeOrderFoodMarket/fridgeOrderFoodOrderButton:orderButton");
+            foreach (var food in new[] { "Chinese", "Fruit", "Hotdog", "Pizza", "Chicken", "Yogurt", "Coffee" })
+            {
+                var slot = Get<clickFood>(Make((food == "Coffee" ? "coffeeMaker" : "fridgeContent/fridgeContent" + food) + ":SpriteRenderer,BoxCollider,clickFood"));
+                slot.type = food.ToLower();
+                slot.states = Sprites(food, 4);
+            }
             foreach (var food in new[] { "Fruits", "Yogurts", "Chicken", "Coffee", "Pizza", "HotDog", "Chinese" })
                 Make("fridgeOrder" + food + "/fridgeOrderFoodOrderTotal:TextMeshPro", "fridgeOrder" + food + "/offerContainer:TextMeshPro,SpriteRenderer,offerInterface");
-            Make("bed:bedController", "bedOptions", "bedOptionMore", "bedOptionLess", "bedOptionQuantity:TextMeshPro");
+            // the bed and its hours popup (the buttons find the bed two levels up)
+            Make("bed:BoxCollider,bedController", "bed/bedOptions/bedOptionQuantity:TextMeshPro,locationText", "bed/bedOptions/bedPopupText:TextMeshPro,locationText");
+            foreach (var b in new[] { "More", "Less", "Sleep", "Close" })
+            {
+                var button = (bedControllerInterface)Make("bed/bedOptions/bedOption" + b + ":SpriteRenderer,BoxCollider,bedControllerInterface").GetComponent(typeof(bedControllerInterface));
+                button.type = b.ToLower();
+                button.activeImage = new Sprite { name = "bedActive" };
+                button.inactiveImage = new Sprite { name = "bedInactive" };
+            }
+            var hours = Get<locationText>("bed/bedOptions/bedOptionQuantity");
+            hours.section = "sleep"; hours.textId = "hours"; hours.extraTextBefore = "4 ";
             Make("Works:WorksController", "Works/worksList", "workInfo", "workFeedback");
             var work = Get<workInterface>(Make("tplworksListEntry:SpriteRenderer,workInterface,changeNotifyInterface").name);
             work.yellow = Sprites("workYellow", 2); work.gray = Sprites("workGray", 2);
@@ -191,12 +237,12 @@ namespace Game.Tests
         /// <summary>The door: knocks, notes, scars, the visitor conversation.</summary>
         static void Door()
         {
-            Make("door:SpriteRenderer,changeNotifyInterface,doorController");
+            Make("door:SpriteRenderer,AudioSource,changeNotifyInterface,doorController");
             var door = Get<doorController>("door");
             door.scars = Sprites("scars", 4);
             door.audios = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "knock" + i }).ToArray();
             Make("openDoor", "openDoorNumber", "openDoorImage", "doorFeedback", "doorScars:SpriteRenderer",
-                "doorNotes", "doorNotes1", "doorNotes2", "doorNotes3", "knockingDoor", "knockingDoorRight");
+                "doorNotes", "doorNotes1", "doorNotes2", "doorNotes3", "knockingDoor:Animator", "knockingDoorRight:Animator");
             Make("doorConversation:DoorConversationController", "doorSoundOther:TextMeshPro,BoxCollider,TextController",
                 "doorSoundMe:TextMeshPro,BoxCollider,TextController", "doorTime", "doorOptions", "doorResponse:TextMeshPro");
         }
@@ -229,6 +275,7 @@ namespace Game.Tests
             }
             Make(page + "circle1/circle1position", page + "circle1:SpriteRenderer", page + "circle2/circle2position", page + "circle2:SpriteRenderer",
                 page + "circle2Selector:selectorPositioner", page + "circle2Selector/circle2SelectorWord:TextMeshProUGUI,BoxCollider,keywordInterfaceDiaryShow");
+            main.getObject("diarystory1/circle2Selector/circle2SelectorWord");   // found once while shown, as the scene's hidden parts are
             foreach (var w in new[] { "optionA", "optionB", "optionC" })
                 ((keywordInterfaceDiary)Make(page + "circle2Selector/diaryWordpalabra" + w + ":TextMeshProUGUI,BoxCollider,keywordInterfaceDiary")
                     .GetComponent(typeof(keywordInterfaceDiary))).id = w;
@@ -245,6 +292,7 @@ namespace Game.Tests
         static void MonitorApp()
         {
             App("MonitorCameras:MonitorCamerasController");
+            WindowButtons("MonitorCameras", "MonitorBar");
             Make("MonitorRightMenuOptions", "MonitorRightMenuPopup", "MonitorRightMenuBuy", "MonitorRightMenuEnd",
                 "MonitorRightMenuOkButton", "MonitorEndButton", "camsRecordingsBuyCamerasTextAsk", "MonitorRightMenuNight",
                 "MonitorTooltip:TextMeshPro", "recItems", "lockCamBuy", "MonitorRightMenuLedsContainer");
@@ -255,6 +303,9 @@ namespace Game.Tests
                 "emptyCamera", "tplMonitorRightMenuLed:SpriteRenderer,BoxCollider,Animator,OnMouseOutline,ledInterface", "storyEffects/effect1:Camera,postVHSPro",
                 "camerasContainerMeshTpl:MeshRenderer", "tplwaitingCam", "tplwaitingCamMulti", "tplwaitingCamText");
             Make("storyEffects/effect1").AddComponent(typeof(UnityStandardAssets.ImageEffects.ColorCorrectionCurves));
+            var lockFrame = Get<lockContainer>("lockCam");
+            lockFrame.Matrix3 = new Sprite { name = "Matrix3" }; lockFrame.Matrix4 = new Sprite { name = "Matrix4" };
+            lockFrame.Matrix5 = new Sprite { name = "Matrix5" }; lockFrame.Matrix6 = new Sprite { name = "Matrix6" };
             // the enlarged feed (its close button beside it), its caption and id, and the secondary feed
             Make("Game/MonitorCameras/camsSelectedCam:MeshRenderer,BoxCollider,selectedCameraInterface",
                 "Game/MonitorCameras/camsSelectedCamClose:BoxCollider,selectedCameraInterfaceClose", "camsSelectedTopLeft",
@@ -294,6 +345,7 @@ namespace Game.Tests
             App("Email:EmailController");
             Make("emailList", "emailOpen", "emailReply", "emailReply/emailReplyCancel", "emailReplyCallback", "emailRemove",
                 "emailReplyContainer", "emailReplyBlock:BoxCollider");
+            Get<BoxCollider>("emailReplyBlock").enabled = false;  // blocks the keys only while a reply is written
             var email = Get<EmailController>("Game/Email");
             email.scrollTop = Make("Game/Email/scrollTop").transform;
             email.scrollBottom = Make("Game/Email/scrollBottom").transform;
@@ -327,11 +379,16 @@ namespace Game.Tests
                 "phoneTemporalResponse:TextMeshPro", "phoneTime", "phoneSoundSkip:BoxCollider", "modoNocheTelefonoDescolgado",
                 "modoNocheTelefonoLevantado", "phoneBlockTime:BlockPhoneInterface", "phoneVoice:AudioSource,phoneVoiceInterface",
                 "phoneBlock", "phoneOptions", "phoneResponse:TextMeshPro");
+            // the desk phone that rings for a story's call
+            Make("phoneObjectNormal:Animator", "phoneRingAnimation:Animator", "phoneObjectBase:SpriteRenderer,changeNotifyInterface", "phoneObjectBase/exclamation",
+                "telefonoRingSound:AudioSource", "phoneObjectManager:Animator,BoxCollider,phoneInterface");
+            Get<phoneInterface>("phoneObjectManager").telefonoRingSound = Get<AudioSource>("telefonoRingSound");
         }
 
         static void OtherApps()
         {
             App("Calendar:CalendarController");
+            WindowButtons("Calendar", "CalendarBar");
             Make("desktopCalendarCircle:SpriteRenderer", "unreadEvents:TextMeshPro", "caldendarCurrentDay");
             for (int d = 1; d <= 5; d++)
             {
@@ -354,6 +411,13 @@ namespace Game.Tests
                 Make("newspapperNew" + n + "Title:TextMeshPro,TextController", "newspapperNew" + n + "TitleShadow:TextMeshPro,TextController",
                     "newspapperNew" + n + "Subtitle:TextMeshPro,TextController", "newspapperNew" + n + "Image:SpriteRenderer");
             App("Videoplayer:VideoplayerController");
+        }
+
+        /// <summary>An app window's close and minimize buttons, on its bar (the Cameras app's bar is "MonitorBar").</summary>
+        static void WindowButtons(string type, string bar)
+        {
+            Get<closeButton>(Make("Game/" + type + "/" + bar + "/" + type + "Close:BoxCollider,closeButton")).type = type;
+            Get<minimizeButton>(Make("Game/" + type + "/" + bar + "/" + type + "Minimize:BoxCollider,minimizeButton")).type = type;
         }
 
         /// <summary>A desktop app: a child of Game named by its type, parked closed, with its "openApp" overlay.</summary>
@@ -387,14 +451,9 @@ namespace Game.Tests
             Make("StoryEmpty:storyController");
             // a feed's scene object ends in its camera letter (A, B), as selectedCameraInterface.close reads it
             Make("StoryStreet:storyController", "StoryStreet/camA");
-            // story1's scene (opening the Cameras app on day 0 plays it at once): a walker and a lamp that yields its keyword
-            Make("StoryStreet/camA/man:SpriteRenderer,Animator", "StoryStreet/camA/lamp:SpriteRenderer,BoxCollider2D,StoryItemInterface",
-                "walkingCurve:WalkingCurve", "ledBrillaSound:AudioSource");
-            Get<Animator>("StoryStreet/camA/man").runtimeAnimatorController = new RuntimeAnimatorController
-            {
-                animationClips = new[] { "idle", "walk", "walkFast" }.Select(n => new AnimationClip { name = n }).ToArray()
-            };
-            Get<StoryItemInterface>("StoryStreet/camA/lamp").wordId = "lamp";
+            // what story1's scene uses besides its actors (opening the Cameras app on day 0 plays it at once); the lamp sits
+            // where the enlarged feed's centre looks
+            Make("walkingCurve:WalkingCurve", "ledBrillaSound:AudioSource");
             Scene.Obj("StoryStreet/camA/lamp").transform.localPosition = new Vector3(64, -34, 0);
             // story1's feed camera (the template's own; the monitor replaces it) and its actors: the walker and the lamp that yields its keyword
             Make("StoryStreet/camA:Camera,storyCameraInterface");
@@ -405,7 +464,11 @@ namespace Game.Tests
                 animationClips = new[] { "idle", "walk", "walkFast" }.Select(n => new AnimationClip { name = n }).ToArray()
             };
             Make("StoryStreet/camA/lamp").GetComponent<StoryItemInterface>().wordId = "lamp";
-            Make("StoryYard:storyController", "StoryYard/camA", "StoryYard/camB");
+            // story2's template: two feeds (the second is bought apart), the first with the template's own feed camera
+            Make("StoryYard:storyController", "StoryYard/camA:Camera,storyCameraInterface", "StoryYard/camB");
+            Get<storyCameraInterface>("StoryYard/camA").cameraObject = Get<Camera>("StoryYard/camA");
+            Make("StoryYard/camA/marginLeft").transform.localPosition = new Vector3(-200, 0, 0);   // story2 pans between these
+            Make("StoryYard/camA/marginRight").transform.localPosition = new Vector3(200, 0, 0);
         }
     }
 }

@@ -1307,7 +1307,7 @@ public class diaryController : MonoBehaviour
     /// <summary>
     /// Takes a new snapshot of the case's first camera feed (main.getSnapshot, 252x174) for its
     /// index entry, so the index shows the scene as it was when the last keyword was found. A case
-    /// without an index entry has no thumbnail.
+    /// without an index entry, or whose feed has no camera yet, keeps its thumbnail.
     /// </summary>
     public virtual void updateThumbnail(storyController sc)
     {
@@ -1318,6 +1318,8 @@ public class diaryController : MonoBehaviour
             if (!item || item.sc != sc) continue;
 
             Camera feed = ((storyCameraInterface)sc.transform.GetChild(0).GetComponent(typeof(storyCameraInterface))).cameraObject;
+            // The monitor makes the feed's camera later (updateCameraMatrix): until then there is no picture.
+            if (!feed) return;
             Texture2D tex = new Texture2D(252, 174);
             tex.LoadImage(main.@object.getSnapshot(feed, Application.persistentDataPath + "/" + sc.getStoryId() + ".png"));
             Sprite spr = Sprite.Create(tex, new Rect(0, 0, 252, 174), new Vector2(0.5f, 0.5f), 480);

@@ -214,6 +214,11 @@ namespace Game.Tests
                 var slot = Get<clickFood>(Make((food == "Coffee" ? "coffeeMaker" : "fridgeContent/fridgeContent" + food) + ":SpriteRenderer,BoxCollider,clickFood"));
                 slot.type = food.ToLower();
                 slot.states = Sprites(food, 4);
+                // the stock badge and the collider shapes for 1..4 items, which a loaded fridge sets
+                Make(slot.name == "coffeeMaker" ? "coffeeMaker/fridgeContentBg" : "fridgeContent/" + slot.name + "/fridgeContentBg");
+                var path = slot.name == "coffeeMaker" ? "coffeeMaker" : "fridgeContent/" + slot.name;
+                Make(path + "/fridgeContentTotal:TextMeshPro");
+                for (int i = 1; i <= 4; i++) Make(path + "/" + slot.name + "Collider" + i + ":BoxCollider");
             }
             foreach (var food in new[] { "Fruits", "Yogurts", "Chicken", "Coffee", "Pizza", "HotDog", "Chinese" })
                 Make("fridgeOrder" + food + "/fridgeOrderFoodOrderTotal:TextMeshPro", "fridgeOrder" + food + "/offerContainer:TextMeshPro,SpriteRenderer,offerInterface");

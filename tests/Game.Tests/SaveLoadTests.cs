@@ -1,3 +1,6 @@
+// Save and load: main.saveProfile writes the day into persistentDataPath/game.save when a new day starts; the title
+// menu's load option lists the saved days and loads one (PlayerPrefs "dayToLoad", then the game scene, whose
+// main.Start runs initFromSave).
 using System;
 using System.Collections;
 using System.IO;
@@ -15,54 +18,82 @@ namespace Game.Tests
         readonly ITestOutputHelper o;
         public SaveLoadTests(ITestOutputHelper o) { this.o = o; }
 
-        static Hashtable V() => (Hashtable)typeof(main).GetField("vars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main.@object);
-        void Dump(string tag)
+        static void Until(Func<bool> done, float dt = 0.7f, int max = 20000)
         {
-            var email = main.getObject("Email").GetComponent<EmailController>();
-            var recv = (UnityScript.Lang.Array)email.collectData()["receivedMails"];
-            email.saveEnd();
-            o.WriteLine($"{tag}: day={main.day} h={main.hour} money={main.money} vars={string.Join(",", V().Keys.Cast<object>().Select(k => k + "=" + V()[k]))}");
-            o.WriteLine($"  mails={string.Join(",", recv.Cast<Hashtable>().Select(m => m["mailId"] + "/" + m["scName"] + "/" + (m["storyController"] as storyController)?.getStoryId()))} unread={email.getUnread()}");
-            var door = main.getObject("door").GetComponent<doorController>();
-            var notes = (UnityScript.Lang.Array)door.collectData()["noteArray"];
-            o.WriteLine($"  notes={string.Join(",", notes.Cast<Hashtable>().Select(n => n["text"] + "/" + n["scName"] + "/" + (n["storyController"] as storyController)?.getStoryId()))}");
-            o.WriteLine($"  events={string.Join(",", main.@object.events.getFutureEvents().Cast<Hashtable>().Select(n => n["type"] + "/" + n["scName"] + "/" + (n["storyController"] as storyController)?.getStoryId()))}");
-            var sc = main.@object.getStory("story1");
-            o.WriteLine($"  story1 kws={string.Join(",", ((UnityScript.Lang.Array)sc.collectData(new Hashtable())["keywords"]).Cast<Hashtable>().Select(k => k["id"] + ":" + k["state"]))}");
-            o.WriteLine($"  apps={JSONUtils.HashtableToJSON(new Hashtable { { "a", main.winManager.collectData() } })}");
-            foreach (var b in GameObject.FindObjectsOfType<installAppInterface>()) o.WriteLine($"  {b.name} installed={b.appInstalled}");
+            for (int i = 0; i < max && !done(); i++) EngineHost.Frame(dt);
+            Assert.True(done());
         }
 
-        [Fact]
-        public void Scratch()
+        static void Click(string name)
+        {
+            EngineHost.Click(main.getObject(name) ?? GameObject.Find(name));
+            EngineHost.Point(null);
+        }
+
+        /// <summary>A new game through the first-day intro (the monitor agreement), then the clock runs.</summary>
+        static void NewGame()
         {
             Scene.Reset();
-            var m = MainScene.Build();
-            EngineHost.Frame();
-            Scene.Frames(210);
-            var next = main.getObject("MonitorAgreementNext");
-            for (int i = 0; i < 3; i++) EngineHost.Click(next);
-            EngineHost.Click(main.getObject("MonitorAgreementAcept"));
-            EngineHost.Click(main.getObject("MonitorAgreementOk"));
-            for (int s = 0; s < 200 && main.lastSave < 1; s++)
-            {
-                for (int f = 0; f < 30; f++) EngineHost.Frame(0.7f);
-                if (main.day >= 1) o.WriteLine($"ts={Time.timeScale} day={main.day} h={main.hour}:{main.minutes} sleep={SleepController.sleep} mode={main.@object.sleepControllerComponent.mode} lastSave={main.lastSave} lastSummary={main.lastSummary} lock={Cursor.lockState} black={main.getObject("blackScreen").transform.position}");
-            }
-            Dump("saved");
-            var dir = Application.persistentDataPath;
-            o.WriteLine("save exists " + File.Exists(dir + "/game.save") + " " + dir + " lastSave " + main.lastSave + " " + (Directory.Exists(dir) ? string.Join(",", Directory.GetFiles(dir)) : "nodir"));
+            MainScene.Build();
+            Scene.Frames(211);
+            for (int i = 0; i < 3; i++) Click("MonitorAgreementNext");
+            Click("MonitorAgreementAcept");
+            Click("MonitorAgreementOk");
+            Until(() => main.gameStart, 1 / 60f);
+        }
 
+        /// <summary>The game quits; the title menu of a new run offers the load option and loads the chosen day.</summary>
+        static void Restart()
+        {
+            var dir = Application.persistentDataPath;
             Scene.Reset();
             Application.persistentDataPath = dir;
             TitleScenes.Hook();
             SceneManager.sceneLoaded += (s, _) => { if (s.name == "MainScene") MainScene.Build(); };
             SceneManager.LoadScene("StartScene");
             Scene.Frames(3);
-            EngineHost.Click(GameObject.Find("menuMainOption2")); EngineHost.Point(null); Scene.Frames(2);
+        }
+
+        static storyController Story1 => main.@object.getStory("story1");
+
+        void Dump(string tag)
+        {
+            var email = main.getObject("Email").GetComponent<EmailController>();
+            var recv = (UnityScript.Lang.Array)email.collectData()["receivedMails"];
+            email.saveEnd();
+            o.WriteLine($"{tag}: day={main.day} h={main.hour} money={main.money} {Scene.Text("moneyText")} started={main.@object.getVar("story1_started")}");
+            o.WriteLine($"  mails={string.Join(",", recv.Cast<Hashtable>().Select(m => m["mailId"] + "/" + m["scName"] + "/" + (m["storyController"] as storyController)?.getStoryId()))} unread={email.getUnread()} {Scene.Text("unreadMails")}");
+            for (int i = 1; i <= 3; i++) o.WriteLine($"  row{i} {main.getObject("tplemailListEntry" + i + "/emailListEntrySubject").GetComponent<TMPro.TMP_Text>().text}");
+            var door = main.getObject("door").GetComponent<doorController>();
+            var notes = (UnityScript.Lang.Array)door.collectData()["noteArray"];
+            o.WriteLine($"  notes={string.Join(",", notes.Cast<Hashtable>().Select(n => n["text"] + "/" + n["scName"] + "/" + (n["storyController"] as storyController)?.getStoryId()))} doorNotes1={main.getObject("doorNotes1").activeSelf}");
+            o.WriteLine($"  events={string.Join(",", main.@object.events.getFutureEvents().Cast<Hashtable>().Select(n => n["type"] + "/" + n["scName"] + "/" + (n["storyController"] as storyController)?.getStoryId()))}");
+            o.WriteLine($"  story1 kws={string.Join(",", ((UnityScript.Lang.Array)Story1.collectData(new Hashtable())["keywords"]).Cast<Hashtable>().Select(k => k["id"] + ":" + k["state"]))}");
+            o.WriteLine($"  lamp word active={main.getObject("diarystory1/diaryWordlamp").activeInHierarchy} ann={main.getObject("diarystory1/diaryWordann").activeInHierarchy}");
+            o.WriteLine($"  apps={JSONUtils.HashtableToJSON(new Hashtable { { "a", main.winManager.collectData() } })}");
+            foreach (var b in GameObject.FindObjectsOfType<installAppInterface>()) o.WriteLine($"  {b.name} installed={b.appInstalled} {b.transform.localPosition}");
+            o.WriteLine($"  sleeping={main.@object.bedControllerComponent.isSleeping} mode={main.@object.sleepControllerComponent.mode} ts={Time.timeScale}");
+        }
+
+        [Fact]
+        public void Scratch()
+        {
+            NewGame();
+            main.@object.events.processEvents(new UnityScript.Lang.Array(JSONUtils.ParseJSON("{\"type\":\"addMoney\",\"q\":25,\"concept\":\"gift\"}")), Story1);
+            Until(() => main.day == 1 && main.hour >= 1);
+            Click("bed");
+            for (int i = 0; i < 4; i++) Click("bedOptionMore");
+            o.WriteLine("bed " + Scene.Text("bedOptionQuantity"));
+            Click("bedOptionSleep");
+            Until(() => main.lastSave == 1);
+            Dump("saved");
+            o.WriteLine("save exists " + File.Exists(Application.persistentDataPath + "/game.save"));
+
+            Restart();
+            Click("menuMainOption2");
             o.WriteLine($"menu: {Scene.Text("menuLoad_day")} lvl={Scene.Text("menuLoad_levelQ")} cams={Scene.Text("menuLoad_camerasQ")} money={Scene.Text("menuLoad_moneyQ")}");
-            EngineHost.Click(GameObject.Find("menuLoad_load")); EngineHost.Point(null);
-            for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "MainScene"; i++) EngineHost.Frame();
+            Click("menuLoad_load");
+            Until(() => SceneManager.GetActiveScene().name == "MainScene", 1 / 60f);
             o.WriteLine("scene " + SceneManager.GetActiveScene().name + " dayToLoad " + PlayerPrefs.GetInt("dayToLoad"));
             Scene.Frames(5);
             Dump("loaded");

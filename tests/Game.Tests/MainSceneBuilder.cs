@@ -20,6 +20,9 @@ namespace Game.Tests
             SceneManager.SetActiveSceneName("MainScene");
             Make("myTime:myTime");  // first, so the game's capped frame time is set before the other scripts run
             Make("LangManager:LangController", "data:data");
+            // the hunger bar sets itself up in its first Update (ownStart), which a loaded save's initFromSave (main's
+            // first Update) already draws on: it runs before main, as the game's script order has it
+            Make("hungerContainer:HungerController");
             var m = (main)Make("MainCamera:Camera,WindowManager,main").GetComponent(typeof(main));
             main.@object = m;
             // the day-light curve: dark at night, full light from 09:00 to 17:00
@@ -215,9 +218,8 @@ namespace Game.Tests
                 slot.type = food.ToLower();
                 slot.states = Sprites(food, 4);
                 // the stock badge and the collider shapes for 1..4 items, which a loaded fridge sets
-                Make(slot.name == "coffeeMaker" ? "coffeeMaker/fridgeContentBg" : "fridgeContent/" + slot.name + "/fridgeContentBg");
-                var path = slot.name == "coffeeMaker" ? "coffeeMaker" : "fridgeContent/" + slot.name;
-                Make(path + "/fridgeContentTotal:TextMeshPro");
+                var path = food == "Coffee" ? "coffeeMaker" : "fridgeContent/fridgeContent" + food;
+                Make(path + "/fridgeContentBg", path + "/fridgeContentTotal:TextMeshPro");
                 for (int i = 1; i <= 4; i++) Make(path + "/" + slot.name + "Collider" + i + ":BoxCollider");
             }
             foreach (var food in new[] { "Fruits", "Yogurts", "Chicken", "Coffee", "Pizza", "HotDog", "Chinese" })
@@ -416,6 +418,7 @@ namespace Game.Tests
                 Make("newspapperNew" + n + "Title:TextMeshPro,TextController", "newspapperNew" + n + "TitleShadow:TextMeshPro,TextController",
                     "newspapperNew" + n + "Subtitle:TextMeshPro,TextController", "newspapperNew" + n + "Image:SpriteRenderer");
             App("Videoplayer:VideoplayerController");
+            Make("videoSceneContainerCam:Camera,postVHSPro");   // the recording preview camera a loaded player switches on
         }
 
         /// <summary>An app window's close and minimize buttons, on its bar (the Cameras app's bar is "MonitorBar").</summary>

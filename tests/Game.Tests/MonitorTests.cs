@@ -30,7 +30,7 @@ namespace Game.Tests
             (Hashtable)((UnityScript.Lang.Array)((BankController)main.getObject("Bank").GetComponent(typeof(BankController))).collectData()["movements"]).Cast<object>().Last();
 
         [Fact]
-        public void ClickOnAFeedEnlargesItAndSelectsItsStoryAndItsCloseButtonPutsItBack()
+        public void ClickOnAFeedEnlargesItAndItsCloseButtonPutsItBack()
         {
             OpenCameras();
             var feed = Feed("story1");
@@ -235,7 +235,6 @@ namespace Game.Tests
         public void HoverOverAnItemInTheEnlargedFeedShowsItsNameUntilThePointerLeaves()
         {
             StoryScene.Build();
-            Scene.Obj("textCameraItem", typeof(TextMeshPro));
             StoryScene.Select(StoryScene.AddStory("story1"));
             Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);   // over the lamp
 

@@ -30,18 +30,6 @@ namespace Game.Tests
             EngineHost.Point(null);
         }
 
-        /// <summary>A new game through the first-day intro (the monitor agreement), then the clock runs.</summary>
-        static void NewGame()
-        {
-            Scene.Reset();
-            MainScene.Build();
-            Scene.Frames(211);
-            for (int i = 0; i < 3; i++) Click("MonitorAgreementNext");
-            Click("MonitorAgreementAcept");
-            Click("MonitorAgreementOk");
-            Until(() => main.gameStart, 1 / 60f);
-        }
-
         /// <summary>The game quits; the title menu of a new run offers the load option and loads the chosen day.</summary>
         static void Restart()
         {
@@ -78,7 +66,8 @@ namespace Game.Tests
         [Fact]
         public void Scratch()
         {
-            NewGame();
+            Scene.Reset();
+            MainScene.NewGame();
             main.@object.events.processEvents(new UnityScript.Lang.Array(JSONUtils.ParseJSON("{\"type\":\"addMoney\",\"q\":25,\"concept\":\"gift\"}")), Story1);
             Until(() => main.day == 1 && main.hour >= 1);
             Click("bed");

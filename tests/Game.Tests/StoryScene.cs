@@ -141,6 +141,7 @@ namespace Game.Tests
             O("camsSelectedCam/textCameraTopLeft").transform.localPosition = new Vector3(-1000, 0, 0);
             O("camsSelectedCam/textCameraBottomRight").transform.localPosition = new Vector3(1000, 0, 0);
             O("camsSelectedCam/maxTopText").transform.localPosition = new Vector3(0, 1000, 0);
+            O("textCameraItem", typeof(TextMeshPro));   // the enlarged feed's hover label
             O("toRemove");
         }
 

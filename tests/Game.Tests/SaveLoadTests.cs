@@ -84,6 +84,7 @@ namespace Game.Tests
             Click("menuLoad_load");
             Until(() => SceneManager.GetActiveScene().name == "MainScene", 1 / 60f);
             o.WriteLine("scene " + SceneManager.GetActiveScene().name + " dayToLoad " + PlayerPrefs.GetInt("dayToLoad"));
+            foreach (var mc in GameObject.FindObjectsOfType<MusicController>()) o.WriteLine($"music {mc.name} A={mc.musicsA?.Length} same={main.getObject("music") == mc.gameObject}");
             Scene.Frames(5);
             Dump("loaded");
         }

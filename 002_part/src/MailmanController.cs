@@ -113,8 +113,8 @@ public class MailmanController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Nightly, from main's end of day. init runs only on a new game and failPrizes is not saved, so
-	/// after loading a game the pool is empty. It is then rebuilt from the same list, leaving out the
+	/// Nightly, from main's end of day. init runs only on a new game, so a game loaded from a save
+	/// that holds no pool starts with it empty. It is then rebuilt from the same list, leaving out the
 	/// prizes already queued for a mailman delivery or already owned, so force() still has one to
 	/// pick.
 	/// </summary>

@@ -1309,6 +1309,7 @@ public class main : UnityEngine.MonoBehaviour {
 		getObject("chatMyImage3").SetActive(false);
 		getObject("chatMyImage4").SetActive(false);
 		getObject("chatMyImage"+selectedProfile).SetActive(true);
+		events.emptyQueue();
 		events.setData(saveData["futureEvents"] as UnityScript.Lang.Array);
 		if (toBool(saveData["debugData"])) ((DebugScript)getObject("DebugObject").GetComponent(typeof(DebugScript))).setData((Hashtable)saveData["debugData"]);
 		newspapperControllerComponent.setData((Hashtable)saveData["news"]);

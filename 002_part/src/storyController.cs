@@ -889,11 +889,11 @@ public partial class storyController : MonoBehaviour {
         storyMetadata["startDay"] = day;
         
         
-        // Start events run before the story id is read, so they also run for the "empty" story.
+        storyId = (st["metadata"] as Hashtable)["id"] as string;
+        
+        // Start events run before the "empty" check below, so they also run for the "empty" story.
         if (RuntimeServices.ToBool(storyMetadata["startEvents"]) && !simCamera)
             main.@object.events.processEvents(storyMetadata["startEvents"] as Array,this);
-        
-        storyId = (st["metadata"] as Hashtable)["id"] as string;
         
         // The "empty" story stops here and never gets cameras or scenes scheduled.
         if (storyId == "empty")

@@ -25,6 +25,7 @@ namespace Game.Tests
             Make("hungerContainer:HungerController");
             var m = (main)Make("MainCamera:Camera,WindowManager,main").GetComponent(typeof(main));
             main.@object = m;
+            m.fbi = false;  // inspector value: a story event (EventsManager "fbi") turns it on
             // the day-light curve: dark at night, full light from 09:00 to 17:00
             m.test = new AnimationCurve(new Keyframe(0, 0), new Keyframe(5 / 24f, 0), new Keyframe(9 / 24f, 1),
                 new Keyframe(17 / 24f, 1), new Keyframe(20 / 24f, 0), new Keyframe(1, 0));

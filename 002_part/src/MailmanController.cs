@@ -14,20 +14,12 @@ using Random = UnityEngine.Random;
 public class MailmanController : MonoBehaviour
 {
 	private Array failPrizes = new Array();
+	private static readonly string[] allFailPrizes = new string[] { "corazon1", "flores1", "flores2", "flores3", "pastel", "ladrillo", "luces", "pierna", "radiografia", "urna", "cloroformoSinRomper" };
 
 	public virtual void init()
 	{
-		failPrizes.push("corazon1");
-		failPrizes.push("flores1");
-		failPrizes.push("flores2");
-		failPrizes.push("flores3");
-		failPrizes.push("pastel");
-		failPrizes.push("ladrillo");
-		failPrizes.push("luces");
-		failPrizes.push("pierna");
-		failPrizes.push("radiografia");
-		failPrizes.push("urna");
-		failPrizes.push("cloroformoSinRomper");
+		foreach (string prize in allFailPrizes)
+			failPrizes.push(prize);
 		Array array = new Array();
 		// About a one in three chance to add a fixed prize. The other slots are filled without
 		// repeats from the fail list, for five prizes in total.
@@ -124,9 +116,8 @@ public class MailmanController : MonoBehaviour
 		{
 			return;
 		}
-		string[] allPrizes = new string[] { "corazon1", "flores1", "flores2", "flores3", "pastel", "ladrillo", "luces", "pierna", "radiografia", "urna", "cloroformoSinRomper" };
 		prizeController prizes = (prizeController)main.getObject("prizeHolder").GetComponent(typeof(prizeController));
-		foreach (string prize in allPrizes)
+		foreach (string prize in allFailPrizes)
 		{
 			bool taken = RuntimeServices.ToBool(prizes.getPrize("empty_" + prize));
 			foreach (Hashtable ev in main.@object.events.getFutureEvents())

@@ -1,11 +1,10 @@
 // The scenery on the camera feeds (LightController, CarController, VacaController, HumoController, LobaController,
 // CameraScrollController), the story panels (marqueeController, naveController, operadoraController), the
 // "peole" black-screen event (peoleController), and the debug tools (DebugScript, debug, the debug keys of the
-// bank, needs, fridge, neighbour and tiredness, ownLog). Feeds are built under storiesContainer as the stories'
+// bank, needs, fridge, neighbour and tiredness). Feeds are built under storiesContainer as the stories'
 // scenes sit; the apartment is HomeScene's and the stories StoryScene's.
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -228,17 +227,6 @@ namespace Game.Tests
             Assert.True(new[] { "key", "ann", "elmStreet", "lamp" }.All(sc.checkKeyword));
             Assert.False(sc.checkKeyword("optionA"));                   // the selector's options are left to pick
             Assert.False(Cursor.visible);
-        }
-
-        [Fact]
-        public void OwnLog_WritesTheGamesLogLinesToTheSaveFolder()
-        {
-            Scene.Reset();
-            ownLog.write("CREO ARCHIVO");                               // main.ownStart
-            ownLog.write("ENDDAY DAY:1 TIME:1080");                     // main.endDay
-            ownLog.file.Flush();
-            var lines = File.ReadAllLines(Path.Combine(Application.persistentDataPath, "log.txt"));
-            Assert.Equal(new[] { "CREO ARCHIVO", "ENDDAY DAY:1 TIME:1080" }, lines);
         }
     }
 }

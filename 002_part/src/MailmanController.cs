@@ -14,12 +14,20 @@ using Random = UnityEngine.Random;
 public class MailmanController : MonoBehaviour
 {
 	private Array failPrizes = new Array();
-	private static readonly string[] allFailPrizes = new string[] { "corazon1", "flores1", "flores2", "flores3", "pastel", "ladrillo", "luces", "pierna", "radiografia", "urna", "cloroformoSinRomper" };
 
 	public virtual void init()
 	{
-		foreach (string prize in allFailPrizes)
-			failPrizes.push(prize);
+		failPrizes.push("corazon1");
+		failPrizes.push("flores1");
+		failPrizes.push("flores2");
+		failPrizes.push("flores3");
+		failPrizes.push("pastel");
+		failPrizes.push("ladrillo");
+		failPrizes.push("luces");
+		failPrizes.push("pierna");
+		failPrizes.push("radiografia");
+		failPrizes.push("urna");
+		failPrizes.push("cloroformoSinRomper");
 		Array array = new Array();
 		// About a one in three chance to add a fixed prize. The other slots are filled without
 		// repeats from the fail list, for five prizes in total.
@@ -104,41 +112,8 @@ public class MailmanController : MonoBehaviour
 		failPrizes = (Array)d["failPrizes"];
 	}
 
-	/// <summary>
-	/// Nightly, from main's end of day. init runs only on a new game, so a game loaded from a save
-	/// that holds no pool starts with it empty. It is then rebuilt from the same list, leaving out the
-	/// prizes already queued for a mailman delivery or already owned, so force() still has one to
-	/// pick.
-	/// </summary>
 	public virtual void check()
 	{
-		if (failPrizes.length > 0)
-		{
-			return;
-		}
-		prizeController prizes = (prizeController)main.getObject("prizeHolder").GetComponent(typeof(prizeController));
-		foreach (string prize in allFailPrizes)
-		{
-			bool taken = RuntimeServices.ToBool(prizes.getPrize("empty_" + prize));
-			foreach (Hashtable ev in main.@object.events.getFutureEvents())
-			{
-				if (!RuntimeServices.EqualityOperator(ev["type"], "mailmanFail") || !(ev["events"] is Array))
-				{
-					continue;
-				}
-				foreach (Hashtable prizeEvent in (Array)ev["events"])
-				{
-					if (RuntimeServices.EqualityOperator(prizeEvent["type"], "addPrize") && RuntimeServices.EqualityOperator(prizeEvent["id"], prize))
-					{
-						taken = true;
-					}
-				}
-			}
-			if (!taken)
-			{
-				failPrizes.push(prize);
-			}
-		}
 	}
 
 	public virtual void force()

@@ -527,10 +527,10 @@ namespace Game.Tests
             Door();
             var prizes = Prizes();
             EngineHost.Run(6);
-            Scene.Add<MailmanController>("MailmanController").check();
-            At(5, 9);
+            Scene.Add<MailmanController>("MailmanController").init();                 // new game: deliveries from day 3
+            At(2, 9);
             Run(empty, "{\"type\":\"forceMailman\"}");
-            At(5, 17);
+            At(2, 17);
             Assert.True(Knocking());
             EngineHost.Click(Scene.Obj("door"));
             Assert.Equal("Cartero", Visitor());

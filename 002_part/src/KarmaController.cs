@@ -61,10 +61,8 @@ public class KarmaController : MonoBehaviour
 		started = true;
 		karmaEnabled = true;
 		((SpriteRenderer)(GetComponent(typeof(SpriteRenderer)))).enabled = true;
-		updateVars();
-		// Karma is reset to the value saved while disabled, after updateVars has already run with
-		// the old karma.
 		karma = originalKarma;
+		updateVars();
 		karmaModified = true;
 	}
 

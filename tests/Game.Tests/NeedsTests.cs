@@ -79,7 +79,11 @@ namespace Game.Tests
         {
             Home.Build();
             Home.Pass(1);
-            var ev = new UnityScript.Lang.Array(new Hashtable { { "type", "enableKarma" } }, new Hashtable { { "type", "modifyKarma" }, { "q", -20 } });
+            var ev = new UnityScript.Lang.Array(new Hashtable { { "type", "modifyKarma" }, { "q", 7 } }, new Hashtable { { "type", "enableKarma" } });
+            Home.Main.events.processEvents(ev, Home.Main.getStory("empty"));
+            Assert.Equal("57", Home.Get("karmaContainer/karmaText").GetComponent<TextMesh>().text);   // kept while disabled
+            Assert.Equal(true, Home.Main.getVar("empty_karma4"));
+            ev = new UnityScript.Lang.Array(new Hashtable { { "type", "modifyKarma" }, { "q", -27 } });
             Home.Main.events.processEvents(ev, Home.Main.getStory("empty"));
             Assert.Equal("30", Home.Get("karmaContainer/karmaText").GetComponent<TextMesh>().text);
             Assert.Equal(true, Home.Main.getVar("empty_karma1"));

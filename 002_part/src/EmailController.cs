@@ -540,7 +540,7 @@ public class EmailController : AppController
 			
 			Debug.Log(rootHash["Añado repsuesta"]);
 			
-			GameObject a = Instantiate(main.getObject("emailReplyText") as GameObject);
+			GameObject a = Instantiate(main.getObject("templates/emailReplyText") as GameObject);
 			a.transform.parent = (main.getObject("emailReplyList") as GameObject).transform;
 			Vector3 position = a.transform.localPosition;
 			position.x = 0;

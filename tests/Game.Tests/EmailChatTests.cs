@@ -286,6 +286,7 @@ namespace Game.Tests
         public void WriteAndSendMailToContact()
         {
             Desk();
+            Answer(keyWord);                                            // its "answer sent" popup stays up
             main.winManager.openApp("Email");
             var toAnn = (Hashtable)((Hashtable)story.getStoryData()["emails"])["toAnn"];
             toAnn["storyController"] = story;

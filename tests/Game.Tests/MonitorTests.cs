@@ -166,9 +166,9 @@ namespace Game.Tests
             Assert.Equal("New camera", Scene.Text("MonitorLeftMenuPopupText"));
 
             EngineHost.Click(main.getObject("MonitorLeftMenuPopupOkButton"));
-            Assert.Equal("$80", Scene.Text("moneyText"));
+            Assert.Equal("$50", Scene.Text("moneyText"));
             Assert.Equal("misc2_bankNewCamera~", LastMovement()["concept"]);
-            Assert.Equal(-20f, LastMovement()["quantity"]);
+            Assert.Equal(-50f, LastMovement()["quantity"]);
             Assert.Equal("Camera bought.", Scene.Text("camsRecordingsBuyCamerasFeedback"));
             Assert.Equal(new[] { "1", "2.1" }, new[] { Label(0), Label(1) });
             Assert.Equal("Matrix3", Cell(1).transform.Find("lockCam").GetComponent<SpriteRenderer>().sprite.name);  // 2x2 grid
@@ -186,7 +186,7 @@ namespace Game.Tests
             Assert.Equal("Unlock the second camera?", Scene.Text("MonitorLeftMenuPopupText"));
 
             EngineHost.Click(main.getObject("MonitorLeftMenuPopupOkButton"));
-            Assert.Equal(80, main.money);
+            Assert.Equal(50, main.money);
             Assert.Equal(3, main.totalCameras);
             Assert.Equal(new[] { "1", "2.1", "2.2" }, new[] { Label(0), Label(1), Label(2) });
             Assert.Same(Feed("story2", 1).targetTexture, Shown("meshstory2_2"));
@@ -200,6 +200,7 @@ namespace Game.Tests
         {
             OpenCameras();
             main.totalCameras = 9;
+            main.money = 150;                                       // enough for the three cameras asked below
             EngineHost.Click(main.getObject("MonitorButtonsBuy"));
             EngineHost.Click(main.getObject("camsRecordingsBuyCamerasmore"));
             Assert.Equal("Demasiadas cámaras", Scene.Text("camsRecordingsBuyCamerasError"));

@@ -13,19 +13,14 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new();
         static readonly List<(float at, Action action)> scheduled = new();
-        static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new();
+        static readonly Dictionary<(Type, string), MethodInfo> methodCache = new();
         static GameObject pointed, lastPointed;
         static bool inFrame;
         internal static Action pendingSceneLoad;
 
-        /// <summary>The object under the pointer, as named by the host (where the engine would raycast).</summary>
-        public static GameObject Pointed => pointed;
-
         // ---- registry ----
         internal static void Register(GameObject go) => objects.Add(go);
-        internal static IEnumerable<GameObject> AllObjects() => objects.Where(o => !o.destroyed).ToList();
         /// <summary>The scene's root objects, inactive ones included.</summary>
         public static GameObject[] Roots() => objects.Where(o => !o.destroyed && o.transform.parent == null).ToArray();
         internal static List<Object> FindAll(Type type, bool includeInactive = false)
@@ -67,35 +62,26 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-        static MethodInfo FindMethod(Type type, string name, int argCount)
+        static MethodInfo FindMethod(Type type, string name)
         {
-            var key = (type, name, argCount);
+            var key = (type, name);
             if (methodCache.TryGetValue(key, out var m)) return m;
             for (var t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == argCount && !x.IsGenericMethod);
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0 && !x.IsGenericMethod);
             return methodCache[key] = m;
         }
         /// <summary>Calls a message by name; an IEnumerator result (a coroutine message) is started.</summary>
-        internal static object Call(MonoBehaviour mb, string name, object arg = null)
+        static object Call(MonoBehaviour mb, string name)
         {
-            var m = (arg != null ? FindMethod(mb.GetType(), name, 1) : null) ?? FindMethod(mb.GetType(), name, 0) ?? FindMethod(mb.GetType(), name, 1);
+            var m = FindMethod(mb.GetType(), name);
             if (m == null) return null;
-            var args = m.GetParameters().Length == 1 ? new[] { arg } : System.Array.Empty<object>();
-            try { return m.Invoke(mb, args); }
+            try { return m.Invoke(mb, System.Array.Empty<object>()); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
-        }
-        internal static bool CallMessage(MonoBehaviour mb, string name, object arg)
-        {
-            var m = FindMethod(mb.GetType(), name, 1) ?? FindMethod(mb.GetType(), name, 0);
-            if (m == null) return false;
-            var r = Call(mb, name, arg);
-            if (r is IEnumerator e && m.ReturnType == typeof(IEnumerator)) StartCoroutine(mb, e);
-            return true;
         }
         static void Message(Behaviour b, string name)
         {
-            if (b is not MonoBehaviour mb || FindMethod(mb.GetType(), name, 0) == null) return;
+            if (b is not MonoBehaviour mb || FindMethod(mb.GetType(), name) == null) return;
             var r = Call(mb, name);
             if (r is IEnumerator e) StartCoroutine(mb, e);
         }
@@ -114,7 +100,7 @@ namespace UnityEngine
         static void Sleep(Behaviour b)
         {
             if (b.enabledCalled) { b.enabledCalled = false; Message(b, "OnDisable"); }
-            StopCoroutines(b as MonoBehaviour, c => true);
+            StopCoroutines(b as MonoBehaviour);
         }
         internal static void ActiveChanged(GameObject go, bool active)
         {
@@ -159,8 +145,7 @@ namespace UnityEngine
             {
                 if (b.enabledCalled) { b.enabledCalled = false; Message(b, "OnDisable"); }
                 if (b.awoken) Message(b, "OnDestroy");
-                StopCoroutines(b as MonoBehaviour, x => true);
-                CancelInvoke(b as MonoBehaviour, null);
+                StopCoroutines(b as MonoBehaviour);
                 behaviours.Remove(b);
             }
             c.destroyed = true;
@@ -223,32 +208,28 @@ namespace UnityEngine
         static readonly FieldInfo parentField = typeof(Transform).GetField("parentT", BindingFlags.Instance | BindingFlags.NonPublic);
         static void SetParentField(Transform t, Transform p) => parentField.SetValue(t, p);
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
-            var c = new Coroutine { Owner = owner, Routine = routine };
+            var c = new Coroutine { Owner = owner };
             c.Stack.Push(routine);
             coroutines.Add(c);
             Step(c);
             return c;
         }
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        static void StopCoroutines(MonoBehaviour owner)
         {
             if (owner is null) return;
-            foreach (var c in coroutines.Where(c => c.Owner == (object)owner && which(c)).ToList()) { c.Done = true; coroutines.Remove(c); }
+            foreach (var c in coroutines.Where(c => c.Owner == (object)owner).ToList()) { c.Done = true; coroutines.Remove(c); }
         }
-        static bool Ready(Coroutine c, bool endOfFrame)
+        static bool Ready(Coroutine c)
         {
             switch (c.Waiting)
             {
-                case null: return !endOfFrame;
-                case WaitForSeconds _: return !endOfFrame && Time.time >= c.WaitUntil;
-                case WaitForEndOfFrame _: return endOfFrame;
-                case Coroutine other: return !endOfFrame && other.Done;
-                case CustomYieldInstruction cy: return !endOfFrame && !cy.keepWaiting;
-                case AsyncOperation op: return !endOfFrame && op.isDone;
-                default: return !endOfFrame;
+                case Coroutine other: return other.Done;
+                case AsyncOperation op: return op.isDone;
+                default: return true;
             }
         }
         static void Step(Coroutine c)
@@ -258,34 +239,26 @@ namespace UnityEngine
                 var top = c.Stack.Peek();
                 if (!top.MoveNext()) { c.Stack.Pop(); continue; }
                 var y = top.Current;
-                if (y is IEnumerator nested && y is not CustomYieldInstruction) { c.Stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { c.Stack.Push(nested); continue; }
                 c.Waiting = y;
-                if (y is WaitForSeconds w) c.WaitUntil = Time.time + w.Seconds;
                 return;
             }
             c.Done = true;
             coroutines.Remove(c);
         }
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (var c in coroutines.ToList())
             {
                 if (c.Done || !coroutines.Contains(c)) continue;
                 if (!Object.Alive(c.Owner) || !c.Owner.gameObject.activeInHierarchy) { c.Done = true; coroutines.Remove(c); continue; }
-                if (Ready(c, endOfFrame)) Step(c);
+                if (Ready(c)) Step(c);
             }
         }
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) => invokes.Add((owner, method, Time.time + time, repeat));
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            if (owner is null) return;
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
         internal static void Schedule(float delay, Action action) => scheduled.Add((Time.time + delay, action));
 
         // ---- the frame ----
-        /// <summary>Runs one frame: time, pending Starts, Update, coroutines, Invoke, LateUpdate, pointer messages.</summary>
+        /// <summary>Runs one frame: time, pending Starts, Update, coroutines, LateUpdate, pointer messages.</summary>
         public static void Frame(float deltaTime = 1f / 60f)
         {
             inFrame = true;
@@ -297,18 +270,9 @@ namespace UnityEngine
                     if (!b.started && b.isActiveAndEnabled && b.awoken) { b.started = true; Message(b, "Start"); }
                 PointerMessages();
                 foreach (var b in behaviours.ToList()) if (b.started && b.isActiveAndEnabled) Message(b, "Update");
-                RunCoroutines(false);
-                foreach (var inv in invokes.ToList())
-                {
-                    if (inv.at > Time.time || !invokes.Contains(inv)) continue;
-                    invokes.Remove(inv);
-                    if (!Object.Alive(inv.owner)) continue;
-                    if (inv.repeat >= 0) invokes.Add((inv.owner, inv.method, inv.at + Math.Max(inv.repeat, 1e-3f), inv.repeat));
-                    if (inv.owner.isActiveAndEnabled || inv.repeat < 0) Call(inv.owner, inv.method);
-                }
+                RunCoroutines();
                 foreach (var s in scheduled.ToList()) if (s.at <= Time.time) { scheduled.Remove(s); s.action(); }
                 foreach (var b in behaviours.ToList()) if (b.started && b.isActiveAndEnabled) Message(b, "LateUpdate");
-                RunCoroutines(true);
             }
             finally { inFrame = false; }
             var load = pendingSceneLoad; pendingSceneLoad = null;
@@ -320,7 +284,6 @@ namespace UnityEngine
             float end = Time.time + seconds;
             for (int guard = 0; Time.time < end && guard < 1_000_000; guard++) Frame(deltaTime);
         }
-        internal static bool InFrame => inFrame;
 
         static void PointerMessages()
         {
@@ -385,7 +348,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in objects.ToList()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); scheduled.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); scheduled.Clear();
             pointed = lastPointed = null; pendingSceneLoad = null;
             Time.ResetAll(); Input.ResetAll(); PlayerPrefs.DeleteAll(); Application.ResetAll();
             SceneManagement.SceneManager.ResetAll();
@@ -396,7 +359,7 @@ namespace UnityEngine
         internal static void UnloadScene()
         {
             foreach (var go in objects.ToList())
-                if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+                if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
         }
         internal static void LoadScene(Action load)
         {
@@ -411,10 +374,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float timeSinceLevelLoad => time;
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt)
         {
@@ -427,42 +387,35 @@ namespace UnityEngine
     public static partial class Input
     {
         static readonly HashSet<int> buttons = new(), buttonsDown = new(), buttonsUp = new();
-        static readonly HashSet<KeyCode> keys = new(), keysDown = new(), keysUp = new();
+        static readonly HashSet<KeyCode> keys = new(), keysDown = new();
         static readonly HashSet<int> pressQ = new(), releaseQ = new();
         static readonly HashSet<KeyCode> keyPressQ = new(), keyReleaseQ = new();
         public static Vector3 mousePosition { get; set; }
         public static float scrollWheel { get; set; }
-        public static string inputString { get; set; } = "";
-        public static bool anyKeyDown => keysDown.Count > 0 || buttonsDown.Count > 0;
-        public static bool anyKey => keys.Count > 0 || buttons.Count > 0;
         internal static void Press(int b) => pressQ.Add(b);
         internal static void Release(int b) => releaseQ.Add(b);
         internal static void PressKey(KeyCode k) => keyPressQ.Add(k);
         internal static void ReleaseKey(KeyCode k) => keyReleaseQ.Add(k);
         internal static void BeginFrame()
         {
-            buttonsDown.Clear(); buttonsUp.Clear(); keysDown.Clear(); keysUp.Clear();
+            buttonsDown.Clear(); buttonsUp.Clear(); keysDown.Clear();
             foreach (var b in pressQ) if (buttons.Add(b)) buttonsDown.Add(b);
             foreach (var b in releaseQ) if (buttons.Remove(b)) buttonsUp.Add(b);
             foreach (var k in keyPressQ) if (keys.Add(k)) keysDown.Add(k);
-            foreach (var k in keyReleaseQ) if (keys.Remove(k)) keysUp.Add(k);
+            foreach (var k in keyReleaseQ) keys.Remove(k);
             pressQ.Clear(); releaseQ.Clear(); keyPressQ.Clear(); keyReleaseQ.Clear();
         }
         internal static void ResetAll()
         {
-            buttons.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); keys.Clear(); keysDown.Clear(); keysUp.Clear();
+            buttons.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); keys.Clear(); keysDown.Clear();
             pressQ.Clear(); releaseQ.Clear(); keyPressQ.Clear(); keyReleaseQ.Clear();
-            mousePosition = Vector3.zero; scrollWheel = 0; inputString = "";
+            mousePosition = Vector3.zero; scrollWheel = 0;
         }
         public static bool GetMouseButton(int b) => buttons.Contains(b);
         public static bool GetMouseButtonDown(int b) => buttonsDown.Contains(b);
         public static bool GetMouseButtonUp(int b) => buttonsUp.Contains(b);
-        public static bool GetKey(KeyCode k) => keys.Contains(k);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k);
-        public static bool GetKey(string name) => GetKey(ToKey(name));
         public static bool GetKeyDown(string name) => GetKeyDown(ToKey(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(ToKey(name));
         public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? scrollWheel : 0;
         /// <summary>The engine's key names ("a", "3", "f5", "space", "return", "escape", "[+]") as key codes.</summary>
         public static KeyCode ToKey(string name)
@@ -478,14 +431,10 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadPeriod, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        LeftShift = 304, RightShift = 303, LeftControl = 306, RightControl = 305,
-        Mouse0 = 323, Mouse1, Mouse2
+        Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha2 = 50, Alpha3, Alpha4,
+        A = 97, B, D = 100, E, J = 106, K, M = 109, N, Q = 113, S = 115, T, U, Y = 121, Z,
+        KeypadPlus = 270,
+        F4 = 285, F5, F10 = 291
     }
 }

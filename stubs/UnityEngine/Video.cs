@@ -8,22 +8,15 @@ using UnityEngine;
 
 namespace UnityEngine.Video
 {
-    public enum VideoSource { VideoClip = 0, Url = 1 }
-    public enum VideoRenderMode { CameraFarPlane = 0, CameraNearPlane = 1, RenderTexture = 2, MaterialOverride = 3, APIOnly = 4 }
-    public enum VideoAudioOutputMode { None = 0, AudioSource = 1, Direct = 2, APIOnly = 3 }
-
     /// <summary>A video asset: its name and length (seconds, 0 = unknown).</summary>
     public partial class VideoClip : Object
     {
         public double length { get; set; }
-        public double frameRate { get; set; } = 30;
-        public ulong frameCount => (ulong)Math.Max(0, length * frameRate);
-        public string originalPath { get; set; }
     }
 
     /// <summary>
     /// Plays nothing; keeps state. isPlaying is true from Play (or from being enabled with playOnAwake, the
-    /// default, as in the engine) until Stop, Pause, the end of the video, or the component or its object being
+    /// default, as in the engine) until Stop, the end of the video, or the component or its object being
     /// disabled. The clock follows game time (Time.time). The video ends when its length (seconds; 0 = unknown,
     /// then it only ends by Finish) has played, or when Finish() is called.
     /// It derives from MonoBehaviour here (Behaviour in the engine) so that the stand-in's frame loop, which
@@ -38,30 +31,17 @@ namespace UnityEngine.Video
         public event EventHandler started;
         public event EventHandler prepareCompleted;
 
-        bool playingFlag, pausedFlag, preparedFlag;
+        bool playingFlag, preparedFlag;
         double clipTime;          // time when the clock last stopped or started
         float startedAt;          // Time.time when it last started playing
-        int generation;           // invalidates scheduled ends after Stop/Pause/Play/seek
+        int generation;           // invalidates scheduled ends after Stop/Play/seek
         double lengthValue = -1;  // < 0: take the clip's
         VideoClip clipValue;
 
-        public VideoSource source { get; set; } = VideoSource.VideoClip;
-        public VideoClip clip { get => clipValue; set { clipValue = value; source = VideoSource.VideoClip; Reschedule(); } }
-        public string url { get; set; } = "";
+        public VideoClip clip { get => clipValue; set { clipValue = value; Reschedule(); } }
         public bool playOnAwake { get; set; } = true;
-        public bool waitForFirstFrame { get; set; } = true;
         public bool isLooping { get; set; }
-        public bool skipOnDrop { get; set; } = true;
         public float playbackSpeed { get; set; } = 1;
-        public VideoRenderMode renderMode { get; set; } = VideoRenderMode.CameraFarPlane;
-        public VideoAudioOutputMode audioOutputMode { get; set; } = VideoAudioOutputMode.Direct;
-        public Camera targetCamera { get; set; }
-        public RenderTexture targetTexture { get; set; }
-        public float targetCameraAlpha { get; set; } = 1;
-        public bool sendFrameReadyEvents { get; set; }
-        public Texture texture => targetTexture;
-        /// <summary>Frames a second (of the clip, or 30).</summary>
-        public float frameRate => (float)(clipValue != null ? clipValue.frameRate : 30);
 
         /// <summary>Seconds the video lasts: set here, or the clip's length; 0 = unknown (ends only by Finish).</summary>
         public double length
@@ -69,11 +49,7 @@ namespace UnityEngine.Video
             get => lengthValue >= 0 ? lengthValue : clipValue?.length ?? 0;
             set { lengthValue = Math.Max(0, value); Reschedule(); }
         }
-        public ulong frameCount => (ulong)Math.Max(0, length * frameRate);
         public bool isPlaying => playingFlag && isActiveAndEnabled;
-        public bool isPaused => pausedFlag;
-        public bool isPrepared => preparedFlag;
-        public bool canSetTime => true;
         /// <summary>Playback position in seconds.</summary>
         public double time
         {
@@ -84,8 +60,7 @@ namespace UnityEngine.Video
             }
             set { clipTime = Math.Max(0, value); startedAt = Time.time; Reschedule(); }
         }
-        public long frame { get => (long)(time * frameRate); set => time = value / (double)frameRate; }
-        /// <summary>How many times the video has been started (Play from stopped or paused).</summary>
+        /// <summary>How many times the video has been started (Play while not playing).</summary>
         public int playCount { get; private set; }
         public int endCount { get; private set; }
 
@@ -101,22 +76,13 @@ namespace UnityEngine.Video
             Prepare();
             startedAt = Time.time;
             playingFlag = true;
-            pausedFlag = false;
             playCount++;
             started?.Invoke(this);
             Reschedule();
         }
-        public void Pause()
-        {
-            if (!playingFlag) return;
-            clipTime = time;
-            playingFlag = false;
-            pausedFlag = true;
-            generation++;
-        }
         public void Stop()
         {
-            playingFlag = pausedFlag = preparedFlag = false;
+            playingFlag = preparedFlag = false;
             clipTime = 0;
             generation++;
         }
@@ -127,14 +93,9 @@ namespace UnityEngine.Video
             generation++;
             endCount++;
             if (isLooping && playingFlag) { clipTime = 0; startedAt = Time.time; Reschedule(); }
-            else { playingFlag = pausedFlag = false; clipTime = length; }
+            else { playingFlag = false; clipTime = length; }
             loopPointReached?.Invoke(this);
         }
-        public void StepForward() => frame = frame + 1;
-        public void SetDirectAudioVolume(ushort trackIndex, float volume) { }
-        public void SetDirectAudioMute(ushort trackIndex, bool mute) { }
-        public void EnableAudioTrack(ushort trackIndex, bool enabled) { }
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
 
         void Reschedule()
         {

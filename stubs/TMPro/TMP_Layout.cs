@@ -7,22 +7,22 @@
 //   <pos=..>, <rotate=..>, <space=..>, <style=..>, <voffset=..>, <width=..>, <sprite..>, ...) are not
 //   characters; an unknown tag is shown as typed. The two-character sequences \n, \t and \r become the control
 //   character, as the package does. Every other character (spaces and line breaks included) is one entry of
-//   characterInfo; index is its position in the string that was set.
+//   characterInfo.
 // * Units: an em is fontSize * UnitsPerPoint (world text: fontSize / 10 local units; canvas text: fontSize
 //   units). Monospace: every character advances half an em of its point size (a tab four times that, a line
 //   break and \r nothing), plus characterSpacing / 100 em. A character's box is one em high: from its baseline
 //   0.2 em down (descender) to 0.8 em up (ascender). A line is as high as its largest em; lines are
 //   lineSpacing / 100 em (of fontSize) further apart.
-// * Lines break after "\n" (and <br>), and, when enableWordWrapping is on and the box has a width, where the
-//   next character would pass the width: after the last space or hyphen of the line (spaces stay at the end of
-//   the line they follow), before a CJK character, or, in a word longer than the line, before the character.
-//   A trailing line break does not open an empty line; an empty text has no lines and no pages.
-// * Pages: only in Page overflow mode (as in the package), the lines are split into pages that fit the box
-//   height, and at <page>; otherwise everything is page 0 and pageCount is 1. Every page is placed like the
-//   first.
+// * Lines break after "\n" (and <br>), before <page>, and, when enableWordWrapping is on and the box has a
+//   width, where the next character would pass the width: after the last space or hyphen of the line (spaces
+//   stay at the end of the line they follow), before a CJK character, or, in a word longer than the line,
+//   before the character. A trailing line break does not open an empty line; an empty text has no lines and no
+//   pages.
+// * Pages: everything is page 0 and pageCount is 1 (the package splits pages only in Page overflow mode, which
+//   nothing sets here).
 // * Placement in the box (TextMeshPro: its TextContainer; size 0 = a box of no extent at the object's origin):
-//   left / center / right of the box width by the alignment's horizontal part (justified and flush as
-//   left), top / middle / bottom by its vertical part (baseline, midline and capline as middle).
+//   left / center / right of the box width by the alignment's horizontal part (justified as left), top /
+//   middle / bottom by its vertical part.
 // * Words (wordInfo): runs of letters, digits and hyphens (and an apostrophe between two letters).
 // * meshInfo[0]: four vertices a character (vertexIndex = 4 * character index), coloured with the text colour
 //   or the <color> tag in force.
@@ -38,28 +38,24 @@ namespace TMPro
     {
         /// <summary>Everything the layout depends on; the layout is rebuilt when it changes.</summary>
         internal readonly record struct Key(string Text, float FontSize, FontStyles Style, TextAlignmentOptions Alignment,
-            float CharacterSpacing, float LineSpacing, bool Wrap, TextOverflowModes Overflow, bool Rich, bool Ctrl,
-            Vector2 Box, Vector2 Pivot, float UnitsPerPoint, Color Color);
+            float CharacterSpacing, float LineSpacing, bool Wrap, Vector2 Box, Vector2 Pivot, float UnitsPerPoint, Color Color);
 
         internal static Key KeyOf(TMP_Text t)
         {
             t.GetBox(out var size, out var pivot);
             return new Key(t.text, t.fontSize, t.fontStyle, t.alignment, t.characterSpacing, t.lineSpacing, t.enableWordWrapping,
-                t.overflowMode, t.richText, t.parseCtrlCharacters, size, pivot, t.UnitsPerPoint, t.color);
+                size, pivot, t.UnitsPerPoint, t.color);
         }
 
         struct Glyph
         {
             public char c;
-            public int src;
             public float size;
             public Color32 color;
-            public FontStyles style;
-            public int link;
             public bool pageBreak;
         }
-        sealed class LinkRec { public string id; public int idStart; public int first; public int count = -1; }
-        sealed class Line { public int start, end; public bool pageBreak; public float width, em; public int page; }
+        sealed class LinkRec { public string id; public int first; public int count = -1; }
+        sealed class Line { public int start, end; public float width, em; }
 
         // ---------------------------------------------------------------- parsing
         static readonly HashSet<string> ignoredTags = new HashSet<string>(StringComparer.Ordinal)
@@ -87,13 +83,13 @@ namespace TMPro
             int link = -1;
             bool noparse = false, pageBreak = false;
 
-            void Add(char c, int src)
+            void Add(char c)
             {
                 var style = t.fontStyle;
                 foreach (var kv in styleCounts) if (kv.Value > 0) style |= kv.Key;
                 if ((style & (FontStyles.UpperCase | FontStyles.SmallCaps)) != 0) c = char.ToUpperInvariant(c);
                 else if ((style & FontStyles.LowerCase) != 0) c = char.ToLowerInvariant(c);
-                glyphs.Add(new Glyph { c = c, src = src, size = size, color = color, style = style, link = link, pageBreak = pageBreak });
+                glyphs.Add(new Glyph { c = c, size = size, color = color, pageBreak = pageBreak });
                 pageBreak = false;
             }
             void CloseLink()
@@ -105,7 +101,7 @@ namespace TMPro
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];
-                if (c == '<' && t.richText)
+                if (c == '<')
                 {
                     if (noparse)
                     {
@@ -122,7 +118,6 @@ namespace TMPro
                             int eq = body.IndexOf('=');
                             string name = (eq >= 0 ? body.Substring(0, eq) : body.Split(' ')[0]).Trim().ToLowerInvariant();
                             string value = null;
-                            int valueStart = -1;
                             if (eq >= 0)
                             {
                                 int vs = eq + 1;
@@ -131,7 +126,6 @@ namespace TMPro
                                 while (ve > vs && body[ve - 1] == ' ') ve--;
                                 if (ve - vs >= 2 && (body[vs] == '"' || body[vs] == '\'') && body[ve - 1] == body[vs]) { vs++; ve--; }
                                 value = body.Substring(vs, ve - vs);
-                                valueStart = i + 1 + (closing ? 1 : 0) + vs;
                             }
                             bool handled = true;
                             if (!closing && name.StartsWith("#")) { if (TryColor(name, out var hc)) { colors.Push(color); color = hc; } else handled = false; }
@@ -161,12 +155,12 @@ namespace TMPro
                                     CloseLink();
                                     if (!closing)
                                     {
-                                        links.Add(new LinkRec { id = value ?? "", idStart = valueStart < 0 ? i + 1 : valueStart, first = glyphs.Count });
+                                        links.Add(new LinkRec { id = value ?? "", first = glyphs.Count });
                                         link = links.Count - 1;
                                     }
                                     break;
                                 case "br":
-                                    if (!closing) Add('\n', i);
+                                    if (!closing) Add('\n');
                                     break;
                                 case "page":
                                     if (!closing) pageBreak = true;
@@ -182,13 +176,13 @@ namespace TMPro
                         }
                     }
                 }
-                if (c == '\\' && t.parseCtrlCharacters && i + 1 < text.Length)
+                if (c == '\\' && i + 1 < text.Length)
                 {
                     char n = text[i + 1];
                     char ctrl = n == 'n' ? '\n' : n == 't' ? '\t' : n == 'r' ? '\r' : '\0';
-                    if (ctrl != '\0') { Add(ctrl, i); i++; continue; }
+                    if (ctrl != '\0') { Add(ctrl); i++; continue; }
                 }
-                Add(c, i);
+                Add(c);
             }
             CloseLink();
             return glyphs;
@@ -249,12 +243,11 @@ namespace TMPro
             var lines = new List<Line>();
             int n = g.Count, start = 0, lastBreak = -1;
             float x = 0;
-            bool pageNext = false;
             void Close(int end)
             {
                 if (end >= start)
                 {
-                    var line = new Line { start = start, end = end, pageBreak = pageNext };
+                    var line = new Line { start = start, end = end };
                     float w = 0, pen = 0, em = 0;
                     for (int k = start; k <= end; k++)
                     {
@@ -265,7 +258,6 @@ namespace TMPro
                     line.width = w;
                     line.em = em > 0 ? em : Em(t, t.fontSize);
                     lines.Add(line);
-                    pageNext = false;
                 }
                 start = end + 1;
                 x = 0;
@@ -273,11 +265,7 @@ namespace TMPro
             }
             for (int i = 0; i < n; i++)
             {
-                if (g[i].pageBreak)
-                {
-                    if (i > start) Close(i - 1);
-                    pageNext = true;
-                }
+                if (g[i].pageBreak && i > start) Close(i - 1);
                 if (g[i].c == '\n') { Close(i); continue; }
                 float adv = Advance(t, g[i]);
                 if (wrapWidth > 0 && !IsWhite(g[i].c) && i > start && x + adv > wrapWidth + 1e-4f)
@@ -312,19 +300,6 @@ namespace TMPro
             float wrapWidth = t.enableWordWrapping && box.x > 0 ? box.x : 0;
             var lines = BreakLines(t, g, wrapWidth);
             float gap = t.lineSpacing * 0.01f * Em(t, t.fontSize);
-            bool pageMode = t.overflowMode == TextOverflowModes.Page;
-
-            // pages
-            int page = 0, onPage = 0;
-            float used = 0;
-            foreach (var line in lines)
-            {
-                float need = onPage == 0 ? line.em : used + gap + line.em;
-                if (pageMode && onPage > 0 && (line.pageBreak || (box.y > 0 && need > box.y + 1e-4f))) { page++; onPage = 0; need = line.em; }
-                line.page = pageMode ? page : 0;
-                used = need;
-                onPage++;
-            }
 
             // placement
             float xMin = -pivot.x * box.x, xMax = (1 - pivot.x) * box.x;
@@ -332,52 +307,39 @@ namespace TMPro
             int h = (int)t.alignment & 0xFF, v = (int)t.alignment & ~0xFF;
             var chars = new TMP_CharacterInfo[Math.Max(8, NextPow2(n))];
             var lineInfo = new TMP_LineInfo[lines.Count];
-            int pageCount = lines.Count == 0 ? 0 : lines[lines.Count - 1].page + 1;
+            int pageCount = lines.Count == 0 ? 0 : 1;
             var pageInfo = new TMP_PageInfo[pageCount];
-            for (int p = 0; p < pageCount; p++) pageInfo[p].firstCharacterIndex = -1;
-            for (int li = 0; li < lines.Count;)
+            if (pageCount > 0)
             {
-                int p = lines[li].page, lj = li;
-                float blockH = 0;
-                while (lj < lines.Count && lines[lj].page == p) { blockH += (lj > li ? gap : 0) + lines[lj].em; lj++; }
-                float top = v == 256 ? yMax : v == 1024 ? yMin + blockH : (yMax + yMin) / 2 + blockH / 2;
-                for (int k = li; k < lj; k++)
-                {
-                    var line = lines[k];
-                    float baseline = top - 0.8f * line.em;
-                    float x = h == 2 || h == 32 ? (xMin + xMax) / 2 - line.width / 2 : h == 4 ? xMax - line.width : xMin;
-                    ref var L = ref lineInfo[k];
-                    L.firstCharacterIndex = line.start; L.lastCharacterIndex = line.end;
-                    L.characterCount = line.end - line.start + 1;
-                    L.firstVisibleCharacterIndex = -1; L.lastVisibleCharacterIndex = -1;
-                    L.ascender = top; L.baseline = baseline; L.descender = baseline - 0.2f * line.em;
-                    L.lineHeight = line.em + gap; L.length = line.width; L.width = box.x > 0 ? box.x : line.width;
-                    L.alignment = t.alignment;
-                    for (int i = line.start; i <= line.end; i++)
-                    {
-                        var gl = g[i];
-                        float adv = Advance(t, gl), em = Em(t, gl.size);
-                        ref var ci = ref chars[i];
-                        ci.character = gl.c; ci.index = gl.src; ci.lineNumber = k; ci.pageNumber = p; ci.vertexIndex = 4 * i;
-                        ci.isVisible = !IsWhite(gl.c) && !char.IsControl(gl.c);
-                        ci.pointSize = gl.size; ci.scale = 1; ci.color = gl.color; ci.style = gl.style; ci.linkIndex = gl.link;
-                        ci.origin = x; ci.xAdvance = x + adv; ci.baseLine = baseline;
-                        ci.ascender = baseline + 0.8f * em; ci.descender = baseline - 0.2f * em;
-                        ci.topLeft = new Vector3(x, ci.ascender, 0); ci.bottomLeft = new Vector3(x, ci.descender, 0);
-                        ci.topRight = new Vector3(x + adv, ci.ascender, 0); ci.bottomRight = new Vector3(x + adv, ci.descender, 0);
-                        x += adv;
-                        L.maxAdvance = Math.Max(L.maxAdvance, adv);
-                        if (IsWhite(gl.c)) L.spaceCount++;
-                        if (ci.isVisible) { L.visibleCharacterCount++; if (L.firstVisibleCharacterIndex < 0) L.firstVisibleCharacterIndex = i; L.lastVisibleCharacterIndex = i; }
-                    }
-                    ref var P = ref pageInfo[p];
-                    if (P.firstCharacterIndex < 0) { P.firstCharacterIndex = line.start; P.ascender = top; }
-                    P.lastCharacterIndex = line.end; P.baseLine = baseline; P.descender = L.descender;
-                    top -= line.em + gap;
-                }
-                li = lj;
+                pageInfo[0].firstCharacterIndex = lines[0].start;
+                pageInfo[0].lastCharacterIndex = lines[lines.Count - 1].end;
             }
-            for (int i = n; i < chars.Length; i++) chars[i].linkIndex = -1;
+            float blockH = 0;
+            for (int k = 0; k < lines.Count; k++) blockH += (k > 0 ? gap : 0) + lines[k].em;
+            float top = v == 256 ? yMax : v == 1024 ? yMin + blockH : (yMax + yMin) / 2 + blockH / 2;
+            for (int k = 0; k < lines.Count; k++)
+            {
+                var line = lines[k];
+                float baseline = top - 0.8f * line.em;
+                float x = h == 2 || h == 32 ? (xMin + xMax) / 2 - line.width / 2 : h == 4 ? xMax - line.width : xMin;
+                ref var L = ref lineInfo[k];
+                L.firstCharacterIndex = line.start; L.lastCharacterIndex = line.end;
+                L.ascender = top; L.baseline = baseline; L.descender = baseline - 0.2f * line.em;
+                for (int i = line.start; i <= line.end; i++)
+                {
+                    var gl = g[i];
+                    float adv = Advance(t, gl), em = Em(t, gl.size);
+                    ref var ci = ref chars[i];
+                    ci.character = gl.c; ci.lineNumber = k; ci.vertexIndex = 4 * i;
+                    ci.isVisible = !IsWhite(gl.c) && !char.IsControl(gl.c);
+                    ci.pointSize = gl.size; ci.color = gl.color;
+                    ci.ascender = baseline + 0.8f * em; ci.descender = baseline - 0.2f * em;
+                    ci.topLeft = new Vector3(x, ci.ascender, 0); ci.bottomLeft = new Vector3(x, ci.descender, 0);
+                    ci.topRight = new Vector3(x + adv, ci.ascender, 0); ci.bottomRight = new Vector3(x + adv, ci.descender, 0);
+                    x += adv;
+                }
+                top -= line.em + gap;
+            }
 
             // words
             var words = new List<TMP_WordInfo>();
@@ -386,8 +348,7 @@ namespace TMPro
                 if (!IsWordChar(g, i)) { i++; continue; }
                 int s = i;
                 while (i < n && IsWordChar(g, i)) i++;
-                words.Add(new TMP_WordInfo { textComponent = t, firstCharacterIndex = s, lastCharacterIndex = i - 1, characterCount = i - s });
-                lineInfo[chars[s].lineNumber].wordCount++;
+                words.Add(new TMP_WordInfo { firstCharacterIndex = s, lastCharacterIndex = i - 1 });
             }
 
             // links
@@ -395,12 +356,9 @@ namespace TMPro
             for (int k = 0; k < links.Length; k++)
             {
                 var r = linkRecs[k];
-                var sb = new StringBuilder();
-                for (int i = r.first; i < r.first + r.count; i++) sb.Append(g[i].c);
                 links[k] = new TMP_LinkInfo
                 {
-                    textComponent = t, hashCode = TMP_TextUtilities.GetSimpleHashCode(r.id), linkId = r.id, linkText = sb.ToString(),
-                    linkIdFirstCharacterIndex = r.idStart, linkIdLength = r.id.Length,
+                    hashCode = TMP_TextUtilities.GetSimpleHashCode(r.id),
                     linkTextfirstCharacterIndex = r.first, linkTextLength = r.count,
                 };
             }
@@ -418,8 +376,6 @@ namespace TMPro
 
             info.characterCount = n;
             info.characterInfo = chars;
-            info.spaceCount = 0;
-            foreach (var gl in g) if (IsWhite(gl.c)) info.spaceCount++;
             info.lineCount = lines.Count;
             info.lineInfo = lineInfo;
             info.pageCount = pageCount;
@@ -428,21 +384,14 @@ namespace TMPro
             info.wordInfo = words.ToArray();
             info.linkCount = links.Length;
             info.linkInfo = links;
-            info.meshInfo = new[] { new TMP_MeshInfo { mesh = mesh, vertexCount = 4 * n, vertices = verts, colors32 = cols } };
+            info.meshInfo = new[] { new TMP_MeshInfo { mesh = mesh, colors32 = cols } };
             return info;
         }
         static int NextPow2(int n) { int p = 1; while (p < n) p <<= 1; return p; }
 
         // ---------------------------------------------------------------- queries
-        /// <summary>Whether the player sees character i now: within maxVisibleCharacters and, in Page mode, on the
-        /// page shown.</summary>
-        internal static bool IsShown(TMP_Text t, in TMP_CharacterInfo ci, int i)
-        {
-            var info = t.textInfo;
-            if (i >= t.maxVisibleCharacters) return false;
-            if (t.overflowMode == TextOverflowModes.Page && info.pageCount > 0 && ci.pageNumber != Math.Clamp(t.pageToDisplay, 1, info.pageCount) - 1) return false;
-            return true;
-        }
+        /// <summary>Whether the player sees character i now: within maxVisibleCharacters.</summary>
+        internal static bool IsShown(TMP_Text t, int i) => i < t.maxVisibleCharacters;
         internal static Bounds ShownBounds(TMP_Text t)
         {
             var info = t.textInfo;
@@ -451,7 +400,7 @@ namespace TMPro
             for (int i = 0; i < info.characterCount; i++)
             {
                 var ci = info.characterInfo[i];
-                if (!ci.isVisible || !IsShown(t, ci, i)) continue;
+                if (!ci.isVisible || !IsShown(t, i)) continue;
                 if (!any) { min = ci.bottomLeft; max = ci.topRight; any = true; continue; }
                 min = new Vector3(Math.Min(min.x, ci.bottomLeft.x), Math.Min(min.y, ci.bottomLeft.y), 0);
                 max = new Vector3(Math.Max(max.x, ci.topRight.x), Math.Max(max.y, ci.topRight.y), 0);

@@ -10,9 +10,9 @@ namespace TMPro
     /// <summary>
     /// The text component. Reading <see cref="textInfo"/> (or the bounds or preferred size) lays the text out
     /// again when anything the layout depends on changed since the last time (text, font size and style, colour,
-    /// alignment, spacing, wrapping, overflow mode, the box); <see cref="ForceMeshUpdate()"/> always lays it out
-    /// again (and so resets the vertex colours the scripts may have changed). maxVisibleCharacters and
-    /// pageToDisplay do not move characters; they decide what is shown (bounds, shownText).
+    /// alignment, spacing, wrapping, the box); <see cref="ForceMeshUpdate()"/> always lays it out again (and so
+    /// resets the vertex colours the scripts may have changed). maxVisibleCharacters does not move characters; it
+    /// decides what is shown (bounds).
     /// </summary>
     public abstract partial class TMP_Text : MonoBehaviour
     {
@@ -37,19 +37,6 @@ namespace TMPro
             for (int i = 0; i < chars.Length; i++) chars[i] = info.characterInfo[i].character;
             return new string(chars);
         }
-        /// <summary>Stand-in's own: the characters the player sees now, i.e. the parsed text limited by
-        /// maxVisibleCharacters and, in Page overflow mode, to the page shown (pageToDisplay).</summary>
-        public string shownText
-        {
-            get
-            {
-                var info = textInfo;
-                var sb = new System.Text.StringBuilder();
-                for (int i = 0; i < info.characterCount; i++)
-                    if (TMP_Layout.IsShown(this, info.characterInfo[i], i)) sb.Append(info.characterInfo[i].character);
-                return sb.ToString();
-            }
-        }
 
         // ---- look ----
         public Color color { get; set; } = Color.white;
@@ -64,17 +51,15 @@ namespace TMPro
         public float characterSpacing { get; set; }
         /// <summary>Extra space between lines, in hundredths of an em (as in the package).</summary>
         public float lineSpacing { get; set; }
-        public bool richText { get; set; } = true;
-        public bool parseCtrlCharacters { get; set; } = true;
 
         // ---- layout settings ----
         public bool enableWordWrapping { get; set; } = true;
-        public TextOverflowModes overflowMode { get; set; } = TextOverflowModes.Overflow;
         public int maxVisibleCharacters { get; set; } = 99999;
-        /// <summary>The page shown in Page overflow mode, counted from 1.</summary>
+        /// <summary>The page shown, counted from 1 (kept for the scripts; the stand-in lays every text out on one
+        /// page).</summary>
         public int pageToDisplay { get; set; } = 1;
 
-        /// <summary>Size of the text box (0 = no box in that direction: no wrapping, no pages) and its pivot.</summary>
+        /// <summary>Size of the text box (0 = no box in that direction: no wrapping) and its pivot.</summary>
         internal abstract void GetBox(out Vector2 size, out Vector2 pivot);
         /// <summary>Local units per point of font size (an em is fontSize * this).</summary>
         internal abstract float UnitsPerPoint { get; }

@@ -87,9 +87,3 @@ namespace UnityScript.Lang
         public static int get_length(System.Array array) => array.Length;
     }
 }
-
-namespace UnityScript
-{
-    // `using UnityScript;` needs the namespace to exist; the scripts use nothing from it directly.
-    internal static class NamespacePlaceholder { }
-}

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's rendering, physics, animation and sound components. They keep their state
-// (sprite, colour, text, playing, parameters) and draw, play and simulate nothing. Raycasts test the point
+// (sprite, colour, text, playing, animation state) and draw, play and simulate nothing. Raycasts test the point
 // against active colliders' bounds in x and y. Written from the scripts' calls.
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum FilterMode { Point, Bilinear }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public partial class Shader : Object
     {

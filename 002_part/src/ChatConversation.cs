@@ -390,7 +390,7 @@ public class ChatConversation : MonoBehaviour
 			}else{
 				tempResNext=((nextStep as Hashtable)["goto"] as string);
 			}
-			tempResTxt2=(nextStep as Hashtable)["text"] as string;
+			tempResTxt2=getText(nextStep as Hashtable)["text"] as string;
 			responseHashtable=(nextStep as Hashtable);
 		}
 
@@ -454,11 +454,21 @@ public class ChatConversation : MonoBehaviour
 				definitiveResponse=tempText;
 			}
 			nextStep=kwHash[kw.id];
+		}else if (isSet(kwHash["default"])){
+			var tempUnit=kwHash["default"] as Hashtable;
+			if (tempUnit["text"] is UnityScript.Lang.Array){
+				var units=main.@object.processConditions(tempUnit["text"] as UnityScript.Lang.Array, sc, dataLocation);
+				tempText=(units[0] as Hashtable)["text"] as string;
+			}else{
+				tempText=tempUnit["text"] as string;
+			}
+			definitiveResponse=tempText;
+			nextStep=tempUnit;
 		}else{
-			// An unconfigured keyword still enters history as "No definido" and leaves nextStep
-			// unchanged.
+			// A keyword without its own or a default entry is logged and ignored.
 			tempText="No definido";
 			Debug.Log("NO ESTA CONFIGURADO");
+			return;
 		}
 
 		var historyItem=new Hashtable();
@@ -547,7 +557,6 @@ public class ChatConversation : MonoBehaviour
 		var distance=Mathf.Round(20/((units.length*1.0f)));				
 		float nextYPos=-38;
 		foreach (Hashtable response in units){
-			tempres=GameObject.Instantiate(main.getObject("tplchatResponseOption"));
 			var timesOk=true;
 
 			// neededMoney may hold a placeholder (contains '%') resolved through replaceText;
@@ -576,6 +585,7 @@ public class ChatConversation : MonoBehaviour
 			if (responseText==string.Empty){
 				continue;
 			}
+			tempres=GameObject.Instantiate(main.getObject("tplchatResponseOption"));
 				
 			var finalText=TextController.replaceText(main.@object.getString(responseText), sc, null);
 			if (!timesOk){
@@ -1058,6 +1068,7 @@ public class ChatConversation : MonoBehaviour
 				}else if (isSet(fUnit["gotoKeywords"])){
 					var opening=fUnit["gotoKeywords"].ToString();		
 					gotoKeywords(opening);
+					return;
 				}else if (isSet(fUnit["gotoTexts"])){
 					var opening=fUnit["gotoTexts"].ToString();						
 					currentConversationItem=originalData[opening] as Hashtable;
@@ -1137,9 +1148,11 @@ public class ChatConversation : MonoBehaviour
 				}else{
 					var tempRes=transform.Find("chatResponsesContainer").gameObject;
 					Debug.Log(tempRes);
-					var tempClick=(tempRes.transform.GetChild(tempRes.transform.childCount-1).gameObject)  as GameObject;
-					Debug.Log(tempClick);
-					(tempClick.GetComponent(typeof(chatOptionClick)) as chatOptionClick).choose();
+					if (tempRes.transform.childCount>0){
+						var tempClick=(tempRes.transform.GetChild(tempRes.transform.childCount-1).gameObject)  as GameObject;
+						Debug.Log(tempClick);
+						(tempClick.GetComponent(typeof(chatOptionClick)) as chatOptionClick).choose();
+					}
 				}
 			}
 		}

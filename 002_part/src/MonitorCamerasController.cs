@@ -939,11 +939,11 @@ public class MonitorCamerasController : AppController
 			// A missing initCam or unknown story id leaves initStory null and skips the demo, but
 			// the flag is still set.
 			object obj = main.pathChosen[(object)"initCam"];
-			if (!(obj is string))
+			if (obj != null && !(obj is string))
 			{
 				obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(string));
 			}
-			storyController initStory = main.storiesControllers[(object)(string)obj] as storyController;
+			storyController initStory = obj == null ? null : main.storiesControllers[(object)(string)obj] as storyController;
 			if ((bool)initStory)
 			{
 				initStory.forceSceneDemo = true;

@@ -133,14 +133,16 @@ public class MusicController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Switches both pools to the classical lists but keeps the consumed sets, so indices from the
-	/// old pools still count as played.
+	/// Switches both pools to the classical lists and clears the consumed sets, whose indices
+	/// refer to the old pools.
 	/// </summary>
 	public virtual void setFBI()
 	{
 		this.fbiKnock = true;
 		this.musicsA = this.musicsClassicalA;
 		this.musicsB = this.musicsClassicalB;
+		this.musicsAConsumed = new Hashtable();
+		this.musicsBConsumed = new Hashtable();
 	}
 
 	public virtual void setFbiKnock()

@@ -14,6 +14,7 @@ public class ShowFridgeController : MonoBehaviour {
     // restored.
     if(fridgeDoorOpenWaitTime<2)return;
     fridgeDoorOpen = false;
+    fridgeDoorOpenWaitTime = 0;
     (main.getObject("fridgeDoorClose").GetComponent(typeof(fridgeDoorClick)) as fridgeDoorClick).close();
     main.getObject("mouse").SetActive(true);
     Cursor.lockState = CursorLockMode.None;

@@ -132,12 +132,11 @@ public class StoryItemInterface : MonoBehaviour {
     }
 
     public virtual bool addKeyword() {
-        // lastTime is updated before the other checks, so a refused attempt still blocks the same
-        // clock value later.
+        // lastTime is updated only once the other checks pass, so a refused attempt does not block
+        // the same clock value later.
         if(wordId=="time") {
             if(lastTime == (main.getObject("clock").GetComponent(typeof(TextMesh)) as TextMesh).text)
                 return false;
-            lastTime = (main.getObject("clock").GetComponent(typeof(TextMesh)) as TextMesh).text;
         }
 
         if(!enabledGO)
@@ -148,6 +147,9 @@ public class StoryItemInterface : MonoBehaviour {
 
         if(sc.diaryState!=string.Empty)
             return false;
+
+        if(wordId=="time")
+            lastTime = (main.getObject("clock").GetComponent(typeof(TextMesh)) as TextMesh).text;
 
         // Refuses words the controller reports as already collected; "time" skips this check.
         if(wordId!="time" && transform.parent.parent.gameObject.GetComponent(typeof(storyController))) {

@@ -949,7 +949,10 @@ public partial class TextController : UnityEngine.MonoBehaviour, UnityEngine.Eve
 		GameObject containerObj = transform.Find("container").gameObject;	
 		for( int k = 0 ; k < containerObj.transform.childCount ; k++ ){
 			GameObject myGameObject = containerObj.transform.GetChild(k).gameObject;
-			if( (myGameObject.GetComponent(typeof(TextControllerWordInterface)) as TextControllerWordInterface).page != page )
+			TextControllerWordInterface pageWordCtrl = myGameObject.GetComponent(typeof(TextControllerWordInterface)) as TextControllerWordInterface;
+			if( !pageWordCtrl )
+				continue;
+			if( pageWordCtrl.page != page )
 				myGameObject.SetActive(false);
 			else
 				myGameObject.SetActive(true);
@@ -1015,7 +1018,7 @@ public partial class TextController : UnityEngine.MonoBehaviour, UnityEngine.Eve
 		
 		for ( int l = 0 ; l < myTextInfo.linkInfo.Length; l++ ){
 			TMPro.TMP_LinkInfo info = myTextInfo.linkInfo[l];
-			if( info.linkTextfirstCharacterIndex <= first && info.linkTextfirstCharacterIndex + info.linkTextLength >= last ){
+			if( info.linkTextfirstCharacterIndex <= first && info.linkTextfirstCharacterIndex + info.linkTextLength > last ){
 				// Get hashID, get associated word from words array
 				string theWord = words[info.hashCode] as string;
 				if( string.IsNullOrEmpty(theWord) ){

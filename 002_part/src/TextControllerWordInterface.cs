@@ -39,7 +39,7 @@ public class TextControllerWordInterface : MonoBehaviour {
 		// checkInterval with true registers the range [first,last]; when it reports false, the
 		// enclosing phone or chat conversation is told to skip its text.
 		if(!((TextController)transform.parent.parent.gameObject.GetComponent(typeof(TextController))).checkInterval(first,last,true,this.gameObject)){
-			if(transform.parent && transform.parent.parent && (PhoneController)transform.parent.parent.parent.GetComponent(typeof(PhoneController)))((PhoneController)transform.parent.parent.parent.GetComponent(typeof(PhoneController))).skipText();
+			if(transform.parent && transform.parent.parent && transform.parent.parent.parent && (PhoneController)transform.parent.parent.parent.GetComponent(typeof(PhoneController)))((PhoneController)transform.parent.parent.parent.GetComponent(typeof(PhoneController))).skipText();
             // The ChatConversation is looked for five levels up, and each ancestor is null-checked
             // in turn so a shallower hierarchy does not throw.
             if (transform.parent && transform.parent.parent && transform.parent.parent.parent && transform.parent.parent.parent.parent && transform.parent.parent.parent.parent.parent && (ChatConversation)transform.parent.parent.parent.parent.parent.GetComponent(typeof(ChatConversation))) ((ChatConversation)transform.parent.parent.parent.parent.parent.GetComponent(typeof(ChatConversation))).skipText();

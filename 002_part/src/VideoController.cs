@@ -11,6 +11,8 @@ public class VideoController : MonoBehaviour
 {
     private VideoPlayer movieTexture;
 
+    private bool hasStarted;
+
     private Hashtable cfg;
 
     public virtual void Start()
@@ -22,12 +24,16 @@ public class VideoController : MonoBehaviour
     }
 
     /// <summary>
-    /// The scene leaves when the video stops or Escape is pressed. The first frame could already
-    /// count as not playing if playback has not started yet.
+    /// The scene leaves when the video stops or Escape is pressed. Stopping only counts
+    /// once playback has actually started.
     /// </summary>
     public virtual void Update()
     {
-        if (!movieTexture.isPlaying || Input.GetKeyDown(KeyCode.Escape))
+        if (movieTexture.isPlaying)
+        {
+            hasStarted = true;
+        }
+        if ((hasStarted && !movieTexture.isPlaying) || Input.GetKeyDown(KeyCode.Escape))
         {
             // demoMode from genericConfig.json decides which scene follows the video.
             if (RuntimeServices.ToBool(cfg["demoMode"]))

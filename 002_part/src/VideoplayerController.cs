@@ -189,7 +189,7 @@ public class VideoplayerController : AppController
 			text += "_night";
 		// A valid recording prefers its own key + "_isValid", and falls back to the shared
 		// "isValid" key.
-		if (RuntimeServices.ToBool(originalReference["isValid"]))
+		if (RuntimeServices.ToBool(originalReference["isValid"]) && storyData["recordings"] != null)
 		{
 			if (RuntimeServices.ToBool(((Hashtable)storyData["recordings"])[text + "_isValid"]))
 				text += "_isValid";
@@ -241,7 +241,7 @@ public class VideoplayerController : AppController
 			sendText = "videoplayer_defaultResponse~";
 			// With no "anything" fallback, the method returns here. The send counter is not
 			// increased and nothing is marked as sent.
-			if (!RuntimeServices.ToBool(val["anything"]))
+			if (val == null || !RuntimeServices.ToBool(val["anything"]))
 				return;
 			Debug.Log("Cogemos video por defecto");
 			reply = (Hashtable)val["anything"];

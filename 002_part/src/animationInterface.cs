@@ -65,7 +65,7 @@ public class animationInterface : MonoBehaviour {
 			float time=(y/animTime);
 			if(time>1)gettime=(time-1)*animTime;
 			if(time<0.5)time=0;
-			float desde=y;
+			float desde=time;
 			if(anim!="explota" && Time.timeScale>32)desde=1;
 			((Animator)GetComponent(typeof(Animator))).Play(anim,x,desde);
 			return gettime;

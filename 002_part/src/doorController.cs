@@ -109,7 +109,9 @@ public class doorController : MonoBehaviour {
 
         main.getObject("knockingDoor").SetActive(false);
         main.getObject("knockingDoorRight").SetActive(false);
-        mailmainRetries = new Hashtable();
+        if (mailmainRetries == null) {
+            mailmainRetries = new Hashtable();
+        }
     }
     public virtual bool isNoteOpen() {
         return noteOpen;
@@ -571,6 +573,9 @@ public class doorController : MonoBehaviour {
             {
                     // A "mailmanFail" visit is dropped without raising the retry count.
                     if (object.Equals(knockEvent["type"], "mailmanFail")) {
+                        knockEvent = null;
+                        knockEventSC = null;
+                        lastKnock = 0;
                         return;
                     }
                     string witnessContract = null;

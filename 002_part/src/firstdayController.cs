@@ -221,6 +221,7 @@ public class firstdayController : MonoBehaviour
 
                     main.getObject("MainCamera").transform.localPosition = camOriginalposition;
                     ((Camera)main.getObject("MainCamera").GetComponent(typeof(Camera))).orthographicSize = 135;
+                    initTime = 0;
                     init = "waitColors";
                     int num = 50000;
                     Vector3 vector = main.getObject("MonitorAgreement").transform.position;

@@ -75,12 +75,15 @@ public class marqueeController : MonoBehaviour
 	public virtual void generarteArray()
 	{
 		messages = new Array();
+		votaArray = new Array();
+		cineArray = new Array();
+		musicaArray = new Array();
 		for (int i = 0; i < 16; i++)
 		{
 			int num = default(int);
 			if (lastNews == "cine")
 			{
-				// The numbers are drawn from pools that persist on the instance, so no board
+				// The numbers are drawn from pools emptied at the start of each list, so no board
 				// repeats within a list.
 				num = getValue(musicaArray, 6);
 				messages.Add(RuntimeServices.op_Addition("musica", (object)num));

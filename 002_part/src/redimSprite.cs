@@ -160,6 +160,7 @@ public class redimSprite : UnityEngine.MonoBehaviour
 				{
 					this.status = "toBig";
 				}
+				this.isBeating = this.isBeating && !this.isBlinking;
 				this.isBlinking = false;
 				this.incrementTime = 0f;
 			}

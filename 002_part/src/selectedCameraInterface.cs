@@ -64,7 +64,7 @@ public class selectedCameraInterface : MonoBehaviour
 		this.transform.localPosition = endPosition;
 		// The full-size feed renders at 1008x696. close() swaps it back to a 252x174 thumbnail
 		// texture.
-		actualCamera.targetTexture = new RenderTexture(1008, 696, 24);
+		if (actualCamera.targetTexture == null || actualCamera.targetTexture.width != 1008 || actualCamera.targetTexture.height != 696) actualCamera.targetTexture = new RenderTexture(1008, 696, 24);
 		((MeshRenderer)main.getObject("camsSelectedCam").GetComponent(typeof(MeshRenderer))).materials[0].mainTexture = actualCamera.targetTexture;
 		((MeshRenderer)main.getObject("camsSelectedCam").GetComponent(typeof(MeshRenderer))).materials[0].shader = Shader.Find("Sprites/Default");
 		((Animator)main.getObject("noiseTv").GetComponent(typeof(Animator))).Play("inicio", -1, 0);
@@ -118,6 +118,8 @@ public class selectedCameraInterface : MonoBehaviour
 			((ScriptController)main.selectedCamera.GetComponent(typeof(ScriptController))).led.deselect();
 			RenderTexture renderTexture = new RenderTexture(252, 174, 24);
 			renderTexture.filterMode = FilterMode.Point;
+			RenderTexture fullSize = ((storyCameraInterface)main.selectedCamera.GetComponent(typeof(storyCameraInterface))).cameraObject.targetTexture;
+			if (fullSize != null && fullSize.width == 1008 && fullSize.height == 696) Destroy(fullSize);
 			((storyCameraInterface)main.selectedCamera.GetComponent(typeof(storyCameraInterface))).cameraObject.targetTexture = renderTexture;
 			GameObject led = ((ScriptController)main.selectedCamera.GetComponent(typeof(ScriptController))).led.getScene();
 			// The thumbnail mesh name is built from the LED's container name and its last letter.

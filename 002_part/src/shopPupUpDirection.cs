@@ -38,6 +38,7 @@ public class shopPupUpDirection : MonoBehaviour
 						// purchase rewrites it.
 						itemEvent["when"] = "future";
 						itemEvent["hour"] = "+2";
+						itemEvent.Remove("day");
 					}
 				}
 				else if (main.hour < 7)

@@ -32,8 +32,8 @@ public class windowBar : MonoBehaviour {
 		rightBorder = bottomRight.transform.position.x;
 		_start = true;
 
-		// Windows without a maxTopLeft child get no corner refs, yet Update still reads them while
-		// dragging.
+		// Windows without a maxTopLeft child get no corner refs, so Update skips clamping for them
+		// while dragging.
 		if(!transform.parent.parent.Find("maxTopLeft"))return;
 		topLeftRef = transform.parent.parent.Find("maxTopLeft").gameObject;
 		bottomRightRef = transform.parent.parent.Find("maxBottomRight").gameObject;
@@ -60,6 +60,7 @@ public class windowBar : MonoBehaviour {
 			newPos = transform.parent.transform.parent.transform.position;
 			newPos.y = mtarget.y ;
 			transform.parent.transform.parent.transform.position = newPos;
+			if(topLeftRef == null || bottomRightRef == null)return;
 			Vector3 clampPos;
 			// Each side clamps separately, e.g. top 5 and topDiff 2 puts the window at y 3.
 			if(topBorder < topLeftRef.transform.position.y){

@@ -178,6 +178,8 @@ public class DoorConversationController : conversationInterface{
 
 	UnityScript.Lang.Array getEvents(Hashtable convKey){
 		UnityScript.Lang.Array baseEvents = new UnityScript.Lang.Array ();
+		if (convKey == null)
+			return baseEvents;
 		if (RuntimeServices.ToBool (convKey ["events"]))
 			baseEvents = (UnityScript.Lang.Array)convKey ["events"];
 
@@ -460,8 +462,7 @@ public class DoorConversationController : conversationInterface{
 								Debug.Log ("Vuelvo a los keywords de " + convKey ["gotoKeywords"]);
 								currentConversationItem = (Hashtable)originalData [convKey ["gotoKeywords"]];
 								((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).setSelectionMode (this.keywordCallbak, this.keywordOverCallbak);
-							}
-							if (RuntimeServices.ToBool (convKey ["gotoTexts"])) {
+							} else if (RuntimeServices.ToBool (convKey ["gotoTexts"])) {
 								Debug.Log ("Vuelvo a los textos de " + convKey ["gotoTexts"]);
 								currentConversationItem = (Hashtable)originalData [convKey ["gotoTexts"]];
 								generateResponses (currentConversationItem);
@@ -486,7 +487,8 @@ public class DoorConversationController : conversationInterface{
 	}
 
 	override public void chooseDefault(){
-
+		if (main.getObject ("doorOptions").transform.childCount == 0)
+			return;
 		((phoneOptionClick)main.getObject ("doorOptions").transform.GetChild (0).GetComponent (typeof(phoneOptionClick))).select();
 	}
 
@@ -501,9 +503,8 @@ public class DoorConversationController : conversationInterface{
 		phoneTime.transform.localScale = new Vector3 (phoneTime.transform.localScale.x - main.@object.getUnscaledDelta(),
 			phoneTime.transform.localScale.y, phoneTime.transform.localScale.z);
 
-		// When the timer runs out, the first child of doorOptions is selected. This requires at
-		// least one option object to exist, which holds only after generateResponses has run;
-		// keyword-only turns create no option objects.
+		// When the timer runs out, the first child of doorOptions is selected; keyword-only turns
+		// create no option objects, so nothing is chosen for them.
 		if (phoneTime.transform.localScale.x < 0)
 			chooseDefault ();
 	}

@@ -23,11 +23,11 @@ public class videoEmailInterface : MonoBehaviour {
 			string videoId = tmpid[1];
 			storyController eveSt = main.@object.getStory(storyId);
 			Hashtable storyData = (eveSt.getStoryData());
+			if(!RuntimeServices.ToBool(storyData["recordings"]))return;
 			foreach(object k in ((storyData["recordings"] as Hashtable).Keys)){
 				Debug.Log("K "+k);
 			}
 			Debug.Log("VIDEOID "+videoId);
-			if(!RuntimeServices.ToBool(storyData["recordings"]))return;
 			Hashtable mp = null;
 			// A video with no entry falls back to the "anything" recording; without that, nothing
 			// happens.

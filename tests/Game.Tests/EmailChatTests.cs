@@ -379,6 +379,29 @@ namespace Game.Tests
             Assert.Equal("true", Var("toldAnn"));
         }
 
+        /// <summary>A reply whose texts entry is only gotoKeywords opens the diary; with no "none" entry the timer picks nothing.</summary>
+        [Fact]
+        public void ChatTextsGotoKeywordsOpensTheDiaryAndItsTimerWaitsForAKeyword()
+        {
+            Desk();
+            var ann = (Hashtable)((Hashtable)story.getStoryData()["chats"])["annChat"];
+            ((Hashtable)ann["3"])["texts"] = new Arr(new Hashtable { { "gotoKeywords", "2" } });
+            ((Hashtable)((Hashtable)ann["2"])["keywords"]).Remove("none");
+            StartAnnChat();
+            EngineHost.Click(Option("Not yet."));
+            EngineHost.Run(8, 0.1f);
+            Assert.Equal(new[] { "Not yet.", "OK, tell me if you see something." }, Bubbles().Skip(2));
+            Assert.True(diary.diaryOpen);
+            Assert.Empty(Options());
+
+            EngineHost.Run(45, 0.25f);
+            Assert.Equal(4, Bubbles().Length);
+            Assert.True(diary.keywordClick(keyWord));
+            EngineHost.Frame();
+            Assert.Equal("Your key.", Bubbles().Last());
+            Assert.Equal("true", Var("toldAnn"));
+        }
+
         [Fact]
         public void ChatEndConversationKeywordSaysGoodbyeAndEnds()
         {

@@ -450,6 +450,28 @@ namespace Game.Tests
             Assert.Equal("Bye then.", Tmp("doorSoundOther").text);
         }
 
+        // A texts entry that is only gotoKeywords shows no options; its timer runs out and a diary keyword still answers.
+        [Fact]
+        public void DoorGotoKeywordsTurnOutlastsItsTimerAndTakesADiaryKeyword()
+        {
+            Game();
+            var story = Story("story1.json");
+            Door();
+            EngineHost.Run(6);
+            main.@object.events.processEvents(new Arr(Visit("Ann", @"{""1"":{""text"":""Hi."",""texts"":[{""gotoKeywords"":""2""}]},
+                ""2"":{""keywords"":{""key"":{""text"":""Is this it?"",""goto"":""3""}}},""3"":{""text"":""Yes! Thanks.""}}")), story);
+            EngineHost.Click(Scene.Obj("door"));
+            var diary = Scene.Add<diaryController>("diaryObject");
+            Until(() => diary.diaryOpen);
+            Assert.Equal(0, Options("doorOptions"));
+            EngineHost.Run(70);
+            Assert.True(Talk().conversationActive);
+            diary.keywordClick(Keyword("key"));
+            Assert.Equal("Is this it?", Tmp("doorSoundMe").text);
+            Until(() => !Talk().conversationActive);
+            Assert.Equal("Yes! Thanks.", Tmp("doorSoundOther").text);
+        }
+
         [Fact]
         public void MissedLandlordLeavesANoteAndAReminderWithTheEasyRent()
         {

@@ -135,6 +135,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StoryPanels_MarqueeMakesAFreshListWhenLoadedDataHoldsNone()
+        {
+            StoryScene.Build();
+            var names = Enumerable.Range(1, 8).Select(i => "luminosovota" + i).Concat(Enumerable.Range(1, 9).Select(i => "luminosocine" + i))
+                .Concat(Enumerable.Range(1, 7).Select(i => "luminosomusica" + i)).ToArray();
+            foreach (var n in names) O("StorySn/camA/" + n);
+            var marquee = Scene.Add<marqueeController>("StorySn/camA");
+            StoryScene.At(0, 9, 30);
+            EngineHost.Frame();
+            var first = (Arr)marquee.collectData()["messages"];
+            Assert.Equal(16, first.length);
+
+            marquee.setData(new Hashtable());                          // data without "messages"
+            StoryScene.At(1, 9, 30);
+            Assert.True(System.Threading.Tasks.Task.Run(() => EngineHost.Frame()).Wait(TimeSpan.FromSeconds(5)));
+            var fresh = (Arr)marquee.collectData()["messages"];
+            Assert.NotSame(first, fresh);
+            Assert.Equal(16, fresh.length);
+            Assert.Equal(new[] { "luminoso" + fresh[1] }, names.Where(n => O("StorySn/camA/" + n).activeSelf));
+        }
+
+        [Fact]
         public void SmokeAndPeoleEvents_DriftTheSmokeAndRunTheWhippedBlackScreen()
         {
             Home.Build();

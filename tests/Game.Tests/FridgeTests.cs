@@ -99,6 +99,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDeliveryOpensTheFridgeForTwoSecondsEachTime()
+        {
+            Home.Build(money: 100);
+            Scene.Frames(2);
+            var button = Home.Get("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton").GetComponent<orderButton>();
+            Hashtable Knock() => Home.Main.events.getLastEvents().Cast<Hashtable>().LastOrDefault(e => (string)e["type"] == "knockDoor");
+            for (int order = 0; order < 2; order++)
+            {
+                var saved = button.collectData();
+                saved["tutorialFirstTime"] = false;                // as a save from before the first delivery holds it
+                button.setData(saved);
+                var before = Knock();
+                EngineHost.Click(Home.Get("badgeFastfood"));
+                EngineHost.Click(Home.Get("fridgeOrderPizza/more"));
+                EngineHost.Click(button.gameObject);
+                Home.Until(() => Knock() != before, 2000, 0.05f);
+                var chat = (Hashtable)((Hashtable)Knock()["conversation"])["1"];
+                Home.Main.events.processEvents((UnityScript.Lang.Array)chat["onCallEnd"], Home.Main.getStory("empty"));
+                Scene.Frames(1);
+                Assert.True(Home.Get("fridgeContent").activeSelf);
+                EngineHost.Run(2.1f);
+                Assert.False(Home.Get("fridgeContent").activeSelf);   // closed again two seconds on
+                Assert.True(Home.Get("fridgeDoorClose").activeSelf);
+            }
+        }
+
+        [Fact]
         public void EachNewDayBringsOneDiscountAndItsEmail()
         {
             Home.Build();

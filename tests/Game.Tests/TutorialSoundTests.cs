@@ -346,6 +346,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Music_LoadedFbiSaveSwitchesToTheClassicalPoolsAndForgetsTheOldConsumedSets()
+        {
+            Scene.Reset();
+            Scene.Add<myTime>("clock");
+            var music = O("music", typeof(AudioSource), typeof(AudioController), typeof(MusicController)).GetComponent<MusicController>();
+            music.musicsA = Enumerable.Range(0, 5).Select(i => Clip("A" + i, 5)).ToArray();
+            music.musicsB = Enumerable.Range(0, 5).Select(i => Clip("B" + i, 5)).ToArray();
+            music.musicsClassicalA = new[] { Clip("classicalA0", 5), Clip("classicalA1", 5), Clip("classicalA2", 5) };
+            music.musicsClassicalB = new[] { Clip("classicalB0", 5), Clip("classicalB1", 5), Clip("classicalB2", 5) };
+            music.coughClip = Clip("cough", 2);
+            var source = music.GetComponent<AudioSource>();
+            Hashtable played() => new Hashtable { ["0"] = true, ["1"] = true, ["2"] = true };
+            music.setData(new Hashtable
+            {
+                ["musicsAConsumed"] = played(), ["musicsBConsumed"] = played(),
+                ["lastCough"] = 0, ["countA"] = 0, ["countB"] = 0, ["lastPlayedA"] = 0, ["lastPlayedB"] = 0,
+            });
+            music.setFBI();                                            // main's load of a save with fbi set
+            At(1, 8, 40);
+            Assert.True(System.Threading.Tasks.Task.Run(() => EngineHost.Run(2 + 1.1f)).Wait(TimeSpan.FromSeconds(5)));   // the cough, then a second's quiet
+            Assert.StartsWith("classicalA", source.clip.name);
+            Assert.True(System.Threading.Tasks.Task.Run(() => EngineHost.Run(5 + 10.2f)).Wait(TimeSpan.FromSeconds(5)));
+            Assert.StartsWith("classicalB", source.clip.name);
+        }
+
+        [Fact]
         public void Fx_AmbientClipEveryTwoGameHoursAndAlarmEveryFive()
         {
             Home.Build();

@@ -307,6 +307,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_daytime_delivery_after_an_evening_one_comes_two_hours_later_the_same_day()
+        {
+            Desk();
+            Reg("Browser/buyPopUp/buyPopUpDirs");
+            Reg("tplbuyPopUpDir", typeof(TMPro.TextMeshPro), typeof(BoxCollider), typeof(shopPupUpDirection));
+            var link = Reg("shopBuyLink", typeof(BoxCollider), typeof(shopLinkInterface)).GetComponent<shopLinkInterface>();
+            (link.type, link.data) = ("buy", new Hashtable { ["id"] = "radio" });
+            story1.getKeywords().Add(new Hashtable { ["id"] = "elmStreet" });   // the address found in the diary
+            float Buy(int hour)
+            {
+                (main.day, main.hour, main.minutes) = (1, hour, 0);
+                main.time = main.dayConstant + hour * main.hourConstant;
+                EngineHost.Click(link.gameObject);
+                EngineHost.Click(main.getObject("buyPopUpDirs").transform.GetChild(0).gameObject);
+                var queued = main.@object.events.getFutureEvents().Cast<Hashtable>().Last(e => (string)e["id"] == "giftThanks");
+                return (Boo.Lang.Runtime.RuntimeServices.UnboxInt32(queued["startTime"]) - main.time) / main.hourConstant;
+            }
+            Assert.InRange(Buy(19), 14, 14.5f);                  // 09:06 the next day (mails get ".10")
+            Assert.InRange(Buy(10), 2, 2.5f);                    // 12:06 the same day
+            Assert.False(main.getObject("buyPopUp").activeSelf);
+        }
+
+        [Fact]
         public void Buying_is_refused_without_an_address_money_or_stock()
         {
             Desk();

@@ -286,6 +286,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClipOfAStoryWithNoRecordingsGetsTheDefaultReply()
+        {
+            const string noUse = "Thanks, but this video is of no use to us.";
+            Monitor();
+            Record();                                                      // 09:00: "default"
+            Assert.Equal(noUse, Send(copy => copy.getStoryData().Remove("recordings")));
+
+            var sc = Monitor();
+            UntilValid(sc);
+            Record();
+            Assert.Equal("videoCorrecto", VideoWord.id);                   // a valid clip
+            Assert.Equal(noUse, Send(copy => copy.getStoryData().Remove("recordings")));
+            Assert.True(Btn("videoplayerSendingRed").activeSelf);
+            Assert.Equal(0, main.sendVideos);
+        }
+
+        [Fact]
         public void EndingTheStoryClosesItsClipInThePlayer()
         {
             var sc = Monitor();

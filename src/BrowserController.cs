@@ -102,23 +102,23 @@ public class BrowserController : AppController
     {
         if (this.metayou.activeInHierarchy)
         {
-            ((TextController)((GameObject)main.getObject("Metayou/metayouName")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Metayou/metayouStatus")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Metayou/metayouPhone")).GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Metayou/metayouName").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Metayou/metayouStatus").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Metayou/metayouPhone").GetComponent(typeof(TextController))).restart();
             return;
         }
 
         if (this.phone.activeInHierarchy)
         {
-            ((TextController)((GameObject)main.getObject("PhoneGuide/phoneGuideName")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("PhoneGuide/phoneGuideAddress")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("PhoneGuide/phoneGuidePhone")).GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("PhoneGuide/phoneGuideName").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("PhoneGuide/phoneGuideAddress").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("PhoneGuide/phoneGuidePhone").GetComponent(typeof(TextController))).restart();
             return;
         }
 
         if (this.news.activeInHierarchy)
         {
-            ((TextController)((GameObject)main.getObject("News/newAllText")).GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("News/newAllText").GetComponent(typeof(TextController))).restart();
             return;
         }
 
@@ -141,19 +141,19 @@ public class BrowserController : AppController
 
         if (this.wiki.activeInHierarchy)
         {
-            ((TextController)((GameObject)main.getObject("Wiki/wikiName")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Wiki/wikiCategory")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Wiki/wikiDataField1")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Wiki/wikiDataField2")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Wiki/wikiDataField3")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Wiki/wikiDataField4")).GetComponent(typeof(TextController))).restart();
-            ((TextController)((GameObject)main.getObject("Wiki/wikiText")).GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Wiki/wikiName").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Wiki/wikiCategory").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Wiki/wikiDataField1").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Wiki/wikiDataField2").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Wiki/wikiDataField3").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Wiki/wikiDataField4").GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Wiki/wikiText").GetComponent(typeof(TextController))).restart();
             return;
         }
 
         if (this.map.activeInHierarchy)
         {
-            ((TextController)((GameObject)main.getObject("Maps/mapsText")).GetComponent(typeof(TextController))).restart();
+            ((TextController)main.getObject("Maps/mapsText").GetComponent(typeof(TextController))).restart();
             return;
         }
 
@@ -168,19 +168,19 @@ public class BrowserController : AppController
         this.tequila = true;
         if ((Boolean)main.getObject("shopItemList2/shopItemListBuyButton"))
         {
-            var shopItem = ((buyButtonInterface)((GameObject)main.getObject("shopItemList2/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).getItem();
+            var shopItem = ((buyButtonInterface)main.getObject("shopItemList2/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).getItem();
             if ((shopItem["id"] as string) == "tequila")
             {
-                ((SpriteRenderer)((GameObject)main.getObject("shopItemList2/shopItemAvailability")).GetComponent(
+                ((SpriteRenderer)main.getObject("shopItemList2/shopItemAvailability").GetComponent(
                                      typeof(SpriteRenderer))).sprite =
-                    ((shopAvailabilityInterface)((GameObject)main.getObject("shopItemAvailability")).GetComponent(
+                    ((shopAvailabilityInterface)main.getObject("shopItemAvailability").GetComponent(
                         typeof(shopAvailabilityInterface))).high;
                 // The item table is read and written back unchanged; the availability change is
                 // made on the table returned by getItem.
-                var item = ((buyButtonInterface)((GameObject)main.getObject("shopItemList2/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item;
+                var item = ((buyButtonInterface)main.getObject("shopItemList2/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item;
                 shopItem["availability"] = "high";
-                ((buyButtonInterface)((GameObject)main.getObject("shopItemList2/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item = item;
-                ((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).hideItem();
+                ((buyButtonInterface)main.getObject("shopItemList2/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item = item;
+                ((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).hideItem();
             }
 
         }
@@ -192,17 +192,17 @@ public class BrowserController : AppController
         this.tequila = false;
         if ((Boolean)main.getObject("shopItemList2/shopItemListBuyButton"))
         {
-            var shopItem = ((buyButtonInterface)((GameObject)main.getObject("shopItemList2/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).getItem();
+            var shopItem = ((buyButtonInterface)main.getObject("shopItemList2/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).getItem();
             if ((shopItem["id"] as string) == "tequila")
             {
-                ((SpriteRenderer)((GameObject)main.getObject("shopItemList2/shopItemAvailability")).GetComponent(
+                ((SpriteRenderer)main.getObject("shopItemList2/shopItemAvailability").GetComponent(
                                      typeof(SpriteRenderer))).sprite =
-                    ((shopAvailabilityInterface)((GameObject)main.getObject("shopItemAvailability")).GetComponent(
+                    ((shopAvailabilityInterface)main.getObject("shopItemAvailability").GetComponent(
                         typeof(shopAvailabilityInterface))).low;
-                var item = ((buyButtonInterface)((GameObject)main.getObject("shopItemList2/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item;
+                var item = ((buyButtonInterface)main.getObject("shopItemList2/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item;
                 shopItem["availability"] = "restock";
-                ((buyButtonInterface)((GameObject)main.getObject("shopItemList2/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item = item;
-                ((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).hideItem();
+                ((buyButtonInterface)main.getObject("shopItemList2/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item = item;
+                ((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).hideItem();
             }
 
         }
@@ -236,7 +236,7 @@ public class BrowserController : AppController
         t = t.Replace(",", string.Empty);
         t = t.Replace("ñ", "n");
 
-        ((TextMeshPro)((GameObject)main.getObject("dirBar")).GetComponent(typeof(TextMeshPro))).text = t;
+        ((TextMeshPro)main.getObject("dirBar").GetComponent(typeof(TextMeshPro))).text = t;
     }
 
     public override void activateHerbicide()
@@ -246,17 +246,17 @@ public class BrowserController : AppController
         // Same pattern as the tequila switch, for shop slot 4 and the herbicide item.
         if ((Boolean)main.getObject("shopItemList4/shopItemListBuyButton"))
         {
-            var shopItem = ((buyButtonInterface)((GameObject)main.getObject("shopItemList4/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).getItem();
+            var shopItem = ((buyButtonInterface)main.getObject("shopItemList4/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).getItem();
             if ((shopItem["id"] as string) == "herbicide")
             {
-                ((SpriteRenderer)((GameObject)main.getObject("shopItemList4/shopItemAvailability")).GetComponent(
+                ((SpriteRenderer)main.getObject("shopItemList4/shopItemAvailability").GetComponent(
                                      typeof(SpriteRenderer))).sprite =
-                    ((shopAvailabilityInterface)((GameObject)main.getObject("shopItemAvailability")).GetComponent(
+                    ((shopAvailabilityInterface)main.getObject("shopItemAvailability").GetComponent(
                         typeof(shopAvailabilityInterface))).high;
-                var item = ((buyButtonInterface)((GameObject)main.getObject("shopItemList4/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item;
+                var item = ((buyButtonInterface)main.getObject("shopItemList4/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item;
                 shopItem["availability"] = "high";
-                ((buyButtonInterface)((GameObject)main.getObject("shopItemList4/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item = item;
-                ((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).hideItem();
+                ((buyButtonInterface)main.getObject("shopItemList4/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item = item;
+                ((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).hideItem();
             }
 
         }
@@ -271,13 +271,13 @@ public class BrowserController : AppController
     {
         this.nolopaine = false;
 
-        ((SpriteRenderer)((GameObject)main.getObject("shopItemList1/shopItemAvailability")).GetComponent(
+        ((SpriteRenderer)main.getObject("shopItemList1/shopItemAvailability").GetComponent(
                              typeof(SpriteRenderer))).sprite =
-            ((shopAvailabilityInterface)((GameObject)main.getObject("shopItemAvailability")).GetComponent(
+            ((shopAvailabilityInterface)main.getObject("shopItemAvailability").GetComponent(
                 typeof(shopAvailabilityInterface))).none;
-        var item = ((buyButtonInterface)((GameObject)main.getObject("shopItemList1/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item;
+        var item = ((buyButtonInterface)main.getObject("shopItemList1/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item;
         item["availability"] = "none";
-        ((buyButtonInterface)((GameObject)main.getObject("shopItemList1/shopItemListBuyButton")).GetComponent(typeof(buyButtonInterface))).item = item;
+        ((buyButtonInterface)main.getObject("shopItemList1/shopItemListBuyButton").GetComponent(typeof(buyButtonInterface))).item = item;
     }
 
     /// <summary>
@@ -467,15 +467,15 @@ public class BrowserController : AppController
     public override void Start()
     {
         var buyPopUpDirs = main.getObject("buyPopUpDirs");
-        this.metayou = main.getObject("Metayou") as GameObject;
-        this.phone = main.getObject("PhoneGuide") as GameObject;
-        this.searchResults = main.getObject("SearchResults") as GameObject;
-        this.searchScreen = main.getObject("SearchScreen") as GameObject;
-        this.news = main.getObject("News") as GameObject;
-        this.web = main.getObject("Web") as GameObject;
-        this.wiki = main.getObject("Wiki") as GameObject;
-        this.shop = main.getObject("Shop") as GameObject;
-        this.map = main.getObject("Maps") as GameObject;
+        this.metayou = main.getObject("Metayou");
+        this.phone = main.getObject("PhoneGuide");
+        this.searchResults = main.getObject("SearchResults");
+        this.searchScreen = main.getObject("SearchScreen");
+        this.news = main.getObject("News");
+        this.web = main.getObject("Web");
+        this.wiki = main.getObject("Wiki");
+        this.shop = main.getObject("Shop");
+        this.map = main.getObject("Maps");
         this.history = new Array();
         foreach (browserButtonInterface button in this.GetComponentsInChildren(typeof(browserButtonInterface), true))
         {
@@ -514,17 +514,17 @@ public class BrowserController : AppController
         this.closeAll();
         this.metayou.SetActive(true);
         this.setBarText("http://www.meetau.com/profile/" + main.@object.getString((string)data["name"]));
-        ((TextController)((GameObject)main.getObject("metayouName")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("metayouName").GetComponent(typeof(TextController))).setText(
             data["name"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("metayouStatus")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("metayouStatus").GetComponent(typeof(TextController))).setText(
             data["status"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("metayouPhone")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("metayouPhone").GetComponent(typeof(TextController))).setText(
             data["phone"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("metayouJob")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("metayouJob").GetComponent(typeof(TextController))).setText(
             data["job"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("metayouEmail")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("metayouEmail").GetComponent(typeof(TextController))).setText(
             data["email"] as string, data["storyController"] as storyController);
-        var im = (SpriteRenderer)((GameObject)main.getObject("metayouImage")).GetComponent(typeof(SpriteRenderer));
+        var im = (SpriteRenderer)main.getObject("metayouImage").GetComponent(typeof(SpriteRenderer));
         if (isSet(data["image"]))
         {
             var texturePath = data["image"] as string;
@@ -579,19 +579,19 @@ public class BrowserController : AppController
         this.wiki.SetActive(true);
         this.setBarText("http://www.clickopaedia.com/" + main.@object.getString((string)data["pageName"]));
 
-        ((TextController)((GameObject)main.getObject("wikiName")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("wikiName").GetComponent(typeof(TextController))).setText(
             data["pageName"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("wikiCategory")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("wikiCategory").GetComponent(typeof(TextController))).setText(
             data["pageCategory"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("wikiDataField1")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("wikiDataField1").GetComponent(typeof(TextController))).setText(
             data["dataField1"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("wikiDataField2")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("wikiDataField2").GetComponent(typeof(TextController))).setText(
             data["dataField2"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("wikiDataField3")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("wikiDataField3").GetComponent(typeof(TextController))).setText(
             data["dataField3"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("wikiDataField4")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("wikiDataField4").GetComponent(typeof(TextController))).setText(
             data["dataField4"] as string, data["storyController"] as storyController);
-        ((TextController)((GameObject)main.getObject("wikiText")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("wikiText").GetComponent(typeof(TextController))).setText(
             data["pageText"] as string, data["storyController"] as storyController);
         main.getObject("wikiBackground1").SetActive(false);
         main.getObject("wikiBackground2").SetActive(false);
@@ -601,12 +601,12 @@ public class BrowserController : AppController
         // bottom image then always forces background 3.
         if (isSet(data["imageHeader"]))
         {
-            ((SpriteRenderer)((GameObject)main.getObject("wikiImageHeader")).GetComponent(typeof(SpriteRenderer))).enabled = true;
+            ((SpriteRenderer)main.getObject("wikiImageHeader").GetComponent(typeof(SpriteRenderer))).enabled = true;
             var texturePath = data["imageHeader"] as string;
             var texture = main.loadImage(texturePath);
             var rec = new Rect(0, 0, texture.width, texture.height);
             var s = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f), 1.0f);
-            var obj = main.getObject("wikiImageHeader") as GameObject;
+            var obj = main.getObject("wikiImageHeader");
             ((SpriteRenderer)((GameObject)((GameObject)obj)).GetComponent(typeof(SpriteRenderer))).sprite = s;
             var x = 0.56f;
             var g = obj.transform.localScale;
@@ -632,17 +632,17 @@ public class BrowserController : AppController
         }
         else
         {
-            ((SpriteRenderer)((GameObject)main.getObject("wikiImageHeader")).GetComponent(typeof(SpriteRenderer))).enabled = false;
+            ((SpriteRenderer)main.getObject("wikiImageHeader").GetComponent(typeof(SpriteRenderer))).enabled = false;
         }
 
         if (isSet(data["imageBottom"]))
         {
-            ((SpriteRenderer)((GameObject)main.getObject("wikiImageBottom")).GetComponent(typeof(SpriteRenderer))).enabled = true;
+            ((SpriteRenderer)main.getObject("wikiImageBottom").GetComponent(typeof(SpriteRenderer))).enabled = true;
             var texturePath = data["imageBottom"] as string;
             var texture = main.loadImage(texturePath);
             var rec = new Rect(0, 0, texture.width, texture.height);
             var s = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f), 1.0f);
-            var obj = main.getObject("wikiImageBottom") as GameObject;
+            var obj = main.getObject("wikiImageBottom");
             ((SpriteRenderer)((GameObject)((GameObject)obj)).GetComponent(typeof(SpriteRenderer))).sprite = s;
             var x = 0.56f;
             var g = obj.transform.localScale;
@@ -658,7 +658,7 @@ public class BrowserController : AppController
         }
         else
         {
-            ((SpriteRenderer)((GameObject)main.getObject("wikiImageBottom")).GetComponent(typeof(SpriteRenderer))).enabled = false;
+            ((SpriteRenderer)main.getObject("wikiImageBottom").GetComponent(typeof(SpriteRenderer))).enabled = false;
         }
     }
 
@@ -671,21 +671,21 @@ public class BrowserController : AppController
         // Without a size the map text falls back to font size 80.
         if (isSet(data["size"]))
         {
-            ((TextMeshPro)((GameObject)main.getObject("mapsText")).GetComponent(typeof(TextMeshPro))).fontSize =
+            ((TextMeshPro)main.getObject("mapsText").GetComponent(typeof(TextMeshPro))).fontSize =
                 Convert.ToSingle(data["size"]);
         }
         else
         {
 
-            ((TextMeshPro)((GameObject)main.getObject("mapsText")).GetComponent(typeof(TextMeshPro))).fontSize = 80;
+            ((TextMeshPro)main.getObject("mapsText").GetComponent(typeof(TextMeshPro))).fontSize = 80;
 
         }
 
 
-        ((TextController)((GameObject)main.getObject("mapsText")).GetComponent(typeof(TextController))).setText(
+        ((TextController)main.getObject("mapsText").GetComponent(typeof(TextController))).setText(
             data["text"] as string,
             data["storyController"] as storyController);
-        var im = (GameObject)main.getObject("mapsImage") as GameObject;
+        var im = main.getObject("mapsImage");
         if (isSet(data["image"]))
         {
             var texturePath = data["image"] as string;
@@ -763,17 +763,17 @@ public class BrowserController : AppController
         end = end + "<size=80>" + subtitle + "<size=30>" + "\n\n";
         end = end + "<size=60>" + text;
 
-        ((TextController)((GameObject)main.getObject("newAllText")).GetComponent(typeof(TextController))).setText(end,
+        ((TextController)main.getObject("newAllText").GetComponent(typeof(TextController))).setText(end,
             data["storyController"] as storyController);
         // Without a source, the previous page's source text is left in place.
         if (isSet(data["source"]))
         {
-            ((TextController)((GameObject)main.getObject("newSource")).GetComponent(typeof(TextController))).setText(
+            ((TextController)main.getObject("newSource").GetComponent(typeof(TextController))).setText(
                 main.@object.getString("browser", "newsSource") + ": " + main.@object.getString((string)data["source"]),
                 data["storyController"] as storyController);
         }
 
-        var im = (GameObject)main.getObject("newImage") as GameObject;
+        var im = main.getObject("newImage");
         if (isSet(data["image"]))
         {
             var texturePath = data["image"] as string;
@@ -819,7 +819,7 @@ public class BrowserController : AppController
             }
         }
 
-        var fontObj = ((TextMeshPro)((GameObject)main.getObject("tplFont")).GetComponent(typeof(TextMeshPro)));
+        var fontObj = ((TextMeshPro)main.getObject("tplFont").GetComponent(typeof(TextMeshPro)));
         TextMeshPro looktm = null;
         foreach (Hashtable w in (Array)data["struct"])
         {
@@ -1103,39 +1103,39 @@ public class BrowserController : AppController
         // A missing or empty name, phone or address shows a fixed placeholder text instead.
         if (!isSet(data["name"]) || (data["name"] as string) == string.Empty)
         {
-            ((TextController)((GameObject)main.getObject("phoneGuideName")).GetComponent(typeof(TextController))).
+            ((TextController)main.getObject("phoneGuideName").GetComponent(typeof(TextController))).
                 setText("misc2_prowlNoName~", data["storyController"] as storyController);
         }
         else
         {
 
-            ((TextController)((GameObject)main.getObject("phoneGuideName")).GetComponent(typeof(TextController))).
+            ((TextController)main.getObject("phoneGuideName").GetComponent(typeof(TextController))).
                 setText(data["name"] as string, data["storyController"] as storyController);
 
         }
 
         if (!isSet(data["phone"]) || (data["phone"] as string) == string.Empty)
         {
-            ((TextController)((GameObject)main.getObject("phoneGuidePhone")).GetComponent(typeof(TextController))).
+            ((TextController)main.getObject("phoneGuidePhone").GetComponent(typeof(TextController))).
                 setText("misc2_prowlNoPhone~", data["storyController"] as storyController);
         }
         else
         {
 
-            ((TextController)((GameObject)main.getObject("phoneGuidePhone")).GetComponent(typeof(TextController))).
+            ((TextController)main.getObject("phoneGuidePhone").GetComponent(typeof(TextController))).
                 setText(data["phone"] as string, data["storyController"] as storyController);
 
         }
 
         if (!isSet(data["address"]) || (data["address"] as string) == string.Empty)
         {
-            ((TextController)((GameObject)main.getObject("phoneGuideAddress")).GetComponent(typeof(TextController))).
+            ((TextController)main.getObject("phoneGuideAddress").GetComponent(typeof(TextController))).
                 setText("misc2_prowlNoAddress~", data["storyController"] as storyController);
         }
         else
         {
 
-            ((TextController)((GameObject)main.getObject("phoneGuideAddress")).GetComponent(typeof(TextController))).
+            ((TextController)main.getObject("phoneGuideAddress").GetComponent(typeof(TextController))).
                 setText(data["address"] as string, data["storyController"] as storyController);
 
         }
@@ -1189,10 +1189,10 @@ public class BrowserController : AppController
         // Closing the diary restarts the search, so the chosen terms are put back afterwards.
         var chosen1 = this.term1kw;
         var chosen2 = this.term2kw;
-        ((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide();
+        ((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
         this.term1kw = chosen1;
         this.term2kw = chosen2;
-        ((searchButtonInterface)((GameObject)main.getObject("searchButtonSearch")).GetComponent(
+        ((searchButtonInterface)main.getObject("searchButtonSearch").GetComponent(
             typeof(searchButtonInterface))).setEnabled();
         UnityEngine.Debug.Log("Entro por aqui");
     }
@@ -1272,7 +1272,7 @@ public class BrowserController : AppController
 
             ((Hashtable)data["browser"])["storyController"] = this.term1kw.sc;
             data["search"] = searchText;
-            ((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide();
+            ((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
             this.openSearchResults((Hashtable)data["browser"]);
         }
         else
@@ -1292,7 +1292,7 @@ public class BrowserController : AppController
     {
         var disabled = new Hashtable();
         disabled["disabled"] = new Hashtable();
-        ((searchButtonInterface)((GameObject)main.getObject("searchButtonSearch")).GetComponent(
+        ((searchButtonInterface)main.getObject("searchButtonSearch").GetComponent(
             typeof(searchButtonInterface))).setEnabled();
         // This object is created and never used, so one empty GameObject is left in the scene on
         // every call.
@@ -1317,7 +1317,7 @@ public class BrowserController : AppController
 
         this.termSelected = termPosition;
         main.getObject("closeAll").SetActive(true);
-        ((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).
+        ((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).
             setSelectionMode(this.keywordCallbak, null, disabled);
     }
 
@@ -1340,18 +1340,18 @@ public class BrowserController : AppController
         main.getObject("searchTextBg").SetActive(false);
         this.term1kw = null;
         this.term2kw = null;
-        ((searchButtonInterface)((GameObject)main.getObject("searchButtonSearch")).GetComponent(
+        ((searchButtonInterface)main.getObject("searchButtonSearch").GetComponent(
             typeof(searchButtonInterface))).setDisabled();
     }
 
     public override void removeSearchItems()
     {
         main.getObject("searchButtonTermNoResults").SetActive(false);
-        ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).text =
+        ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).text =
             string.Empty;
         this.term1kw = null;
         this.term2kw = null;
-        ((searchButtonInterface)((GameObject)main.getObject("searchButtonSearch")).GetComponent(
+        ((searchButtonInterface)main.getObject("searchButtonSearch").GetComponent(
             typeof(searchButtonInterface))).setDisabled();
     }
 
@@ -1359,14 +1359,14 @@ public class BrowserController : AppController
     {
         this.term1kw = null;
         this.term2kw = null;
-        ((searchButtonInterface)((GameObject)main.getObject("searchButtonSearch")).GetComponent(
+        ((searchButtonInterface)main.getObject("searchButtonSearch").GetComponent(
             typeof(searchButtonInterface))).setDisabled();
         if (!main.getObject("searchButtonTermText"))
         {
             return;
         }
 
-        ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).text =
+        ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).text =
             string.Empty;
     }
 
@@ -1419,7 +1419,7 @@ public class BrowserController : AppController
                     txt = txt + " + ";
                 }
 
-                ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).
+                ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).
                     text = txt;
             }
             else
@@ -1459,7 +1459,7 @@ public class BrowserController : AppController
                 }
 
 
-                ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).
+                ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).
                     text = txt1 + " + " + txt2;
             }
         }
@@ -1471,7 +1471,7 @@ public class BrowserController : AppController
             if (!this.term1kw)
             {
 
-                ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).
+                ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).
                     text = string.Empty;
             }
             else if (this.term1kw)
@@ -1496,7 +1496,7 @@ public class BrowserController : AppController
                     txt = txt + " + ";
                 }
 
-                ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).
+                ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).
                     text = txt;
             }
 
@@ -1518,7 +1518,7 @@ public class BrowserController : AppController
         main.getObject("searchButtonRemoveTerms").SetActive(true);
         main.getObject("searchButtonTxt").SetActive(true);
         main.getObject("searchTextBg").SetActive(true);
-        if (!((installAppInterface)((GameObject)main.getObject("desktopBrowser")).GetComponent(
+        if (!((installAppInterface)main.getObject("desktopBrowser").GetComponent(
             typeof(installAppInterface))).appInstalled)
         {
             this.waitFinishInstall = true;
@@ -1556,7 +1556,7 @@ public class BrowserController : AppController
                     txt = txt + " + ";
                 }
 
-                ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).
+                ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).
                     text = txt;
             }
             else
@@ -1595,14 +1595,14 @@ public class BrowserController : AppController
                 }
 
 
-                ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).
+                ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).
                     text = txt1 + " + " + txt2;
 
             }
 
         }
 
-        ((searchButtonInterface)((GameObject)main.getObject("searchButtonSearch")).GetComponent(
+        ((searchButtonInterface)main.getObject("searchButtonSearch").GetComponent(
             typeof(searchButtonInterface))).setEnabled();
         // The search screen is recorded with an empty table, so going back to it restores only the
         // screen and not the chosen terms.
@@ -1666,7 +1666,7 @@ public class BrowserController : AppController
             // desktop.
             if (type == "shop")
             {
-                if (!(((installAppInterface)((GameObject)main.getObject("desktopShop")).GetComponent(
+                if (!(((installAppInterface)main.getObject("desktopShop").GetComponent(
                                                typeof(installAppInterface)))
                       .appInstalled))
                 {
@@ -1758,13 +1758,13 @@ public class BrowserController : AppController
                 continue;
             }
             var x = item.transform.position.x;
-            var temp = ((GameObject)main.getObject("sectionSelected")).transform.position;
+            var temp = main.getObject("sectionSelected").transform.position;
             temp.x = x;
-            ((GameObject)main.getObject("sectionSelected")).transform.position = temp;
+            main.getObject("sectionSelected").transform.position = temp;
             var y = item.transform.position.y;
-            temp = ((GameObject)main.getObject("sectionSelected")).transform.position;
+            temp = main.getObject("sectionSelected").transform.position;
             temp.y = y;
-            ((GameObject)main.getObject("sectionSelected")).transform.position = temp;
+            main.getObject("sectionSelected").transform.position = temp;
         }
         this.setBarText("http://www.proowlmart.com/category/" + category);
         var s = main.getResourceFile("shop.json");
@@ -1905,11 +1905,11 @@ public class BrowserController : AppController
              typeof(TextMeshPro))).text = price + "$";
         ((TextMeshPro)((Transform)((GameObject)obj).transform.Find("shopPopUpPriceShadow")).GetComponent(
              typeof(TextMeshPro))).text = price + "$";
-        ((TextMeshPro)((GameObject)main.getObject("shopPopUpBuyPrice")).GetComponent(typeof(TextMeshPro))).text =
+        ((TextMeshPro)main.getObject("shopPopUpBuyPrice").GetComponent(typeof(TextMeshPro))).text =
             price + "$";
-        ((TextMeshPro)((GameObject)main.getObject("shopPopUpBuyPriceShadow")).GetComponent(typeof(TextMeshPro))).text =
+        ((TextMeshPro)main.getObject("shopPopUpBuyPriceShadow").GetComponent(typeof(TextMeshPro))).text =
             price + "$";
-        ((TextController)((GameObject)main.getObject("shopPopUpDescription")).GetComponent(typeof(TextController))).
+        ((TextController)main.getObject("shopPopUpDescription").GetComponent(typeof(TextController))).
             setText((string)item["description"], null);
         // These switches are reapplied because the item table may have come from a source that did
         // not apply them.
@@ -2062,7 +2062,7 @@ public class BrowserController : AppController
     /// </summary>
     public override void showBuyItem(Hashtable item)
     {
-        var toRemove = main.getObject("toRemove") as GameObject;
+        var toRemove = main.getObject("toRemove");
         var buyPopUpDirs = main.getObject("buyPopUpDirs");
 
         if (buyPopUpDirs.transform.childCount > 0)
@@ -2123,7 +2123,7 @@ public class BrowserController : AppController
             if (param == "shop")
             {
                 this.openShop(new Hashtable() {{"section", "soundVision"}});
-                ((shopSectionInterface)((Transform) ((GameObject)main.getObject("shopSections")).transform.GetChild(0))
+                ((shopSectionInterface)((Transform) main.getObject("shopSections").transform.GetChild(0))
                     .gameObject.GetComponent(typeof(shopSectionInterface))).click();
             }
 
@@ -2142,7 +2142,7 @@ public class BrowserController : AppController
     {
         if (this.waitFinishInstall)
         {
-            if (((installingAppInterface)((GameObject)main.getObject("installingApp")).GetComponent(
+            if (((installingAppInterface)main.getObject("installingApp").GetComponent(
                 typeof(installingAppInterface))).getState() != "installing")
             {
                 this.waitFinishInstall = false;
@@ -2173,7 +2173,7 @@ public class BrowserController : AppController
             txt = txt + " <b>+</b> ";
         }
 
-        ((TextMeshPro)((GameObject)main.getObject("searchButtonTermText")).GetComponent(typeof(TextMeshPro))).text =
+        ((TextMeshPro)main.getObject("searchButtonTermText").GetComponent(typeof(TextMeshPro))).text =
             txt;
         // The flag flips on every tick, so the plus shows on one tick and is hidden on the next.
         this.tiempoEsperaTipo = !this.tiempoEsperaTipo;

@@ -55,7 +55,7 @@ public class CalendarController : AppController
 		{
 			day -= 1;
 		}
-		((GameObject) main.getObject("caldendarCurrentDay")).transform.position=new Vector3(20000,20000,0);
+		main.getObject("caldendarCurrentDay").transform.position=new Vector3(20000,20000,0);
 		updateDay(day + offset,1);
 		updateDay(day + 1 + offset,2);
 		updateDay(day + 2 + offset,3);
@@ -93,7 +93,7 @@ public class CalendarController : AppController
 		}
 		if (day == main.day)
 		{
-			((GameObject) main.getObject("caldendarCurrentDay")).transform.position=((GameObject) main.getObject("calendarDay" + posString + "position")).transform.position;
+			main.getObject("caldendarCurrentDay").transform.position=((GameObject) main.getObject("calendarDay" + posString + "position")).transform.position;
 		}
 		i = 1;
 		while (i < 6)

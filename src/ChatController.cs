@@ -99,7 +99,7 @@ public class ChatController : AppController
 	        break;
 	    }
 	    
-	    GameObject trashCan = (main.getObject("toRemove") as GameObject);
+	    GameObject trashCan = main.getObject("toRemove");
 	    if((chats.transform.childCount > 0))
 	    {
 	        // Children are moved to the "toRemove" parent from the last index down, because each
@@ -291,7 +291,7 @@ public class ChatController : AppController
 	public override void  removeChat(storyController sc)
 	{
 	    Transform chatSelectors = main.getObject("chatSelectors").transform;
-	    GameObject toRemove = (main.getObject("toRemove") as GameObject);
+	    GameObject toRemove = main.getObject("toRemove");
 	    bool f = false;
 	    for(int i = 0; i < chatSelectors.childCount; i ++)
 	    {
@@ -392,7 +392,7 @@ public class ChatController : AppController
 		    && ((BoxCollider) main.getObject("emailReplyBlock").GetComponent(typeof(BoxCollider))).enabled))
 		{
 		    ((EmailController) main.getObject("Email").GetComponent(typeof(EmailController))).cancelResponse();
-		    ((diaryController) (main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController))).hide();
+		    ((diaryController) main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 		}
 	    //block all other UI elements
 	    float newX19 = 0;

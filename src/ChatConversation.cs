@@ -64,7 +64,7 @@ public class ChatConversation : MonoBehaviour
 		iconRenderer=(main.getObject("desktopChat").GetComponent(typeof(SpriteRenderer)) as SpriteRenderer);
 		responsesRef=transform.Find("chatResponsesContainer").gameObject;
 		chatRef=transform.Find("chatTextContainer").gameObject;	
-		chatController = ((main.getObject("Chat") as GameObject).GetComponent(typeof(ChatController)) as ChatController);
+		chatController = (main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController);
 		isInit=true;
 		blockResponse=(main.getObject("phoneBlockTime").GetComponent(typeof(BlockPhoneInterface)) as BlockPhoneInterface);
 	}
@@ -78,7 +78,7 @@ public class ChatConversation : MonoBehaviour
 	/// its text is posted as the player's line.
 	/// </summary>
 	public virtual void endConversationOption(){		
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
 		
 		var c=(((originalData["endConversation"] as Hashtable)["texts"] as UnityScript.Lang.Array)[0] as Hashtable);		
 		setChatWait(originalData[c["goto"]] as Hashtable);	
@@ -100,8 +100,8 @@ public class ChatConversation : MonoBehaviour
 			main.playSoundFromResources("alpha/Fin de chat");
 		}
 		
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
-		(((main.getObject("Chat") as GameObject).GetComponent(typeof(ChatController)) as ChatController)).endConversation(sc);		
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
+		((main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController)).endConversation(sc);		
 		isActive=false;
 		hideStartTime=myTime.time;		
 		
@@ -434,7 +434,7 @@ public class ChatConversation : MonoBehaviour
 		transform.Find("chatGenericResponse").gameObject.SetActive(false);
 		(main.getObject("chatOverText").GetComponent(typeof(TMPro.TextMeshPro)) as TMPro.TextMeshPro).text=string.Empty;
 		((main.getObject("chatOverText").GetComponent(typeof(BoxCollider)) as BoxCollider)).enabled=false;
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
 
 		string tempText=null;
 		var kwHash=(currentConversationItem["keywords"] as Hashtable);		
@@ -521,12 +521,12 @@ public class ChatConversation : MonoBehaviour
 		}
 		var opnKeyHash=new Hashtable();
 		opnKeyHash["enabled"]=currentConversationItem["keywords"];
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setActiveStory(sc);
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setActiveStory(sc);
 		main.getObject("ChatBar/windowBar").SetActive(false);
 		main.getObject("Chat").transform.localPosition=new Vector3(-305, 72.5f, main.getObject("Chat").transform.localPosition.z);
 		blockResponse.on();
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setSelectionMode(keywordCallbak, keywordOverCallbak, opnKeyHash);
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hideTabs();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setSelectionMode(keywordCallbak, keywordOverCallbak, opnKeyHash);
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hideTabs();
 	}
 	/// <summary>
 	/// Builds clickable options from what["texts"]. Entries are reversed before conditions are
@@ -618,7 +618,7 @@ public class ChatConversation : MonoBehaviour
 	}
 
 	public virtual void chooseDefault(){
-		var tempClick=(main.getObject("tplchatGenericResponse") as GameObject).GetComponent(typeof(keywordInterface))  as keywordInterface;
+		var tempClick=main.getObject("tplchatGenericResponse").GetComponent(typeof(keywordInterface))  as keywordInterface;
 		keywordCallbak(tempClick);
 	}
 
@@ -670,7 +670,7 @@ public class ChatConversation : MonoBehaviour
 					(transform.Find("chatGenericResponse").gameObject.GetComponent(typeof(TMPro.TextMeshPro)) as TMPro.TextMeshPro).text= "<color=red>("+endChatText+")</color> "+main.@object.getString(rKeyHash["text"] as string);					
 				}
 					
-				(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setActiveStory(sc);
+				(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setActiveStory(sc);
 				
 				main.getObject("ChatBar/windowBar").SetActive(false);
 
@@ -680,8 +680,8 @@ public class ChatConversation : MonoBehaviour
 
 				blockResponse.on();
 
-				(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setSelectionMode(keywordCallbak, keywordOverCallbak, opnKeyHash);
-				(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hideTabs();
+				(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setSelectionMode(keywordCallbak, keywordOverCallbak, opnKeyHash);
+				(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hideTabs();
 		
 			}else{
 				if (!isSet(c["texts"])){
@@ -926,7 +926,7 @@ public class ChatConversation : MonoBehaviour
 			(transform.Find("chatGenericResponse").gameObject.GetComponent(typeof(TMPro.TextMeshPro)) as TMPro.TextMeshPro).text= "<color=red>("+endChatText+")</color> "+main.@object.getString(rKeyHash["text"] as string);					
 		}		
 		
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setActiveStory(sc);
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setActiveStory(sc);
 					
 		main.getObject("ChatBar/windowBar").SetActive(false);
 
@@ -937,8 +937,8 @@ public class ChatConversation : MonoBehaviour
 		blockResponse.on();
 
 
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).setSelectionMode(keywordCallbak, keywordOverCallbak, opnKeyHash);
-		(((main.getObject("diaryObject")) as GameObject).GetComponent(typeof(diaryController)) as diaryController).hideTabs();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setSelectionMode(keywordCallbak, keywordOverCallbak, opnKeyHash);
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hideTabs();
 	}
 
 	

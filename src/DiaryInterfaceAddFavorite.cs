@@ -9,9 +9,9 @@ using UnityEngine;
 		if(Input.GetMouseButtonUp(0))
 		{
 			if(!selected)
-				((main.getObject("diaryObject") as GameObject).GetComponent("diaryController") as diaryController).addTab(((DiaryInterfaceIndexItem)transform.parent.GetComponent("DiaryInterfaceIndexItem")).sc);
+				(main.getObject("diaryObject").GetComponent("diaryController") as diaryController).addTab(((DiaryInterfaceIndexItem)transform.parent.GetComponent("DiaryInterfaceIndexItem")).sc);
 			else
-				((main.getObject("diaryObject") as GameObject).GetComponent("diaryController") as diaryController).removeTab(((DiaryInterfaceIndexItem)transform.parent.GetComponent("DiaryInterfaceIndexItem")).sc);
+				(main.getObject("diaryObject").GetComponent("diaryController") as diaryController).removeTab(((DiaryInterfaceIndexItem)transform.parent.GetComponent("DiaryInterfaceIndexItem")).sc);
 			selected = !selected;
 		}
 	}

@@ -34,7 +34,7 @@ public virtual void OnMouseOver(  ){
 public virtual void Start(  ){
 	// The diary controller is looked up once here, so a click before Start has run has no diary to
 	// talk to.
-	diaryRef = (main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController;
+	diaryRef = main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController;
 }
 
 public virtual void Update(  ){

@@ -28,47 +28,47 @@ public virtual void OnMouseOver(  ){
 			} else {
 				Debug.Log("NO HAY DATOS PARA NAVEGACION");
 			}
-			((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
-			((main.getObject("desktopBrowser") as GameObject).GetComponent(typeof(desktopButton)) as desktopButton).openApp();
+			(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
+			(main.getObject("desktopBrowser").GetComponent(typeof(desktopButton)) as desktopButton).openApp();
 			// Without a browser entry, a fresh table is made so the search word and results call
 			// still have somewhere to go.
 			if (menuRef.data["browser"] == null) {
 				menuRef.data["browser"] = new Hashtable();
 			}
 			(menuRef.data["browser"] as Hashtable)["search"] = menuRef.data["word"];
-			((main.getObject("Browser") as GameObject).GetComponent(typeof(BrowserController)) as BrowserController).openSearchResults(menuRef.data["browser"] as Hashtable);
+			(main.getObject("Browser").GetComponent(typeof(BrowserController)) as BrowserController).openSearchResults(menuRef.data["browser"] as Hashtable);
 		}
 		if (type == "phone") {
-			((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
+			(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
 			var sc = (menuRef.data["storyController"] as storyController);
 			var data = sc.getStoryData() as Hashtable;
 			// A string "phoneCall" is a key into the story's "phoneCalls" table. Any other value
 			// is run as an event list instead.
 			if (menuRef.data["phoneCall"] is string) {
 				var msg = menuRef.data["phoneCall"] as string;
-				((main.getObject("Phone") as GameObject).GetComponent(typeof(PhoneController)) as PhoneController).startConversation((data["phoneCalls"] as Hashtable)[msg] as Hashtable, (menuRef.data["storyController"] as storyController));
+				(main.getObject("Phone").GetComponent(typeof(PhoneController)) as PhoneController).startConversation((data["phoneCalls"] as Hashtable)[msg] as Hashtable, (menuRef.data["storyController"] as storyController));
 			} else {
 				var ev = menuRef.data["phoneCall"] as UnityScript.Lang.Array;
 				main.@object.events.processEvents(ev, sc);
 			}
 		}
 		if (type == "chat") {
-			((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
-			((main.getObject("desktopChat") as GameObject).GetComponent(typeof(desktopButton)) as desktopButton).openApp();
+			(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
+			(main.getObject("desktopChat").GetComponent(typeof(desktopButton)) as desktopButton).openApp();
 			var ev2 = menuRef.data["chatEvents"] as UnityScript.Lang.Array;
 			// Chat events run against the diary's active story, not against the "storyController"
 			// stored in the menu data.
-			main.@object.events.processEvents(ev2, ((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).getActiveStory());
+			main.@object.events.processEvents(ev2, (main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).getActiveStory());
 		}
 		// Unlike the other options, email does not hide the diary first.
 		if (type == "email") {
-			((main.getObject("desktopEmail") as GameObject).GetComponent(typeof(desktopButton)) as desktopButton).openApp();
+			(main.getObject("desktopEmail").GetComponent(typeof(desktopButton)) as desktopButton).openApp();
 			var sc2 = (menuRef.data["storyController"] as storyController);
 			var data2 = sc2.getStoryData() as Hashtable;
 			var messageId = menuRef.data["emailMessages"] as string;
 			Debug.Log("CORREO " + messageId);
 			((data2["emails"] as Hashtable)[messageId] as Hashtable)["storyController"] = sc2;
-			((main.getObject("Email") as GameObject).GetComponent(typeof(EmailController)) as EmailController).writeMail((data2["emails"] as Hashtable)[messageId] as Hashtable);
+			(main.getObject("Email").GetComponent(typeof(EmailController)) as EmailController).writeMail((data2["emails"] as Hashtable)[messageId] as Hashtable);
 		}
 	}
 }

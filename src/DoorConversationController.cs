@@ -148,8 +148,8 @@ public class DoorConversationController : conversationInterface{
 		if (kw == null || !kw.isMain)
 			return;
 		
-		((TextMeshPro)((GameObject)main.getObject ("doorGenericResponse")).GetComponent (typeof(TextMeshPro))).text = "";
-		((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide();
+		((TextMeshPro)main.getObject ("doorGenericResponse").GetComponent (typeof(TextMeshPro))).text = "";
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 		Debug.Log ("ME HACEN CLICK  " + kw.id);
 
 		string needed = null;
@@ -224,7 +224,7 @@ public class DoorConversationController : conversationInterface{
 
 
 
-		GameObject elements = (GameObject)main.getObject ("doorOptions");
+		GameObject elements = main.getObject ("doorOptions");
 		if (elements.transform.childCount > 0) {
 		
 			int d = elements.transform.childCount;
@@ -287,10 +287,10 @@ public class DoorConversationController : conversationInterface{
 			if (!neededOk)
 				((TextMeshPro)newObWithText.GetComponent (typeof(TextMeshPro))).text = ((TextMeshPro)newObWithText.GetComponent (typeof(TextMeshPro))).text + "  <color=red>(" + main.@object.getString ("misc2_optionNoFunds~") + ")</color>";
 
-			((phoneOptionClick)(phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).sc = sc;
-			((phoneOptionClick)(phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).option = (Hashtable)text;
-			((phoneOptionClick)(phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).setClickable (neededOk);
-			((phoneOptionClick)(phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).updateCollider ();
+			((phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).sc = sc;
+			((phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).option = (Hashtable)text;
+			((phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).setClickable (neededOk);
+			((phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).updateCollider ();
 			string txt = null;
 			Hashtable chhtable = new Hashtable ();
 			// gotoTexts is checked after gotoKeywords, and gotoKeywords after goto, so if several
@@ -316,8 +316,8 @@ public class DoorConversationController : conversationInterface{
 				chhtable ["gotoType"] = "gotoTexts";
 				chhtable ["goto"] = text ["gotoTexts"] as string;
 			}
-			((phoneOptionClick)(phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).nextStep = chhtable;
-			((phoneOptionClick)(phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).events = getEvents(text);
+			((phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).nextStep = chhtable;
+			((phoneOptionClick)((GameObject)newObWithText).GetComponent (typeof(phoneOptionClick))).events = getEvents(text);
 			newObWithText.transform.SetParent (optionHolder.transform);
 			newObWithText.transform.localPosition = new Vector3 (newObWithText.transform.localPosition.x, newObWithText.transform.localPosition.y, (int)0);
 			newObWithText.transform.localPosition = new Vector3 ((int)0, newObWithText.transform.localPosition.y, newObWithText.transform.localPosition.z);
@@ -428,14 +428,14 @@ public class DoorConversationController : conversationInterface{
 						phoneTime.transform.localScale.y, phoneTime.transform.localScale.z);
 					if (finishTalkEvents != null)
 						main.@object.events.processEvents (finishTalkEvents, sc);
-					lastDiaryPosition = ((GameObject)main.getObject ("diaryObject")).transform.position.y;
+					lastDiaryPosition = main.getObject ("diaryObject").transform.position.y;
 
 					if (RuntimeServices.ToBool (currentConversationItem ["keywords"])) {
 						
 						var convKeywords = (Hashtable)currentConversationItem ["keywords"];
 						Hashtable ch = new Hashtable ();
 						ch ["enabled"] = convKeywords;
-						((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).setSelectionMode (this.keywordCallbak, this.keywordOverCallbak, ch);
+						((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).setSelectionMode (this.keywordCallbak, this.keywordOverCallbak, ch);
 
 						// The "none" entry is resolved here but not used afterward.
 						if (RuntimeServices.ToBool (convKeywords ["none"])) {
@@ -461,7 +461,7 @@ public class DoorConversationController : conversationInterface{
 							if (RuntimeServices.ToBool (convKey ["gotoKeywords"])) {
 								Debug.Log ("Vuelvo a los keywords de " + convKey ["gotoKeywords"]);
 								currentConversationItem = (Hashtable)originalData [convKey ["gotoKeywords"]];
-								((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).setSelectionMode (this.keywordCallbak, this.keywordOverCallbak);
+								((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).setSelectionMode (this.keywordCallbak, this.keywordOverCallbak);
 							} else if (RuntimeServices.ToBool (convKey ["gotoTexts"])) {
 								Debug.Log ("Vuelvo a los textos de " + convKey ["gotoTexts"]);
 								currentConversationItem = (Hashtable)originalData [convKey ["gotoTexts"]];
@@ -496,8 +496,8 @@ public class DoorConversationController : conversationInterface{
 	void waitingResponse(){
 		
 
-		if (((GameObject)main.getObject ("diaryObject")).transform.position.y != lastDiaryPosition) {
-			lastDiaryPosition = ((GameObject)main.getObject ("diaryObject")).transform.position.y;
+		if (main.getObject ("diaryObject").transform.position.y != lastDiaryPosition) {
+			lastDiaryPosition = main.getObject ("diaryObject").transform.position.y;
 		}
 
 		phoneTime.transform.localScale = new Vector3 (phoneTime.transform.localScale.x - main.@object.getUnscaledDelta(),
@@ -604,7 +604,7 @@ public class DoorConversationController : conversationInterface{
 						state = "waitResponse";
 						Debug.Log ("Pongo conversacion otra 3");
 						currentConversationItem = (Hashtable)originalData [conversationAfterITalk ["goto"]];
-						((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).setSelectionMode (this.keywordCallbak, this.keywordOverCallbak);
+						((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).setSelectionMode (this.keywordCallbak, this.keywordOverCallbak);
 					
 					} else if (conversationAfterITalk ["gotoType"] as string == "gotoTexts") {
 						Debug.Log ("Pongo conversacion otra 4");
@@ -642,8 +642,8 @@ public class DoorConversationController : conversationInterface{
 	}
 
 	override public void Start(){
-		textRefOther = (TextMeshPro)((GameObject)main.getObject ("doorSoundOther")).GetComponent(typeof(TextMeshPro));
-		textRefMe = (TextMeshPro)((GameObject)main.getObject ("doorSoundMe")).GetComponent(typeof(TextMeshPro));
+		textRefOther = (TextMeshPro)main.getObject ("doorSoundOther").GetComponent(typeof(TextMeshPro));
+		textRefMe = (TextMeshPro)main.getObject ("doorSoundMe").GetComponent(typeof(TextMeshPro));
 		phoneTime = main.getObject ("doorTime").gameObject;
 		textRefOther.text = "";
 
@@ -667,7 +667,7 @@ public class DoorConversationController : conversationInterface{
 		((Collider)textRefMe.gameObject.GetComponent(typeof(Collider))).enabled = true;
 		// This is cleared so that a stale next step from a previous reply cannot be reused.
 		conversationAfterITalk = null;
-		((TextMeshPro)((GameObject)main.getObject ("doorResponse")).GetComponent (typeof(TextMeshPro))).text = "";
+		((TextMeshPro)main.getObject ("doorResponse").GetComponent (typeof(TextMeshPro))).text = "";
 
 		GameObject optionHolder = main.getObject ("doorOptions");
 
@@ -675,7 +675,7 @@ public class DoorConversationController : conversationInterface{
 
 
 		currentConversationItem = conversationItem;
-		((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).hide();
+		((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).hide();
 
 		lastSelect = 0;
 
@@ -773,14 +773,14 @@ public class DoorConversationController : conversationInterface{
 
 
 
-		((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).hide();
+		((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).hide();
 		ringTime = 0;
 
 		state = "ringing";
 	}
 
 	override public void endConversationOption(){
-		((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).hide();
+		((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).hide();
 		Hashtable option = ((UnityScript.Lang.Array)((Hashtable)originalData["endConversation"]) ["texts"]) [0] as Hashtable;
 		string text = main.@object.getString (option["text"].ToString ());
 		if (RuntimeServices.ToBool (originalData ["debt"]))
@@ -860,7 +860,7 @@ public class DoorConversationController : conversationInterface{
 			2000000,
 			main.getObject ("uiBlock").transform.position.z);
 		
-		((diaryController)(diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).hide();
+		((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).hide();
 		state = "idle";
 
 		if (onCallEnd != null) {
@@ -885,9 +885,9 @@ public class DoorConversationController : conversationInterface{
 		// autumnPlace_dominatrix is set.
 		if (sc.getStoryId () == "autumnPlace") {
 			if (!RuntimeServices.ToBool (main.@object.getVar ("autumnPlace_dominatrix")))
-				((doorController)((GameObject)main.getObject ("door")).GetComponent (typeof(doorController))).closeDoor ();
+				((doorController)main.getObject ("door").GetComponent (typeof(doorController))).closeDoor ();
 		} else
-			((doorController)((GameObject)main.getObject ("door")).GetComponent (typeof(doorController))).closeDoor ();
+			((doorController)main.getObject ("door").GetComponent (typeof(doorController))).closeDoor ();
 
 		// sc is cleared last because onCallEnd and the door check above still need it.
 		sc = null;

@@ -228,7 +228,7 @@ public class EmailController : AppController
 		
 		main.getObject("emailOpenResponded").SetActive(true);
 
-		((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
 		
 		if (isTrue(openedMail["specialMission"]))
 		{
@@ -283,7 +283,7 @@ public class EmailController : AppController
 		main.getObject("emailReply/emailReplyOk").SetActive(true);
 		main.getObject("emailReply/emailReplyCancel").SetActive(true);
 		preselectedMissionWord = kw;
-		((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
 		(main.getObject("emailReply/emailReplyText").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString("misc2_responderMision~");
 		
 		(main.getObject("emailReplyBlock").GetComponent(typeof(BoxCollider)) as BoxCollider).enabled = true;
@@ -345,19 +345,19 @@ public class EmailController : AppController
 		{
 			
 			
-			((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hideAllStories();
+			(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hideAllStories();
 		}
 		else
 		{
-			((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).setActiveStory(openedMail["storyController"] as storyController);
+			(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setActiveStory(openedMail["storyController"] as storyController);
 		}
 		
 		main.getObject("EmailBar/windowBar").SetActive(false);
 		
-		((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).setMissionSelectionMode(keywordCallbak,keywordCallbakHover);
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).setMissionSelectionMode(keywordCallbak,keywordCallbakHover);
 		
-		((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).activateKeywords();
-		((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hideTabs();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).activateKeywords();
+		(main.getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hideTabs();
 	}
 	
 	
@@ -410,13 +410,13 @@ public class EmailController : AppController
 	{
 		receivedMails = new Array();
 		sentMails = new Array();
-		listRef = main.getObject("emailList") as GameObject;
-		openRef = main.getObject("emailOpen") as GameObject;
+		listRef = main.getObject("emailList");
+		openRef = main.getObject("emailOpen");
 		
-		replyMission = main.getObject("emailReply") as GameObject;
-		replyMissionCallback = main.getObject("emailReplyCallback") as GameObject;
-		removeRef = main.getObject("emailRemove") as GameObject;
-		replyRef = main.getObject("emailReplyContainer") as GameObject;
+		replyMission = main.getObject("emailReply");
+		replyMissionCallback = main.getObject("emailReplyCallback");
+		removeRef = main.getObject("emailRemove");
+		replyRef = main.getObject("emailReplyContainer");
 		
 		GameObject okButton = main.getObject("emailReply/emailReplyCancel");
 		
@@ -436,7 +436,7 @@ public class EmailController : AppController
 		openRef.SetActive(false);
 		
 
-		(main.getObject("emailReplySend") as GameObject).SetActive(false);
+		main.getObject("emailReplySend").SetActive(false);
 		
 		GameObject emailReplyList = main.getObject("emailReplyList");
 		
@@ -456,9 +456,9 @@ public class EmailController : AppController
 		
 		var emptySpace = 0;
 		
-		((main.getObject("emailReplyFrom") as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["email"] as string);
-		((main.getObject("emailReplySubject") as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["subject"] as string);
-		((main.getObject("emailReplyMail") as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["text"] as string);
+		(main.getObject("emailReplyFrom").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["email"] as string);
+		(main.getObject("emailReplySubject").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["subject"] as string);
+		(main.getObject("emailReplyMail").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["text"] as string);
 		
 		// Anadir evaluación de condiciones de mensajes
 		
@@ -478,8 +478,8 @@ public class EmailController : AppController
 			
 			j["storyController"] = sc;
 			
-			GameObject a = Instantiate(main.getObject("templates/emailReplyText") as GameObject);
-			a.transform.parent = (main.getObject("emailReplyList") as GameObject).transform;
+			GameObject a = Instantiate(main.getObject("templates/emailReplyText"));
+			a.transform.parent = main.getObject("emailReplyList").transform;
 			Vector3 position = a.transform.localPosition;
 			position.x = 0;
 			position.y = emptySpace;
@@ -511,7 +511,7 @@ public class EmailController : AppController
 		
 		
 		
-		(main.getObject("emailReplySend") as GameObject).SetActive(false);
+		main.getObject("emailReplySend").SetActive(false);
 		
 		GameObject emailReplyList = main.getObject("emailReplyList");
 		
@@ -529,9 +529,9 @@ public class EmailController : AppController
 		
 		var emptySpace = 0;
 		
-		((main.getObject("emailReplyFrom") as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["email"] as string);
-		((main.getObject("emailReplySubject") as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["subject"] as string);
-		((main.getObject("emailReplyMail") as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["text"] as string);
+		(main.getObject("emailReplyFrom").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["email"] as string);
+		(main.getObject("emailReplySubject").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["subject"] as string);
+		(main.getObject("emailReplyMail").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = main.@object.getString(rootHash["text"] as string);
 		
 		
 		foreach (Hashtable response in (IEnumerable)rootHash["responses"])
@@ -540,8 +540,8 @@ public class EmailController : AppController
 			
 			Debug.Log(rootHash["Añado repsuesta"]);
 			
-			GameObject a = Instantiate(main.getObject("templates/emailReplyText") as GameObject);
-			a.transform.parent = (main.getObject("emailReplyList") as GameObject).transform;
+			GameObject a = Instantiate(main.getObject("templates/emailReplyText"));
+			a.transform.parent = main.getObject("emailReplyList").transform;
 			Vector3 position = a.transform.localPosition;
 			position.x = 0;
 			position.y = emptySpace;
@@ -786,7 +786,7 @@ public class EmailController : AppController
 		
 		
 		
-		((main.getObject("emailOpenFrom") as GameObject).GetComponent(typeof(TextController)) as TextController).setText(data["email"] as string,null,null);
+		(main.getObject("emailOpenFrom").GetComponent(typeof(TextController)) as TextController).setText(data["email"] as string,null,null);
 		
 		
 		storyController sc = data["storyController"] as storyController;
@@ -861,20 +861,20 @@ public class EmailController : AppController
 		{
 			if (!isTrue(data["responded"]))
 			{
-				(main.getObject("emailResponseButton") as GameObject).SetActive(true);
-				(main.getObject("emailResponseButtonDone") as GameObject).SetActive(false);
+				main.getObject("emailResponseButton").SetActive(true);
+				main.getObject("emailResponseButtonDone").SetActive(false);
 			}
 			else
 			{
-				(main.getObject("emailResponseButton") as GameObject).SetActive(false);
-				(main.getObject("emailResponseButtonDone") as GameObject).SetActive(true);
+				main.getObject("emailResponseButton").SetActive(false);
+				main.getObject("emailResponseButtonDone").SetActive(true);
 				
 			}
 		}
 		else
 		{
-			(main.getObject("emailResponseButton") as GameObject).SetActive(false);
-			(main.getObject("emailResponseButtonDone") as GameObject).SetActive(false);
+			main.getObject("emailResponseButton").SetActive(false);
+			main.getObject("emailResponseButtonDone").SetActive(false);
 		}
 		
 		main.getObject("emailOpenResponded").SetActive(false);
@@ -960,7 +960,7 @@ public class EmailController : AppController
 			(main.getObject("desktopEmailCircle").GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).enabled = true;
 		}
 		
-		((main.getObject("unreadMails") as GameObject).GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = toWrite;
+		(main.getObject("unreadMails").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = toWrite;
 	}
 	
 	
@@ -999,11 +999,11 @@ public class EmailController : AppController
 			ec.updateUnread(unreadMails+1);
 			if (main.@object.playerAvailable())
 			{
-				((main.getObject("desktopNotification") as GameObject).GetComponent(typeof(desktopNotificationInterface)) as desktopNotificationInterface).notify("email");
+				(main.getObject("desktopNotification").GetComponent(typeof(desktopNotificationInterface)) as desktopNotificationInterface).notify("email");
 			}
 			else if (object.Equals(mail["mailId"], "missionCorrect"))
 			{
-				((main.getObject("desktopNotification") as GameObject).GetComponent(typeof(desktopNotificationInterface)) as desktopNotificationInterface).notify("email",true);
+				(main.getObject("desktopNotification").GetComponent(typeof(desktopNotificationInterface)) as desktopNotificationInterface).notify("email",true);
 			
 			}
 		
@@ -1218,7 +1218,7 @@ public class EmailController : AppController
 	public override void open()
 	{
 		base.open();
-		((main.getObject("desktopNotification") as GameObject).GetComponent(typeof(desktopNotificationInterface)) as desktopNotificationInterface).hideEmailNotification();
+		(main.getObject("desktopNotification").GetComponent(typeof(desktopNotificationInterface)) as desktopNotificationInterface).hideEmailNotification();
 		
 		emailListOffset = 0;
 		showIncoming();

@@ -663,18 +663,18 @@ public class EventsManager
 			Hashtable scd = sc.getStoryData();
 			if (eventType == "fakeCall")
 			{
-				((diaryController)(((UnityEngine.GameObject)(main.getObject("diaryObject"))).GetComponent(
+				((diaryController)(main.getObject("diaryObject").GetComponent(
 					typeof(diaryController)
 			))).hide();
 				if (RuntimeServices.ToBool(event_["waitToNot"]))
 				{
-					((PhoneController)(((UnityEngine.GameObject)(main.getObject("Phone"))).GetComponent(
+					((PhoneController)(main.getObject("Phone").GetComponent(
 						typeof(PhoneController)
 					))).pickupPhone((string)event_["waitToNot"], sc);
 				}
 				else
 				{
-					((PhoneController)(((UnityEngine.GameObject)(main.getObject("Phone"))).GetComponent(
+					((PhoneController)(main.getObject("Phone").GetComponent(
 						typeof(PhoneController)
 					))).pickupPhone();
 				}
@@ -685,19 +685,19 @@ public class EventsManager
 			}
 			if (eventType == "activateHerbicide")
 			{
-				((BrowserController)(((UnityEngine.GameObject)(main.getObject("Browser"))).GetComponent(
+				((BrowserController)(main.getObject("Browser").GetComponent(
 					typeof(BrowserController)
 				))).activateHerbicide();
 			}
 			if (eventType == "enableTequila")
 			{
-				((BrowserController)(((UnityEngine.GameObject)(main.getObject("Browser"))).GetComponent(
+				((BrowserController)(main.getObject("Browser").GetComponent(
 					typeof(BrowserController)
 				))).enableTequila();
 			}
 			if (eventType == "disableTequila")
 			{
-				((BrowserController)(((UnityEngine.GameObject)(main.getObject("Browser"))).GetComponent(
+				((BrowserController)(main.getObject("Browser").GetComponent(
 					typeof(BrowserController)
 				))).disableTequila();
 			}
@@ -714,10 +714,10 @@ public class EventsManager
 			}
 			if (eventType == "activarPlanta")
 			{
-				((UnityEngine.SpriteRenderer)(((UnityEngine.GameObject)(main.getObject("modoNoche/plantaDia"))).GetComponent(
+				((UnityEngine.SpriteRenderer)(main.getObject("modoNoche/plantaDia").GetComponent(
 					typeof(UnityEngine.SpriteRenderer)
 				))).enabled = true;
-				((UnityEngine.SpriteRenderer)(((UnityEngine.GameObject)(main.getObject("modoNoche/plantaNoche"))).GetComponent(
+				((UnityEngine.SpriteRenderer)(main.getObject("modoNoche/plantaNoche").GetComponent(
 					typeof(UnityEngine.SpriteRenderer)
 				))).enabled = true;
 			}
@@ -813,7 +813,7 @@ public class EventsManager
 				{
 					q = RuntimeServices.UnboxSingle(event_["q"]);
 				}
-				((HealthController)(((UnityEngine.GameObject)(main.getObject("healthContainer"))).GetComponent(
+				((HealthController)(main.getObject("healthContainer").GetComponent(
 					typeof(HealthController)
 				))).modifyHealth(q);
 			}
@@ -844,13 +844,13 @@ public class EventsManager
 				).GetComponent(typeof(DebugScript)))
 				).addKarma((sc.getStoryId() + "->") + q.ToString());
 				((KarmaController)(
-					((UnityEngine.GameObject)(main.getObject("karmaContainer")))
+					main.getObject("karmaContainer")
 				).GetComponent(typeof(KarmaController))).modifyKarma(q);
 			}
 			if (eventType == "enableFBI")
 			{
 				main.@object.fbi = true;
-				((MusicController)(((UnityEngine.GameObject)(main.getObject("music"))).GetComponent(
+				((MusicController)(main.getObject("music").GetComponent(
 					typeof(MusicController)
 				))).fadeIn();
 				this.removeEvent("image", "Vecino");
@@ -907,10 +907,10 @@ public class EventsManager
 						return;
 					}
 					scd = ((sc.getStoryData()) as Hashtable);
-					((desktopButton)(((UnityEngine.GameObject)(main.getObject("desktopChat"))).GetComponent(
+					((desktopButton)(main.getObject("desktopChat").GetComponent(
 						typeof(desktopButton))
 					)).openApp();
-					((diaryController)(((UnityEngine.GameObject)(main.getObject("diaryObject"))).GetComponent(
+					((diaryController)(main.getObject("diaryObject").GetComponent(
 						typeof(diaryController)
 					))).hide();
 					main.@object.chatControllerComponent.startChat(chatId, sc);
@@ -920,7 +920,7 @@ public class EventsManager
 					event_["chatId"] = chatId;
 					event_["sc"] = sc;
 					((desktopNotificationInterface)(
-						((UnityEngine.GameObject)(main.getObject("desktopNotification"))).
+						main.getObject("desktopNotification").
 						GetComponent(typeof(desktopNotificationInterface))
 					)).notify("chat", event_);
 				}
@@ -946,7 +946,7 @@ public class EventsManager
 					q += UnityEngine.Random.Range(rmin, rmax);
 				}
 				((BankController)(
-				 	((UnityEngine.GameObject)(main.getObject("Bank")))
+				 	main.getObject("Bank")
 				).GetComponent(
 				 	typeof(BankController)
 				)).addMoneyMovement(
@@ -961,7 +961,7 @@ public class EventsManager
 			if (eventType == "addWork")
 			{
 				((WorksController)(
-				 	((UnityEngine.GameObject)(main.getObject("Works")))
+				 	main.getObject("Works")
 				).GetComponent(
 				 	typeof(WorksController)
 				)).addWorkById((string)(event_["work"]));
@@ -969,7 +969,7 @@ public class EventsManager
 			if (eventType == "removeWork")
 			{
 				((WorksController)(
-				 	((UnityEngine.GameObject)(main.getObject("Works")))
+				 	main.getObject("Works")
 				).GetComponent(
 				 	typeof(WorksController)
 				)).removeWorkById((string)(event_["id"]));
@@ -989,7 +989,7 @@ public class EventsManager
 			}
 			if (eventType == "openCam")
 			{
-				((desktopButton)(((UnityEngine.GameObject)(main.getObject("desktopMonitorCameras"))).GetComponent(
+				((desktopButton)(main.getObject("desktopMonitorCameras").GetComponent(
 					typeof(desktopButton)
 				))).openApp();
 
@@ -1096,7 +1096,7 @@ public class EventsManager
 			}
 			if (eventType == "disableNolopaine")
 			{
-				((BrowserController)(((UnityEngine.GameObject)(main.getObject("Browser"))).GetComponent(
+				((BrowserController)(main.getObject("Browser").GetComponent(
 					typeof(BrowserController)
 				))).disableNolopaine();
 			}
@@ -1105,7 +1105,7 @@ public class EventsManager
 				(
 					(NeighbourController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("NeighbourController"))
+							main.getObject("NeighbourController")
 						).GetComponent(typeof(NeighbourController))
 					)
 				).neighbourCount++;
@@ -1125,7 +1125,7 @@ public class EventsManager
 				{
 					if (!RuntimeServices.ToBool(main.@object.getVar("empty_finalVecino")))
 						((KarmaController)(
-							((UnityEngine.GameObject)(main.getObject("karmaContainer")))
+							main.getObject("karmaContainer")
 						).GetComponent(typeof(KarmaController))).modifyKarma(
 							float.Parse(TextController.replaceText("{%ayudaAmigo}"))
 						);
@@ -1138,7 +1138,7 @@ public class EventsManager
 				string lr = (
 					(EmailController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("Email"))
+							main.getObject("Email")
 						).GetComponent(typeof(EmailController))
 					)
 				).getLastResponse();
@@ -1161,7 +1161,7 @@ public class EventsManager
 				string lr = (
 					(EmailController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("Email"))
+							main.getObject("Email")
 						).GetComponent(typeof(EmailController))
 					)
 				).getLastResponse();
@@ -1204,7 +1204,7 @@ public class EventsManager
 			}
 			if (eventType == "phoneCall")
 			{
-				((phoneInterface)(((UnityEngine.GameObject)(main.getObject("phoneObjectManager"))).GetComponent(
+				((phoneInterface)(main.getObject("phoneObjectManager").GetComponent(
 					typeof(phoneInterface)))).setCall((string)(event_["id"]), sc, event_);
 			}
 			if (eventType == "consumeHint")
@@ -1212,7 +1212,7 @@ public class EventsManager
 				(
 					(orderButton)(
 						(
-							(UnityEngine.GameObject)(main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton"))
+							main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton")
 						).GetComponent(typeof(orderButton))
 					)
 				).consumeHint();
@@ -1285,7 +1285,7 @@ public class EventsManager
 				(
 					(doorController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("door"))
+							main.getObject("door")
 						).GetComponent(typeof(doorController))
 					)
 				).consumeMailmanEvents();
@@ -1299,7 +1299,7 @@ public class EventsManager
 				(
 					(orderButton)(
 						(
-							(UnityEngine.GameObject)(main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton"))
+							main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton")
 						).GetComponent(typeof(orderButton))
 					)
 				).getFood();
@@ -1309,7 +1309,7 @@ public class EventsManager
 				(
 					(orderButton)(
 						(
-							(UnityEngine.GameObject)(main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton"))
+							main.getObject("fridgeOrderFoodFastfood/fridgeOrderFoodOrderButton")
 						).GetComponent(typeof(orderButton))
 					)
 				).emptyFood();
@@ -1319,7 +1319,7 @@ public class EventsManager
 				(
 					(PhoneController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("Phone"))
+							main.getObject("Phone")
 						).GetComponent(typeof(PhoneController))
 					)
 				).startConversation(
@@ -1332,7 +1332,7 @@ public class EventsManager
 				(
 					(KarmaController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("karmaContainer"))
+							main.getObject("karmaContainer")
 						).GetComponent(typeof(KarmaController))
 					)
 				).enableKarma();
@@ -1342,7 +1342,7 @@ public class EventsManager
 				(
 					(KarmaController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("karmaContainer"))
+							main.getObject("karmaContainer")
 						).GetComponent(typeof(KarmaController))
 					)
 				).disableKarma();
@@ -1352,7 +1352,7 @@ public class EventsManager
 				(
 					(PhoneController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("Phone"))
+							main.getObject("Phone")
 						).GetComponent(typeof(PhoneController))
 					)
 				).hangupPhone();
@@ -1362,7 +1362,7 @@ public class EventsManager
 				(
 					(HungerController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("hungerContainer"))
+							main.getObject("hungerContainer")
 						).GetComponent(typeof(HungerController))
 					)
 				).reduceHunger(RuntimeServices.UnboxSingle(event_["q"]));
@@ -1372,7 +1372,7 @@ public class EventsManager
 				(
 					(HealthController)(
 						(
-							(UnityEngine.GameObject)(main.getObject("healthContainer"))
+							main.getObject("healthContainer")
 						).GetComponent(typeof(HealthController))
 					)
 				).modifyHealth(RuntimeServices.UnboxSingle(event_["q"]));
@@ -1396,12 +1396,12 @@ public class EventsManager
 					force = (bool)(event_["force"]);
 				sc.setEndDiary(force);
 				((diaryController)(
-					((UnityEngine.GameObject)(main.getObject("diaryObject"))).GetComponent(
+					main.getObject("diaryObject").GetComponent(
 						typeof(diaryController)
 				))).reload();
 				if (!RuntimeServices.ToBool(event_["retainVideoApp"]))
 					((VideoplayerController)(
-						((UnityEngine.GameObject)(main.getObject("Videoplayer"))).GetComponent(
+						main.getObject("Videoplayer").GetComponent(
 							typeof(VideoplayerController)
 					))).checkVideo(sc);
 				if (!RuntimeServices.ToBool(event_["automaticEnd"]))
@@ -1419,11 +1419,11 @@ public class EventsManager
 					main.points += 3;
 				if (!RuntimeServices.ToBool(event_["retainVideoApp"]))
 					((VideoplayerController)(
-						((UnityEngine.GameObject)(main.getObject("Videoplayer"))).GetComponent(
+						main.getObject("Videoplayer").GetComponent(
 							typeof(VideoplayerController)
 					))).checkVideo(sc);
 				((diaryController)(
-					((UnityEngine.GameObject)(main.getObject("diaryObject"))).GetComponent(
+					main.getObject("diaryObject").GetComponent(
 						typeof(diaryController)
 				))).reload();
 			}
@@ -1439,17 +1439,17 @@ public class EventsManager
 				sc.setPendingDiary(force);
 				if (!RuntimeServices.ToBool(event_["retainVideoApp"]))
 					((VideoplayerController)(
-						((UnityEngine.GameObject)(main.getObject("Videoplayer"))).GetComponent(
+						main.getObject("Videoplayer").GetComponent(
 							typeof(VideoplayerController)
 					))).checkVideo(sc);
 				((diaryController)(
-					((UnityEngine.GameObject)(main.getObject("diaryObject"))).GetComponent(
+					main.getObject("diaryObject").GetComponent(
 						typeof(diaryController)
 				))).reload();
 			}
 			if (eventType == "addScars")
 			{
-				if (((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(typeof(
+				if (((doorController)(main.getObject("door").GetComponent(typeof(
 					doorController
 				)))).isBusy())
 				{
@@ -1463,7 +1463,7 @@ public class EventsManager
 				{
 					(
 						(doorController)(
-							((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(
+							main.getObject("door").GetComponent(
 								typeof(doorController)
 						))
 					).modScars(main.@object.totalClubWarnings);
@@ -1471,7 +1471,7 @@ public class EventsManager
 			}
 			if (eventType == "setFbiKnock")
 			{
-				((MusicController)(((UnityEngine.GameObject)(main.getObject("music"))).GetComponent(
+				((MusicController)(main.getObject("music").GetComponent(
 					typeof(MusicController)
 				))).setFbiKnock();
 			}
@@ -1479,9 +1479,9 @@ public class EventsManager
 			{
 				// A knock is delayed while the door is busy or lastKnock is under 5, unless it is
 				// forced after the ending.
-				if ((((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(typeof(
+				if ((((doorController)(main.getObject("door").GetComponent(typeof(
 					doorController
-				)))).isBusy() || (((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(typeof(
+				)))).isBusy() || (((doorController)(main.getObject("door").GetComponent(typeof(
 					doorController
 				)))).lastKnock < 5)) && !RuntimeServices.ToBool(event_["forceAfterEnding"]))
 				{
@@ -1492,18 +1492,18 @@ public class EventsManager
 				}
 				else
 				{
-					((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(
+					((doorController)(main.getObject("door").GetComponent(
 						typeof(doorController)
 					))).setKnocking(event_, sc);
 					if (!main.@object.playerAvailable())
-						((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(
+						((doorController)(main.getObject("door").GetComponent(
 							typeof(doorController)
 						))).dismissDoor();
 				}
 			}
 			if (eventType == "addNote")
 			{
-				((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(
+				((doorController)(main.getObject("door").GetComponent(
 					typeof(doorController)
 				))).addNote(event_);
 			}
@@ -1550,9 +1550,9 @@ public class EventsManager
 				}
 				storyController scEmpty = main.@object.getStory("empty");
 				Hashtable scdEmpty = scEmpty.getStoryData();
-				if (((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(typeof(
+				if (((doorController)(main.getObject("door").GetComponent(typeof(
 					doorController
-				)))).isBusy() || (((doorController)(((UnityEngine.GameObject)(main.getObject("door"))).GetComponent(typeof(
+				)))).isBusy() || (((doorController)(main.getObject("door").GetComponent(typeof(
 					doorController
 				)))).lastKnock < 5))
 				{
@@ -1672,7 +1672,7 @@ public class EventsManager
 					email["reward"] = event_["reward"];
 				if (RuntimeServices.ToBool(event_["item"]))
 					email["item"] = event_["item"];
-				((EmailController)(((UnityEngine.GameObject)(main.getObject("Email"))).GetComponent(
+				((EmailController)(main.getObject("Email").GetComponent(
 					typeof(EmailController)
 				))).addMail(email);
 			}
@@ -1682,13 +1682,13 @@ public class EventsManager
 				Hashtable newJson = ((scd["news"] as Hashtable)[event_["id"] as string] as Hashtable);
 				newJson["storyController"] = sc;
 				newJson["id"] = event_["id"] as string;
-				((NewspapperController)(((UnityEngine.GameObject)(main.getObject("Newspapper"))).GetComponent(
+				((NewspapperController)(main.getObject("Newspapper").GetComponent(
 					typeof(NewspapperController)
 				))).addNew(newJson);
 			}
 			if (eventType == "removeNew")
 			{
-				((NewspapperController)(((UnityEngine.GameObject)(main.getObject("Newspapper"))).GetComponent(
+				((NewspapperController)(main.getObject("Newspapper").GetComponent(
 					typeof(NewspapperController)
 				))).removeNew(sc.getStoryId() + "_" + (event_["id"] as string));
 			}

@@ -205,7 +205,7 @@ public class HealthController : MonoBehaviour
 			lastFood = 101f;
 			// After a tick the next drain waits two in-game hours before the multiplier applies.
 			cuentaAtras = main.hourConstant * 2;
-			((HungerController)((main.getObject("hungerContainer") as GameObject).GetComponent(typeof(HungerController)) as HungerController)).tripas();
+			((HungerController)(main.getObject("hungerContainer").GetComponent(typeof(HungerController)) as HungerController)).tripas();
 		}
 		// Above 60 hunger the countdown is reset every frame, so health only drains once hunger is
 		// 60 or lower.
@@ -262,7 +262,7 @@ public class HealthController : MonoBehaviour
 		// fails, the check repeats on the next frame while health stays at or below zero.
 		if (health <= 0f && !main.@object.endingDay && !main.endingGame && main.@object.playerAvailable() && !main.@object.mustEndDay() && Time.timeScale != 0f && !main.getObject("workFeedback").activeInHierarchy)
 		{
-			if (((newspapperColliderController)((main.getObject("newspapperClick") as GameObject).GetComponent(typeof(newspapperColliderController)) as newspapperColliderController)).isOpen)
+			if (((newspapperColliderController)(main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController)).isOpen)
 			{
 				return;
 			}

@@ -56,7 +56,7 @@ public virtual void click(  ){
 	(main.getObject("diaryObject").GetComponent(typeof(diaryController))as diaryController).closeOpenQuestion();
 	// A phone action is refused with the invalid-click sound while the phone is busy. Chat actions
 	// always go through.
-	if ((type == "phone") && ((main.getObject("phoneObjectManager") as GameObject).GetComponent(typeof(phoneInterface)) as phoneInterface).isBusy()) {
+	if ((type == "phone") && (main.getObject("phoneObjectManager").GetComponent(typeof(phoneInterface)) as phoneInterface).isBusy()) {
 		main.playSoundFromResources("ClickInvalido");
 	} else {
 		keyword.keywordActionClicked();

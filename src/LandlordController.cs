@@ -78,7 +78,7 @@ public class LandlordController : MonoBehaviour
         note["type"] = "addNote";
         note["landlord"] = true;
         int rentPenalty = System.Convert.ToInt32(main.genericConfig["rentPenalty"]);
-        ((doorController)((GameObject)main.getObject("door")).GetComponent(typeof(doorController))).removeLandlordNotes();
+        ((doorController)main.getObject("door").GetComponent(typeof(doorController))).removeLandlordNotes();
         // noteStatus 0 and 1 pick the first and second note texts. Higher values leave "text"
         // unset.
         if (noteStatus == 0)
@@ -137,7 +137,7 @@ public class LandlordController : MonoBehaviour
         storyController story = main.@object.getStory("empty");
         Hashtable storyData = story.getStoryData();
         Hashtable chats = storyData["chats"] as Hashtable;
-        BankController bank = (BankController)(((GameObject)main.getObject("Bank")).GetComponent(typeof(BankController)));
+        BankController bank = (BankController)(main.getObject("Bank").GetComponent(typeof(BankController)));
         Hashtable info = null;
         Hashtable extra = null;
         string firstLine;
@@ -154,7 +154,7 @@ public class LandlordController : MonoBehaviour
                     it.sendPolice();
                     return chats["landlordGameOver"] as Hashtable;
                 }
-                ((CalendarController)(((GameObject)main.getObject("Calendar")).GetComponent(typeof(CalendarController)))).addEvent(main.day + 1, "misc2_caseraCalendario~", "afternoon");
+                ((CalendarController)(main.getObject("Calendar").GetComponent(typeof(CalendarController)))).addEvent(main.day + 1, "misc2_caseraCalendario~", "afternoon");
                 firstLine = string.Empty;
                 secondLine = string.Empty;
                 // payCount picks one of seven greeting line pairs and advances after every visit,
@@ -292,7 +292,7 @@ public class LandlordController : MonoBehaviour
                 // The first miss on a rent day starts the count at 1. From then on checkDay brings
                 // her back daily.
                 missingPayments = 1;
-                ((CalendarController)(((GameObject)main.getObject("Calendar")).GetComponent(typeof(CalendarController)))).addEvent(main.day + 1, "misc2_caseraCalendario~", "afternoon");
+                ((CalendarController)(main.getObject("Calendar").GetComponent(typeof(CalendarController)))).addEvent(main.day + 1, "misc2_caseraCalendario~", "afternoon");
                 firstLine = string.Empty;
                 secondLine = string.Empty;
                 if (payCount == 0)
@@ -500,7 +500,7 @@ public class LandlordController : MonoBehaviour
         // reminders seeded twice or the easy-mode rent applied over its saved values.
         if (!ownStart)
         {
-            CalendarController calendar = (CalendarController)((GameObject)main.getObject("Calendar")).GetComponent(typeof(CalendarController));
+            CalendarController calendar = (CalendarController)main.getObject("Calendar").GetComponent(typeof(CalendarController));
             for (int k = 1; k < 6; k++)
             {
                 // Seeds reminders on days 2, 5, 8, 11 and 14 (k = 1..5, day = 3k - 1). These match

@@ -267,7 +267,7 @@ public class LangController : MonoBehaviour
         // The chat is refreshed only when a "Chat" object is present.
         if ((((UnityEngine.Object)main.getObject("Chat")) != null))
         {
-            ((ChatController)((UnityEngine.GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController))).updateLang();
+            ((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).updateLang();
         }
     }
 
@@ -297,9 +297,9 @@ public class LangController : MonoBehaviour
             keywords[o].updateText();
         }
         this.updateFonts();
-        ((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).wordAdded((storyController)null);
-        ((CalendarController)((GameObject)main.getObject("Calendar")).GetComponent(typeof(CalendarController))).changeDay();
-        ((ChatController)((UnityEngine.GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController))).updateLang();
+        ((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).wordAdded((storyController)null);
+        ((CalendarController)main.getObject("Calendar").GetComponent(typeof(CalendarController))).changeDay();
+        ((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).updateLang();
     }
 
     public virtual void Update()

@@ -892,28 +892,28 @@ public class MonitorCamerasController : AppController
 
 	public override void showBuy()
 	{
-		((GameObject)main.getObject("MonitorRightMenuOptions")).SetActive(false);
-		((GameObject)main.getObject("MonitorRightMenuBuy")).SetActive(true);
+		main.getObject("MonitorRightMenuOptions").SetActive(false);
+		main.getObject("MonitorRightMenuBuy").SetActive(true);
 		main.getObject("camsRecordingsBuyCamerasFeedback").SetActive(false);
 		main.getObject("camsRecordingsBuyCamerasPopup").SetActive(false);
-		((GameObject)main.getObject("MonitorRightMenuEnd")).SetActive(false);
+		main.getObject("MonitorRightMenuEnd").SetActive(false);
 		showBuyInterface();
 	}
 
 	public override void showOptions()
 	{
-		((GameObject)main.getObject("MonitorRightMenuOptions")).SetActive(true);
-		((GameObject)main.getObject("MonitorRightMenuPopup")).SetActive(false);
-		((GameObject)main.getObject("MonitorRightMenuBuy")).SetActive(false);
-		((GameObject)main.getObject("MonitorRightMenuEnd")).SetActive(false);
+		main.getObject("MonitorRightMenuOptions").SetActive(true);
+		main.getObject("MonitorRightMenuPopup").SetActive(false);
+		main.getObject("MonitorRightMenuBuy").SetActive(false);
+		main.getObject("MonitorRightMenuEnd").SetActive(false);
 	}
 
 	public override void showEnd()
 	{
-		((GameObject)main.getObject("MonitorRightMenuOptions")).SetActive(false);
-		((GameObject)main.getObject("MonitorRightMenuPopup")).SetActive(false);
-		((GameObject)main.getObject("MonitorRightMenuBuy")).SetActive(false);
-		((GameObject)main.getObject("MonitorRightMenuEnd")).SetActive(true);
+		main.getObject("MonitorRightMenuOptions").SetActive(false);
+		main.getObject("MonitorRightMenuPopup").SetActive(false);
+		main.getObject("MonitorRightMenuBuy").SetActive(false);
+		main.getObject("MonitorRightMenuEnd").SetActive(true);
 		((MonitorEndCheckbox)main.getObject("MonitorEndCheckbox").GetComponent(typeof(MonitorEndCheckbox))).setInactive();
 		((MonitorEndGame)main.getObject("MonitorEndButton").GetComponent(typeof(MonitorEndGame))).setDisabled();
 	}

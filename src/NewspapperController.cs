@@ -80,7 +80,7 @@ public class NewspapperController : AppController
 	{
 		if(Input.GetMouseButtonUp(0))
 		{ 
-			GameObject newspapper = ((main.getObject("newspapperClick")) as UnityEngine.GameObject);
+			GameObject newspapper = main.getObject("newspapperClick");
 			((newspapperColliderController)((newspapper.GetComponent(typeof(newspapperColliderController))) as newspapperColliderController)).hide();
 			
 		}
@@ -431,10 +431,10 @@ public class NewspapperController : AppController
 		// From here on, addNew writes into the next day's slot.
 		newsDay=day+1;
 		
-		((locationText)(((UnityEngine.GameObject)(main.getObject("newspapperDay")) as UnityEngine.GameObject).GetComponent(typeof(locationText))) as locationText).extraText=" "+(day+1);
-		((locationText)(((UnityEngine.GameObject)(main.getObject("newspapperDay")) as UnityEngine.GameObject).GetComponent(typeof(locationText))) as locationText).reloadText();
-		((locationText)(((UnityEngine.GameObject)(main.getObject("newspapperInnerDay")) as UnityEngine.GameObject).GetComponent(typeof(locationText))) as locationText).extraText=" "+(day+1);
-		((locationText)(((UnityEngine.GameObject)(main.getObject("newspapperInnerDay")) as UnityEngine.GameObject).GetComponent(typeof(locationText))) as locationText).reloadText();
+		((locationText)(main.getObject("newspapperDay").GetComponent(typeof(locationText))) as locationText).extraText=" "+(day+1);
+		((locationText)(main.getObject("newspapperDay").GetComponent(typeof(locationText))) as locationText).reloadText();
+		((locationText)(main.getObject("newspapperInnerDay").GetComponent(typeof(locationText))) as locationText).extraText=" "+(day+1);
+		((locationText)(main.getObject("newspapperInnerDay").GetComponent(typeof(locationText))) as locationText).reloadText();
 		
 		// At the plant ending, the four normal slots are hidden. A single special item from the
 		// gardenSnatchers story is shown in their place, and its events fire even during a
@@ -461,13 +461,13 @@ public class NewspapperController : AppController
 			
 			main.@object.events.processEvents(gsNews["events"] as UnityScript.Lang.Array, story);
 			
-			(((UnityEngine.GameObject)(main.getObject("newspapperNewSpecialTitle"))).GetComponent(typeof(locationText)) as locationText).setText((gsNews["title"]) as string);
-			(((UnityEngine.GameObject)(main.getObject("newspapperNewSpecialTitleShadow"))).GetComponent(typeof(locationText)) as locationText).setText((gsNews["title"]) as string);
-			(((UnityEngine.GameObject)(main.getObject("newspapperNewSpecialSubtitle"))).GetComponent(typeof(locationText)) as locationText).setText((gsNews["subtitle"]) as string);
+			(main.getObject("newspapperNewSpecialTitle").GetComponent(typeof(locationText)) as locationText).setText((gsNews["title"]) as string);
+			(main.getObject("newspapperNewSpecialTitleShadow").GetComponent(typeof(locationText)) as locationText).setText((gsNews["title"]) as string);
+			(main.getObject("newspapperNewSpecialSubtitle").GetComponent(typeof(locationText)) as locationText).setText((gsNews["subtitle"]) as string);
 			plantEnd=true;
 		}
 		
-		(((UnityEngine.GameObject)(main.getObject("newspapperClick"))).GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).regenerated=true;
+		(main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).regenerated=true;
 		
 		
 		// Items queued during the day go into the new newsDay slot. waitingNews is reset to empty

@@ -48,7 +48,7 @@ public class ShortcutsController : MonoBehaviour {
       }
       else if(main.getObject("workFeedback").activeInHierarchy==true)(main.getObject("workFeedbackClose").GetComponent(typeof(workButtonInterface)) as workButtonInterface).close();
       } else {
-        ((main.getObject("Browser") as GameObject).GetComponent(typeof(BrowserController)) as BrowserController).enterPressed();
+        (main.getObject("Browser").GetComponent(typeof(BrowserController)) as BrowserController).enterPressed();
       }
   }
     public virtual void openMenu()
@@ -72,7 +72,7 @@ public class ShortcutsController : MonoBehaviour {
           if((main.getObject("prizeHolderPopup").activeInHierarchy==true)&&(main.@object.preEnding==true))return;
           // An open close-info panel is dismissed first, leaving the prize popup itself up.
           if((main.getObject("prizeHolderPopup").activeInHierarchy==true)&&(main.getObject("prizeHolderPopupCloseInfo").activeInHierarchy==true)){(        main.getObject("prizeHolderPopupCloseInfo").GetComponent(typeof(prizeButtonInterface)) as prizeButtonInterface).click();return;}
-          ((main.getObject("popUpBlock") as GameObject).GetComponent(typeof(popUpBlockUI)) as popUpBlockUI).unblock();
+          (main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI)) as popUpBlockUI).unblock();
           main.playSoundFromResources("alpha/Suck Pop Message2",0.85f);
           main.@object.hidePopUps();
         }

@@ -166,7 +166,7 @@ public class StoryItemInterface : MonoBehaviour {
         { Vector3 v = addWordObj.transform.position; v.x = posMouse.x; addWordObj.transform.position = v; }
         { Vector3 v = addWordObj.transform.position; v.y = posMouse.y; addWordObj.transform.position = v; }
         { Vector3 v = addWordObj.transform.position; v.z = -401; addWordObj.transform.position = v; }
-        addWordObj.transform.parent = (main.getObject("Game") as GameObject).transform;
+        addWordObj.transform.parent = main.getObject("Game").transform;
 
         addWord addWord = addWordObj.GetComponent(typeof(addWord)) as addWord;
         (main.getObject("tplitemTextContainer").GetComponent(typeof(TextMeshPro)) as TextMeshPro).text = getText();

@@ -841,7 +841,7 @@ public partial class TextController : UnityEngine.MonoBehaviour, UnityEngine.Eve
 		if( transform.Find("container") ){
 			containerObj = transform.Find("container").gameObject;
 			if( containerObj.transform.childCount > 0 ){
-				GameObject toremove = main.getObject("toRemove") as GameObject;
+				GameObject toremove = main.getObject("toRemove");
 				// Children are walked from the last index down because each reparent removes a
 				// child from this container and shifts the later indices. The old word objects are
 				// moved under the shared "toRemove" object and renamed with "REMOVE". This way a

@@ -83,7 +83,7 @@ public class TextControllerWordInterface : MonoBehaviour {
 	}
 
 	public virtual void OnMouseExit () {
-		mouseController mouseController = (mouseController)((GameObject)main.getObject("mouse")).GetComponent(typeof(mouseController));
+		mouseController mouseController = (mouseController)main.getObject("mouse").GetComponent(typeof(mouseController));
 		mouseController.setMouse("standard");
 		status="toStandard";
 	}

@@ -20,7 +20,7 @@ public class TiredEffectManager : MonoBehaviour {
 		((blurTired)(GetComponent(typeof(blurTired)))).enabled = false;
 		((headTired)(GetComponent(typeof(headTired)))).enabled = false;
 
-		((mixerController)((GameObject)main.getObject("sounds")).GetComponent(typeof(mixerController))).disableCutoff();
+		((mixerController)main.getObject("sounds").GetComponent(typeof(mixerController))).disableCutoff();
 	}
 
 	/// <summary>
@@ -49,7 +49,7 @@ public class TiredEffectManager : MonoBehaviour {
 		// Audio cutoff goes on here and is turned off by eyelidsTired once the eyes fully reopen.
 		if (t == "veryHigh") {
 
-			((mixerController)((GameObject)main.getObject("sounds")).GetComponent(typeof(mixerController))).enableCutoff();
+			((mixerController)main.getObject("sounds").GetComponent(typeof(mixerController))).enableCutoff();
 
 			((eyelidsTired)(GetComponent(typeof(eyelidsTired)))).amago = false;
 
@@ -101,7 +101,7 @@ public class TiredEffectManager : MonoBehaviour {
 			main.getObject("mouse").SetActive(false);
 			Cursor.lockState = CursorLockMode.Locked;
 
-			((mixerController)((GameObject)main.getObject("sounds")).GetComponent(typeof(mixerController))).enableCutoff();
+			((mixerController)main.getObject("sounds").GetComponent(typeof(mixerController))).enableCutoff();
 
 			((eyelidsTired)(GetComponent(typeof(eyelidsTired)))).amago = false;
 

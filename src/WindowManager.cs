@@ -94,7 +94,7 @@ public class WindowManager : MonoBehaviour
 		}
 		if (flag)
 		{
-			((desktopbarController)(main.getObject("desktopBar") as GameObject).GetComponent(typeof(desktopbarController))).removeBarButton(type);
+			((desktopbarController)main.getObject("desktopBar").GetComponent(typeof(desktopbarController))).removeBarButton(type);
 			appsOpened.RemoveAt(num);
 			appController.close();
 		}
@@ -148,7 +148,7 @@ public class WindowManager : MonoBehaviour
 			n++)
 		{
 			AppController appController = enumerable[n] as AppController;
-			((desktopbarController)(main.getObject("desktopBar") as GameObject).GetComponent(typeof(desktopbarController))).removeBarButton(appController.type);
+			((desktopbarController)main.getObject("desktopBar").GetComponent(typeof(desktopbarController))).removeBarButton(appController.type);
 			appController.close();
 		}
 		// Cleared after the loop because the loop reads this same array.

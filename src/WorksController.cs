@@ -531,7 +531,7 @@ public class WorksController : MonoBehaviour
 		availabesWorks = new System.Collections.Hashtable();
 		totalFromStories = 0;
 		totalFromStandard = 0;
-		UnityEngine.GameObject toRemove = main.getObject("toRemove") as UnityEngine.GameObject;
+		UnityEngine.GameObject toRemove = main.getObject("toRemove");
 		UnityEngine.GameObject workObj = main.getObject("worksList");
 		int i;
 		UnityEngine.GameObject trans;

@@ -38,7 +38,7 @@ public class addWord : MonoBehaviour
 		Vector3 localPosition = base.transform.localPosition;
 		float num2 = (localPosition.z = num);
 		Vector3 vector2 = (base.transform.localPosition = localPosition);
-		isMovingEndPosition = ((GameObject)main.getObject("diary")).transform.position;
+		isMovingEndPosition = main.getObject("diary").transform.position;
 		// The flight speed is constant whatever the distance: the flight lasts distance / 400
 		// seconds, so 200 units take 0.5 s. A zero distance makes multiply infinite, which
 		// finishes the flight on the first frame.
@@ -71,7 +71,7 @@ public class addWord : MonoBehaviour
 				Vector3 vector5 = base.transform.position;
 				float num7 = (vector5.x = num6);
 				Vector3 vector6 = (base.transform.position = vector5);
-				base.transform.parent = ((GameObject)main.getObject("addWordTlpPool")).transform;
+				base.transform.parent = main.getObject("addWordTlpPool").transform;
 			}
 		}
 	}

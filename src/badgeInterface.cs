@@ -64,7 +64,7 @@ public class badgeInterface : MonoBehaviour
 					((TMPro.TMP_Text)main.getObject("fridgeOrderFoodOrderTime2").GetComponent(typeof(TMPro.TextMeshPro))).text = "30'";
 				}
 			}
-			((popUpBlockUI)((UnityEngine.GameObject)main.getObject("popUpBlock")).GetComponent(typeof(popUpBlockUI))).block();
+			((popUpBlockUI)main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI))).block();
 		}
 	}
 }

@@ -60,13 +60,13 @@ public class bedController : MonoBehaviour {
 
 		((MusicController) main.getObject("music").GetComponent(typeof(MusicController))).fadeOut();
 
-		((AudioController) ((GameObject) main.getObject("fondo1Sound")).GetComponent(typeof(AudioController))).addModify("fullDown");
-		((AudioController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(AudioController))).addModify("fullDown");
-		((AudioController) ((GameObject) main.getObject("neveraSound")).GetComponent(typeof(AudioController))).addModify("fullDown");
-		((AudioController) ((GameObject) main.getObject("fondo2Sound")).GetComponent(typeof(AudioController))).addModify("fullDown");
+		((AudioController) main.getObject("fondo1Sound").GetComponent(typeof(AudioController))).addModify("fullDown");
+		((AudioController) main.getObject("sounds").GetComponent(typeof(AudioController))).addModify("fullDown");
+		((AudioController) main.getObject("neveraSound").GetComponent(typeof(AudioController))).addModify("fullDown");
+		((AudioController) main.getObject("fondo2Sound").GetComponent(typeof(AudioController))).addModify("fullDown");
 
-		((AudioSource) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioSource))).Play();
-		((AudioController) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioController))).addModify("up");
+		((AudioSource) main.getObject("timeSound").GetComponent(typeof(AudioSource))).Play();
+		((AudioController) main.getObject("timeSound").GetComponent(typeof(AudioController))).addModify("up");
 
 		if(System.Convert.ToBoolean(data["knockOut"])) {
 			((blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface))).toBlack("sick");
@@ -104,16 +104,16 @@ public class bedController : MonoBehaviour {
 
 		((SleepController) main.getObject("sleepContainer").GetComponent(typeof(SleepController))).endSleep(true);
 		
-		((mixerController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(mixerController))).disableCutoff();
+		((mixerController) main.getObject("sounds").GetComponent(typeof(mixerController))).disableCutoff();
 
 		((MusicController) main.getObject("music").GetComponent(typeof(MusicController))).fadeIn();
 
-		((AudioController) ((GameObject) main.getObject("fondo1Sound")).GetComponent(typeof(AudioController))).addModify("up");
-		((AudioController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(AudioController))).addModify("up");
-		((AudioController) ((GameObject) main.getObject("fondo2Sound")).GetComponent(typeof(AudioController))).addModify("up");
-		((AudioController) ((GameObject) main.getObject("neveraSound")).GetComponent(typeof(AudioController))).addModify("up");
+		((AudioController) main.getObject("fondo1Sound").GetComponent(typeof(AudioController))).addModify("up");
+		((AudioController) main.getObject("sounds").GetComponent(typeof(AudioController))).addModify("up");
+		((AudioController) main.getObject("fondo2Sound").GetComponent(typeof(AudioController))).addModify("up");
+		((AudioController) main.getObject("neveraSound").GetComponent(typeof(AudioController))).addModify("up");
 
-		((AudioController) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioController))).addModify("fullDown");
+		((AudioController) main.getObject("timeSound").GetComponent(typeof(AudioController))).addModify("fullDown");
 		
 		
 		Cursor.lockState = CursorLockMode.None;
@@ -147,16 +147,16 @@ public class bedController : MonoBehaviour {
 
 				}
 
-				((mixerController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(mixerController))).disableCutoff();
+				((mixerController) main.getObject("sounds").GetComponent(typeof(mixerController))).disableCutoff();
 
 				((MusicController) main.getObject("music").GetComponent(typeof(MusicController))).fadeIn();
 
-				((AudioController) ((GameObject) main.getObject("fondo1Sound")).GetComponent(typeof(AudioController))).addModify("up");
-				((AudioController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(AudioController))).addModify("up");
-				((AudioController) ((GameObject) main.getObject("fondo2Sound")).GetComponent(typeof(AudioController))).addModify("up");
-				((AudioController) ((GameObject) main.getObject("neveraSound")).GetComponent(typeof(AudioController))).addModify("up");
+				((AudioController) main.getObject("fondo1Sound").GetComponent(typeof(AudioController))).addModify("up");
+				((AudioController) main.getObject("sounds").GetComponent(typeof(AudioController))).addModify("up");
+				((AudioController) main.getObject("fondo2Sound").GetComponent(typeof(AudioController))).addModify("up");
+				((AudioController) main.getObject("neveraSound").GetComponent(typeof(AudioController))).addModify("up");
 
-				((AudioController) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioController))).addModify("fullDown");
+				((AudioController) main.getObject("timeSound").GetComponent(typeof(AudioController))).addModify("fullDown");
 
 				Cursor.lockState = CursorLockMode.None;
 				
@@ -190,7 +190,7 @@ public class bedController : MonoBehaviour {
 		main.getObject("bedOptions").SetActive(true);
 		((locationText) main.getObject("bedPopupText").GetComponent(typeof(locationText))).reloadText();
 
-		((popUpBlockUI) ((GameObject) main.getObject("popUpBlock")).GetComponent(typeof(popUpBlockUI))).block();
+		((popUpBlockUI) main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI))).block();
 
 	}
 
@@ -246,13 +246,13 @@ public class bedController : MonoBehaviour {
 
 			((MusicController) main.getObject("music").GetComponent(typeof(MusicController))).fadeOut();
 
-			((AudioController) ((GameObject) main.getObject("fondo1Sound")).GetComponent(typeof(AudioController))).addModify("fullDown");
-			((AudioController) ((GameObject) main.getObject("sounds")).GetComponent(typeof(AudioController))).addModify("fullDown");
-			((AudioController) ((GameObject) main.getObject("neveraSound")).GetComponent(typeof(AudioController))).addModify("fullDown");
-			((AudioController) ((GameObject) main.getObject("fondo2Sound")).GetComponent(typeof(AudioController))).addModify("fullDown");
+			((AudioController) main.getObject("fondo1Sound").GetComponent(typeof(AudioController))).addModify("fullDown");
+			((AudioController) main.getObject("sounds").GetComponent(typeof(AudioController))).addModify("fullDown");
+			((AudioController) main.getObject("neveraSound").GetComponent(typeof(AudioController))).addModify("fullDown");
+			((AudioController) main.getObject("fondo2Sound").GetComponent(typeof(AudioController))).addModify("fullDown");
 
-			((AudioSource) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioSource))).Play();
-			((AudioController) ((GameObject) main.getObject("timeSound")).GetComponent(typeof(AudioController))).addModify("up");
+			((AudioSource) main.getObject("timeSound").GetComponent(typeof(AudioSource))).Play();
+			((AudioController) main.getObject("timeSound").GetComponent(typeof(AudioController))).addModify("up");
 			
 			if(knockout) {
 				((blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface))).toBlack("sick");

@@ -16,7 +16,7 @@ public class bedControllerInterface : MonoBehaviour {
 			((doorController)main.getObject("door").GetComponent(typeof(doorController))).dismissDoor();
 		}
 		else ((bedController)this.gameObject.transform.parent.parent.gameObject.GetComponent(typeof(bedController))).sleep(hours);
-		((popUpBlockUI)((GameObject)main.getObject("popUpBlock")).GetComponent(typeof(popUpBlockUI))).unblock();
+		((popUpBlockUI)main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI))).unblock();
 	}
 
 	public virtual void click(){click(true);}
@@ -63,7 +63,7 @@ public class bedControllerInterface : MonoBehaviour {
 			// Closing plays its sound regardless of the sound flag.
 			main.playSoundFromResources("alpha/Suck Pop Message2",0.85f);
 			main.getObject("bedOptions").SetActive(false);
-			((popUpBlockUI)((GameObject)main.getObject("popUpBlock")).GetComponent(typeof(popUpBlockUI))).unblock();
+			((popUpBlockUI)main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI))).unblock();
 		}
 	}
 

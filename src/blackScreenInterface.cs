@@ -107,8 +107,8 @@ public class blackScreenInterface : MonoBehaviour {
 
 	public virtual void toWhite(){
 		if(actionType=="work" || actionType=="buy"){
-			((doorController)((GameObject)main.getObject("door")).GetComponent(typeof(doorController))).changeWaitToClose(2);
-			((doorController)((GameObject)main.getObject("door")).GetComponent(typeof(doorController))).clickWork();
+			((doorController)main.getObject("door").GetComponent(typeof(doorController))).changeWaitToClose(2);
+			((doorController)main.getObject("door").GetComponent(typeof(doorController))).clickWork();
 		}
 		// actionType is cleared here, yet the white fade still checks it for peole, so those
 		// sprites are left to follow only the text alpha.
@@ -165,8 +165,8 @@ public class blackScreenInterface : MonoBehaviour {
 		// buy.
 		if(mode=="waitSoundExit2"){
 			if(actionType=="buy" || actionType=="work"){
-				((AudioSource)((GameObject)main.getObject("timeSound")).GetComponent(typeof(AudioSource))).Play();
-				((AudioController)((GameObject)main.getObject("timeSound")).GetComponent(typeof(AudioController))).addModify("up");
+				((AudioSource)main.getObject("timeSound").GetComponent(typeof(AudioSource))).Play();
+				((AudioController)main.getObject("timeSound").GetComponent(typeof(AudioController))).addModify("up");
 			}
 			mode="showAnimation";
 		}

@@ -39,7 +39,7 @@ public class buyButtonInterface : MonoBehaviour
 		if (Input.GetMouseButtonUp(0))
 		{
 			main.@object.playSound("clickSound");
-			((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).showItem(this.item);
+			((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).showItem(this.item);
 		}
 	}
 

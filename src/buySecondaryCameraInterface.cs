@@ -40,7 +40,7 @@ public class buySecondaryCameraInterface : MonoBehaviour
 		main.getObject ("lockCamBuy").SetActive (false);
 		main.@object.setVar("empty_multivisionEnabled",true);
 		float oneCameraPrice = RuntimeServices.UnboxSingle (main.genericConfig ["cameraPrice"]);
-		BankController bank = (BankController)((BankController)((GameObject)main.getObject ("Bank")).GetComponent (typeof(BankController)));
+		BankController bank = (BankController)((BankController)main.getObject ("Bank").GetComponent (typeof(BankController)));
 		
 		Hash hash = new Hash ();
 		hash.Add ("concept", "misc2_bankNewCamera~");
@@ -72,17 +72,17 @@ public class buySecondaryCameraInterface : MonoBehaviour
 			// can confirm.
 			if (main.totalCameras +  1 > main.@object.userMaxCams) {
 				
-				((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_unlockSecondaryCage~",secondaryCamPrice,false,(()=>buyCallbakc()),"misc2_fullMatrix~");
+				((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_unlockSecondaryCage~",secondaryCamPrice,false,(()=>buyCallbakc()),"misc2_fullMatrix~");
 				
 				
 			} else if (main.money < secondaryCamPrice ) {
 
-				((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_unlockSecondaryCage~",secondaryCamPrice,false,(()=>buyCallbakc()),"misc2_noMoney~");
+				((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_unlockSecondaryCage~",secondaryCamPrice,false,(()=>buyCallbakc()),"misc2_noMoney~");
 
 				
 			} else {
 			selectedSC = (storyController)main.selectedCamera.transform.parent.GetComponent (typeof(storyController));
-			((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_unlockSecondaryCage~",secondaryCamPrice,true,(()=>buyCallbakc()),"");
+			((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_unlockSecondaryCage~",secondaryCamPrice,true,(()=>buyCallbakc()),"");
 			}
 			
 		}

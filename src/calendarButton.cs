@@ -25,9 +25,9 @@ public class calendarButton : MonoBehaviour
 
 			// Next and prev move the calendar one day each way; any other type value does nothing.
 			if(type == "next")
-				((CalendarController) ((GameObject)main.getObject ("Calendar")).GetComponent (typeof(CalendarController))).addDay ();
+				((CalendarController) main.getObject ("Calendar").GetComponent (typeof(CalendarController))).addDay ();
 			if(type == "prev")
-				((CalendarController) ((GameObject)main.getObject ("Calendar")).GetComponent (typeof(CalendarController))).removeDay ();
+				((CalendarController) main.getObject ("Calendar").GetComponent (typeof(CalendarController))).removeDay ();
 			
 		}
 	}

@@ -14,7 +14,7 @@ public class car : MonoBehaviour
     /// </summary>
     public virtual void color()
     {
-        GameObject gameObject = (GameObject)main.getObject("cocheColor");
+        GameObject gameObject = main.getObject("cocheColor");
         Renderer renderer = (Renderer)gameObject.GetComponent(typeof(Renderer));
         renderer.material.SetColor("_Color", new Color(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 1f));
     }

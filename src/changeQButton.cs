@@ -30,7 +30,7 @@ public class changeQButton : MonoBehaviour
 			else {
 				// The count shown on screen is the only store of the chosen quantity; it must
 				// always hold an integer or int.Parse throws.
-				int val = int.Parse (((TMP_Text)(TextMeshPro)((GameObject)main.getObject ("camsRecordingsBuyCamerasNum")).GetComponent (typeof(TextMeshPro))).text);
+				int val = int.Parse (((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasNum").GetComponent (typeof(TextMeshPro))).text);
 			
 				if (type == "more")
 					val++;
@@ -49,10 +49,10 @@ public class changeQButton : MonoBehaviour
 				
 
 			
-				((TMP_Text)(TextMeshPro)((GameObject)main.getObject ("camsRecordingsBuyCamerasNum")).GetComponent (typeof(TextMeshPro))).text = val.ToString ();
+				((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasNum").GetComponent (typeof(TextMeshPro))).text = val.ToString ();
 
 				float oneCameraPrice = RuntimeServices.UnboxSingle (main.genericConfig ["cameraPrice"]);
-				int newCameras = int.Parse (((TMP_Text)(TextMeshPro)((GameObject)main.getObject ("camsRecordingsBuyCamerasNum")).GetComponent (typeof(TextMeshPro))).text);
+				int newCameras = int.Parse (((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasNum").GetComponent (typeof(TextMeshPro))).text);
 				float totalPrice = RuntimeServices.UnboxSingle (main.genericConfig ["cameraPrice"]);
 
 			
@@ -63,20 +63,20 @@ public class changeQButton : MonoBehaviour
 				// The ok button is enabled only when the count is nonzero, the total stays within
 				// the user's camera limit and the bank covers price times count.
 				if (val == 0) {
-					((okButton)((GameObject)main.getObject ("MonitorRightMenuOkButton")).GetComponent (typeof(okButton))).setDisabled ();
+					((okButton)main.getObject ("MonitorRightMenuOkButton").GetComponent (typeof(okButton))).setDisabled ();
 					((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasError").GetComponent (typeof(TextMeshPro))).text = string.Empty;
 				}
 				 else if (main.totalCameras + (int)newCameras > main.@object.userMaxCams) {
 					((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasError").GetComponent (typeof(TextMeshPro))).text = "Demasiadas cámaras";
-					((okButton)((GameObject)main.getObject ("MonitorRightMenuOkButton")).GetComponent (typeof(okButton))).setDisabled ();
+					((okButton)main.getObject ("MonitorRightMenuOkButton").GetComponent (typeof(okButton))).setDisabled ();
 				}
 				 else if (main.money < (float)oneCameraPrice * (int)newCameras ) {
 					((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasError").GetComponent (typeof(TextMeshPro))).text = "Sin fondos";
-					((okButton)((GameObject)main.getObject ("MonitorRightMenuOkButton")).GetComponent (typeof(okButton))).setDisabled ();
+					((okButton)main.getObject ("MonitorRightMenuOkButton").GetComponent (typeof(okButton))).setDisabled ();
 				}
 				else {
 					((TMP_Text)(TextMeshPro)main.getObject ("camsRecordingsBuyCamerasError").GetComponent (typeof(TextMeshPro))).text = string.Empty;
-					((okButton)((GameObject)main.getObject ("MonitorRightMenuOkButton")).GetComponent (typeof(okButton))).setEnabled ();
+					((okButton)main.getObject ("MonitorRightMenuOkButton").GetComponent (typeof(okButton))).setEnabled ();
 					
 				}
 			}

@@ -18,7 +18,7 @@ public class chatSkip : MonoBehaviour
 		
 		lastSkip = myTime.time;
 		
-		((ChatController) ((GameObject)main.getObject ("Chat")).GetComponent (typeof(ChatController))).skipText ();
+		((ChatController) main.getObject ("Chat").GetComponent (typeof(ChatController))).skipText ();
 		
 	}
 	}

@@ -67,7 +67,7 @@ public class childLineInterface : MonoBehaviour
 		fromObject = go1;
 		toObject = go2;
 		line = (LineRenderer)gameObject.AddComponent(typeof(LineRenderer));
-		line.material = ((LineRenderer)((GameObject)main.getObject("lineBlue")).GetComponent(typeof(LineRenderer))).material;
+		line.material = ((LineRenderer)main.getObject("lineBlue").GetComponent(typeof(LineRenderer))).material;
 		// Midpoint in x between go1 and go2, e.g. go1.x 100 and go2.x 40 give 100 - 60/2 = 70.
 		startLine.x = go1.transform.position.x - (go1.transform.position.x - go2.transform.position.x) / 2;
 		startLine.y = go1.transform.position.y;

@@ -64,7 +64,7 @@ public class clickCameraCollider : MonoBehaviour
 	/// </summary>
 	public virtual void setCamera(string c)
 	{
-		((nightCameraBtn)((GameObject)main.getObject("MonitorRightMenuNight")).GetComponent(typeof(nightCameraBtn))).setNormalMode();
+		((nightCameraBtn)main.getObject("MonitorRightMenuNight").GetComponent(typeof(nightCameraBtn))).setNormalMode();
 		selectedCamera = c;
 	}
 
@@ -132,7 +132,7 @@ public class clickCameraCollider : MonoBehaviour
 
 	public virtual void clicked()
 	{
-		selectedCameraInterface selectedCameraInterface2 = (selectedCameraInterface)((GameObject)main.getObject("camsSelectedCam")).GetComponent(typeof(selectedCameraInterface));
+		selectedCameraInterface selectedCameraInterface2 = (selectedCameraInterface)main.getObject("camsSelectedCam").GetComponent(typeof(selectedCameraInterface));
 		selectedCameraInterface2.show(this);
 		// While the story controller of the scene's parent is waiting, the record and night
 		// buttons are made unavailable; otherwise they are made available.
@@ -140,22 +140,22 @@ public class clickCameraCollider : MonoBehaviour
 		{
 			if ((bool)main.getObject("MonitorRightMenuRec"))
 			{
-				((monkeyAppButtonInterface)((GameObject)main.getObject("MonitorRightMenuRec")).GetComponent(typeof(monkeyAppButtonInterface))).setUnavailable();
+				((monkeyAppButtonInterface)main.getObject("MonitorRightMenuRec").GetComponent(typeof(monkeyAppButtonInterface))).setUnavailable();
 			}
 			if ((bool)main.getObject("MonitorRightMenuNight"))
 			{
-				((monkeyAppButtonInterface)((GameObject)main.getObject("MonitorRightMenuNight")).GetComponent(typeof(monkeyAppButtonInterface))).setUnavailable();
+				((monkeyAppButtonInterface)main.getObject("MonitorRightMenuNight").GetComponent(typeof(monkeyAppButtonInterface))).setUnavailable();
 			}
 		}
 		else
 		{
 			if ((bool)main.getObject("MonitorRightMenuRec"))
 			{
-				((monkeyAppButtonInterface)((GameObject)main.getObject("MonitorRightMenuRec")).GetComponent(typeof(monkeyAppButtonInterface))).setAvailable();
+				((monkeyAppButtonInterface)main.getObject("MonitorRightMenuRec").GetComponent(typeof(monkeyAppButtonInterface))).setAvailable();
 			}
 			if ((bool)main.getObject("MonitorRightMenuNight"))
 			{
-				((monkeyAppButtonInterface)((GameObject)main.getObject("MonitorRightMenuNight")).GetComponent(typeof(monkeyAppButtonInterface))).setAvailable();
+				((monkeyAppButtonInterface)main.getObject("MonitorRightMenuNight").GetComponent(typeof(monkeyAppButtonInterface))).setAvailable();
 			}
 		}
 		led.select();
@@ -165,7 +165,7 @@ public class clickCameraCollider : MonoBehaviour
 	public virtual void clickedSecundary()
 	{
 		main.@object.playSound("clickSound");
-		secondarySelectedCameraInterface secondarySelectedCameraInterface = (secondarySelectedCameraInterface)(secondarySelectedCameraInterface)((GameObject)main.getObject("camsSecondarySelectedCam")).GetComponent(typeof(secondarySelectedCameraInterface));
+		secondarySelectedCameraInterface secondarySelectedCameraInterface = (secondarySelectedCameraInterface)main.getObject("camsSecondarySelectedCam").GetComponent(typeof(secondarySelectedCameraInterface));
 		secondarySelectedCameraInterface.show(this);
 		// The flag is set only when the count reaches exactly 5, so it fires once per count.
 		main.monitorLeftClick++;
@@ -174,7 +174,7 @@ public class clickCameraCollider : MonoBehaviour
 			main.@object.setVar("empty_MonitorRightClick", true);
 		}
 		// Cameras are enabled only when the main selection has no story controller.
-		if (!((selectedCameraInterface)((GameObject)main.getObject("camsSelectedCam")).GetComponent(typeof(selectedCameraInterface))).getStoryController())
+		if (!((selectedCameraInterface)main.getObject("camsSelectedCam").GetComponent(typeof(selectedCameraInterface))).getStoryController())
 		{
 			main.@object.enableCameras();
 		}
@@ -189,9 +189,9 @@ public class clickCameraCollider : MonoBehaviour
 		if (Input.GetMouseButtonUp(0))
 		{
 			// A mission diary page is hidden before the click is handled.
-			if (((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).getShowWords() == "mission")
+			if (((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).getShowWords() == "mission")
 			{
-				((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide();
+				((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 			}
 			clicked();
 		}

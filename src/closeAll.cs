@@ -15,7 +15,7 @@ public class closeAll : MonoBehaviour
 			GameObject obj = main.getObject("diaryObject");
 			((diaryController)obj.GetComponent(typeof(diaryController))).hide();
 			obj = main.getObject("newspapperClick");
-			((newspapperColliderController)(newspapperColliderController)obj.GetComponent(typeof(newspapperColliderController))).hide();
+			((newspapperColliderController)obj.GetComponent(typeof(newspapperColliderController))).hide();
 			Debug.Log("CloseAll");
 		}
 	}

@@ -13,11 +13,11 @@ public class closePhone : MonoBehaviour
 			main.status = "playing";
 			// Closing the phone moves it to y 20000, which keeps it active but out of view.
 			int num = 20000;
-			Vector3 vector = ((GameObject)main.getObject("Phone")).transform.position;
+			Vector3 vector = main.getObject("Phone").transform.position;
 			float num2 = num;
 			Vector3 vector2;
 			vector.y = vector2.y = num2;
-			((GameObject)main.getObject("Phone")).transform.position = vector2 = vector;
+			main.getObject("Phone").transform.position = vector2 = vector;
 		}
 	}
 

@@ -43,8 +43,8 @@ public class closeSummary : MonoBehaviour
 		Vector3 vector4;
 		vector3.y = vector4.y = num4;
 		main.getObject("blackScreen").transform.position = vector4 = vector3;
-		((blackScreenInterface)((GameObject)main.getObject("blackScreen")).GetComponent(typeof(blackScreenInterface))).setTransparent();
-		((GameObject)main.getObject("Summary")).SetActive(false);
+		((blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface))).setTransparent();
+		main.getObject("Summary").SetActive(false);
 	}
 
 	public virtual void OnMouseOver()

@@ -20,7 +20,7 @@ public class closeTutorialInterface : MonoBehaviour
 		if (Input.GetMouseButtonUp(0))
 		{
 			main.@object.playSound("clickSound");
-			((TutorialController)((GameObject)main.getObject("tutorialController")).GetComponent(typeof(TutorialController))).hide();
+			((TutorialController)main.getObject("tutorialController").GetComponent(typeof(TutorialController))).hide();
 		}
 	}
 

@@ -54,12 +54,12 @@ public class desktopButton : MonoBehaviour
 		// below the last icon position.
 		if (!ownStart)
 		{
-			tlMonitor = (GameObject)main.getObject("monitorTopLeft");
-			brMonitor = (GameObject)main.getObject("monitorBottonRight");
-			maxLeft = ((GameObject)main.getObject("iconPositionsFirst")).transform.position.x;
-			maxRight = ((GameObject)main.getObject("iconPositionsLast")).transform.position.x;
-			maxTop = ((GameObject)main.getObject("iconPositionsFirst")).transform.position.y;
-			maxBottom = ((GameObject)main.getObject("iconPositionsLast")).transform.position.y - 1f;
+			tlMonitor = main.getObject("monitorTopLeft");
+			brMonitor = main.getObject("monitorBottonRight");
+			maxLeft = main.getObject("iconPositionsFirst").transform.position.x;
+			maxRight = main.getObject("iconPositionsLast").transform.position.x;
+			maxTop = main.getObject("iconPositionsFirst").transform.position.y;
+			maxBottom = main.getObject("iconPositionsLast").transform.position.y - 1f;
 			ownStart = true;
 		}
 		// While installing, Update returns early, which also pauses dragging and the click timer
@@ -233,7 +233,7 @@ public class desktopButton : MonoBehaviour
 		}
 		if ((bool)barImage)
 		{
-			((desktopbarController)((GameObject)main.getObject("desktopBar")).GetComponent(typeof(desktopbarController))).addBarButton(type, barImage, barImagePushed);
+			((desktopbarController)main.getObject("desktopBar").GetComponent(typeof(desktopbarController))).addBarButton(type, barImage, barImagePushed);
 		}
 		if (!string.IsNullOrEmpty(param))
 		{

@@ -65,7 +65,7 @@ public class desktopNotificationInterface : MonoBehaviour
 
     public virtual void hideAllNotification()
     {
-        GameObject toRemoveObject = main.getObject("toRemove") as GameObject;
+        GameObject toRemoveObject = main.getObject("toRemove");
 
         // Desactive each notification
         GameObject desktopNotification = main.getObject("desktopNotification");
@@ -93,7 +93,7 @@ public class desktopNotificationInterface : MonoBehaviour
 
     private void updateUnreadMails(notificationInterface ni)
     {
-        int unread = ((EmailController)(main.getObject("Email") as GameObject).GetComponent<EmailController>()).getUnread();
+        int unread = ((EmailController)main.getObject("Email").GetComponent<EmailController>()).getUnread();
         ni.updateNumber(unread);
     }
 

@@ -27,10 +27,10 @@ public class diaryCollider : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             // While any chat is active, a click on the diary is ignored.
-            if (((ChatController)(main.getObject("Chat") as GameObject).GetComponent<ChatController>() as ChatController).actives > 0)
+            if (((ChatController)main.getObject("Chat").GetComponent<ChatController>() as ChatController).actives > 0)
                 return;
 
-            if (((PhoneController)(main.getObject("Phone") as GameObject).GetComponent<PhoneController>() as PhoneController).isActive)
+            if (((PhoneController)main.getObject("Phone").GetComponent<PhoneController>() as PhoneController).isActive)
                 return;
 
             this.openDiary();

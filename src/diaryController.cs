@@ -516,7 +516,7 @@ public class diaryController : MonoBehaviour
         int i = scPointer.getStoryNumber();
         GameObject largeTab = (GameObject)UnityEngine.Object.Instantiate(main.getObject("tplDiaryTabsTab"));
         largeTab.name = "tplDiaryTabsTab" + storyName;
-        GameObject largeTabRoot = main.getObject("DiaryTabs") as GameObject;
+        GameObject largeTabRoot = main.getObject("DiaryTabs");
         largeTab.transform.parent = largeTabRoot.transform;
         Vector3 largeTabPosition = largeTab.transform.localPosition;
         largeTabPosition.y = -0.07f;
@@ -662,7 +662,7 @@ public class diaryController : MonoBehaviour
 
     private void destroyInner()
     {
-        GameObject toRemove = main.getObject("toRemove") as GameObject;
+        GameObject toRemove = main.getObject("toRemove");
         GameObject diaryContent = main.getObject("DiaryContent");
         if (diaryContent.transform.childCount > 0)
         {
@@ -834,7 +834,7 @@ public class diaryController : MonoBehaviour
 
         sc = storyC;
         lastOpenStory = sc;
-        ((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).restartSearch();
+        ((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).restartSearch();
 
         Vector3 indexPosition = main.getObject("DiaryIndex").transform.localPosition;
         indexPosition.x = 0;
@@ -1902,7 +1902,7 @@ public class diaryController : MonoBehaviour
 
         // Closing marks everything seen, which also drops the bold style from newly found words.
         setAllSeen(true);
-        ((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).restartSearch();
+        ((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).restartSearch();
 
         diaryOpen = false;
         state = "hide";
@@ -2053,7 +2053,7 @@ public class diaryController : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0) && !(Time.timeScale <= 0))
         {
-            if (((ChatController)((GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController)) as ChatController).actives > 0)
+            if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).actives > 0)
             {
                 return;
             }
@@ -2158,17 +2158,17 @@ public class diaryController : MonoBehaviour
                 return;
             }
 
-            if (((ChatController)((GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController)) as ChatController).actives > 0)
+            if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).actives > 0)
             {
                 return;
             }
 
-            if (((PhoneController)((GameObject)main.getObject("Phone")).GetComponent(typeof(PhoneController)) as PhoneController).isActive)
+            if (((PhoneController)main.getObject("Phone").GetComponent(typeof(PhoneController)) as PhoneController).isActive)
             {
                 return;
             }
 
-            if (((newspapperColliderController)((GameObject)main.getObject("newspapperClick")).GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen) {
+            if (((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen) {
                 return;
             }
 
@@ -2206,15 +2206,15 @@ public class diaryController : MonoBehaviour
                     return;
                 }
 
-                if (((ChatController)((GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController)) as ChatController).actives > 0)
+                if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).actives > 0)
                 {
                     return;
                 }
 
                 //si se pierde el foco del diario cerrar
-                if (main.getObject("closeAll").activeSelf && ((newspapperColliderController)((GameObject)main.getObject("newspapperClick")).GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen && main.getObject("closeAll").activeSelf)
+                if (main.getObject("closeAll").activeSelf && ((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen && main.getObject("closeAll").activeSelf)
                 {
-                    ((newspapperColliderController)((GameObject)main.getObject("newspapperClick")).GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).hide();
+                    ((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).hide();
                 }
 
                 if (main.getObject("closeAll").activeSelf && diaryOpen && main.getObject("closeAll").activeSelf)

@@ -32,15 +32,15 @@ public class diaryPeopleClick : MonoBehaviour
             if (type == "searchResults" && dataEntity != null)
             {
                 main.winManager.openApp("Browser");
-                ((BrowserController)(main.getObject("Browser") as GameObject).GetComponent<BrowserController>() as BrowserController).openSearchResults(dataEntity);
+                ((BrowserController)main.getObject("Browser").GetComponent<BrowserController>() as BrowserController).openSearchResults(dataEntity);
             }
 
             if (type == "email")
             {
                 main.winManager.openApp("Email");
-                ((desktopButton)(main.getObject("desktopEmail") as GameObject).GetComponent<desktopButton>() as desktopButton).openApp();
+                ((desktopButton)main.getObject("desktopEmail").GetComponent<desktopButton>() as desktopButton).openApp();
 
-                EmailController em = (EmailController)(main.getObject("Email") as GameObject).GetComponent<EmailController>() as EmailController;
+                EmailController em = (EmailController)main.getObject("Email").GetComponent<EmailController>() as EmailController;
                 // mailId and chatId must be keys in data.emails and data.chats.
                 em.sendMail(data.emails[mailId] as System.Collections.Hashtable);
             }
@@ -48,10 +48,10 @@ public class diaryPeopleClick : MonoBehaviour
             if (type == "chat")
             {
                 Debug.Log("INICIO CHAT");
-                ((desktopButton)(main.getObject("desktopChat") as GameObject).GetComponent<desktopButton>() as desktopButton).openApp();
+                ((desktopButton)main.getObject("desktopChat").GetComponent<desktopButton>() as desktopButton).openApp();
                 main.winManager.openApp("Chat");
 
-                ((ChatController)(main.getObject("Chat") as GameObject).GetComponent<ChatController>() as ChatController).setChat(data.chats[chatId] as Hashtable);
+                ((ChatController)main.getObject("Chat").GetComponent<ChatController>() as ChatController).setChat(data.chats[chatId] as Hashtable);
             }
         }
     }

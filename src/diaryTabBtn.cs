@@ -106,7 +106,7 @@ public class diaryTabBtn : MonoBehaviour
 
     public virtual void Start()
     {
-        diaryRef = (diaryController)(main.getObject("diaryObject") as GameObject).GetComponent<diaryController>() as diaryController;
+        diaryRef = (diaryController)main.getObject("diaryObject").GetComponent<diaryController>() as diaryController;
         started = true;
     }
 

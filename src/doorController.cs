@@ -127,7 +127,7 @@ public class doorController : MonoBehaviour {
             }
 
             noteOpen = true;
-            (((main.getObject("popUpBlock") as GameObject).GetComponent(typeof(popUpBlockUI))) as popUpBlockUI).block();
+            ((main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI))) as popUpBlockUI).block();
             main.getObject("doorFeedback").SetActive(true);
             if(noteArray.length >= 3) {
                ((main.getObject("doorFeedback/popUpBg").GetComponent(typeof(SpriteRenderer))) as SpriteRenderer).sprite = popUpBackground3;
@@ -235,7 +235,7 @@ public class doorController : MonoBehaviour {
         main.getObject("doorScars").SetActive(false);
         knockEvent = null;
         knockEventSC = null;
-        (((main.getObject("openDoorImage") as GameObject).GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite) = null;
+        ((main.getObject("openDoorImage").GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite) = null;
     }
     public virtual bool isBusy() {
         return open || knocking;
@@ -417,7 +417,7 @@ public class doorController : MonoBehaviour {
         Texture2D tex = main.loadImage(imageName);
         
         Rect rect = new Rect(0, 0, tex.width, tex.height);
-        GameObject object2Render = (main.getObject("openDoorImage") as GameObject);
+        GameObject object2Render = main.getObject("openDoorImage");
         Sprite sprite  = Sprite.Create(tex,rect,new Vector2(0.5f,0),100);
         
 

@@ -12,7 +12,7 @@ public class doorPopupButton : MonoBehaviour
 
     public virtual void close()
     {
-        ((popUpBlockUI)(main.getObject("popUpBlock") as GameObject).GetComponent<popUpBlockUI>()).unblock();
+        ((popUpBlockUI)main.getObject("popUpBlock").GetComponent<popUpBlockUI>()).unblock();
 
         ((doorController)(this.transform.parent.parent.GetComponent<doorController>())).nextNote();
     }

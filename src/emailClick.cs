@@ -10,7 +10,7 @@ public class emailClick : MonoBehaviour
 
     public virtual void open()
     {
-        ((EmailController)(main.getObject("Email") as GameObject).GetComponent<EmailController>() as EmailController).openMail(mailData);
+        ((EmailController)main.getObject("Email").GetComponent<EmailController>() as EmailController).openMail(mailData);
     }
 
     /// <summary>

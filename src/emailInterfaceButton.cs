@@ -11,7 +11,7 @@ public class emailInterfaceButton : MonoBehaviour
 
     public virtual void Start()
     {
-        emailControllerRef = (EmailController)(main.getObject("Email") as GameObject).GetComponent<EmailController>() as EmailController;
+        emailControllerRef = (EmailController)main.getObject("Email").GetComponent<EmailController>() as EmailController;
     }
 
     public virtual void Update()

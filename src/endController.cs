@@ -178,7 +178,7 @@ public class EndController : MonoBehaviour
             showEnd = true;
             selectedEnd = end;
             endData = JSONUtils.ParseJSON(main.getResourceFile("endings.json"));
-            GameObject gameObject = main.getObject("toRemove") as GameObject;
+            GameObject gameObject = main.getObject("toRemove");
             GameObject gameObject2 = main.getObject("endingContainer");
             if (gameObject2.transform.childCount > 0)
             {
@@ -342,12 +342,12 @@ public class EndController : MonoBehaviour
 
     private void closeAll()
     {
-        ((main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as
+        (main.getObject("diaryObject").GetComponent(typeof(diaryController)) as
             diaryController).hide();
         main.getObject("moveController").SetActive(false);
         main.@object.events.emptyQueue();
-        ((main.getObject("door") as GameObject).GetComponent(typeof(doorController)) as doorController).stop();
-        ((main.getObject("phoneObjectManager") as GameObject).GetComponent(typeof(phoneInterface)) as phoneInterface).stop();
+        (main.getObject("door").GetComponent(typeof(doorController)) as doorController).stop();
+        (main.getObject("phoneObjectManager").GetComponent(typeof(phoneInterface)) as phoneInterface).stop();
         (main.getObject("desktopNotification").GetComponent(typeof(desktopNotificationInterface)) as
             desktopNotificationInterface).hideAllNotification();
         (main.getObject("parpados").GetComponent(typeof(TiredEffectManager)) as TiredEffectManager).stop();

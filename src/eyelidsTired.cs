@@ -104,7 +104,7 @@ public class eyelidsTired : MonoBehaviour {
 			}
 
 			if (mapaBits >= 1) {
-				((mixerController)((GameObject)main.getObject("sounds")).GetComponent(typeof(mixerController))).disableCutoff();
+				((mixerController)main.getObject("sounds").GetComponent(typeof(mixerController))).disableCutoff();
 				
 				eyelidsStatus = "";
 				// Fresh random delay, as in Start, for the next effect.

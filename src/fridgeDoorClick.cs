@@ -21,18 +21,18 @@ public class fridgeDoorClick : MonoBehaviour
         // FridgeBlock is turned on with the open door so that clicks outside the fridge reach
         // fridgeOutsieClick and close it.
         main.getObject("fridgeBlock").SetActive(true);
-        (main.getObject("fridgeDoorOpen") as GameObject).SetActive(true);
-        (main.getObject("fridgeContent") as GameObject).SetActive(true);
-        (main.getObject("fridgeBadges") as GameObject).SetActive(false);
-        (main.getObject("fridgeDoorClose") as GameObject).SetActive(false);
+        main.getObject("fridgeDoorOpen").SetActive(true);
+        main.getObject("fridgeContent").SetActive(true);
+        main.getObject("fridgeBadges").SetActive(false);
+        main.getObject("fridgeDoorClose").SetActive(false);
 
 
 
         main.@object.playSound("abrirNeveraSound");
-        ((main.getObject("sounds") as GameObject).GetComponent(typeof(mixerController)) as mixerController).abrirNevera();
+        (main.getObject("sounds").GetComponent(typeof(mixerController)) as mixerController).abrirNevera();
 
         // The heart prize shows only while the fridge is open, so close() hides it again.
-        if (true.Equals(((main.getObject("prizeHolder") as GameObject).GetComponent(typeof(prizeController)) as prizeController).getPrize("empty_corazon1")))
+        if (true.Equals((main.getObject("prizeHolder").GetComponent(typeof(prizeController)) as prizeController).getPrize("empty_corazon1")))
             main.getObject("prizeHolderItems/corazon1").SetActive(true);
 
 
@@ -45,17 +45,17 @@ public class fridgeDoorClick : MonoBehaviour
     {
 
         main.getObject("fridgeBlock").SetActive(false);
-        (main.getObject("fridgeDoorOpen") as GameObject).SetActive(false);
-        (main.getObject("fridgeContent") as GameObject).SetActive(false);
-        (main.getObject("fridgeDoorClose") as GameObject).SetActive(true);
-        (main.getObject("fridgeBadges") as GameObject).SetActive(true);
+        main.getObject("fridgeDoorOpen").SetActive(false);
+        main.getObject("fridgeContent").SetActive(false);
+        main.getObject("fridgeDoorClose").SetActive(true);
+        main.getObject("fridgeBadges").SetActive(true);
 
 
 
         main.@object.playSound("cerrarNeveraSound");
-        ((main.getObject("sounds") as GameObject).GetComponent(typeof(mixerController)) as mixerController).cerrarNevera();
+        (main.getObject("sounds").GetComponent(typeof(mixerController)) as mixerController).cerrarNevera();
 
-        if (true.Equals(((main.getObject("prizeHolder") as GameObject).GetComponent(typeof(prizeController)) as prizeController).getPrize("empty_corazon1")))
+        if (true.Equals((main.getObject("prizeHolder").GetComponent(typeof(prizeController)) as prizeController).getPrize("empty_corazon1")))
             main.getObject("prizeHolderItems/corazon1").SetActive(false);
 
 

@@ -180,7 +180,7 @@ public class keywordInterface : MonoBehaviour
 						}
 						else
 						{
-							((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).addToQueue(sc.getStoryId(), actionObject);
+							((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).addToQueue(sc.getStoryId(), actionObject);
 							sc.addMiscData($"action{name}", "true");
 						}
 						((KeywordActionInterface)actionObject.GetComponent(typeof(KeywordActionInterface))).keyword = this;
@@ -347,9 +347,9 @@ public class keywordInterface : MonoBehaviour
 	
 	public virtual void playVideo()
 	{
-		((desktopButton)((GameObject)main.getObject("desktopVideoplayer")).GetComponent(typeof(desktopButton))).openApp();
-		((VideoplayerController)((GameObject)main.getObject("Videoplayer")).GetComponent(typeof(VideoplayerController))).loadVideo(sc.getRecordedVideo(), sc.getStoryId(), sc);
-		((diaryController)((GameObject)((GameObject)main.getObject("diaryObject") as GameObject)).GetComponent(typeof(diaryController))).hide();
+		((desktopButton)main.getObject("desktopVideoplayer").GetComponent(typeof(desktopButton))).openApp();
+		((VideoplayerController)main.getObject("Videoplayer").GetComponent(typeof(VideoplayerController))).loadVideo(sc.getRecordedVideo(), sc.getStoryId(), sc);
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 	}
 	
 	/// <summary>
@@ -404,8 +404,8 @@ public class keywordInterface : MonoBehaviour
 		{
 			return;
 		}
-		((diaryController)((GameObject)((GameObject)main.getObject("diaryObject") as GameObject)).GetComponent(typeof(diaryController))).keywordOver(null);
-		((BrowserController)((GameObject)((GameObject)main.getObject("Browser") as GameObject)).GetComponent(typeof(BrowserController))).searchScreenOver(null);
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).keywordOver(null);
+		((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).searchScreenOver(null);
 	}
 	
 	/// <summary>
@@ -414,8 +414,8 @@ public class keywordInterface : MonoBehaviour
 	/// </summary>
 	public virtual void click()
 	{
-		((safetyNetController)((GameObject)main.getObject("safetyNet")).GetComponent(typeof(safetyNetController))).diarySearch();
-		((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).closeOpenQuestion();
+		((safetyNetController)main.getObject("safetyNet").GetComponent(typeof(safetyNetController))).diarySearch();
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).closeOpenQuestion();
 		if ((bool) (TextMeshProUGUI)GetComponent(typeof(TextMeshProUGUI)))
 		{
 			if (((keywordInterface)GetComponent(typeof(keywordInterface))).isMain)
@@ -434,7 +434,7 @@ public class keywordInterface : MonoBehaviour
 				((TextMeshProUGUI)GetComponent(typeof(TextMeshProUGUI))).fontStyle = FontStyles.Normal;
 			}
 		}
-		if (!((diaryController)((GameObject)((GameObject)main.getObject("diaryObject") as GameObject)).GetComponent(typeof(diaryController))).keywordClick(this))
+		if (!((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).keywordClick(this))
 		{
 			if (isImage)
 			{
@@ -448,8 +448,8 @@ public class keywordInterface : MonoBehaviour
 					Hashtable storyData = sc.getStoryData();
 					Hashtable keywords = storyData[(object)"keywords"] as Hashtable;
 					Hashtable keywordData = (Hashtable)Boo.Lang.Runtime.RuntimeServices.Coerce(keywords[(object)id],typeof(Hashtable));
-					((desktopButton)((GameObject)main.getObject("desktopBrowser")).GetComponent(typeof(desktopButton))).openApp();
-					((BrowserController)((GameObject)((GameObject)main.getObject("Browser") as GameObject)).GetComponent(typeof(BrowserController))).openSearchScreen(this);
+					((desktopButton)main.getObject("desktopBrowser").GetComponent(typeof(desktopButton))).openApp();
+					((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).openSearchScreen(this);
 				}
 			}
 		}
@@ -465,7 +465,7 @@ public class keywordInterface : MonoBehaviour
 		{
 			redimerSprite.OnMouseOver();
 		}
-		((diaryController)((GameObject)((GameObject)main.getObject("diaryObject") as GameObject)).GetComponent(typeof(diaryController))).keywordOver(this);
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).keywordOver(this);
 		// A click fires when the left button is released over the keyword; otherwise a text
 		// keyword updates the browser search hover.
 		if (Input.GetMouseButtonUp(0))
@@ -486,7 +486,7 @@ public class keywordInterface : MonoBehaviour
 			{
 				return;
 			}
-			((BrowserController)((GameObject)((GameObject)main.getObject("Browser") as GameObject)).GetComponent(typeof(BrowserController))).searchScreenOver(this);
+			((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).searchScreenOver(this);
 		}
 	}
 	
@@ -507,7 +507,7 @@ public class keywordInterface : MonoBehaviour
 		}
 		info["word"] = text;
 		info["storyController"] = sc;
-		((DiaryMenuInterface)((GameObject)main.getObject("DiaryMenu")).GetComponent(typeof(DiaryMenuInterface))).show(transform.position, info);
+		((DiaryMenuInterface)main.getObject("DiaryMenu").GetComponent(typeof(DiaryMenuInterface))).show(transform.position, info);
 	}
 	
 	public virtual void Main()

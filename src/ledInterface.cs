@@ -163,7 +163,7 @@ public class ledInterface : MonoBehaviour
 		if (Input.GetMouseButtonUp (0)) {
 
 			// Sólo deja clickar si no hay una advertencia sobre la pantalla
-			if (main.getObject ("recSquare") && ((GameObject)main.getObject ("recSquare")).activeInHierarchy) {
+			if (main.getObject ("recSquare") && main.getObject ("recSquare").activeInHierarchy) {
 				main.playSoundFromResources ("ClickInvalido");
 				return;
 			}
@@ -173,8 +173,8 @@ public class ledInterface : MonoBehaviour
 				return;
 			}
 
-			if(((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).getShowWords() == "mission"){
-				((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide ();
+			if(((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).getShowWords() == "mission"){
+				((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide ();
 			}
 			startBlink ();
 
@@ -191,14 +191,14 @@ public class ledInterface : MonoBehaviour
 		if (Input.GetMouseButtonUp (1)) {
 
 			// Sólo deja clickar si no hay una advertencia sobre la pantalla
-			if (main.getObject ("recSquare") && ((GameObject)main.getObject ("recSquare")).activeInHierarchy) {
+			if (main.getObject ("recSquare") && main.getObject ("recSquare").activeInHierarchy) {
 				main.playSoundFromResources ("ClickInvalido");
 				return;
 			}
 
 			// Si la última cámara mostrada permite cámara secundaria y la que se está mostrando actualmente (que es de donde han salido) es la solicitada, se cierra la secundaria
-			if ( ((secondarySelectedCameraInterface)((GameObject)main.getObject ("camsSecondarySelectedCam")).GetComponent (typeof(secondarySelectedCameraInterface))).getStoryController () && ((GameObject)script.gameObject).name == ((secondarySelectedCameraInterface)((GameObject)main.getObject ("camsSecondarySelectedCam")).GetComponent (typeof(secondarySelectedCameraInterface))).getScene().name) {
-				((secondarySelectedCameraInterface)((GameObject)main.getObject ("camsSecondarySelectedCam")).GetComponent (typeof(secondarySelectedCameraInterface))).clicked ();
+			if ( ((secondarySelectedCameraInterface)main.getObject ("camsSecondarySelectedCam").GetComponent (typeof(secondarySelectedCameraInterface))).getStoryController () && ((GameObject)script.gameObject).name == ((secondarySelectedCameraInterface)main.getObject ("camsSecondarySelectedCam").GetComponent (typeof(secondarySelectedCameraInterface))).getScene().name) {
+				((secondarySelectedCameraInterface)main.getObject ("camsSecondarySelectedCam").GetComponent (typeof(secondarySelectedCameraInterface))).clicked ();
 
 			} 
 			// Si es la cámara principal la que se pide

@@ -19,11 +19,11 @@ public class mailReplyInterface : MonoBehaviour
 	/// </summary>
 	public virtual void OnMouseOver(){
 		if (Input.GetMouseButtonUp (0)) {
-			((GameObject)main.getObject ("emailReplySend")).SetActive (true);
-			((sendEmailInterface)((GameObject)main.getObject ("emailReplySend")).GetComponent (typeof(sendEmailInterface))).data = data;
-			((sendEmailInterface)((GameObject)main.getObject ("emailReplySend")).GetComponent (typeof(sendEmailInterface))).dataToBeReplied = parentData;
-			((TextMeshPro)((GameObject)main.getObject ("emailReplySubject")).GetComponent (typeof(TextMeshPro))).text = main.@object.getString (data ["subject"] as string);
-			((TextMeshPro)((GameObject)main.getObject ("emailReplyMail")).GetComponent (typeof(TextMeshPro))).text = main.@object.getString (data ["text"] as string);
+			main.getObject ("emailReplySend").SetActive (true);
+			((sendEmailInterface)main.getObject ("emailReplySend").GetComponent (typeof(sendEmailInterface))).data = data;
+			((sendEmailInterface)main.getObject ("emailReplySend").GetComponent (typeof(sendEmailInterface))).dataToBeReplied = parentData;
+			((TextMeshPro)main.getObject ("emailReplySubject").GetComponent (typeof(TextMeshPro))).text = main.@object.getString (data ["subject"] as string);
+			((TextMeshPro)main.getObject ("emailReplyMail").GetComponent (typeof(TextMeshPro))).text = main.@object.getString (data ["text"] as string);
 		}
 	}
 

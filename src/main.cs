@@ -617,7 +617,7 @@ public class main : UnityEngine.MonoBehaviour {
 			var haveVideo = false;
 			if (toBool(res["ifVideo"])) {
 				var videoId = sc.getStoryId()+"."+res["ifVideo"];
-				var recordings = ((MonitorCamerasController)((GameObject)getObject("MonitorCameras")).GetComponent(typeof(MonitorCamerasController))).getRecordings();
+				var recordings = ((MonitorCamerasController)getObject("MonitorCameras").GetComponent(typeof(MonitorCamerasController))).getRecordings();
 				foreach(Hashtable recordData in recordings) {
 					var data = recordData["data"] as string;
 					if (data == videoId) {
@@ -633,7 +633,7 @@ public class main : UnityEngine.MonoBehaviour {
 			haveVideo = false;
 			if (toBool(res["ifNotVideo"])) {
 				var videoId = sc.getStoryId()+"."+res["ifNotVideo"];
-				var recordings = ((MonitorCamerasController)((GameObject)getObject("MonitorCameras")).GetComponent(typeof(MonitorCamerasController))).getRecordings();
+				var recordings = ((MonitorCamerasController)getObject("MonitorCameras").GetComponent(typeof(MonitorCamerasController))).getRecordings();
 				foreach(Hashtable recordData in recordings) {
 					var data = recordData["data"] as string;
 					if (data == videoId) {
@@ -841,11 +841,11 @@ public class main : UnityEngine.MonoBehaviour {
 
 	public void playSound(string s) {
 		if (endingGame && s!="clickSound" && s!="monosFinalSonido") return;
-		((AudioSource)((object)getObject(s) as GameObject).GetComponent(typeof(AudioSource))).Play();
+		((AudioSource)getObject(s).GetComponent(typeof(AudioSource))).Play();
 	}
 
 	public void stopSound(string s) {
-		((AudioSource)((object)getObject(s) as GameObject).GetComponent(typeof(AudioSource))).Stop();
+		((AudioSource)getObject(s).GetComponent(typeof(AudioSource))).Stop();
 	}
 
 	public void setVar(string id, int val) {
@@ -875,17 +875,17 @@ public class main : UnityEngine.MonoBehaviour {
 		var shadowPosition = getObject("textCameraShadow").transform.position;
 		shadowPosition.x = 20000;
 		getObject("textCameraShadow").transform.position = shadowPosition;
-		((TextMeshPro)((object)getObject("textCamera") as GameObject).GetComponent(typeof(TextMeshPro))).text = string.Empty;
-		((TextMeshPro)((object)getObject("textCameraShadow") as GameObject).GetComponent(typeof(TextMeshPro))).text = string.Empty;
+		((TextMeshPro)getObject("textCamera").GetComponent(typeof(TextMeshPro))).text = string.Empty;
+		((TextMeshPro)getObject("textCameraShadow").GetComponent(typeof(TextMeshPro))).text = string.Empty;
 	}
 
 	public static void clearText(GameObject go) {
 		if (!selectedCamera) return;
 		if (go!=selectedCamera) return;
 
-		((TextMeshPro)((object)getObject("textCamera") as GameObject).GetComponent(typeof(TextMeshPro))).text = string.Empty;
-		((TextMeshPro)((object)getObject("textCameraShadow") as GameObject).GetComponent(typeof(TextMeshPro))).text = string.Empty;
-		((TextController)((object)getObject("textCamera") as GameObject).GetComponent(typeof(TextController))).empty();
+		((TextMeshPro)getObject("textCamera").GetComponent(typeof(TextMeshPro))).text = string.Empty;
+		((TextMeshPro)getObject("textCameraShadow").GetComponent(typeof(TextMeshPro))).text = string.Empty;
+		((TextController)getObject("textCamera").GetComponent(typeof(TextController))).empty();
 		var textPosition = getObject("textCamera").transform.position;
 		textPosition.x = 20000;
 		getObject("textCamera").transform.position = textPosition;
@@ -909,16 +909,16 @@ public class main : UnityEngine.MonoBehaviour {
 		if (pivot=="left") {
 			((TextContainer)getObject("textCamera").GetComponent(typeof(TextContainer))).anchorPosition = TMPro.TextContainerAnchors.Left;
 			((TextContainer)getObject("textCameraShadow").GetComponent(typeof(TextContainer))).anchorPosition = TMPro.TextContainerAnchors.Left;
-			((TextMeshPro)((object)getObject("textCamera") as GameObject).GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Left;
-			((TextMeshPro)((object)getObject("textCameraShadow") as GameObject).GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Left;
+			((TextMeshPro)getObject("textCamera").GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Left;
+			((TextMeshPro)getObject("textCameraShadow").GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Left;
 		} else {
 			((TextContainer)getObject("textCamera").GetComponent(typeof(TextContainer))).anchorPosition = TMPro.TextContainerAnchors.Middle;
 			((TextContainer)getObject("textCameraShadow").GetComponent(typeof(TextContainer))).anchorPosition = TMPro.TextContainerAnchors.Middle;
-			((TextMeshPro)((object)getObject("textCamera") as GameObject).GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Center;
-			((TextMeshPro)((object)getObject("textCameraShadow") as GameObject).GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Center;
+			((TextMeshPro)getObject("textCamera").GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Center;
+			((TextMeshPro)getObject("textCameraShadow").GetComponent(typeof(TextMeshPro))).alignment = TMPro.TextAlignmentOptions.Center;
 
 		}
-		var tc = (TextController)((object)getObject("textCamera") as GameObject).GetComponent(typeof(TextController));
+		var tc = (TextController)getObject("textCamera").GetComponent(typeof(TextController));
 		tc.setText(text,(storyController)((Transform)go.transform.parent).GetComponent(typeof(storyController)));
 
 		var app = winManager.getForegroundApp() as AppController;
@@ -927,8 +927,8 @@ public class main : UnityEngine.MonoBehaviour {
 			(((object)getObject("tutorialController").GetComponent(typeof(TutorialController))) as TutorialController).addWords(tc.clickableWords,tc.clickableWordsArray);
 		}
 
-		var newText = ((TextMeshPro)((object)getObject("textCamera") as GameObject).GetComponent(typeof(TextMeshPro))).text;
-		((TextController)((object)getObject("textCameraShadow") as GameObject).GetComponent(typeof(TextController))).setText(text,(storyController)((Transform)go.transform.parent).GetComponent(typeof(storyController)));
+		var newText = ((TextMeshPro)getObject("textCamera").GetComponent(typeof(TextMeshPro))).text;
+		((TextController)getObject("textCameraShadow").GetComponent(typeof(TextController))).setText(text,(storyController)((Transform)go.transform.parent).GetComponent(typeof(storyController)));
 
 		var textTopLeft = getObject("textCameraTopLeft").transform.localPosition;
 		var textBottomRight = getObject("textCameraBottomRight").transform.localPosition;
@@ -1064,7 +1064,7 @@ public class main : UnityEngine.MonoBehaviour {
 		var positionY = 0;
 
 		var maxWidth = (int)Mathf.Ceil(Mathf.Sqrt(totalCameras));
-		var storiesContainer = (object)getObject("storiesContainer") as GameObject;
+		var storiesContainer = getObject("storiesContainer");
 
 		var startX = (-10000-(camWidth*(maxWidth*1.0f/2)))+camWidth/2;
 		var startY = (-10000+(camHeight*(maxWidth*1.0f/2)))-camHeight/2;
@@ -1088,12 +1088,12 @@ public class main : UnityEngine.MonoBehaviour {
 			}
 		}
 
-		var camerasCam = (Camera)((object)getObject("camerasCam") as GameObject).GetComponent(typeof(Camera));
+		var camerasCam = (Camera)getObject("camerasCam").GetComponent(typeof(Camera));
 		camerasCam.orthographicSize = 174*maxWidth/2;
 		camerasCam.targetTexture = new RenderTexture(8*(int)camWidth,8*(int)camHeight,24);
 
 		@object.enableCameras();
-		((MonitorCamerasController)((object)getObject("MonitorCameras") as GameObject).GetComponent(typeof(MonitorCamerasController))).updateCameraMatrix();
+		((MonitorCamerasController)getObject("MonitorCameras").GetComponent(typeof(MonitorCamerasController))).updateCameraMatrix();
 	}
 
 	public void testtest(Hashtable d){
@@ -1457,7 +1457,7 @@ public class main : UnityEngine.MonoBehaviour {
 	public void moveBackground(object dir, bool force) {
 		if (isMoving && !force) return;
 		if (isEqual(camDirection,dir)) return;
-		((mixerController)((object)getObject("sounds") as GameObject).GetComponent(typeof(mixerController))).move((string)dir);
+		((mixerController)getObject("sounds").GetComponent(typeof(mixerController))).move((string)dir);
 		if (isEqual(dir,"right")) {
 			safetyNetComponent.moveToKitchen();
 			tutorialComponent.moveToKitchen();
@@ -1619,7 +1619,7 @@ public class main : UnityEngine.MonoBehaviour {
 		var data = File.ReadAllText(UnityEngine.Application.dataPath+"/Resources/version.txt");
 		var dataVersion = data.Split(new char[] {' '});
 		gameVersion = dataVersion[0];
-		if (getObject("sounds")) ((mixerController)((object)getObject("sounds") as GameObject).GetComponent(typeof(mixerController))).updateVolumes();
+		if (getObject("sounds")) ((mixerController)getObject("sounds").GetComponent(typeof(mixerController))).updateVolumes();
 		@object = this;
 		lang = (LangController)GameObject.Find("LangManager").GetComponent(typeof(LangController));
 		lang.reloadStrings();
@@ -1709,7 +1709,7 @@ public class main : UnityEngine.MonoBehaviour {
 		storiesControllers = new Hashtable();
 
 		cams = new UnityScript.Lang.Array();
-		((object)getObject("fridgeDoorOpen") as GameObject).SetActive(false);
+		getObject("fridgeDoorOpen").SetActive(false);
 		mouse = (GameObject)GameObject.Find("mouse");
 		mainCamera = (Camera)GameObject.Find("MainCamera").GetComponent(typeof(Camera));
 		clockText = (TextMesh)GameObject.Find("clock").GetComponent(typeof(TextMesh));
@@ -1830,7 +1830,7 @@ public class main : UnityEngine.MonoBehaviour {
 
 	void endDay2() {
 		var dl = this;
-		var summaryText = (TextMeshPro)((object)getObject("summaryText") as GameObject).GetComponent(typeof(TextMeshPro));
+		var summaryText = (TextMeshPro)getObject("summaryText").GetComponent(typeof(TextMeshPro));
 		var summaryColor = summaryText.color;
 		summaryColor.a = blackScreenInterfaceComponent.getAlphaState();
 		summaryText.color = summaryColor;
@@ -1842,7 +1842,7 @@ public class main : UnityEngine.MonoBehaviour {
 				@object.getStory(item).removeMonkeyBrench();
 			}
 			waitingCams = new UnityScript.Lang.Array();
-			((MonitorCamerasController)((object)getObject("MonitorCameras") as GameObject).GetComponent(typeof(MonitorCamerasController))).fixTexts();
+			((MonitorCamerasController)getObject("MonitorCameras").GetComponent(typeof(MonitorCamerasController))).fixTexts();
 			var newspapper = getObject("newspapperObject");
 			((newspapperColliderController)getObject("newspapperClick").GetComponent(typeof(newspapperColliderController))).hide();
 			newCamsChecked = false;
@@ -1855,7 +1855,7 @@ public class main : UnityEngine.MonoBehaviour {
 			if (day+1 == 16) {
 				worksControllerComponent.removeWorks();
 			} else dl.regenerateWorks();
-			((NewspapperController)((object)getObject("Newspapper") as GameObject).GetComponent(typeof(NewspapperController))).generateNews(day);
+			((NewspapperController)getObject("Newspapper").GetComponent(typeof(NewspapperController))).generateNews(day);
 			endingDay = false;
 			((MailmanController)getObject("MailmanController").GetComponent(typeof(MailmanController))).check();
 			((Animator)getObject("floppy").GetComponent(typeof(Animator))).Play("brillaFin");
@@ -1871,7 +1871,7 @@ public class main : UnityEngine.MonoBehaviour {
 	void endDay(int currentDay) {
 		var a = true;
 		var hasTutorial = false;
-		var summaryText = (TextMeshPro)((object)getObject("summaryText") as GameObject).GetComponent(typeof(TextMeshPro));
+		var summaryText = (TextMeshPro)getObject("summaryText").GetComponent(typeof(TextMeshPro));
 		var summaryColor = summaryText.color;
 		summaryColor.a = 0;
 		summaryText.color = summaryColor;
@@ -1879,7 +1879,7 @@ public class main : UnityEngine.MonoBehaviour {
 		if (currentDay+1==6) {
 			hasTutorial = true;
 			if (totalCameras<9) a = false;
-			else ((levelController)(object)getObject("MonitorRightMenuLevelImage").GetComponent(typeof(levelController))).setLevel(2);
+			else ((levelController)getObject("MonitorRightMenuLevelImage").GetComponent(typeof(levelController))).setLevel(2);
 			if (toBool(genericConfig["demoMode"])) {
 				a = false;
 			}
@@ -1887,7 +1887,7 @@ public class main : UnityEngine.MonoBehaviour {
 		if (currentDay+1==11) {
 			hasTutorial = true;
 			if (totalCameras<16) a = false;
-			else ((levelController)(object)getObject("MonitorRightMenuLevelImage").GetComponent(typeof(levelController))).setLevel(3);
+			else ((levelController)getObject("MonitorRightMenuLevelImage").GetComponent(typeof(levelController))).setLevel(3);
 		}
 		if (currentDay+1==16 && !toBool(@object.getVar("empty_finalPlanta"))) {
 			if (totalCameras<25) {
@@ -1914,7 +1914,7 @@ public class main : UnityEngine.MonoBehaviour {
 			forceSave = true;
 			if (@object.fbi) preEndGame("evaluationPostFbi"); else preEndGame("evaluationPreFbi");
 		}
-		((object)getObject("Summary") as GameObject).SetActive(true);
+		getObject("Summary").SetActive(true);
 		pauseClockGO.setDisabled();
 		ownLog.write("ENDDAY DAY:"+currentDay+" TIME:"+totalDayTime);
 		monkeyDay += 1;
@@ -1982,23 +1982,23 @@ public class main : UnityEngine.MonoBehaviour {
 		}
 		text = text.Replace("[daysLandlord]",landlord);
 		computerVisible = false;
-		((object)(diaryController)((object)getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController)) as diaryController).hide();
+		((object)(diaryController)getObject("diaryObject").GetComponent(typeof(diaryController)) as diaryController).hide();
 		summaryText.text = text;
 		
 		lastSummary = day;
 		var initPosY0 = 39;
-		var summaryPosition = ((object)getObject("Summary") as GameObject).transform.position;
+		var summaryPosition = getObject("Summary").transform.position;
 		summaryPosition.y = initPosY0;
-		((object)getObject("Summary") as GameObject).transform.position = summaryPosition;
+		getObject("Summary").transform.position = summaryPosition;
 		var initPosX0 = getObject("MainCamera").transform.position.x;
-		summaryPosition = ((object)getObject("Summary") as GameObject).transform.position;
+		summaryPosition = getObject("Summary").transform.position;
 		summaryPosition.x = initPosX0;
-		((object)getObject("Summary") as GameObject).transform.position = summaryPosition;
+		getObject("Summary").transform.position = summaryPosition;
 		if (currentDay+1==6 && toBool(genericConfig["demoMode"])) {
 			var initPostX = 20000;
-			summaryPosition = ((object)getObject("Summary") as GameObject).transform.position;
+			summaryPosition = getObject("Summary").transform.position;
 			summaryPosition.x = initPostX;
-			((object)getObject("Summary") as GameObject).transform.position = summaryPosition;
+			getObject("Summary").transform.position = summaryPosition;
 		}
 		status = "summary";
 	}
@@ -2009,7 +2009,7 @@ public class main : UnityEngine.MonoBehaviour {
 	public void addClubWarning() {
 		totalClubWarnings += 1;
 		if (totalClubWarnings>2) {
-			if (@object.fbi) ((EndController)(object)getObject("endingGame").GetComponent(typeof(EndController))).setPreEnd("failuresPostFbi"); else ((EndController)(object)getObject("endingGame").GetComponent(typeof(EndController))).setPreEnd("failuresPreFbi");
+			if (@object.fbi) ((EndController)getObject("endingGame").GetComponent(typeof(EndController))).setPreEnd("failuresPostFbi"); else ((EndController)getObject("endingGame").GetComponent(typeof(EndController))).setPreEnd("failuresPreFbi");
 		} else {
 			var eventList = new UnityScript.Lang.Array();
 			var event_ = new Hashtable();
@@ -2065,7 +2065,7 @@ public class main : UnityEngine.MonoBehaviour {
 				var go = new GameObject(sc);
 				go.transform.parent = soundContainer.transform;
 				AudioSource audio = go.AddComponent(typeof(AudioSource)) as AudioSource;
-				audio.outputAudioMixerGroup = ((AudioSource)(object)getObject("soundTemplate").GetComponent(typeof(AudioSource))).outputAudioMixerGroup;
+				audio.outputAudioMixerGroup = ((AudioSource)getObject("soundTemplate").GetComponent(typeof(AudioSource))).outputAudioMixerGroup;
 				audio.clip = sound;
 				audio.volume = vol;
 				audio.Play();
@@ -2162,7 +2162,7 @@ public class main : UnityEngine.MonoBehaviour {
 		var script = (storiesControllers[id] as storyController);
 		script.setStory(data.newStories[storyName] as Hashtable,posIndex,forceStart);
 		
-		if (storyName != "empty") ((diaryController)((object)getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController))).addSnapshot(script);
+		if (storyName != "empty") ((diaryController)getObject("diaryObject").GetComponent(typeof(diaryController))).addSnapshot(script);
 
 		var storiesContainer = getObject("storiesContainer");
 		storyObject.transform.parent = storiesContainer.transform;
@@ -2212,8 +2212,8 @@ public class main : UnityEngine.MonoBehaviour {
 		getObject("chatMyImage"+selectedProfile).SetActive(true);
 		PlayerPrefs.SetString("profile",null);
 
-		((levelController)(object)getObject("MonitorRightMenuLevelImage").GetComponent(typeof(levelController))).setLevel(1);
-		((VideoplayerController)(object)getObject("Videoplayer").GetComponent(typeof(VideoplayerController))).restart();
+		((levelController)getObject("MonitorRightMenuLevelImage").GetComponent(typeof(levelController))).setLevel(1);
+		((VideoplayerController)getObject("Videoplayer").GetComponent(typeof(VideoplayerController))).restart();
 		points = 0;
 		pointsMission = 0;
 		FridgeController.vecesComido = 0;
@@ -2241,7 +2241,7 @@ public class main : UnityEngine.MonoBehaviour {
 		if (toBool(genericConfig["shopInstalled"])) ((installAppInterface)getObject("desktopShop").GetComponent(typeof(installAppInterface))).forceInstall();
 		yield return null;
 		regenerateWorks();
-		((NewspapperController)((object)getObject("Newspapper") as GameObject).GetComponent(typeof(NewspapperController))).generateNews(0);
+		((NewspapperController)getObject("Newspapper").GetComponent(typeof(NewspapperController))).generateNews(0);
 		((MailmanController)getObject("MailmanController").GetComponent(typeof(MailmanController))).init();
 		checkConfigQueue();
 		ready = true;
@@ -2300,9 +2300,9 @@ public class main : UnityEngine.MonoBehaviour {
         diaryObjectGO = getObject("diaryObject");
         pauseClockGO = (ClockInterface)getObject("relojPausa").GetComponent(typeof(ClockInterface));
         pauseClockGO.setEnabled();
-        background1AudioController = (object)(AudioController)((object)getObject("fondo1Sound") as GameObject).GetComponent(typeof(AudioController)) as AudioController;
-        background2AudioController = (object)(AudioController)((object)getObject("fondo2Sound") as GameObject).GetComponent(typeof(AudioController)) as AudioController;
-        soundsAudioController = (object)(AudioController)((object)getObject("sounds") as GameObject).GetComponent(typeof(AudioController)) as AudioController;
+        background1AudioController = (object)(AudioController)getObject("fondo1Sound").GetComponent(typeof(AudioController)) as AudioController;
+        background2AudioController = (object)(AudioController)getObject("fondo2Sound").GetComponent(typeof(AudioController)) as AudioController;
+        soundsAudioController = (object)(AudioController)getObject("sounds").GetComponent(typeof(AudioController)) as AudioController;
         var maxDay = toFloat((genericConfig["backgroundVolumes"] as Hashtable)["maxDay"]);
 		var minDay = toFloat((genericConfig["backgroundVolumes"] as Hashtable)["minDay"]);
 
@@ -2310,7 +2310,7 @@ public class main : UnityEngine.MonoBehaviour {
         maxDay = toFloat((genericConfig["backgroundVolumes"] as Hashtable)["maxNight"]);
         minDay = toFloat((genericConfig["backgroundVolumes"] as Hashtable)["minNight"]);
         background2AudioController.setValues(minDay,maxDay);
-        musicController = (object)(AudioController)((object)getObject("music") as GameObject).GetComponent(typeof(AudioController)) as AudioController;
+        musicController = (object)(AudioController)getObject("music").GetComponent(typeof(AudioController)) as AudioController;
         
 		var news = genericConfig["news"] as UnityScript.Lang.Array;
 		if (toBool(genericConfig["demoMode"])) newspapperControllerComponent.setSelectedPath(genericConfig["demoNews"] as Hashtable);
@@ -2329,7 +2329,7 @@ public class main : UnityEngine.MonoBehaviour {
 		getObject("Summary").SetActive(false);
 		if (!done) ((firstdayController)getObject("firstdayContainer").GetComponent(typeof(firstdayController))).active();
 		else firstdayContainerGO.SetActive(false);
-		((mixerController)((object)getObject("sounds") as GameObject).GetComponent(typeof(mixerController))).toUp();
+		((mixerController)getObject("sounds").GetComponent(typeof(mixerController))).toUp();
 	}
 	
 
@@ -2425,22 +2425,22 @@ public class main : UnityEngine.MonoBehaviour {
 		menuPosition.y = 0;
 		getObject("menu").transform.position = menuPosition;
 		((MenuController)getObject("menu").GetComponent(typeof(MenuController))).showMainMenu();
-		((AudioController)(object)((object)getObject("menufondo1Sound") as GameObject).GetComponent(typeof(AudioController))).maxVolume = ((AudioSource)(object)((object)getObject("fondo1Sound") as GameObject).GetComponent(typeof(AudioSource))).volume*0.6f;
-		((AudioController)(object)((object)getObject("menufondo2Sound") as GameObject).GetComponent(typeof(AudioController))).maxVolume = ((AudioSource)(object)((object)getObject("fondo2Sound") as GameObject).GetComponent(typeof(AudioSource))).volume*0.6f;
+		((AudioController)getObject("menufondo1Sound").GetComponent(typeof(AudioController))).maxVolume = ((AudioSource)getObject("fondo1Sound").GetComponent(typeof(AudioSource))).volume*0.6f;
+		((AudioController)getObject("menufondo2Sound").GetComponent(typeof(AudioController))).maxVolume = ((AudioSource)getObject("fondo2Sound").GetComponent(typeof(AudioSource))).volume*0.6f;
 		
-		((AudioController)(object)((object)getObject("menufondo1Sound") as GameObject).GetComponent(typeof(AudioController))).delayTime = 0.5f;
-		((AudioController)(object)((object)getObject("menufondo2Sound") as GameObject).GetComponent(typeof(AudioController))).delayTime = 0.5f;
+		((AudioController)getObject("menufondo1Sound").GetComponent(typeof(AudioController))).delayTime = 0.5f;
+		((AudioController)getObject("menufondo2Sound").GetComponent(typeof(AudioController))).delayTime = 0.5f;
 
-		((AudioController)(object)((object)getObject("fondo1Sound") as GameObject).GetComponent(typeof(AudioController))).Pause();
-		((AudioController)(object)((object)getObject("fondo2Sound") as GameObject).GetComponent(typeof(AudioController))).Pause();
+		((AudioController)getObject("fondo1Sound").GetComponent(typeof(AudioController))).Pause();
+		((AudioController)getObject("fondo2Sound").GetComponent(typeof(AudioController))).Pause();
 
-		((AudioController)(object)((object)getObject("menufondo1Sound") as GameObject).GetComponent(typeof(AudioController))).addModify("up");
-		((AudioController)(object)((object)getObject("menufondo2Sound") as GameObject).GetComponent(typeof(AudioController))).addModify("up");
+		((AudioController)getObject("menufondo1Sound").GetComponent(typeof(AudioController))).addModify("up");
+		((AudioController)getObject("menufondo2Sound").GetComponent(typeof(AudioController))).addModify("up");
 
-		((AudioSource)(object)((object)getObject("menufondo1Sound") as GameObject).GetComponent(typeof(AudioSource))).Play();
-		((AudioSource)(object)((object)getObject("menufondo2Sound") as GameObject).GetComponent(typeof(AudioSource))).Play();
+		((AudioSource)getObject("menufondo1Sound").GetComponent(typeof(AudioSource))).Play();
+		((AudioSource)getObject("menufondo2Sound").GetComponent(typeof(AudioSource))).Play();
 
-		((AudioController)(object)getObject("music").GetComponent(typeof(AudioController))).Pause();
+		((AudioController)getObject("music").GetComponent(typeof(AudioController))).Pause();
 
 	}
 
@@ -2463,12 +2463,12 @@ public class main : UnityEngine.MonoBehaviour {
 		menuPosition.y = 5000;
 		getObject("menu").transform.position = menuPosition;
 
-		((AudioController)((object)getObject("menufondo1Sound") as GameObject).GetComponent(typeof(AudioController))).addModify("fullDownPause");
-		((AudioController)((object)getObject("menufondo2Sound") as GameObject).GetComponent(typeof(AudioController))).addModify("fullDownPause");
+		((AudioController)getObject("menufondo1Sound").GetComponent(typeof(AudioController))).addModify("fullDownPause");
+		((AudioController)getObject("menufondo2Sound").GetComponent(typeof(AudioController))).addModify("fullDownPause");
 
-		((AudioController)((object)getObject("music") as GameObject).GetComponent(typeof(AudioController))).UnPause();
-		((AudioController)((object)getObject("fondo1Sound") as GameObject).GetComponent(typeof(AudioController))).UnPause();
-		((AudioController)((object)getObject("fondo2Sound") as GameObject).GetComponent(typeof(AudioController))).UnPause();
+		((AudioController)getObject("music").GetComponent(typeof(AudioController))).UnPause();
+		((AudioController)getObject("fondo1Sound").GetComponent(typeof(AudioController))).UnPause();
+		((AudioController)getObject("fondo2Sound").GetComponent(typeof(AudioController))).UnPause();
 
 	}
 
@@ -2515,8 +2515,8 @@ public class main : UnityEngine.MonoBehaviour {
 			mouse.transform.position = mouseObjectPosition;
 			
 			mousePosition = mousepos;
-			var textTopLeft = getObject("monitorTopLeft") as GameObject;
-			var textBottomRight = getObject("monitorBottonRight") as GameObject;
+			var textTopLeft = getObject("monitorTopLeft");
+			var textBottomRight = getObject("monitorBottonRight");
 
 			//Camera that moves between the computer and the kitchen
 			var moving = 0.0f;

@@ -12,7 +12,7 @@ public class mainWordSelectorBlockInterface : MonoBehaviour
 	/// </summary>
 	public virtual void OnMouseOver(){
 		if (Input.GetMouseButtonUp (0)) {
-			((diaryController)((GameObject)main.getObject ("diaryObject")).GetComponent (typeof(diaryController))).closeOpenQuestion ();
+			((diaryController)main.getObject ("diaryObject").GetComponent (typeof(diaryController))).closeOpenQuestion ();
 		}
 	}
 

@@ -68,7 +68,7 @@ public class moveScreen : MonoBehaviour {
 			// which is instant.
 			if(timeOver>0.2f || firstTime){
 				firstTime=false;
-				mixerController mc=(mixerController)((GameObject)main.getObject("sounds")).GetComponent(typeof(mixerController));
+				mixerController mc=(mixerController)main.getObject("sounds").GetComponent(typeof(mixerController));
 				mc.move(direction);
 				main mo=(main)GameObject.Find("MainCamera").GetComponent(typeof(main));
 				mo.moveBackground(direction);

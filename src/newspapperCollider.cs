@@ -9,8 +9,8 @@ using UnityEngine.SceneManagement;
 public class newspapperCollider : MonoBehaviour {
 	public virtual void OnMouseOver(){
 		if(Input.GetMouseButtonUp(0)){
-			if(((ChatController)((GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController))).actives>0)return;
-			if(((PhoneController)((GameObject)main.getObject("Phone")).GetComponent(typeof(PhoneController))).isActive)return;
+			if(((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).actives>0)return;
+			if(((PhoneController)main.getObject("Phone").GetComponent(typeof(PhoneController))).isActive)return;
 			if(((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).diaryOpen)((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 			GameObject go=main.getObject("newspapperClick");
 			newspapperColliderController ncc=(newspapperColliderController)go.GetComponent(typeof(newspapperColliderController));

@@ -71,7 +71,7 @@ public class notificationInterface : MonoBehaviour {
 			}
 			// This may play the clip again after the right-side branch; it runs only with no chat
 			// open.
-			if(((ChatController)((GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController))).actives==0)((AudioSource)GetComponent(typeof(AudioSource))).Play();
+			if(((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).actives==0)((AudioSource)GetComponent(typeof(AudioSource))).Play();
 			((Animator)noiseGO.GetComponent(typeof(Animator))).Play("suena",-1,0);
 			lastRing=myTime.time;
 		}
@@ -80,16 +80,16 @@ public class notificationInterface : MonoBehaviour {
 	/// Opens the app for its type, frees its slot by position, then destroys itself.
 	/// </summary>
 	public virtual void accept(){
-		((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide();
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 		if(type=="email"){
 			((desktopButton)main.getObject("desktopEmail").GetComponent(typeof(desktopButton))).openApp();
 			((EmailController)main.getObject("Email").GetComponent(typeof(EmailController))).showIncoming();
 		}
 		if(type=="chat"){
 			((desktopButton)main.getObject("desktopChat").GetComponent(typeof(desktopButton))).openApp();
-			((ChatController)((GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController))).startChat(expand["id"] as string,expand["sc"] as storyController);
+			((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).startChat(expand["id"] as string,expand["sc"] as storyController);
 		}
-		((desktopNotificationInterface)((GameObject)main.getObject("desktopNotification")).GetComponent(typeof(desktopNotificationInterface))).dismiss(position);
+		((desktopNotificationInterface)main.getObject("desktopNotification").GetComponent(typeof(desktopNotificationInterface))).dismiss(position);
 		Destroy(gameObject);
 	}
 	/// <summary>
@@ -214,9 +214,9 @@ public class notificationInterface : MonoBehaviour {
 	/// it was dismissed; then destroys itself.
 	/// </summary>
 	public virtual void dismiss(){
-		((desktopNotificationInterface)((GameObject)main.getObject("desktopNotification")).GetComponent(typeof(desktopNotificationInterface))).dismiss(position);
+		((desktopNotificationInterface)main.getObject("desktopNotification").GetComponent(typeof(desktopNotificationInterface))).dismiss(position);
 		if(type=="email")((installAppInterface)main.getObject("desktopEmail").GetComponent(typeof(installAppInterface))).install();
-		if(type=="chat")((ChatController)((GameObject)main.getObject("Chat")).GetComponent(typeof(ChatController))).dismissChat(expand,expand["sc"] as storyController);
+		if(type=="chat")((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).dismissChat(expand,expand["sc"] as storyController);
 		Destroy(gameObject);
 	}
 	public virtual void Main(){

@@ -100,7 +100,7 @@ public class okButton : MonoBehaviour
 	if(main.getObject ("lockCamBuy") )
 			main.getObject ("lockCamBuy").SetActive (false);
 
-		BankController bank = (BankController)((BankController)((GameObject)main.getObject ("Bank")).GetComponent (typeof(BankController)));
+		BankController bank = (BankController)((BankController)main.getObject ("Bank").GetComponent (typeof(BankController)));
 		
 		Hash hash = new Hash ();
 		hash.Add ("concept", "misc2_bankNewCamera~");
@@ -158,15 +158,15 @@ public class okButton : MonoBehaviour
 			// run.
 			if(main.totalCameras + (int)newCameras  > main.@object.userMaxCams){
 				if(main.@object.firstCameraBought)
-					((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_confirmCamera~",oneCameraPrice,false,null,"misc2_fullMatrix~");
+					((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_confirmCamera~",oneCameraPrice,false,null,"misc2_fullMatrix~");
 				else
-					((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc3_newcamera~",oneCameraPrice,false,null,"misc2_fullMatrix~");
+					((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc3_newcamera~",oneCameraPrice,false,null,"misc2_fullMatrix~");
 
 				return;
 			}
 			
 			if (main.money < oneCameraPrice * (int) newCameras) {
-				((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("monitor_buyNotMoney~",oneCameraPrice*(int)newCameras,false,null,"misc2_noMoney~");
+				((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("monitor_buyNotMoney~",oneCameraPrice*(int)newCameras,false,null,"misc2_noMoney~");
 				return;
 
 			}
@@ -176,9 +176,9 @@ public class okButton : MonoBehaviour
 
 			// The dialog text differs only by whether a first camera has already been bought.
 			if(main.@object.firstCameraBought)
-				((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_confirmCamera~",oneCameraPrice*(int)newCameras,true,(()=>acceptBuy()),"");
+				((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc2_confirmCamera~",oneCameraPrice*(int)newCameras,true,(()=>acceptBuy()),"");
 			else
-				((MonitorCamerasController) ((GameObject)main.getObject ("MonitorCameras")).GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc3_newcamera~",oneCameraPrice*(int)newCameras,true,(()=>acceptBuy()),"");
+				((MonitorCamerasController) main.getObject ("MonitorCameras").GetComponent (typeof(MonitorCamerasController))).showBuyCam("misc3_newcamera~",oneCameraPrice*(int)newCameras,true,(()=>acceptBuy()),"");
 
 			return;
 		

@@ -240,7 +240,7 @@ public class orderButton : MonoBehaviour
 
         int precio = int.Parse(pStr);
 
-        (((main.getObject("Bank")) as GameObject).GetComponent(typeof(BankController)) as BankController)
+        (main.getObject("Bank").GetComponent(typeof(BankController)) as BankController)
             .addMoneyMovement(new Boo.Lang.Hash { { "concept", "misc2_nearFreshMarket3~" }, { "date", main.day }, { "quantity", -precio } });
 
         if (!firstFood)
@@ -483,7 +483,7 @@ public class orderButton : MonoBehaviour
 
             }
             else
-                ((((GameObject)main.getObject("popUpBlock")).GetComponent(typeof(popUpBlockUI)) as popUpBlockUI)).unblock();
+                ((main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI)) as popUpBlockUI)).unblock();
         }
 
 

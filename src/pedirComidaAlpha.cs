@@ -25,7 +25,7 @@ public class pedirComidaAlpha : MonoBehaviour {
 			Debug.Log(npypc);
 
 
-			((PhoneController)(((GameObject)main.getObject("Phone")).GetComponent(typeof(PhoneController)))).startConversation(npypc, sc);
+			((PhoneController)(main.getObject("Phone").GetComponent(typeof(PhoneController)))).startConversation(npypc, sc);
 		}
 	}
 }

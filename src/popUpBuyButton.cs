@@ -77,7 +77,7 @@ public class popUpBuyButton : MonoBehaviour
 			}
 			else if (address)
 			{
-				BankController bank = (BankController)((GameObject)main.getObject("Bank")).GetComponent(typeof(BankController)) as BankController;
+				BankController bank = (BankController)main.getObject("Bank").GetComponent(typeof(BankController)) as BankController;
 				Boo.Lang.Hash data = new Boo.Lang.Hash();
 				data.Add("concept", item["name"] as string);
 				data.Add("date", main.day);
@@ -90,7 +90,7 @@ public class popUpBuyButton : MonoBehaviour
 				// Marks the item as delivered to the chosen address's story before the browser
 				// handles the purchase.
 				story.checkItem(address.id, (string)item["id"]);
-				((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).buyItem(this.item);
+				((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).buyItem(this.item);
 			}
 			else
 			{

@@ -27,7 +27,7 @@ public class popUpCloseButton : MonoBehaviour
 	public virtual void close()
 	{
 		main.playSoundFromResources("alpha/Suck Pop Message2", 0.85f);
-		((BrowserController)((GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).hideItem();
+		((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).hideItem();
 	}
 
 	public virtual void OnMouseOver()

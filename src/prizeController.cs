@@ -106,7 +106,7 @@ public class prizeController : MonoBehaviour
 		{
 			num = Convert.ToSingle(hashtable["price"]);
 		}
-		BankController bankController = (main.getObject("Bank") as GameObject).GetComponent(typeof(BankController)) as BankController;
+		BankController bankController = main.getObject("Bank").GetComponent(typeof(BankController)) as BankController;
 		Hashtable hashtable3 = new Hashtable
 		{
 			{ "concept", hashtable["sellName"] },
@@ -127,7 +127,7 @@ public class prizeController : MonoBehaviour
 
 	public virtual void openPrizeInfo(string prize)
 	{
-		((main.getObject("popUpBlock") as GameObject).GetComponent(typeof(popUpBlockUI)) as popUpBlockUI).block();
+		(main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI)) as popUpBlockUI).block();
 		main.getObject("prizeHolderPopup").SetActive(value: true);
 		main.playSoundFromResources("alpha/Suck Pop Message1");
 		Hashtable hashtable = null;
@@ -161,7 +161,7 @@ public class prizeController : MonoBehaviour
 		string text2 = main.@object.getString("misc", "sell") as string;
 		// Uses the raw price, so a "{%key}" price is displayed unresolved.
 		text2 = text2.Replace("{%price}", hashtable["price"].ToString() as string);
-		((main.getObject("prizeHolderPopupPrice") as GameObject).GetComponent(typeof(TextController)) as TextController).setText(text2, null);
+		(main.getObject("prizeHolderPopupPrice").GetComponent(typeof(TextController)) as TextController).setText(text2, null);
 		(main.getObject("prizeHolderPopup/popUpBg").GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = (main.getObject("prizeHolderItems/" + prize).GetComponent(typeof(prizeInterface)) as prizeInterface).popupBackground;
 		main.getObject("prizeHolderPopup").transform.localPosition = new Vector3(x: -1.3f, main.getObject("prizeHolderPopup").transform.localPosition.y, main.getObject("prizeHolderPopup").transform.localPosition.z);
 		main.getObject("prizeHolderPopupCloseInfo").SetActive(value: true);

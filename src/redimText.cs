@@ -72,7 +72,7 @@ public class redimText : UnityEngine.MonoBehaviour
 			this.animationGO = (UnityEngine.Animator)this.GetComponent(typeof(UnityEngine.Animator));
 		}
 		// Needs a scene object "diaryObject" with a diaryController; Update reads it every frame.
-		this.diaryRef = (diaryController)((UnityEngine.GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController));
+		this.diaryRef = (diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController));
 		if (this.forceBeating)
 		{
 			this.isBeating = true;

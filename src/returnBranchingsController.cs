@@ -34,11 +34,11 @@ public class returnBranchingsController : AppController {
   public override void  open()
   {
     // Hide the Send button
-    (main.getObject("returnBranchingsSend") as GameObject).SetActive(false);
+    main.getObject("returnBranchingsSend").SetActive(false);
     // Fixed world y of 36 for the window; x and z keep their current values.
     int var = 36;
-    Vector3 loc = (main.getObject("returnBranchings") as GameObject).transform.position;
+    Vector3 loc = main.getObject("returnBranchings").transform.position;
     loc.y = var;
-    (main.getObject("returnBranchings") as GameObject).transform.position = loc;
+    main.getObject("returnBranchings").transform.position = loc;
   }
 }

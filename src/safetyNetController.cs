@@ -595,10 +595,10 @@ public class safetyNetController : MonoBehaviour {
 	public virtual new void checkKitchen() {
 	if ((inKitchenVarFound && !inKitchenMustShow) && (!(Time.timeScale <= 0))) {
 		if (!main.getObject("parpados").GetComponent<TiredEffectManager>().activated) {
-			if ((main.getObject("Chat") as GameObject).GetComponent<ChatController>().actives == 0) {
-				if (!(main.getObject("Phone") as GameObject).GetComponent<PhoneController>().isActive) {
+			if (main.getObject("Chat").GetComponent<ChatController>().actives == 0) {
+				if (!main.getObject("Phone").GetComponent<PhoneController>().isActive) {
 					if (!main.getObject("diaryObject").GetComponent<diaryController>().diaryOpen) {
-						if (!(main.getObject("newspapperClick") as GameObject).GetComponent<newspapperColliderController>().isOpen) {
+						if (!main.getObject("newspapperClick").GetComponent<newspapperColliderController>().isOpen) {
 							// The timer is never reset here, so pauses from open UI only delay the
 							// hint and do not restart the count.
 							inKitchenVarFoundTime += myTime.deltaTime;

@@ -53,7 +53,7 @@ public class selectedCameraInterface : MonoBehaviour
 		// The clicked camera's scene object becomes the global selection. close(), OnMouseOver and
 		// getStoryController all read it back.
 		main.selectedCamera = (cc.getSceneRef() as GameObject).transform.gameObject;
-		((diaryController)(main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController))).setActiveStory((storyController)((storyController)(cc.getSceneRef() as GameObject).transform.parent.GetComponent(typeof(storyController))));
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).setActiveStory((storyController)((storyController)(cc.getSceneRef() as GameObject).transform.parent.GetComponent(typeof(storyController))));
 		Camera actualCamera = ((storyCameraInterface)main.selectedCamera.GetComponent(typeof(storyCameraInterface))).cameraObject;
 		((SkipFrame)actualCamera.GetComponent(typeof(SkipFrame))).disableMe();
 		// Only a different camera is deselected, so reopening the same camera keeps its LED lit.
@@ -216,7 +216,7 @@ public class selectedCameraInterface : MonoBehaviour
 							if (main.selectedCamera.layer == hits[i].collider.gameObject.transform.parent.gameObject.layer && ((StoryItemInterface)hits[i].collider.gameObject.GetComponent(typeof(StoryItemInterface))).haveWord())
 							{
 								// The diary is hidden when the keyword could not be added.
-								if (!((StoryItemInterface)hits[i].collider.gameObject.GetComponent(typeof(StoryItemInterface))).addKeyword()) ((diaryController)((GameObject)main.getObject("diaryObject")).GetComponent(typeof(diaryController))).hide();
+								if (!((StoryItemInterface)hits[i].collider.gameObject.GetComponent(typeof(StoryItemInterface))).addKeyword()) ((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 								return;
 							}
 							return;
@@ -234,7 +234,7 @@ public class selectedCameraInterface : MonoBehaviour
 						}
 					}
 				}
-				((diaryController)(main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController))).hide();
+				((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 			}
 			else if (main.selectedCamera)
 			{

@@ -16,15 +16,15 @@ public class sendEmailInterface : MonoBehaviour
 	{
 		if (Input.GetMouseButtonUp(0))
 		{
-			EmailController email = ((EmailController)((GameObject)main.getObject("Email")).GetComponent(typeof(EmailController))) as EmailController;
+			EmailController email = ((EmailController)main.getObject("Email").GetComponent(typeof(EmailController))) as EmailController;
 			Boo.Lang.Hash hash = new Boo.Lang.Hash();
-			hash.Add("subject", ((TMPro.TextMeshPro)((GameObject)main.getObject("emailReplySubject")).GetComponent(typeof(TMPro.TextMeshPro))).text);
-			hash.Add("email", ((TMPro.TextMeshPro)((GameObject)main.getObject("emailReplyFrom")).GetComponent(typeof(TMPro.TextMeshPro))).text);
-			hash.Add("text", ((TMPro.TextMeshPro)((GameObject)main.getObject("emailReplyMail")).GetComponent(typeof(TMPro.TextMeshPro))).text);
+			hash.Add("subject", ((TMPro.TextMeshPro)main.getObject("emailReplySubject").GetComponent(typeof(TMPro.TextMeshPro))).text);
+			hash.Add("email", ((TMPro.TextMeshPro)main.getObject("emailReplyFrom").GetComponent(typeof(TMPro.TextMeshPro))).text);
+			hash.Add("text", ((TMPro.TextMeshPro)main.getObject("emailReplyMail").GetComponent(typeof(TMPro.TextMeshPro))).text);
 			hash.Add("scName", (this.data["storyController"] as storyController).getStoryId());
 
 			email.addSentMail(hash);
-			(((GameObject)main.getObject("Email")).GetComponent(typeof(EmailController)) as EmailController).showSent();
+			(main.getObject("Email").GetComponent(typeof(EmailController)) as EmailController).showSent();
 			// dataToBeReplied must be set before the click, or this line throws.
 			this.dataToBeReplied["responded"] = true;
 

@@ -15,7 +15,7 @@ public class shopChooseAddress : MonoBehaviour {
 		main.getObject("closeAll").SetActive(false);
 		((TMPro.TextMeshPro)main.getObject("shopPopUpAddress").GetComponent(typeof(TMPro.TextMeshPro))).text = kw.text;
 		main.getObject("shopPreBuy").SetActive(true);
-		((diaryController)(main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController))).hide();
+		((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).hide();
 
 		((popUpBuyButton)main.getObject("shopPopUpBuy").GetComponent(typeof(popUpBuyButton))).setAddress(kw);
 	}
@@ -36,7 +36,7 @@ public class shopChooseAddress : MonoBehaviour {
 			}
 
 			main.getObject("closeAll").SetActive(true);
-			((diaryController)(main.getObject("diaryObject") as GameObject).GetComponent(typeof(diaryController))).setAddressSelectionMode(keywordCallbak,keywordCallbakHover);
+			((diaryController)main.getObject("diaryObject").GetComponent(typeof(diaryController))).setAddressSelectionMode(keywordCallbak,keywordCallbakHover);
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class shopLinkInterface : UnityEngine.MonoBehaviour
 		}
 		if (this.type == "item")
 		{
-			BrowserController browserController = (BrowserController)((UnityEngine.GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController));
+			BrowserController browserController = (BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController));
 			Boo.Lang.Hash hash = new Boo.Lang.Hash();
 			((System.Collections.Hashtable)hash).Add((object)"section", (object)"item");
 			((System.Collections.Hashtable)hash).Add((object)"item", (object)this.data);
@@ -41,7 +41,7 @@ public class shopLinkInterface : UnityEngine.MonoBehaviour
 		// Any other type value does nothing.
 		if (this.type == "buy")
 		{
-			((BrowserController)((UnityEngine.GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController))).showBuyItem(this.data);
+			((BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController))).showBuyItem(this.data);
 		}
 	}
 

@@ -27,7 +27,7 @@ public class shopLinkInterfaceCategory : UnityEngine.MonoBehaviour
 			return;
 		}
 		// Needs a scene object "Browser" with a BrowserController.
-		BrowserController browserController = (BrowserController)((UnityEngine.GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController));
+		BrowserController browserController = (BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController));
 		Boo.Lang.Hash hash = new Boo.Lang.Hash();
 		((System.Collections.Hashtable)hash).Add((object)"section", (object)"category");
 		((System.Collections.Hashtable)hash).Add((object)"category", (object)this.category);

@@ -18,7 +18,7 @@ public class shopLinkInterfaceIndex : UnityEngine.MonoBehaviour
 		{
 			return;
 		}
-		BrowserController browserController = (BrowserController)((UnityEngine.GameObject)main.getObject("Browser")).GetComponent(typeof(BrowserController));
+		BrowserController browserController = (BrowserController)main.getObject("Browser").GetComponent(typeof(BrowserController));
 		// Only "section" is sent, with no extra key.
 		Boo.Lang.Hash hash = new Boo.Lang.Hash();
 		((System.Collections.Hashtable)hash).Add((object)"section", (object)"index");

@@ -251,10 +251,10 @@ public class test : MonoBehaviour
 	public Vector2 calculatePosition( Vector2 pos )
 	{
 		if ( left == 0 ) {
-			left = (main.getObject("left") as GameObject).transform.localPosition.x;
-			right = (main.getObject("right") as GameObject).transform.localPosition.x;
-			top = (main.getObject("top") as GameObject).transform.localPosition.y;
-			bottom = (main.getObject("bottom") as GameObject).transform.localPosition.y;
+			left = main.getObject("left").transform.localPosition.x;
+			right = main.getObject("right").transform.localPosition.x;
+			top = main.getObject("top").transform.localPosition.y;
+			bottom = main.getObject("bottom").transform.localPosition.y;
 		}
 		return new Vector2( right / 126 * pos.x, top / 87 * pos.y );
 	}
@@ -278,8 +278,8 @@ public class test : MonoBehaviour
 			goText.name = obj["id"] + "Text";
 			// Steps find objects through "objects" by id, so each object must stay a direct child
 			// of it.
-			go.transform.parent = (main.getObject("objects") as GameObject).transform;
-			goText.transform.parent = (main.getObject("objects") as GameObject).transform;
+			go.transform.parent = main.getObject("objects").transform;
+			goText.transform.parent = main.getObject("objects").transform;
 			goText.AddComponent(typeof(TextMesh));
 			TextMesh txtMesh = (TextMesh)goText.GetComponent(typeof(TextMesh));
 			// The text is placed at z -100, lower than any sprite's z (-10 to -20). It starts

@@ -24,8 +24,8 @@ public class windowBar : MonoBehaviour {
 	}
 
 	public void ownStart () {
-		GameObject topLeft = (main.getObject("monitorTopLeft") as GameObject);
-		GameObject bottomRight = (main.getObject("monitorBottonRight") as GameObject);
+		GameObject topLeft = main.getObject("monitorTopLeft");
+		GameObject bottomRight = main.getObject("monitorBottonRight");
 		topBorder = topLeft.transform.position.y;
 		bottomBorder = bottomRight.transform.position.y;
 		leftBorder = topLeft.transform.position.x;

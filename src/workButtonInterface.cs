@@ -45,7 +45,7 @@ public class workButtonInterface : MonoBehaviour {
 			if(action == "closeFeedback")
 				close();
 
-			((popUpBlockUI)(main.getObject("popUpBlock") as GameObject).GetComponent(typeof(popUpBlockUI))).unblock();
+			((popUpBlockUI)main.getObject("popUpBlock").GetComponent(typeof(popUpBlockUI))).unblock();
 		}
 	}
 }

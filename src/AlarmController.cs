@@ -18,10 +18,10 @@ public class AlarmController : MonoBehaviour
 		{
 			// The lookups wait for the first Update, and the green and red lights must be siblings
 			// named luzVerde and luzRoja.
-			clock = (TextMesh)(object)GameObject.Find("clock").GetComponent(typeof(TextMesh));
-			green = (SpriteRenderer)(object)((Component)((Component)this).transform.parent.Find("luzVerde"))
+			clock = (TextMesh)GameObject.Find("clock").GetComponent(typeof(TextMesh));
+			green = (SpriteRenderer)transform.parent.Find("luzVerde")
 						.gameObject.GetComponent(typeof(SpriteRenderer));
-			red = (SpriteRenderer)(object)((Component)((Component)this).transform.parent.Find("luzRoja"))
+			red = (SpriteRenderer)transform.parent.Find("luzRoja")
 						.gameObject.GetComponent(typeof(SpriteRenderer));
 			ownStart = true;
 		}

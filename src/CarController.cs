@@ -40,7 +40,7 @@ public class CarController : MonoBehaviour
 		speed = Random.Range(1.2f, 1.8f);
 		selectedCarGo = cars[selectedCar];
 		// The light is child 1 of the car's first child.
-		selectedLight = (SpriteRenderer)(object)((Component)selectedCarGo.transform.GetChild
+		selectedLight = (SpriteRenderer)((Component)selectedCarGo.transform.GetChild
 						(0).GetChild(1)).gameObject.GetComponent(typeof(SpriteRenderer));
 		int num = 0;
 		// The lane name sets depth: carril1 gives z -25 and carril5 gives -21. Any other name
@@ -160,13 +160,13 @@ public class CarController : MonoBehaviour
 		{
 			// Lanes switch themselves off unless the great-grandparent is storiesContainer, but
 			// the rest of this frame still runs.
-			if (((UnityEngine.Object)((Component)this).transform.parent.parent.parent).name != "storiesContainer")
+			if (((UnityEngine.Object)transform.parent.parent.parent).name != "storiesContainer")
 			{
-				((Behaviour)(object)this).enabled = false;
+				((Behaviour)this).enabled = false;
 			}
 			for (int i = 0; i < 55; i++)
 			{
-				cars[i] = ((Component)((Component)this).transform.parent.Find(RuntimeServices.op_Addition("vehiculo", (i + 1).ToString()))).gameObject;
+				cars[i] = transform.parent.Find(RuntimeServices.op_Addition("vehiculo", (i + 1).ToString())).gameObject;
 			}
 			ownStart = true;
 		}

@@ -19,7 +19,7 @@ public class HumoController : MonoBehaviour
 		// The integer overload gives a whole speed from 4 to 14.
 		speed = Random.Range(4, 15);
 		// The restart point is wherever the smoke sits when setReady is called.
-		xStart = ((Component)this).transform.position.x;
+		xStart = transform.position.x;
 	}
 
 	public virtual void Start()
@@ -30,21 +30,21 @@ public class HumoController : MonoBehaviour
 	{
 		if (ready)
 		{
-			float num = ((Component)this).transform.position.x + myTime.deltaTime * speed;
-			Vector3 position = ((Component)this).transform.position;
+			float num = transform.position.x + myTime.deltaTime * speed;
+			Vector3 position = transform.position;
 			float value;
 			position.x = value = num;
 			Vector3 position2;
-			((Component)this).transform.position = position2 = position;
+			transform.position = position2 = position;
 			// Past x 800 the smoke jumps back to xStart and keeps drifting.
-			if (!(((Component)this).transform.position.x <= 800))
+			if (!(transform.position.x <= 800))
 			{
 				float num2 = xStart;
-				Vector3 position3 = ((Component)this).transform.position;
+				Vector3 position3 = transform.position;
 				float value2;
 				position3.x = value2 = num2;
 				Vector3 position4;
-				((Component)this).transform.position = position4 = position3;
+				transform.position = position4 = position3;
 			}
 		}
 	}

@@ -20,8 +20,8 @@ public class LobaController : MonoBehaviour
 		if (!ownStart)
 		{
 			ownStart = true;
-			mySprite = (SpriteRenderer)(object)((Component)this).GetComponent(typeof(SpriteRenderer));
-			otherSprite = (SpriteRenderer)(object)((Component)((Component)this).transform.parent.Find
+			mySprite = (SpriteRenderer)GetComponent(typeof(SpriteRenderer));
+			otherSprite = (SpriteRenderer)((Component)transform.parent.Find
 							("woman")).GetComponent(typeof(SpriteRenderer));
 		}
 		mySprite.sprite = otherSprite.sprite;

@@ -11,8 +11,8 @@ public class MenuExit : MonoBehaviour
 	{
 		// Start caches the unhovered size and colour, so hover and disable always restore from
 		// these rather than from a value already scaled or halved.
-		originalFontSize =((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).fontSize;
-		originalColor = ((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).color;
+		originalFontSize =((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).fontSize;
+		originalColor = ((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).color;
 	}
 
 	public virtual void Update()
@@ -24,12 +24,12 @@ public class MenuExit : MonoBehaviour
 	/// </summary>
 	public virtual void OnMouseEnter()
 	{
-		((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).fontSize = originalFontSize * 1.1f;
+		((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).fontSize = originalFontSize * 1.1f;
 	}
 
 	public virtual void OnMouseExit()
 	{
-		((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).fontSize = originalFontSize;
+		((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).fontSize = originalFontSize;
 	}
 
 	public virtual void enable(bool b)
@@ -38,13 +38,13 @@ public class MenuExit : MonoBehaviour
 		// included.
 		if (b)
 		{
-			((Collider)(BoxCollider)((Component)this).GetComponent(typeof(BoxCollider))).enabled = true;
-			((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).color = originalColor;
+			((Collider)(BoxCollider)GetComponent(typeof(BoxCollider))).enabled = true;
+			((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).color = originalColor;
 		}
 		else
 		{
-			((Collider)(BoxCollider)((Component)this).GetComponent(typeof(BoxCollider))).enabled = false;
-			((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).color = originalColor / 2;
+			((Collider)(BoxCollider)GetComponent(typeof(BoxCollider))).enabled = false;
+			((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).color = originalColor / 2;
 		}
 	}
 
@@ -54,7 +54,7 @@ public class MenuExit : MonoBehaviour
 		// whatever the action is.
 		if (Input.GetMouseButtonUp(0))
 		{
-			((MenuController)(object)main.getObject("menu").GetComponent(typeof(MenuController))).click();
+			((MenuController)main.getObject("menu").GetComponent(typeof(MenuController))).click();
 			if (action == "yes")
 			{
 				Application.Quit();
@@ -62,7 +62,7 @@ public class MenuExit : MonoBehaviour
 			// "no" expects a MenuController on the object two levels up the hierarchy.
 			if (action == "no")
 			{
-				((MenuController)(object)((Component)((Component)this).transform.parent.parent).GetComponent(typeof(MenuController))).showMainMenu();
+				((MenuController)transform.parent.parent.GetComponent(typeof(MenuController))).showMainMenu();
 			}
 		}
 	}

@@ -12,7 +12,7 @@ public class MenuScript : MonoBehaviour
 	public virtual void Start()
 	{
 		mouse = GameObject.Find("mouse");
-		mainCamera = (Camera)(object)GameObject.Find("MainCamera").GetComponent(typeof(Camera));
+		mainCamera = (Camera)GameObject.Find("MainCamera").GetComponent(typeof(Camera));
 		Cursor.lockState = CursorLockMode.None;
 		Cursor.visible = false;
 	}

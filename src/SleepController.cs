@@ -48,7 +48,7 @@ public partial class SleepController : MonoBehaviour {
 
 	public virtual void setRecoverPerSecond (float q) => recoverPerSecond = q;
 	public virtual float getRecoverPerSecond () => recoverPerSecond;
-	public virtual void Start () => sleepShader = (UnityEngine.UI.Image)(object)main.getObject ("sleepForeground").GetComponent (typeof(UnityEngine.UI.Image));
+	public virtual void Start () => sleepShader = (UnityEngine.UI.Image)main.getObject ("sleepForeground").GetComponent (typeof(UnityEngine.UI.Image));
 	public virtual void startSleep (string sleepType) {
 		if (sleepType == "full")
 			lastFullSleep = main.time;
@@ -66,7 +66,7 @@ public partial class SleepController : MonoBehaviour {
 		modFeedback = true;
 		modFeedbackTime = 0;
 
-		((SleepFeedback)(object)main.getObject("iconoZ").GetComponent (typeof(SleepFeedback))).modify((int)q);
+		((SleepFeedback)main.getObject("iconoZ").GetComponent (typeof(SleepFeedback))).modify((int)q);
 	}
 
 	public virtual void endSleep (bool hideBlack) {
@@ -77,17 +77,17 @@ public partial class SleepController : MonoBehaviour {
 		if (hideBlack == true) {
 			waitToBlack = true;
 			((MusicController) (object) main.getObject ("music").GetComponent (typeof(MusicController))).fadeIn ();
-			((AudioController)(object)((GameObject)(object)((object)main.getObject ("fondo1Sound"))).GetComponent (typeof(AudioController)) as AudioController).addModify ("up");
-			((AudioController)(object)((GameObject)(object)((object)main.getObject ("fondo2Sound"))).GetComponent (typeof(AudioController)) as AudioController).addModify ("up");
-			((blackScreenInterface)(object)main.getObject ("blackScreen").GetComponent (typeof(blackScreenInterface))).toWhite ();
+			((AudioController)main.getObject ("fondo1Sound").GetComponent (typeof(AudioController)) as AudioController).addModify ("up");
+			((AudioController)main.getObject ("fondo2Sound").GetComponent (typeof(AudioController)) as AudioController).addModify ("up");
+			((blackScreenInterface)main.getObject ("blackScreen").GetComponent (typeof(blackScreenInterface))).toWhite ();
 		}
 
-		((doorController)(object)main.getObject ("door").GetComponent (typeof(doorController))).dismissDoorWork ();
+		((doorController)main.getObject ("door").GetComponent (typeof(doorController))).dismissDoorWork ();
 
 		// Shows only one frame's worth of recovery on the icon, truncated to int, and then clears
 		// it.
 		sleepRecoveryFeedback += recoverPerSecond * myTime.deltaTime;
-		((SleepFeedback)(object)main.getObject("iconoZ").GetComponent (typeof(SleepFeedback))).modify((int)sleepRecoveryFeedback);
+		((SleepFeedback)main.getObject("iconoZ").GetComponent (typeof(SleepFeedback))).modify((int)sleepRecoveryFeedback);
 		sleepRecoveryFeedback = 0;
 	}
 	

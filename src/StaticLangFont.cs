@@ -18,7 +18,7 @@ public class StaticLangFont : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		((Renderer)(MeshRenderer)((Component)this).GetComponent(typeof(MeshRenderer))).material = ((TextMesh)(object)((Component)this).GetComponent(typeof(TextMesh))).font.material;
+		((Renderer)(MeshRenderer)GetComponent(typeof(MeshRenderer))).material = ((TextMesh)GetComponent(typeof(TextMesh))).font.material;
 	}
 
 	/// <summary>
@@ -27,19 +27,19 @@ public class StaticLangFont : MonoBehaviour
 	/// </summary>
 	public virtual void setLatin()
 	{
-		((TextMesh)(object)((Component)this).GetComponent(typeof(TextMesh))).font = latinFont;
-		((Renderer)(MeshRenderer)((Component)this).GetComponent(typeof(MeshRenderer))).material = ((TextMesh)(object)((Component)this).GetComponent(typeof(TextMesh))).font.material;
+		((TextMesh)GetComponent(typeof(TextMesh))).font = latinFont;
+		((Renderer)(MeshRenderer)GetComponent(typeof(MeshRenderer))).material = ((TextMesh)GetComponent(typeof(TextMesh))).font.material;
 	}
 
 	public virtual void setCyrillic()
 	{
-		((TextMesh)(object)((Component)this).GetComponent(typeof(TextMesh))).font = cyrillicFont;
-		((Renderer)(MeshRenderer)((Component)this).GetComponent(typeof(MeshRenderer))).material = ((TextMesh)(object)((Component)this).GetComponent(typeof(TextMesh))).font.material;
+		((TextMesh)GetComponent(typeof(TextMesh))).font = cyrillicFont;
+		((Renderer)(MeshRenderer)GetComponent(typeof(MeshRenderer))).material = ((TextMesh)GetComponent(typeof(TextMesh))).font.material;
 	}
 
 	public virtual void setChinese()
 	{
-		((TextMesh)(object)((Component)this).GetComponent(typeof(TextMesh))).font = chineseFont;
-		((Renderer)(MeshRenderer)((Component)this).GetComponent(typeof(MeshRenderer))).material = ((TextMesh)(object)((Component)this).GetComponent(typeof(TextMesh))).font.material;
+		((TextMesh)GetComponent(typeof(TextMesh))).font = chineseFont;
+		((Renderer)(MeshRenderer)GetComponent(typeof(MeshRenderer))).material = ((TextMesh)GetComponent(typeof(TextMesh))).font.material;
 	}
 }

@@ -1770,7 +1770,7 @@ public class TemplateScriptController : MonoBehaviour
             }
             else if ((bool)main.selectedCamera)
             {
-                if (!object.ReferenceEquals((storyController)((Component)main.selectedCamera.transform.parent).GetComponent(typeof(storyController)), this.sc))
+                if (!object.ReferenceEquals((storyController)main.selectedCamera.transform.parent.GetComponent(typeof(storyController)), this.sc))
                 {
                     obj["textConfigured"] = false;
                 }

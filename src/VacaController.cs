@@ -15,7 +15,7 @@ public class VacaController : MonoBehaviour
 
 	public virtual void Start()
 	{
-		animController = (Animator)(object)((Component)this).GetComponent(typeof(Animator));
+		animController = (Animator)GetComponent(typeof(Animator));
 		// The first action comes after a whole number of seconds from 10 to 59.
 		animTime = Random.Range(10, 60);
 	}

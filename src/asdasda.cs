@@ -13,7 +13,7 @@ public class asdasda : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        ((Component)this).transform.position = new Vector3(((Component)this).transform.position.x + myTime.deltaTime * 10f, ((Component)this).transform.position.y, ((Component)this).transform.position.z);
+        transform.position = new Vector3(transform.position.x + myTime.deltaTime * 10f, transform.position.y, transform.position.z);
     }
 
     public virtual void Main()

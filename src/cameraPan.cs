@@ -132,14 +132,14 @@ public class cameraPan : MonoBehaviour
 		
 		if (state == "left") {
 			Vector3 pos = transform.position;
-			pos.x = ((Component)this).transform.position.x - finalVar;
+			pos.x = transform.position.x - finalVar;
 			transform.position = pos;
 			
 			offset -= finalVar;
 			
 			// Overshoot is clamped to the margin and offset snapped to its limit, so drift never
 			// builds up.
-			if (((Component)this).transform.position.x < marginLeft) {
+			if (transform.position.x < marginLeft) {
 				offset = -maxOffset;
 				pos = transform.position;
 				pos.x = marginLeft;
@@ -150,11 +150,11 @@ public class cameraPan : MonoBehaviour
 		} else if (state == "right") {
 			
 			Vector3 pos = transform.position;
-			pos.x = ((Component)this).transform.position.x + finalVar;
+			pos.x = transform.position.x + finalVar;
 			transform.position = pos;
 			offset += finalVar;
 			
-			if (((Component)this).transform.position.x >marginRight) {
+			if (transform.position.x >marginRight) {
 				offset = maxOffset;
 				pos = transform.position;
 				pos.x = marginRight;

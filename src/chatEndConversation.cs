@@ -21,9 +21,9 @@ public class chatEndConversation : MonoBehaviour
 		Debug.Log("END CONV");
 		// Any frame of hover without a release reports a hover to the conversation.
 		if (Input.GetMouseButtonUp (0))
-			((ChatConversation)((ChatConversation)((Component)transform.parent).GetComponent (typeof(ChatConversation)))).keywordCallbak (kw);
+			((ChatConversation)((ChatConversation)transform.parent.GetComponent (typeof(ChatConversation)))).keywordCallbak (kw);
 		else
-			((ChatConversation)((ChatConversation)((Component)transform.parent).GetComponent (typeof(ChatConversation)))).keywordOverCallbak (kw);
+			((ChatConversation)((ChatConversation)transform.parent.GetComponent (typeof(ChatConversation)))).keywordOverCallbak (kw);
 	}
 
 	public virtual void OnMouseExit ()

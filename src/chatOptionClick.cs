@@ -55,9 +55,9 @@ public class chatOptionClick : MonoBehaviour
 		// x=-27.
 		float originalOffset = -(txtBounds.extents.x+7);
 		
-		Vector3 childPosition = ((Component)transform.GetChild (0)).transform.localPosition;
+		Vector3 childPosition = transform.GetChild (0).transform.localPosition;
 		childPosition.x = originalOffset;
-		((Component)transform.GetChild (0)).transform.localPosition = childPosition;
+		transform.GetChild (0).transform.localPosition = childPosition;
 	
 	 }
 	
@@ -70,7 +70,7 @@ public class chatOptionClick : MonoBehaviour
 		if (!clickable)
 			return;
 		
-		((ChatConversation)((Component)transform.parent.parent).GetComponent (typeof(ChatConversation))).setResponse (data);
+		((ChatConversation)transform.parent.parent.GetComponent (typeof(ChatConversation))).setResponse (data);
 	 }
 
 	public virtual void OnMouseOver ()
@@ -84,7 +84,7 @@ public class chatOptionClick : MonoBehaviour
 
 	public virtual void OnMouseExit ()
 	{
-	((Renderer)(SpriteRenderer)(((Component)transform.GetChild (0)).gameObject.GetComponent (typeof(SpriteRenderer)))).enabled = false;
+	((Renderer)(SpriteRenderer)(transform.GetChild (0).gameObject.GetComponent (typeof(SpriteRenderer)))).enabled = false;
 	
 	//Default color
 	((TMP_Text)(TextMeshPro)GetComponent (typeof(TextMeshPro))).color = originalColor;
@@ -92,7 +92,7 @@ public class chatOptionClick : MonoBehaviour
 
 	public virtual void OnMouseEnter ()
 	{
-	((Renderer)(SpriteRenderer)(((Component)transform.GetChild (0)).gameObject.GetComponent (typeof(SpriteRenderer)))).enabled = true;
+	((Renderer)(SpriteRenderer)(transform.GetChild (0).gameObject.GetComponent (typeof(SpriteRenderer)))).enabled = true;
 	//Default color
 	originalColor = (Color32)((TMP_Text)(TextMeshPro)GetComponent (typeof(TextMeshPro))).color;
 	((TMP_Text)(TextMeshPro)GetComponent (typeof(TextMeshPro))).color = Color.red;

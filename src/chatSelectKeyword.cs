@@ -12,11 +12,11 @@ public class chatSelectKeyword : MonoBehaviour
 		{
 			UnityEngine.Debug.Log ("CLICK");
 			
-			GameObject chatConversations = ((Component)this.transform.parent.Find ("chatConversations")).gameObject;
+			GameObject chatConversations = this.transform.parent.Find ("chatConversations").gameObject;
 			
 			for (int i = 0; i < chatConversations.transform.childCount; i++) {
 				Debug.Log ("entro");
-				GameObject child = ((Component)chatConversations.transform.GetChild (i)).gameObject;
+				GameObject child = chatConversations.transform.GetChild (i).gameObject;
 				
 				// Only the first active conversation opens its keywords; the loop stops there.
 				if (!child.active)

@@ -136,7 +136,7 @@ public class clickCameraCollider : MonoBehaviour
 		selectedCameraInterface2.show(this);
 		// While the story controller of the scene's parent is waiting, the record and night
 		// buttons are made unavailable; otherwise they are made available.
-		if (((storyController)((Component)sceneRef.transform.parent).GetComponent(typeof(storyController))).checkWaiting())
+		if (((storyController)sceneRef.transform.parent.GetComponent(typeof(storyController))).checkWaiting())
 		{
 			if ((bool)main.getObject("MonitorRightMenuRec"))
 			{

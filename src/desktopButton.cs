@@ -66,7 +66,7 @@ public class desktopButton : MonoBehaviour
 		// until appInstalled is true.
 		if (openOnInstall)
 		{
-			if (!((installAppInterface)((Component)this).GetComponent(typeof(installAppInterface))).appInstalled)
+			if (!((installAppInterface)GetComponent(typeof(installAppInterface))).appInstalled)
 			{
 				return;
 			}
@@ -218,9 +218,9 @@ public class desktopButton : MonoBehaviour
 	{
 		// When the app is not installed, install starts and Update opens the app once installation
 		// completes.
-		if (!((installAppInterface)((Component)this).GetComponent(typeof(installAppInterface))).appInstalled)
+		if (!((installAppInterface)GetComponent(typeof(installAppInterface))).appInstalled)
 		{
-			((installAppInterface)((Component)this).GetComponent(typeof(installAppInterface))).install();
+			((installAppInterface)GetComponent(typeof(installAppInterface))).install();
 			openOnInstall = true;
 			return;
 		}

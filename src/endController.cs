@@ -903,23 +903,23 @@ public class EndController : MonoBehaviour
                 {
                     (main.getObject("music").GetComponent(typeof(MusicController)) as MusicController).startEndMusic(selectedEnd);
                     int value = 0;
-                    Vector3 position = ((Component)this).transform.position;
+                    Vector3 position = transform.position;
                     float num = (position.x = value);
-                    Vector3 position2 = (((Component)this).transform.position = position);
+                    Vector3 position2 = (transform.position = position);
                     int num2 = 0;
-                    Vector3 position3 = ((Component)this).transform.position;
+                    Vector3 position3 = transform.position;
                     float num3 = (position3.y = num2);
-                    Vector3 position4 = (((Component)this).transform.position = position3);
+                    Vector3 position4 = (transform.position = position3);
                     showEndStatus = "3";
                     int value2 = 0;
-                    Vector3 position5 = ((Component)main.@object.blackScreenInterfaceComponent).transform.position;
+                    Vector3 position5 = main.@object.blackScreenInterfaceComponent.transform.position;
                     float num4 = (position5.x = value2);
-                    Vector3 position6 = (((Component)main.@object.blackScreenInterfaceComponent).transform.position =
+                    Vector3 position6 = (main.@object.blackScreenInterfaceComponent.transform.position =
                         position5);
                     int num5 = 0;
-                    Vector3 position7 = ((Component)main.@object.blackScreenInterfaceComponent).transform.position;
+                    Vector3 position7 = main.@object.blackScreenInterfaceComponent.transform.position;
                     float num6 = (position7.y = num5);
-                    Vector3 position8 = (((Component)main.@object.blackScreenInterfaceComponent).transform.position =
+                    Vector3 position8 = (main.@object.blackScreenInterfaceComponent.transform.position =
                         position7);
                     main.@object.blackScreenInterfaceComponent.toWhite();
                 }
@@ -927,14 +927,14 @@ public class EndController : MonoBehaviour
                 {
                     main.@object.blackScreenInterfaceComponent.toBlack(string.Empty);
                     int value3 = 0;
-                    Vector3 position9 = ((Component)main.@object.blackScreenInterfaceComponent).transform.position;
+                    Vector3 position9 = main.@object.blackScreenInterfaceComponent.transform.position;
                     float num7 = (position9.x = value3);
-                    Vector3 position10 = (((Component)main.@object.blackScreenInterfaceComponent).transform.position =
+                    Vector3 position10 = (main.@object.blackScreenInterfaceComponent.transform.position =
                         position9);
                     int num8 = 0;
-                    Vector3 position11 = ((Component)main.@object.blackScreenInterfaceComponent).transform.position;
+                    Vector3 position11 = main.@object.blackScreenInterfaceComponent.transform.position;
                     float num9 = (position11.y = num8);
-                    Vector3 position12 = (((Component)main.@object.blackScreenInterfaceComponent).transform.position =
+                    Vector3 position12 = (main.@object.blackScreenInterfaceComponent.transform.position =
                         position11);
                     showEndStatus = "2";
                 }

@@ -128,46 +128,46 @@ public class marqueeController : MonoBehaviour
 		}
 		// Every board is switched off first, so exactly one is lit after the branch below.
 		currentDay = main.day;
-		((Component)((Component)this).transform.Find("luminosovota1")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosovota2")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosovota3")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosovota4")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosovota5")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosovota6")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosovota7")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine1")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine2")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine3")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine4")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine5")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine6")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine7")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine8")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosocine9")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosomusica1")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosomusica2")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosomusica3")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosomusica4")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosomusica5")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosomusica6")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosomusica7")).gameObject.SetActive(false);
-		((Component)((Component)this).transform.Find("luminosovota8")).gameObject.SetActive(false);
+		transform.Find("luminosovota1").gameObject.SetActive(false);
+		transform.Find("luminosovota2").gameObject.SetActive(false);
+		transform.Find("luminosovota3").gameObject.SetActive(false);
+		transform.Find("luminosovota4").gameObject.SetActive(false);
+		transform.Find("luminosovota5").gameObject.SetActive(false);
+		transform.Find("luminosovota6").gameObject.SetActive(false);
+		transform.Find("luminosovota7").gameObject.SetActive(false);
+		transform.Find("luminosocine1").gameObject.SetActive(false);
+		transform.Find("luminosocine2").gameObject.SetActive(false);
+		transform.Find("luminosocine3").gameObject.SetActive(false);
+		transform.Find("luminosocine4").gameObject.SetActive(false);
+		transform.Find("luminosocine5").gameObject.SetActive(false);
+		transform.Find("luminosocine6").gameObject.SetActive(false);
+		transform.Find("luminosocine7").gameObject.SetActive(false);
+		transform.Find("luminosocine8").gameObject.SetActive(false);
+		transform.Find("luminosocine9").gameObject.SetActive(false);
+		transform.Find("luminosomusica1").gameObject.SetActive(false);
+		transform.Find("luminosomusica2").gameObject.SetActive(false);
+		transform.Find("luminosomusica3").gameObject.SetActive(false);
+		transform.Find("luminosomusica4").gameObject.SetActive(false);
+		transform.Find("luminosomusica5").gameObject.SetActive(false);
+		transform.Find("luminosomusica6").gameObject.SetActive(false);
+		transform.Find("luminosomusica7").gameObject.SetActive(false);
+		transform.Find("luminosovota8").gameObject.SetActive(false);
 		// The she-wolf board wins only once. After that, the day rules below apply again.
 		if (!sheWolf && (bool)(UnityEngine.Object)main.@object.getStory("sheWolf") && RuntimeServices.ToBool(
 			main.@object.getVar("sheWolf_lobaTriunfa")))
 		{
 			sheWolf = true;
-			((Component)((Component)this).transform.Find("luminosomusica7")).gameObject.SetActive(true);
+			transform.Find("luminosomusica7").gameObject.SetActive(true);
 		}
 		else if (main.day == 14)
 		{
-			((Component)((Component)this).transform.Find("luminosovota8")).gameObject.SetActive(true);
+			transform.Find("luminosovota8").gameObject.SetActive(true);
 		}
 		else
 		{
 			// The message list is indexed by day number, so only days 0 to 15 have an entry.
 			string str = ((object)messages[currentDay]).ToString();
-			((Component)((Component)this).transform.Find(RuntimeServices.op_Addition("luminoso", str))).gameObject
+			transform.Find(RuntimeServices.op_Addition("luminoso", str)).gameObject
 				.SetActive(true);
 		}
 	}

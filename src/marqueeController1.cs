@@ -16,7 +16,7 @@ public class marqueeController1 : MonoBehaviour
 	private string @goto = "up";
 	public virtual void Start()
 	{
-		tmp = (TMPro.TextMeshPro)(object)((Component)this).GetComponent(typeof(TMPro.TextMeshPro));
+		tmp = (TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro));
 		float a = 0.75f;
 		Color color = ((TMPro.TMP_Text)tmp).color;
 		float value;

@@ -23,7 +23,7 @@ public class menuCheckBoxEasyMode : MonoBehaviour
 	{
 		if(Input.GetMouseButtonUp(0))
 		{
-			((MenuController)(object)main.getObject("menu").GetComponent(typeof(MenuController))).click();
+			((MenuController)main.getObject("menu").GetComponent(typeof(MenuController))).click();
 			child.SetActive(!child.activeInHierarchy);
 			// Reads the state after the toggle, so the stored value matches what is shown.
 			if(child.activeInHierarchy)

@@ -22,7 +22,7 @@ public class menuCheckBoxTutorial : MonoBehaviour
 	{
 		if(Input.GetMouseButtonUp(0))
 		{
-			((MenuController)(object)main.getObject("menu").GetComponent(typeof(MenuController))).click();
+			((MenuController)main.getObject("menu").GetComponent(typeof(MenuController))).click();
 			child.SetActive(!child.activeInHierarchy);
 			if(child.activeInHierarchy)
 				PlayerPrefs.SetInt("tutorialEnabled", 1);

@@ -57,7 +57,7 @@ public class menuTextOption : MonoBehaviour
 			// loads the last save.
 			if(type == "continue")
 			{
-				((MenuController)(object)main.getObject("menu").GetComponent(typeof(MenuController))).click();
+				((MenuController)main.getObject("menu").GetComponent(typeof(MenuController))).click();
 				if(Application.loadedLevelName != "StartScene")
 				{
 					main.@object.hideMenu();

@@ -89,7 +89,7 @@ public class operadoraController : MonoBehaviour
             return;
         }
         ownStart = true;
-        script = ((storyController)((Component)transform.parent.parent).GetComponent(typeof(storyController))).getScriptController(0);
+        script = ((storyController)transform.parent.parent.GetComponent(typeof(storyController))).getScriptController(0);
         blueScreenSpr = (SpriteRenderer)transform.parent.Find("blueScreen").gameObject.GetComponent(typeof(SpriteRenderer));
     }
 
@@ -156,7 +156,7 @@ public class operadoraController : MonoBehaviour
             hashtable["time"] = UnityEngine.Random.Range(1, 3).ToString();
             array.push(hashtable);
         }
-        ((TemplateScriptController)((storyController)((Component)transform.parent.parent).GetComponent(typeof(storyController))).getScriptController(0)).insertActions(array);
+        ((TemplateScriptController)((storyController)transform.parent.parent.GetComponent(typeof(storyController))).getScriptController(0)).insertActions(array);
     }
 
     public virtual void Main()

@@ -27,7 +27,7 @@ public class selectedCameraInterfaceClose : MonoBehaviour
 		{
 			if (main.@object.tutorialMode) return;
 			main.playSoundFromResources("Click cerrar");
-			((selectedCameraInterface)((Component)this.transform.parent.Find("camsSelectedCam")).gameObject.GetComponent(typeof(selectedCameraInterface))).close();
+			((selectedCameraInterface)this.transform.parent.Find("camsSelectedCam").gameObject.GetComponent(typeof(selectedCameraInterface))).close();
 			main.getObject("recItems").SetActive(false);
 			main.getObject("lockCamBuy").SetActive(false);
 		}

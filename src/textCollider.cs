@@ -10,7 +10,7 @@ public class textCollider : MonoBehaviour
 	private Sprite original;
 	public virtual void Start()
 	{
-		txt = (TMPro.TextMeshPro)(object)((Component)this).GetComponent(typeof(TMPro.TextMeshPro));
+		txt = (TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro));
 		string text = PlayerPrefs.GetString("lang");
 		// With no saved language, English counts as selected.
 		if (string.IsNullOrEmpty(text))
@@ -39,16 +39,16 @@ public class textCollider : MonoBehaviour
 		// between white and yellow.
 		if (type != "en" && type != "es")
 		{
-			((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).color = Color.white;
+			((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).color = Color.white;
 		}
 	}
 
 	public virtual void OnMouseEnter()
 	{
-		((AudioSource)(object)main.getObject("videoSoundOption").GetComponent(typeof(AudioSource))).Play();
+		((AudioSource)main.getObject("videoSoundOption").GetComponent(typeof(AudioSource))).Play();
 		if (type != "en" && type != "es")
 		{
-			((TMPro.TMP_Text)(TMPro.TextMeshPro)((Component)this).GetComponent(typeof(TMPro.TextMeshPro))).color = Color.yellow;
+			((TMPro.TMP_Text)(TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro))).color = Color.yellow;
 		}
 	}
 

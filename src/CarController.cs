@@ -91,10 +91,8 @@ public class CarController : MonoBehaviour
 		}
 		int num2 = -20 - num;
 		Vector3 position = selectedCarGo.transform.position;
-		float value;
-		position.z = value = num2;
-		Vector3 position2;
-		selectedCarGo.transform.position = position2 = position;
+		position.z = num2;
+		selectedCarGo.transform.position = position;
 		moveTime = 0;
 		isActive = true;
 	}
@@ -106,16 +104,12 @@ public class CarController : MonoBehaviour
 		float t = moveTime / speed;
 		float num = Mathf.Lerp(startPoint.transform.position.x, endPoint.transform.position.x, t);
 		Vector3 position = selectedCarGo.transform.position;
-		float value;
-		position.x = value = num;
-		Vector3 position2;
-		selectedCarGo.transform.position = position2 = position;
+		position.x = num;
+		selectedCarGo.transform.position = position;
 		float num2 = Mathf.Lerp(startPoint.transform.position.y, endPoint.transform.position.y, t);
 		Vector3 position3 = selectedCarGo.transform.position;
-		float value2;
-		position3.y = value2 = num2;
-		Vector3 position4;
-		selectedCarGo.transform.position = position4 = position3;
+		position3.y = num2;
+		selectedCarGo.transform.position = position3;
 		moveTime += myTime.deltaTime;
 		// Once t passes 1, the pause before the next car depends on the hour. Hour 15 reaches the
 		// 14–16 branch and gets 0.14, while hours 9 to 14 match the earlier branch first.

@@ -32,19 +32,15 @@ public class HumoController : MonoBehaviour
 		{
 			float num = transform.position.x + myTime.deltaTime * speed;
 			Vector3 position = transform.position;
-			float value;
-			position.x = value = num;
-			Vector3 position2;
-			transform.position = position2 = position;
+			position.x = num;
+			transform.position = position;
 			// Past x 800 the smoke jumps back to xStart and keeps drifting.
 			if (!(transform.position.x <= 800))
 			{
 				float num2 = xStart;
 				Vector3 position3 = transform.position;
-				float value2;
-				position3.x = value2 = num2;
-				Vector3 position4;
-				transform.position = position4 = position3;
+				position3.x = num2;
+				transform.position = position3;
 			}
 		}
 	}

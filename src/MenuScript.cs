@@ -25,10 +25,8 @@ public class MenuScript : MonoBehaviour
 		{
 			float a = 1 - accumulated;
 			Color color = blackScreen.color;
-			float value;
-			color.a = value = a;
-			Color value2;
-			blackScreen.color = value2 = color;
+			color.a = a;
+			blackScreen.color = color;
 			if (!(blackScreen.color.a > 0))
 			{
 				actived = false;
@@ -40,15 +38,11 @@ public class MenuScript : MonoBehaviour
 		Vector3 a2 = mainCamera.ScreenToWorldPoint(Input.mousePosition);
 		float num = a2.x;
 		Vector3 position = mouse.transform.position;
-		float value3;
-		position.x = value3 = num;
-		Vector3 value4;
-		mouse.transform.position = value4 = position;
+		position.x = num;
+		mouse.transform.position = position;
 		float num2 = a2.y;
 		Vector3 position2 = mouse.transform.position;
-		float value5;
-		position2.y = value5 = num2;
-		Vector3 value6;
-		mouse.transform.position = value6 = position2;
+		position2.y = num2;
+		mouse.transform.position = position2;
 	}
 }

@@ -36,18 +36,14 @@ public class bigImage : UnityEngine.MonoBehaviour
 			// lands exactly on endSize.
 			float num = UnityEngine.Mathf.Lerp(this.initSize, this.endSize, this.statusTime / this.totalTime);
 			UnityEngine.Vector3 localScale = this.go.transform.localScale;
-			float x;
-			localScale.x = x = num;
-			UnityEngine.Vector3 vector;
-			this.go.transform.localScale = vector = localScale;
+			localScale.x = num;
+			this.go.transform.localScale = localScale;
 			// y copies the new x, so the pulse is uniform even if the object started with unequal
 			// x and y.
 			float num2 = this.go.transform.localScale.x;
 			UnityEngine.Vector3 localScale2 = this.go.transform.localScale;
-			float y;
-			localScale2.y = y = num2;
-			UnityEngine.Vector3 vector2;
-			this.go.transform.localScale = vector2 = localScale2;
+			localScale2.y = num2;
+			this.go.transform.localScale = localScale2;
 			this.statusTime += myTime.deltaTime;
 			// The phase flips only once statusTime passes totalTime; with 0.2 s phases a full
 			// grow-shrink cycle takes about 0.4 s.
@@ -61,16 +57,12 @@ public class bigImage : UnityEngine.MonoBehaviour
 		{
 			float num3 = UnityEngine.Mathf.Lerp(this.endSize, this.initSize, this.statusTime / this.totalTime);
 			UnityEngine.Vector3 localScale3 = this.go.transform.localScale;
-			float x2;
-			localScale3.x = x2 = num3;
-			UnityEngine.Vector3 vector3;
-			this.go.transform.localScale = vector3 = localScale3;
+			localScale3.x = num3;
+			this.go.transform.localScale = localScale3;
 			float num4 = this.go.transform.localScale.x;
 			UnityEngine.Vector3 localScale4 = this.go.transform.localScale;
-			float y2;
-			localScale4.y = y2 = num4;
-			UnityEngine.Vector3 vector4;
-			this.go.transform.localScale = vector4 = localScale4;
+			localScale4.y = num4;
+			this.go.transform.localScale = localScale4;
 			this.statusTime += myTime.deltaTime;
 			if (!(this.statusTime <= this.totalTime))
 			{

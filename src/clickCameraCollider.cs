@@ -107,27 +107,23 @@ public class clickCameraCollider : MonoBehaviour
 		float x = defaultScale.x;
 		Vector3 localScale = transform.localScale;
 		float num = x;
-		Vector3 vector;
-		localScale.x = vector.x = num;
-		transform.localScale = vector = localScale;
+		localScale.x = num;
+		transform.localScale = localScale;
 		float y = defaultScale.y;
 		Vector3 localScale2 = transform.localScale;
 		float y2 = y;
-		Vector3 vector2;
-		localScale2.y = vector2.y = y2;
-		transform.localScale = vector2 = localScale2;
+		localScale2.y = y2;
+		transform.localScale = localScale2;
 		float x2 = defaultPosition.x;
 		Vector3 localPosition = transform.localPosition;
 		float x3 = x2;
-		Vector3 vector3;
-		localPosition.x = vector3.x = x3;
-		transform.localPosition = vector3 = localPosition;
+		localPosition.x = x3;
+		transform.localPosition = localPosition;
 		float y3 = defaultPosition.y;
 		Vector3 localPosition2 = transform.localPosition;
 		float y4 = y3;
-		Vector3 vector4;
-		localPosition2.y = vector4.y = y4;
-		transform.localPosition = vector4 = localPosition2;
+		localPosition2.y = y4;
+		transform.localPosition = localPosition2;
 	}
 
 	public virtual void clicked()

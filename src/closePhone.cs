@@ -15,9 +15,8 @@ public class closePhone : MonoBehaviour
 			int num = 20000;
 			Vector3 vector = main.getObject("Phone").transform.position;
 			float num2 = num;
-			Vector3 vector2;
-			vector.y = vector2.y = num2;
-			main.getObject("Phone").transform.position = vector2 = vector;
+			vector.y = num2;
+			main.getObject("Phone").transform.position = vector;
 		}
 	}
 

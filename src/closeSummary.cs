@@ -30,9 +30,8 @@ public class closeSummary : MonoBehaviour
 		int num = 2000;
 		Vector3 vector = transform.position;
 		float num2 = num;
-		Vector3 vector2;
-		vector.y = vector2.y = num2;
-		transform.position = vector2 = vector;
+		vector.y = num2;
+		transform.position = vector;
 		if (main.getObject("workFeedback").activeInHierarchy)
 		{
 			main.playSoundFromResources("alpha/Cerrarcasa", 0.7f);
@@ -40,9 +39,8 @@ public class closeSummary : MonoBehaviour
 		int num3 = 20000;
 		Vector3 vector3 = main.getObject("blackScreen").transform.position;
 		float num4 = num3;
-		Vector3 vector4;
-		vector3.y = vector4.y = num4;
-		main.getObject("blackScreen").transform.position = vector4 = vector3;
+		vector3.y = num4;
+		main.getObject("blackScreen").transform.position = vector3;
 		((blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface))).setTransparent();
 		main.getObject("Summary").SetActive(false);
 	}

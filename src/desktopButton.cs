@@ -111,15 +111,13 @@ public class desktopButton : MonoBehaviour
 				float x = vector.x;
 				Vector3 position = transform.position;
 				float num = x;
-				Vector3 vector3;
-				position.x = vector3.x = num;
-				transform.position = vector3 = position;
+				position.x = num;
+				transform.position = position;
 				float y = vector.y;
 				Vector3 position2 = transform.position;
 				float y2 = y;
-				Vector3 vector4;
-				position2.y = vector4.y = y2;
-				transform.position = vector4 = position2;
+				position2.y = y2;
+				transform.position = position2;
 				// Leaving any monitor edge returns the icon to where the drag began, sets z back
 				// to -1 and ends the drag.
 				if (!(transform.position.x >= tlMonitor.transform.position.x))
@@ -127,21 +125,18 @@ public class desktopButton : MonoBehaviour
 					float x2 = startPositionIcon.x;
 					Vector3 position3 = transform.position;
 					float x3 = x2;
-					Vector3 vector6;
-					position3.x = vector6.x = x3;
-					transform.position = vector6 = position3;
+					position3.x = x3;
+					transform.position = position3;
 					float y3 = startPositionIcon.y;
 					Vector3 position4 = transform.position;
 					float y4 = y3;
-					Vector3 vector8;
-					position4.y = vector8.y = y4;
-					transform.position = vector8 = position4;
+					position4.y = y4;
+					transform.position = position4;
 					int num2 = -1;
 					Vector3 localPosition = transform.localPosition;
 					float z = num2;
-					Vector3 vector10;
-					localPosition.z = vector10.z = z;
-					transform.localPosition = vector10 = localPosition;
+					localPosition.z = z;
+					transform.localPosition = localPosition;
 					clickInit = false;
 				}
 				if (!(transform.position.x <= brMonitor.transform.position.x))
@@ -149,21 +144,18 @@ public class desktopButton : MonoBehaviour
 					float x4 = startPositionIcon.x;
 					Vector3 position5 = transform.position;
 					float x5 = x4;
-					Vector3 vector12;
-					position5.x = vector12.x = x5;
-					transform.position = vector12 = position5;
+					position5.x = x5;
+					transform.position = position5;
 					float y5 = startPositionIcon.y;
 					Vector3 position6 = transform.position;
 					float y6 = y5;
-					Vector3 vector14;
-					position6.y = vector14.y = y6;
-					transform.position = vector14 = position6;
+					position6.y = y6;
+					transform.position = position6;
 					int num3 = -1;
 					Vector3 localPosition2 = transform.localPosition;
 					float z2 = num3;
-					Vector3 vector16;
-					localPosition2.z = vector16.z = z2;
-					transform.localPosition = vector16 = localPosition2;
+					localPosition2.z = z2;
+					transform.localPosition = localPosition2;
 					clickInit = false;
 				}
 				if (!(transform.position.y <= tlMonitor.transform.position.y))
@@ -171,21 +163,18 @@ public class desktopButton : MonoBehaviour
 					float x6 = startPositionIcon.x;
 					Vector3 position7 = transform.position;
 					float x7 = x6;
-					Vector3 vector18;
-					position7.x = vector18.x = x7;
-					transform.position = vector18 = position7;
+					position7.x = x7;
+					transform.position = position7;
 					float y7 = startPositionIcon.y;
 					Vector3 position8 = transform.position;
 					float y8 = y7;
-					Vector3 vector20;
-					position8.y = vector20.y = y8;
-					transform.position = vector20 = position8;
+					position8.y = y8;
+					transform.position = position8;
 					int num4 = -1;
 					Vector3 localPosition3 = transform.localPosition;
 					float z3 = num4;
-					Vector3 vector22;
-					localPosition3.z = vector22.z = z3;
-					transform.localPosition = vector22 = localPosition3;
+					localPosition3.z = z3;
+					transform.localPosition = localPosition3;
 					clickInit = false;
 				}
 				if (!(transform.position.y >= brMonitor.transform.position.y))
@@ -193,21 +182,18 @@ public class desktopButton : MonoBehaviour
 					float x8 = startPositionIcon.x;
 					Vector3 position9 = transform.position;
 					float x9 = x8;
-					Vector3 vector24;
-					position9.x = vector24.x = x9;
-					transform.position = vector24 = position9;
+					position9.x = x9;
+					transform.position = position9;
 					float y9 = startPositionIcon.y;
 					Vector3 position10 = transform.position;
 					float y10 = y9;
-					Vector3 vector26;
-					position10.y = vector26.y = y10;
-					transform.position = vector26 = position10;
+					position10.y = y10;
+					transform.position = position10;
 					int num5 = -1;
 					Vector3 localPosition4 = transform.localPosition;
 					float z4 = num5;
-					Vector3 vector2;
-					localPosition4.z = vector2.z = z4;
-					transform.localPosition = vector2 = localPosition4;
+					localPosition4.z = z4;
+					transform.localPosition = localPosition4;
 					clickInit = false;
 				}
 			}
@@ -288,9 +274,8 @@ public class desktopButton : MonoBehaviour
 			int num = -1;
 			Vector3 localPosition = transform.localPosition;
 			float z = num;
-			Vector3 vector2;
-			localPosition.z = vector2.z = z;
-			transform.localPosition = vector2 = localPosition;
+			localPosition.z = z;
+			transform.localPosition = localPosition;
 			// A second release before the pending click resolves does not restart the timer or
 			// snap again.
 			if (!clicked)
@@ -343,30 +328,26 @@ public class desktopButton : MonoBehaviour
 					float x = startPositionIcon.x;
 					Vector3 position = transform.position;
 					float num9 = x;
-					Vector3 vector4;
-					position.x = vector4.x = num9;
-					transform.position = vector4 = position;
+					position.x = num9;
+					transform.position = position;
 					float y = startPositionIcon.y;
 					Vector3 position2 = transform.position;
 					float y2 = y;
-					Vector3 vector6;
-					position2.y = vector6.y = y2;
-					transform.position = vector6 = position2;
+					position2.y = y2;
+					transform.position = position2;
 				}
 				else if (!((float)iconX >= maxLeft))
 				{
 					float x2 = startPositionIcon.x;
 					Vector3 position3 = transform.position;
 					float x3 = x2;
-					Vector3 vector8;
-					position3.x = vector8.x = x3;
-					transform.position = vector8 = position3;
+					position3.x = x3;
+					transform.position = position3;
 					float y3 = startPositionIcon.y;
 					Vector3 position4 = transform.position;
 					float y4 = y3;
-					Vector3 vector10;
-					position4.y = vector10.y = y4;
-					transform.position = vector10 = position4;
+					position4.y = y4;
+					transform.position = position4;
 					return;
 				}
 				else if (!((float)iconX <= maxRight))
@@ -374,15 +355,13 @@ public class desktopButton : MonoBehaviour
 					float x4 = startPositionIcon.x;
 					Vector3 position5 = transform.position;
 					float x5 = x4;
-					Vector3 vector12;
-					position5.x = vector12.x = x5;
-					transform.position = vector12 = position5;
+					position5.x = x5;
+					transform.position = position5;
 					float y5 = startPositionIcon.y;
 					Vector3 position6 = transform.position;
 					float y6 = y5;
-					Vector3 vector14;
-					position6.y = vector14.y = y6;
-					transform.position = vector14 = position6;
+					position6.y = y6;
+					transform.position = position6;
 					return;
 				}
 				else if (!((float)iconY <= maxTop))
@@ -390,15 +369,13 @@ public class desktopButton : MonoBehaviour
 					float x6 = startPositionIcon.x;
 					Vector3 position7 = transform.position;
 					float x7 = x6;
-					Vector3 vector16;
-					position7.x = vector16.x = x7;
-					transform.position = vector16 = position7;
+					position7.x = x7;
+					transform.position = position7;
 					float y7 = startPositionIcon.y;
 					Vector3 position8 = transform.position;
 					float y8 = y7;
-					Vector3 vector18;
-					position8.y = vector18.y = y8;
-					transform.position = vector18 = position8;
+					position8.y = y8;
+					transform.position = position8;
 					return;
 				}
 				else if (!((float)iconY >= maxBottom))
@@ -406,15 +383,13 @@ public class desktopButton : MonoBehaviour
 					float x8 = startPositionIcon.x;
 					Vector3 position9 = transform.position;
 					float x9 = x8;
-					Vector3 vector20;
-					position9.x = vector20.x = x9;
-					transform.position = vector20 = position9;
+					position9.x = x9;
+					transform.position = position9;
 					float y9 = startPositionIcon.y;
 					Vector3 position10 = transform.position;
 					float y10 = y9;
-					Vector3 vector22;
-					position10.y = vector22.y = y10;
-					transform.position = vector22 = position10;
+					position10.y = y10;
+					transform.position = position10;
 					return;
 				}
 				else
@@ -422,15 +397,13 @@ public class desktopButton : MonoBehaviour
 					int num10 = iconX;
 					Vector3 position11 = transform.position;
 					float x10 = num10;
-					Vector3 vector24;
-					position11.x = vector24.x = x10;
-					transform.position = vector24 = position11;
+					position11.x = x10;
+					transform.position = position11;
 					int num11 = iconY;
 					Vector3 position12 = transform.position;
 					float y11 = num11;
-					Vector3 vector26;
-					position12.y = vector26.y = y11;
-					transform.position = vector26 = position12;
+					position12.y = y11;
+					transform.position = position12;
 				}
 			}
 		}

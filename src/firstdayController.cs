@@ -102,9 +102,8 @@ public class firstdayController : MonoBehaviour
             // install starts.
             if (init == "fadeToBlack")
             {
-                float y;
                 Color color = ((SpriteRenderer)main.getObject("firstdayBlack").GetComponent(typeof(SpriteRenderer))).color;
-                color.a = y = 1 - initTime;
+                color.a = 1 - initTime;
                 ((SpriteRenderer)main.getObject("firstdayBlack").GetComponent(typeof(SpriteRenderer))).color = color;
                 initTime += myTime.deltaTime;
                 if (initTime > 1)
@@ -119,17 +118,14 @@ public class firstdayController : MonoBehaviour
             if (init == "fade")
             {
                 initTime += myTime.deltaTime;
-                float y2;
                 Color color2 = ((SpriteRenderer)main.getObject("barra").GetComponent(typeof(SpriteRenderer))).color;
-                color2.a = y2 = 1 - initTime;
+                color2.a = 1 - initTime;
                 ((SpriteRenderer)main.getObject("barra").GetComponent(typeof(SpriteRenderer))).color = color2;
-                float y3;
                 Color color3 = ((SpriteRenderer)main.getObject("mono").GetComponent(typeof(SpriteRenderer))).color;
-                color3.a = y3 = 1 - initTime;
+                color3.a = 1 - initTime;
                 ((SpriteRenderer)main.getObject("mono").GetComponent(typeof(SpriteRenderer))).color = color3;
-                float y4;
                 Color color4 = ((TMPro.TextMeshPro)main.getObject("firstdayText").GetComponent(typeof(TMPro.TextMeshPro))).color;
-                color4.a = y4 = 1 - initTime;
+                color4.a = 1 - initTime;
                 ((TMPro.TextMeshPro)main.getObject("firstdayText").GetComponent(typeof(TMPro.TextMeshPro))).color = color4;
                 if (initTime > 1f)
                 {
@@ -174,13 +170,11 @@ public class firstdayController : MonoBehaviour
             if (init == "waitColors2")
             {
                 initTime += myTime.deltaTime;
-                float y5;
                 Color color5 = ((SpriteRenderer)main.getObject("barra").GetComponent(typeof(SpriteRenderer))).color;
-                color5.a = y5 = initTime;
+                color5.a = initTime;
                 ((SpriteRenderer)main.getObject("barra").GetComponent(typeof(SpriteRenderer))).color = color5;
-                float y6;
                 Color color6 = ((SpriteRenderer)main.getObject("mono").GetComponent(typeof(SpriteRenderer))).color;
-                color6.a = y6 = initTime;
+                color6.a = initTime;
                 ((SpriteRenderer)main.getObject("mono").GetComponent(typeof(SpriteRenderer))).color = color6;
                 if (initTime > 1f)
                 {
@@ -196,9 +190,8 @@ public class firstdayController : MonoBehaviour
             if (init == "waitColors")
             {
                 initTime += myTime.deltaTime;
-                float y7;
                 Color color7 = ((TMPro.TextMeshPro)main.getObject("firstdayText").GetComponent(typeof(TMPro.TextMeshPro))).color;
-                color7.a = y7 = initTime;
+                color7.a = initTime;
                 ((TMPro.TextMeshPro)main.getObject("firstdayText").GetComponent(typeof(TMPro.TextMeshPro))).color = color7;
                 if (initTime > 1f)
                 {
@@ -210,9 +203,8 @@ public class firstdayController : MonoBehaviour
             if (init == "firstFadeIn")
             {
                 initTime += myTime.deltaTime;
-                float y8;
                 Color color8 = ((SpriteRenderer)main.getObject("firstdayBlack").GetComponent(typeof(SpriteRenderer))).color;
-                color8.a = y8 = initTime;
+                color8.a = initTime;
                 ((SpriteRenderer)main.getObject("firstdayBlack").GetComponent(typeof(SpriteRenderer))).color = color8;
                 // Puts back the camera position saved in the String.Empty state and resets the
                 // zoom to 135, then moves the agreement monitor out of view at x=50000.
@@ -225,8 +217,7 @@ public class firstdayController : MonoBehaviour
                     init = "waitColors";
                     int num = 50000;
                     Vector3 vector = main.getObject("MonitorAgreement").transform.position;
-                    float y9;
-                    vector.x = y9 = num;
+                    vector.x = num;
                     main.getObject("MonitorAgreement").transform.position = vector;
                 }
             }
@@ -240,9 +231,8 @@ public class firstdayController : MonoBehaviour
             if (init == "firstFadeOut")
             {
                 initTime += myTime.deltaTime;
-                float y10;
                 Color color9 = ((SpriteRenderer)main.getObject("firstdayBlack").GetComponent(typeof(SpriteRenderer))).color;
-                color9.a = y10 = 1 - initTime;
+                color9.a = 1 - initTime;
                 ((SpriteRenderer)main.getObject("firstdayBlack").GetComponent(typeof(SpriteRenderer))).color = color9;
                 if (initTime > 1)
                 {
@@ -258,8 +248,7 @@ public class firstdayController : MonoBehaviour
                 main.getObject("mouse").SetActive(false);
                 int num6 = 5000;
                 Vector3 vector4 = main.getObject("blackScreen").transform.position;
-                float y13;
-                vector4.x = y13 = num6;
+                vector4.x = num6;
                 main.getObject("blackScreen").transform.position = vector4;
                 Cursor.lockState = CursorLockMode.Locked;
                 initTime += myTime.deltaTime;
@@ -274,13 +263,11 @@ public class firstdayController : MonoBehaviour
                     ((Camera)main.getObject("MainCamera").GetComponent(typeof(Camera))).orthographicSize = 66;
                     int num2 = 3;
                     Vector3 vector2 = main.getObject("MainCamera").transform.localPosition;
-                    float y11;
-                    vector2.x = y11 = num2;
+                    vector2.x = num2;
                     main.getObject("MainCamera").transform.localPosition = vector2;
                     int num3 = 28;
                     Vector3 vector3 = main.getObject("MainCamera").transform.localPosition;
-                    float y12;
-                    vector3.y = y12 = num3;
+                    vector3.y = num3;
                     main.getObject("MainCamera").transform.localPosition = vector3;
                 }
             }

@@ -19,10 +19,8 @@ public class marqueeController1 : MonoBehaviour
 		tmp = (TMPro.TextMeshPro)GetComponent(typeof(TMPro.TextMeshPro));
 		float a = 0.75f;
 		Color color = ((TMPro.TMP_Text)tmp).color;
-		float value;
-		color.a = value = a;
-		Color value2;
-		((TMPro.TMP_Text)tmp).color = value2 = color;
+		color.a = a;
+		((TMPro.TMP_Text)tmp).color = color;
 	}
 
 	public virtual void Update()
@@ -41,10 +39,8 @@ public class marqueeController1 : MonoBehaviour
 			// s, falls back, then waits 1–3 s.
 			a = Mathf.Lerp(0.75f, (float)1, timeMod * 2);
 			color = ((TMPro.TMP_Text)tmp).color;
-			float value;
-			color.a = value = a;
-			Color value2;
-			((TMPro.TMP_Text)tmp).color = value2 = color;
+			color.a = a;
+			((TMPro.TMP_Text)tmp).color = color;
 			if (!(timeMod * 2 <= 1))
 			{
 				timeMod = 0;
@@ -63,10 +59,8 @@ public class marqueeController1 : MonoBehaviour
 		{
 			float a2 = Mathf.Lerp((float)1, 0.75f, timeMod * 2);
 			Color color2 = ((TMPro.TMP_Text)tmp).color;
-			float value3;
-			color2.a = value3 = a2;
-			Color value4;
-			((TMPro.TMP_Text)tmp).color = value4 = color2;
+			color2.a = a2;
+			((TMPro.TMP_Text)tmp).color = color2;
 			if (!(timeMod * 2 <= 1))
 			{
 				timeMod = 0;

@@ -112,8 +112,7 @@ public class newspapperColliderController : MonoBehaviour
             float num = (Time.unscaledTime - timeStart) / 0.2f;
             float y = Mathf.Lerp(isMovingFrom, isMovingTo, num);
             Vector3 vector = refGO.transform.position;
-            float y2;
-            vector.y = y2 = y;
+            vector.y = y;
             refGO.transform.position = vector;
             // Lerp clamps, so the last frame lands exactly on the target before the state is
             // cleared.

@@ -41,16 +41,12 @@ public class overTest : UnityEngine.MonoBehaviour
 			// Linear growth of 0.03 scale units per second; over 0.4 s that is about 0.012.
 			float num = this.go.transform.localScale.x + myTime.deltaTime * 0.03f;
 			UnityEngine.Vector3 localScale = this.go.transform.localScale;
-			float x;
-			localScale.x = x = num;
-			UnityEngine.Vector3 vector;
-			this.go.transform.localScale = vector = localScale;
+			localScale.x = num;
+			this.go.transform.localScale = localScale;
 			float num2 = this.go.transform.localScale.x;
 			UnityEngine.Vector3 localScale2 = this.go.transform.localScale;
-			float y;
-			localScale2.y = y = num2;
-			UnityEngine.Vector3 vector2;
-			this.go.transform.localScale = vector2 = localScale2;
+			localScale2.y = num2;
+			this.go.transform.localScale = localScale2;
 			this.statusTime += myTime.deltaTime;
 			if (!(this.statusTime <= 0.4f))
 			{
@@ -62,16 +58,12 @@ public class overTest : UnityEngine.MonoBehaviour
 		{
 			float num3 = this.go.transform.localScale.x - myTime.deltaTime * 0.03f;
 			UnityEngine.Vector3 localScale3 = this.go.transform.localScale;
-			float x2;
-			localScale3.x = x2 = num3;
-			UnityEngine.Vector3 vector3;
-			this.go.transform.localScale = vector3 = localScale3;
+			localScale3.x = num3;
+			this.go.transform.localScale = localScale3;
 			float num4 = this.go.transform.localScale.x;
 			UnityEngine.Vector3 localScale4 = this.go.transform.localScale;
-			float y2;
-			localScale4.y = y2 = num4;
-			UnityEngine.Vector3 vector4;
-			this.go.transform.localScale = vector4 = localScale4;
+			localScale4.y = num4;
+			this.go.transform.localScale = localScale4;
 			this.statusTime += myTime.deltaTime;
 			if (!(this.statusTime <= 0.4f))
 			{
@@ -90,16 +82,12 @@ public class overTest : UnityEngine.MonoBehaviour
 		this.imStart = false;
 		float num = this.initSize;
 		UnityEngine.Vector3 localScale = this.go.transform.localScale;
-		float x;
-		localScale.x = x = num;
-		UnityEngine.Vector3 vector;
-		this.go.transform.localScale = vector = localScale;
+		localScale.x = num;
+		this.go.transform.localScale = localScale;
 		float num2 = this.initSize;
 		UnityEngine.Vector3 localScale2 = this.go.transform.localScale;
-		float y;
-		localScale2.y = y = num2;
-		UnityEngine.Vector3 vector2;
-		this.go.transform.localScale = vector2 = localScale2;
+		localScale2.y = num2;
+		this.go.transform.localScale = localScale2;
 	}
 
 	public virtual void OnMouseOver()

@@ -104,13 +104,11 @@ public class peoleController : MonoBehaviour
         ((blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface))).toBlack("peole");
         int n = 0;
         Vector3 vector = main.getObject("blackScreen").transform.position;
-        float y;
-        vector.x = y = n;
+        vector.x = n;
         main.getObject("blackScreen").transform.position = vector;
         int n2 = 0;
         Vector3 vector2 = main.getObject("blackScreen").transform.position;
-        float y2;
-        vector2.y = y2 = n2;
+        vector2.y = n2;
         main.getObject("blackScreen").transform.position = vector2;
         inited = true;
         status = "waitBlack";

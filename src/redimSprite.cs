@@ -53,16 +53,12 @@ public class redimSprite : UnityEngine.MonoBehaviour
 	{
 		float num = this.originalSize;
 		UnityEngine.Vector3 localScale = this.transform.localScale;
-		float x;
-		localScale.x = x = num;
-		UnityEngine.Vector3 vector;
-		this.transform.localScale = vector = localScale;
+		localScale.x = num;
+		this.transform.localScale = localScale;
 		float num2 = this.originalSize;
 		UnityEngine.Vector3 localScale2 = this.transform.localScale;
-		float y;
-		localScale2.y = y = num2;
-		UnityEngine.Vector3 vector2;
-		this.transform.localScale = vector2 = localScale2;
+		localScale2.y = num2;
+		this.transform.localScale = localScale2;
 	}
 
 	public virtual void noBeat()
@@ -113,16 +109,12 @@ public class redimSprite : UnityEngine.MonoBehaviour
 		{
 			float num = UnityEngine.Mathf.Lerp(this.originalSize, this.bigSize, this.incrementTime / this.waitTime);
 			UnityEngine.Vector3 localScale = this.transform.localScale;
-			float x;
-			localScale.x = x = num;
-			UnityEngine.Vector3 vector;
-			this.transform.localScale = vector = localScale;
+			localScale.x = num;
+			this.transform.localScale = localScale;
 			float num2 = this.transform.localScale.x;
 			UnityEngine.Vector3 localScale2 = this.transform.localScale;
-			float y;
-			localScale2.y = y = num2;
-			UnityEngine.Vector3 vector2;
-			this.transform.localScale = vector2 = localScale2;
+			localScale2.y = num2;
+			this.transform.localScale = localScale2;
 			this.incrementTime += myTime.deltaTime;
 			// At the top, keeps pulsing by shrinking when beating, else holds the enlarged size
 			// with an empty status.
@@ -142,16 +134,12 @@ public class redimSprite : UnityEngine.MonoBehaviour
 		{
 			float num3 = UnityEngine.Mathf.Lerp(this.bigSize, this.originalSize, this.incrementTime / this.waitTime);
 			UnityEngine.Vector3 localScale3 = this.transform.localScale;
-			float x2;
-			localScale3.x = x2 = num3;
-			UnityEngine.Vector3 vector3;
-			this.transform.localScale = vector3 = localScale3;
+			localScale3.x = num3;
+			this.transform.localScale = localScale3;
 			float num4 = this.transform.localScale.x;
 			UnityEngine.Vector3 localScale4 = this.transform.localScale;
-			float y2;
-			localScale4.y = y2 = num4;
-			UnityEngine.Vector3 vector4;
-			this.transform.localScale = vector4 = localScale4;
+			localScale4.y = num4;
+			this.transform.localScale = localScale4;
 			this.incrementTime += myTime.deltaTime;
 			if (!(this.incrementTime <= this.waitTime))
 			{

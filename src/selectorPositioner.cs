@@ -70,10 +70,8 @@ public class selectorPositioner : UnityEngine.MonoBehaviour
 						// widest full width.
 						float x2 = x + (num * 2f);
 						UnityEngine.Vector3 position = gameObject.transform.position;
-						float x3;
-						position.x = x3 = x2;
-						UnityEngine.Vector3 vector;
-						gameObject.transform.position = vector = position;
+						position.x = x2;
+						gameObject.transform.position = position;
 					}
 					textAlignmentOptions = ((TMPro.TextMeshProUGUI)gameObject.GetComponent(typeof(TMPro.TextMeshProUGUI))).alignment;
 				}
@@ -86,19 +84,15 @@ public class selectorPositioner : UnityEngine.MonoBehaviour
 						// Example: first sibling at x=10, max half-width 5 gives 10+10+26 = 46.
 						float num2 = this.transform.parent.GetChild(0).position.x + num * 2 + 26f;
 						UnityEngine.Vector3 position = gameObject.transform.position;
-						float x4;
-						position.x = x4 = num2;
-						UnityEngine.Vector3 vector2;
-						gameObject.transform.position = vector2 = position;
+						position.x = num2;
+						gameObject.transform.position = position;
 					}
 					else
 					{
 						float x5 = x + (num * 2f) + 4.25f;
 						UnityEngine.Vector3 position = gameObject.transform.position;
-						float x6;
-						position.x = x6 = x5;
-						UnityEngine.Vector3 vector3;
-						gameObject.transform.position = vector3 = position;
+						position.x = x5;
+						gameObject.transform.position = position;
 					}
 				}
 			}

@@ -5,11 +5,11 @@ using System.Collections.Generic;
 public class animationInterface : MonoBehaviour {
 	private String animationName=String.Empty;
 	private Boolean started;
-	private Dictionary<String,float> test=new Dictionary<String,float>();
+	private Dictionary<String,float> clipLengths=new Dictionary<String,float>();
 	public virtual String collectData(){
 		// Returns empty when nothing is playing, unless the last clip is known and 0.1 s long or
 		// shorter, so very short clips still report their name.
-		if(isPlaying()==false && (String.IsNullOrEmpty(animationName) || !(test.ContainsKey(animationName) && test[animationName]<=0.1f)))return String.Empty;
+		if(isPlaying()==false && (String.IsNullOrEmpty(animationName) || !(clipLengths.ContainsKey(animationName) && clipLengths[animationName]<=0.1f)))return String.Empty;
 		return animationName;
 	}
 		
@@ -39,7 +39,7 @@ public class animationInterface : MonoBehaviour {
 	}
 
 	public virtual void Play(String anim){
-		if(!test.ContainsKey(anim)){
+		if(!clipLengths.ContainsKey(anim)){
 			if(anim!="default")Debug.Log("Animation not found: "+anim+"->"+this.name);
 		}
 		else{
@@ -59,8 +59,8 @@ public class animationInterface : MonoBehaviour {
 	public virtual float Play(String anim,int x, float y){
 		animationName=anim;
 		float animTime=1;
-		if(test.ContainsKey(anim)){
-			animTime=test[anim];
+		if(clipLengths.ContainsKey(anim)){
+			animTime=clipLengths[anim];
 			float gettime=1;
 			float time=(y/animTime);
 			if(time>1)gettime=(time-1)*animTime;
@@ -80,7 +80,7 @@ public class animationInterface : MonoBehaviour {
 			AnimationClip[] animationclips=((Animator)GetComponent(typeof(Animator))).runtimeAnimatorController.animationClips;
 			foreach(AnimationClip ua in animationclips){
 				// Duplicate clip names overwrite each other; the last length wins.
-				test[ua.name]=ua.length;
+				clipLengths[ua.name]=ua.length;
 			}
 		}
 		started=true;

@@ -2100,9 +2100,9 @@ public class main : UnityEngine.MonoBehaviour {
 			if (name=="genericConfig.json") name = "genericConfigMaster.json";
 			var sa = name.Split(new char[] { "."[0]});
 			name = name.Replace("."+sa[sa.Length-1],string.Empty);
-			TextAsset hola = null;
-			hola = Resources.Load(name, typeof(TextAsset)) as TextAsset;
-			res = hola.text;
+			TextAsset textAsset = null;
+			textAsset = Resources.Load(name, typeof(TextAsset)) as TextAsset;
+			res = textAsset.text;
 		} else {
 			if (!string.IsNullOrEmpty(PlayerPrefs.GetString("modsPath"))) {
 				var sa = name.Split(new char[] { "."[0]});

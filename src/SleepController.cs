@@ -77,8 +77,8 @@ public partial class SleepController : MonoBehaviour {
 		if (hideBlack == true) {
 			waitToBlack = true;
 			((MusicController) (object) main.getObject ("music").GetComponent (typeof(MusicController))).fadeIn ();
-			((AudioController)main.getObject ("fondo1Sound").GetComponent (typeof(AudioController)) as AudioController).addModify ("up");
-			((AudioController)main.getObject ("fondo2Sound").GetComponent (typeof(AudioController)) as AudioController).addModify ("up");
+			((AudioController)main.getObject ("fondo1Sound").GetComponent (typeof(AudioController))).addModify ("up");
+			((AudioController)main.getObject ("fondo2Sound").GetComponent (typeof(AudioController))).addModify ("up");
 			((blackScreenInterface)main.getObject ("blackScreen").GetComponent (typeof(blackScreenInterface))).toWhite ();
 		}
 

@@ -2053,7 +2053,7 @@ public class diaryController : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0) && !(Time.timeScale <= 0))
         {
-            if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).actives > 0)
+            if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).actives > 0)
             {
                 return;
             }
@@ -2158,17 +2158,17 @@ public class diaryController : MonoBehaviour
                 return;
             }
 
-            if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).actives > 0)
+            if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).actives > 0)
             {
                 return;
             }
 
-            if (((PhoneController)main.getObject("Phone").GetComponent(typeof(PhoneController)) as PhoneController).isActive)
+            if (((PhoneController)main.getObject("Phone").GetComponent(typeof(PhoneController))).isActive)
             {
                 return;
             }
 
-            if (((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen) {
+            if (((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController))).isOpen) {
                 return;
             }
 
@@ -2206,15 +2206,15 @@ public class diaryController : MonoBehaviour
                     return;
                 }
 
-                if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController)) as ChatController).actives > 0)
+                if (((ChatController)main.getObject("Chat").GetComponent(typeof(ChatController))).actives > 0)
                 {
                     return;
                 }
 
                 //si se pierde el foco del diario cerrar
-                if (main.getObject("closeAll").activeSelf && ((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).isOpen && main.getObject("closeAll").activeSelf)
+                if (main.getObject("closeAll").activeSelf && ((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController))).isOpen && main.getObject("closeAll").activeSelf)
                 {
-                    ((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController)) as newspapperColliderController).hide();
+                    ((newspapperColliderController)main.getObject("newspapperClick").GetComponent(typeof(newspapperColliderController))).hide();
                 }
 
                 if (main.getObject("closeAll").activeSelf && diaryOpen && main.getObject("closeAll").activeSelf)

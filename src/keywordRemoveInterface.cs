@@ -42,7 +42,7 @@ public class keywordRemoveInterface : MonoBehaviour
 		if (Input.GetMouseButtonUp (0)) {
 			(GetComponent(typeof(redimSprite)) as redimSprite).setOriginalSize ();
 
-			((BrowserController)main.getObject ("Browser").GetComponent (typeof(BrowserController)) as BrowserController).restartSearch ();
+			((BrowserController)main.getObject ("Browser").GetComponent (typeof(BrowserController))).restartSearch ();
 			// Runs last, after the browser search has been restarted.
 			keyword.keywordRemoveClicked ();
 		}

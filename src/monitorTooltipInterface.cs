@@ -16,7 +16,7 @@ public class monitorTooltipInterface : MonoBehaviour
 	public void Start(){
 		// Mask 262144 equals 1<<18, so raycasts only hit layer 18.
 		_mask = 262144; // Layer 18 = 1<<18;
-		cam = ((Camera)main.getObject ("MainCamera").GetComponent (typeof(Camera)) as Camera);
+		cam = ((Camera)main.getObject ("MainCamera").GetComponent (typeof(Camera)));
 		tm = (TextMeshPro)GetComponent (typeof(TextMeshPro));
 	}
 

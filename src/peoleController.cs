@@ -60,16 +60,16 @@ public class peoleController : MonoBehaviour
             if (time >= 5)
             {
                 status = "hide";
-                ((doorController)main.getObject("door").GetComponent(typeof(doorController)) as doorController).closeDoor();
-                ((blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface)) as blackScreenInterface).toWhite();
+                ((doorController)main.getObject("door").GetComponent(typeof(doorController))).closeDoor();
+                ((blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface))).toWhite();
                 // Lifts the speed override here, and "hide" then sets speed 1 once the screen is
                 // clear.
                 main.@object.ignoreSpeed = false;
-                ((AudioController)main.getObject("fondo1Sound").GetComponent(typeof(AudioController)) as AudioController).addModify("up");
-                ((AudioController)main.getObject("fondo2Sound").GetComponent(typeof(AudioController)) as AudioController).addModify("up");
-                ((AudioController)main.getObject("sounds").GetComponent(typeof(AudioController)) as AudioController).addModify("up");
-                ((AudioController)main.getObject("neveraSound").GetComponent(typeof(AudioController)) as AudioController).addModify("up");
-                ((AudioController)main.getObject("latigoSound").GetComponent(typeof(AudioController)) as AudioController).addModify("fullDown");
+                ((AudioController)main.getObject("fondo1Sound").GetComponent(typeof(AudioController))).addModify("up");
+                ((AudioController)main.getObject("fondo2Sound").GetComponent(typeof(AudioController))).addModify("up");
+                ((AudioController)main.getObject("sounds").GetComponent(typeof(AudioController))).addModify("up");
+                ((AudioController)main.getObject("neveraSound").GetComponent(typeof(AudioController))).addModify("up");
+                ((AudioController)main.getObject("latigoSound").GetComponent(typeof(AudioController))).addModify("fullDown");
             }
         }
         else if (status == "waitBlack")
@@ -81,8 +81,8 @@ public class peoleController : MonoBehaviour
             }
             else
             {
-                ((AudioSource)main.getObject("latigoSound").GetComponent(typeof(AudioSource)) as AudioSource).Play();
-                ((AudioController)main.getObject("latigoSound").GetComponent(typeof(AudioController)) as AudioController).addModify("up");
+                ((AudioSource)main.getObject("latigoSound").GetComponent(typeof(AudioSource))).Play();
+                ((AudioController)main.getObject("latigoSound").GetComponent(typeof(AudioController))).addModify("up");
                 main.@object.forceSpeed(12);
                 status = "wait";
                 time = 0;
@@ -114,9 +114,9 @@ public class peoleController : MonoBehaviour
         status = "waitBlack";
         main.@object.ignoreSpeed = true;
         blackScreenInterfaceComponent = (blackScreenInterface)main.getObject("blackScreen").GetComponent(typeof(blackScreenInterface));
-        ((MusicController)main.getObject("music").GetComponent(typeof(MusicController)) as MusicController).fadeOut();
-        ((AudioController)main.getObject("fondo1Sound").GetComponent(typeof(AudioController)) as AudioController).addModify("fullDown");
-        ((AudioController)main.getObject("fondo2Sound").GetComponent(typeof(AudioController)) as AudioController).addModify("fullDown");
+        ((MusicController)main.getObject("music").GetComponent(typeof(MusicController))).fadeOut();
+        ((AudioController)main.getObject("fondo1Sound").GetComponent(typeof(AudioController))).addModify("fullDown");
+        ((AudioController)main.getObject("fondo2Sound").GetComponent(typeof(AudioController))).addModify("fullDown");
      
     }
 }

@@ -456,12 +456,7 @@ public class ChatConversation : MonoBehaviour
 			nextStep=kwHash[kw.id];
 		}else if (isSet(kwHash["default"])){
 			var tempUnit=kwHash["default"] as Hashtable;
-			if (tempUnit["text"] is UnityScript.Lang.Array){
-				var units=main.@object.processConditions(tempUnit["text"] as UnityScript.Lang.Array, sc, dataLocation);
-				tempText=(units[0] as Hashtable)["text"] as string;
-			}else{
-				tempText=tempUnit["text"] as string;
-			}
+			tempText=getText(tempUnit)["text"] as string;
 			definitiveResponse=tempText;
 			nextStep=tempUnit;
 		}else{

@@ -397,6 +397,7 @@ public class MenuController : MonoBehaviour {
 		string path = Application.persistentDataPath + "/game.save";
 
 		System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+		bf.Binder = new SaveClass.Binder();
 		FileStream file = File.Open(path, FileMode.Open);
 		SaveClass data = bf.Deserialize(file) as SaveClass;
 		file.Close();

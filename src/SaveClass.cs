@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// The save file's payload (persistentDataPath/game.save, written with BinaryFormatter by main.saveProfile):
@@ -42,5 +44,23 @@ public class SaveClass
 		days.RemoveRange(i, days.Count - i);
 		metadata.RemoveRange(i, metadata.Count - i);
 		images.RemoveRange(i, images.Count - i);
+	}
+
+	/// <summary>
+	/// What the readers of game.save let BinaryFormatter build: the types a save holds, matched by name with
+	/// their assemblies left out (the images' byte arrays need no binding). Any other type stops the read.
+	/// </summary>
+	public sealed class Binder : SerializationBinder
+	{
+		static readonly Type[] types = { typeof(SaveClass), typeof(List<string>), typeof(List<Hashtable>), typeof(Hashtable) };
+
+		static string plain(string typeName) { return Regex.Replace(typeName, @", [^\[\]]*", ""); }
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			foreach (Type type in types)
+				if (plain(type.FullName) == plain(typeName)) return type;
+			throw new SerializationException("A save holds no " + typeName);
+		}
 	}
 }

@@ -1223,7 +1223,7 @@ public class main : UnityEngine.MonoBehaviour {
 			File.Delete(path+".bak");
 			File.Copy(path,path+".bak");
 		}
-		var formatter = new BinaryFormatter();
+		var formatter = new BinaryFormatter { Binder = new SaveClass.Binder() };
 		SaveClass saveFile;
 		FileStream stream;
 		if (File.Exists(path)) {
@@ -1259,7 +1259,7 @@ public class main : UnityEngine.MonoBehaviour {
 	void initFromSave(int dayToLoad) {
 		var dl = this;
 		isInitFromSaving = true;
-		var formatter = new BinaryFormatter();
+		var formatter = new BinaryFormatter { Binder = new SaveClass.Binder() };
 		var stream = File.Open(Application.persistentDataPath+"/game.save",FileMode.Open);
 		var saveFile = formatter.Deserialize(stream) as SaveClass;
 		stream.Close();

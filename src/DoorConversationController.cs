@@ -108,7 +108,7 @@ public class DoorConversationController : conversationInterface{
 
 	override public void keywordOverCallbak(keywordInterface kw){
 
-		if (kw == null || !kw.isMain) {
+		if (kw == null || !kw.isMain || !RuntimeServices.ToBool (((Hashtable)currentConversationItem ["keywords"]) [kw.id])) {
 			textRefMe.text = "";
 			return;
 		}

@@ -184,12 +184,12 @@ public class EventsManager
 		if (RuntimeServices.EqualityOperator(data["type"], "mailman"))
 		{
 			float t = RuntimeServices.UnboxSingle(data["startTime"]);
-			t = ((t - (main.dayConstant * main.day)) / main.hourConstant);
+			t = ((t - (main.dayConstant * day)) / main.hourConstant);
 			if (!RuntimeServices.ToBool(data["day"]))
 				data["day"] = "0";
-			// The calendar gets the raw day offset string, not an absolute day number. This step
-			// requires "hour" to be set, or float.Parse throws.
-			int d = int.Parse((string)data["day"]);
+			// The calendar gets the absolute day: the day offset plus today. This step requires
+			// "hour" to be set, or float.Parse throws.
+			int d = int.Parse((string)data["day"]) + main.day;
 			float h = float.Parse((string)data["hour"]);
 			string h2 = "morning";
 			if (!(t >= 13))

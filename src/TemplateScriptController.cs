@@ -341,14 +341,15 @@ public class TemplateScriptController : MonoBehaviour
                     UnityScript.Lang.Array queueAct = (p["predefinedActions"] as Hashtable)[action["name"] as string] as UnityScript.Lang.Array;
                     foreach (Hashtable item in queueAct)
                     {
+                        Hashtable step = item;
                         if (RuntimeServices.ToBool(action["param1"]))
                         {
-                            // param1 is written into the shared predefined entries themselves, so
-                            // it stays for later uses of the same predefined action that pass no
-                            // param1.
-                            item["param1"] = action["param1"];
+                            // param1 goes into a copy, so the shared predefined entry keeps none
+                            // for later uses of the same predefined action.
+                            step = new Hashtable(item);
+                            step["param1"] = action["param1"];
                         }
-                        r.Add(item);
+                        r.Add(step);
                     }
                 }
                 else
@@ -1253,12 +1254,12 @@ public class TemplateScriptController : MonoBehaviour
                 }
                 // Duration from speed: both ends are in local units, the distance is multiplied by
                 // 100 to get script pixels and halved. A 300-pixel distance at speed 50 gives
-                // 300/50/2 = 3 s. The target is cast to int before the distance is measured.
+                // 300/50/2 = 3 s.
                 if (RuntimeServices.ToBool(obj["speed"]))
                 {
                     Vector3 vec = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, 0f);
-                    int destinyPositionX = RuntimeServices.UnboxInt32((obj["preadjustedPosition"] as Hashtable)["x"]);
-                    int destinyPositionY = RuntimeServices.UnboxInt32((obj["preadjustedPosition"] as Hashtable)["y"]);
+                    float destinyPositionX = RuntimeServices.UnboxSingle((obj["preadjustedPosition"] as Hashtable)["x"]);
+                    float destinyPositionY = RuntimeServices.UnboxSingle((obj["preadjustedPosition"] as Hashtable)["y"]);
                     Vector3 destiny = new Vector3(destinyPositionX, destinyPositionY, 0f);
                     float distance = Vector3.Distance(vec, destiny) * 100;
                     float speed = RuntimeServices.UnboxSingle(obj["speed"]);

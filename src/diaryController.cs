@@ -379,7 +379,7 @@ public class diaryController : MonoBehaviour
                     }
                 }
             }
-            else
+            else if ((keywordInterface)go.gameObject.GetComponent(typeof(keywordInterface)))
             {
                 string currentWord = go.gameObject.name.Replace("diaryWord", "");
 

@@ -1922,11 +1922,11 @@ public partial class storyController : MonoBehaviour {
         Array st = new Array(transform.childCount);
         for (int i=0;i<transform.childCount;i++) {
         
+            st[i] = new Hashtable();
             // Object state is not saved for this story, so its entries in "state" stay empty.
             if (getStoryId() == "snHighway")
                 continue;
 
-            st[i] = new Hashtable();
             Hashtable camState = st[i] as Hashtable;
             
             GameObject cameraObject = transform.GetChild(i).gameObject;

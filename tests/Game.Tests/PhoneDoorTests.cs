@@ -423,6 +423,8 @@ namespace Game.Tests
             EngineHost.Click(Scene.Obj("door"));
             Assert.Equal("Ann", Visitor());
             Until(() => Scene.Add<diaryController>("diaryObject").diaryOpen);
+            Scene.Add<diaryController>("diaryObject").keywordOver(Keyword("lamp"));   // a main word she has no answer for
+            Assert.Equal("", Tmp("doorSoundMe").text);
             Scene.Add<diaryController>("diaryObject").keywordClick(Keyword("key"));
             Assert.Equal("Is this it?", Tmp("doorSoundMe").text);
             Until(() => !Talk().conversationActive);
@@ -561,6 +563,20 @@ namespace Game.Tests
             var prize = (Hashtable)Assert.Single(prizes.prizesList.Values.Cast<object>());
             Assert.NotEqual("coca", prize["id"]);
             Assert.Equal(prize["name"], Tmp("prizeHolderPopupText").text);
+        }
+
+        // Sent after 19:00, the mailman comes the next day between 10 and 13; the calendar marks that day and hour.
+        [Fact]
+        public void MailmanSentInTheEveningIsMarkedOnTheDayAndHourHeComes()
+        {
+            var empty = Game();
+            var calendar = Calendar();
+            Door();
+            At(2, 20);
+            Run(empty, "{\"type\":\"mailman\"}");
+            var hour = int.Parse((string)main.@object.events.getFutureEvents().Cast<Hashtable>().Single(e => (string)e["type"] == "mailman")["hour"]);
+            var marks = (Arr)((Hashtable)calendar.collectData()["3"])[hour < 13 ? "morning" : "afternoon"];
+            Assert.Equal("misc2_cartero~", ((Hashtable)Assert.Single(marks))["text"]);
         }
     }
 }

@@ -161,6 +161,24 @@ namespace Game.Tests
             Assert.Null(Diary.keywordClickCallback);
         }
 
+        // A case awaiting its result has the pending stamp on its page; a call's selection passes over it.
+        [Fact]
+        public void RestrictedSelectionOnAPendingCaseSkipsItsStamp()
+        {
+            var sc = Story();
+            Events(sc, "[{\"type\":\"addKeyword\",\"id\":\"key\"},{\"type\":\"addKeyword\",\"id\":\"lamp\"}]");
+            EngineHost.Run(0.6f);                                       // the case's tab
+            Scene.Obj("tplPendingTextImage/pendingText", typeof(TextMeshPro), typeof(TextController));
+            Scene.Obj("tplPendingTextImage/pendingContainer", typeof(SpriteRenderer));
+            Scene.Obj("tplPendingTextImage", typeof(pendingInterface));
+            sc.diaryState = "pending";
+            Diary.setActiveStory(sc);
+            Assert.True(Page("pendingText"));
+
+            Diary.setSelectionMode(k => { }, null, JSONUtils.ParseJSON("{\"enabled\":{\"lamp\":true}}"));
+            Assert.NotNull(Diary.keywordClickCallback);
+        }
+
         [Fact]
         public void ContactEntryClosesTheDiaryAndOpensTheBrowserOnItsResults()
         {
@@ -234,6 +252,40 @@ namespace Game.Tests
             Assert.Equal(0, sc.transform.Find("camA/lamp").GetComponent<SpriteRenderer>().color.a);
             Assert.Equal("walkFast", sc.transform.Find("camA/man").GetComponent<animationInterface>().getAnimationName());
             Assert.False(sc.getScriptController(0).isPlaying());
+        }
+
+        // A move given a speed takes its distance over that speed: 50 script pixels at 50 take half a second.
+        [Fact]
+        public void MoveAtASpeedTakesItsDistanceOverThatSpeed()
+        {
+            var sc = Story();
+            var man = sc.transform.Find("camA/man");
+            Events(sc, "[{\"type\":\"insertActions\",\"actions\":[{\"action\":\"move\",\"id\":\"man\",\"position\":{\"x\":176,\"y\":87},\"speed\":50}]}]");
+            EngineHost.Run(0.25f);
+            Assert.InRange(man.localPosition.x, 0.1f, 0.4f);
+            EngineHost.Run(0.5f);
+            Assert.Equal(0.5f, man.localPosition.x, 3);
+        }
+
+        // The one story whose objects' state is not saved still saves and loads back.
+        [Fact]
+        public void StoryWithoutSavedObjectStateLoadsBack()
+        {
+            var sc = Story();
+            typeof(storyController).GetField("storyId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(sc, "snHighway");
+            var data = JSONUtils.ParseJSON(JSONUtils.HashtableToJSON(sc.collectData(new Hashtable())));
+            Assert.All(((Arr)data["state"]).Cast<Hashtable>(), Assert.Empty);
+            sc.setData(data);
+        }
+
+        // A predefined action's param1 goes with that use alone; the next use without one gets none.
+        [Fact]
+        public void PredefinedActionParam1StaysWithItsOwnUse()
+        {
+            var player = (TemplateScriptController)Story().getScriptController(0);
+            Arr use(string param) => player.processActionsQueue(new Arr(JSONUtils.ParseJSON("{\"action\":\"predefinedAction\",\"name\":\"lookAround\"" + param + "}")));
+            Assert.All(use(",\"param1\":\"left\"").Cast<Hashtable>(), step => Assert.Equal("left", step["param1"]));
+            Assert.All(use("").Cast<Hashtable>(), step => Assert.Null(step["param1"]));
         }
 
         [Fact]

@@ -187,9 +187,8 @@ public class EventsManager
 			t = ((t - (main.dayConstant * day)) / main.hourConstant);
 			if (!RuntimeServices.ToBool(data["day"]))
 				data["day"] = "0";
-			// The calendar gets the absolute day: the day offset plus today. This step requires
-			// "hour" to be set, or float.Parse throws.
-			int d = int.Parse((string)data["day"]) + main.day;
+			// The calendar gets the absolute start day. This step requires "hour" to be set, or
+			// float.Parse throws.
 			float h = float.Parse((string)data["hour"]);
 			string h2 = "morning";
 			if (!(t >= 13))
@@ -199,7 +198,7 @@ public class EventsManager
 			if (!(t < 17))
 				h2 = "night";
 			((CalendarController)(main.getObject("Calendar").GetComponent(typeof(CalendarController)))).addEvent(
-				d,
+				day,
 				"misc2_cartero~",
 				h2
 			);
